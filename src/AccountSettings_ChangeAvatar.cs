@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Asks before sending the user to the avatar web page. Both buttons end in the inactive state.
+/// </summary>
+public class AccountSettings_ChangeAvatar : Common_ConfirmDialogBase<AccountSettings_ChangeAvatar>
+{
+    public AccountSettings_ChangeAvatar()
+    {
+    }
+
+    protected override string GetTitleText()
+    {
+        return Localize.GetText("PROMPT_CHANGE_AVATAR_TITLE");
+    }
+    
+    protected override string GetBodyText()
+    {
+        return Localize.GetText("PROMPT_CHANGE_AVATAR_MSG");
+    }
+    
+    protected override string GetConfirmButtonText()
+    {
+        return Localize.GetText("OPEN_BTN");
+    }
+
+    protected override string GetCancelButtonText()
+    {
+        return Localize.GetText("BACK_BTN");
+    }
+    
+    protected override void OnConfirmed()
+    {
+        // Opening the page does not wait for the user to come back. The flow goes inactive right
+        // away, as it does on cancel.
+        Application.OpenURL("http://www.game-site.example/");
+
+        GotoState<AccountSettings_Inactive>();
+    }
+    
+    protected override void OnCancelled()
+    {
+        GotoState<AccountSettings_Inactive>();
+    }
+}

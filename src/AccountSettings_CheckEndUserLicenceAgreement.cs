@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class AccountSettings_CheckEndUserLicenceAgreement : Common_CheckEndUserLicenceAgreement<AccountSettings_CheckEndUserLicenceAgreement>
+{
+    public AccountSettings_CheckEndUserLicenceAgreement()
+    {
+    }
+
+    protected override void OnDocumentRequired()
+    {
+        GotoState<AccountSettings_ShowEndUserLicenceAgreement>();
+    }
+
+    /// <summary>
+    /// If account creation was delayed, acceptance leads to creating the account. Otherwise it goes
+    /// straight to login success.
+    /// </summary>
+    protected override void OnAlreadyAccepted()
+    {
+        if (SubSystem<UserAccountMgr>.Instance.isCreateDelayed)
+        {
+            GotoState<AccountSettings_CreatingAccount>();
+        }
+        else
+        {
+            GotoState<AccountSettings_LoginSucceeded>();
+        }
+    }
+
+    /// <summary>
+    /// The error code is dropped here. The failed state shows its own fixed message.
+    /// </summary>
+    protected override void OnCheckFailed(string errorCode)
+    {
+        GotoState<AccountSettings_CheckEndUserLicenceAgreementFailed>();
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class AccountSettings_CheckEndUserLicenceAgreementFailed : Common_CheckEndUserLicenceAgreementFailed<AccountSettings_CheckEndUserLicenceAgreementFailed>
+{
+    public AccountSettings_CheckEndUserLicenceAgreementFailed()
+    {
+    }
+
+    protected override void OnAcknowledged()
+    {
+        base.OnAcknowledged();
+
+        // Logs out before going inactive, so the session does not outlive the failed check.
+        SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
+
+        GotoState<AccountSettings_Inactive>();
+    }
+
+    /// <summary>
+    /// Retry reruns the check rather than showing the document again.
+    /// </summary>
+    protected override void OnRetryPressed(Btn btn)
+    {
+        GotoState<AccountSettings_CheckEndUserLicenceAgreement>();
+    }
+}

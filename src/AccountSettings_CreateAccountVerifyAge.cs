@@ -1,0 +1,54 @@
+/// <summary>
+/// Allow the end user to verify their age before creating an account.
+/// </summary>
+public class AccountSettings_CreateAccountVerifyAge : Common_VerifyAgeBase<AccountSettings_CreateAccountVerifyAge>
+{
+	//--------------------------------------------------------------------------
+	//
+	// Variables
+	//
+	//--------------------------------------------------------------------------
+
+	//------------------------------------------------------------------------
+	// Private
+	//------------------------------------------------------------------------
+
+		private StateBase m_PreviousState;
+
+	//--------------------------------------------------------------------------
+	//
+	// Methods
+	//
+	//--------------------------------------------------------------------------
+
+	//------------------------------------------------------------------------
+	// Public
+	//------------------------------------------------------------------------
+
+		public override void EnterState(StateBase priorState)
+		{
+			// Records the state held by Game.StateHolder before the base entry runs.
+			this.m_PreviousState	= Game.StateHolder.State;
+			base.EnterState( priorState );
+		}
+
+	//------------------------------------------------------------------------
+	// Protected
+	//------------------------------------------------------------------------
+
+		protected override void OnBtnYes(Btn btn)
+		{
+			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
+			// The Yes answer leads to the account age-check failure state, not onward to account
+			// creation.
+			this.SM.GotoState( State<AccountSettings_CreateAccountVerifyAgeFailed>.Instance );
+		}
+
+		protected override void OnOldEnoughPressed(Btn btn)
+		{
+			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
+			// Passing the age check continues to the account terms-of-service check, not the guest
+			// variant.
+			this.SM.GotoState( State<AccountSettings_CheckTermsOfService>.Instance );
+		}
+}

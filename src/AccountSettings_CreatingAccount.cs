@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class AccountSettings_CreatingAccount : Common_CreatingAccountBase<AccountSettings_CreatingAccount>
+{
+    public AccountSettings_CreatingAccount()
+    {
+    }
+
+    protected override void OnAccountCreated(bool isGuest)
+    {
+        // Base handling runs first in both outcomes, then the flow moves on.
+        base.OnAccountCreated(isGuest);
+
+        GotoState<AccountSettings_CreateAccountSucceeded>();
+    }
+
+    protected override void OnAccountCreateFailed(int webErrorCode, string errorCode, bool isGuest)
+    {
+        base.OnAccountCreateFailed(webErrorCode, errorCode, isGuest);
+
+        // The failed state is configured with the error code before it is entered.
+        State<AccountSettings_CreateAccountFailed>.Instance.Configure(errorCode);
+
+        GotoState<AccountSettings_CreateAccountFailed>();
+    }
+}

@@ -1,0 +1,54 @@
+/// <summary>
+/// Allow the end user to verify their age before continuing as a guest.
+/// </summary>
+public class AccountSettings_GuestAccountVerifyAge : Common_VerifyAgeBase<AccountSettings_GuestAccountVerifyAge>
+{
+	//--------------------------------------------------------------------------
+	//
+	// Variables
+	//
+	//--------------------------------------------------------------------------
+
+	//------------------------------------------------------------------------
+	// Private
+	//------------------------------------------------------------------------
+
+		private StateBase m_PreviousState;
+
+	//--------------------------------------------------------------------------
+	//
+	// Methods
+	//
+	//--------------------------------------------------------------------------
+
+	//------------------------------------------------------------------------
+	// Public
+	//------------------------------------------------------------------------
+
+		public override void EnterState(StateBase priorState)
+		{
+			// Records the state held by Game.StateHolder before the base entry runs.
+			this.m_PreviousState	= Game.StateHolder.State;
+			base.EnterState( priorState );
+		}
+
+	//------------------------------------------------------------------------
+	// Protected
+	//------------------------------------------------------------------------
+
+		protected override void OnBtnYes(Btn btn)
+		{
+			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
+			// The Yes answer leads to the guest age-check failure state, not onward to guest
+			// setup.
+			this.SM.GotoState( State<AccountSettings_GuestAccountVerifyAgeFailed>.Instance );
+		}
+
+		protected override void OnOldEnoughPressed(Btn btn)
+		{
+			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
+			// Passing the age check continues to the guest terms-of-service check, which then
+			// leads to the guest licence check.
+			this.SM.GotoState( State<AccountSettings_CheckGuestTermsOfService>.Instance );
+		}
+}

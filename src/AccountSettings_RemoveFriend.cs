@@ -1,0 +1,82 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Class to encapsulate functionality of the ''Account Settings - Remove Friend'' panel.
+/// </summary>
+public class AccountSettings_RemoveFriend : Common_ConfirmDialogBase<AccountSettings_RemoveFriend>
+{
+    // Private Member Fields
+    private Friend removeFriend;
+
+
+    // Public Member Functions
+
+    public override void EnterState (StateBase priorState)
+    {
+        base.EnterState(priorState);
+
+        // Play announcer
+        SubSystem<AudioMgr>.Instance.Announcer.AreYouSure.Play();
+    }
+
+    /// <summary>
+    /// Call this before entering; the stored friend drives the title, the message and the OK
+    /// action.
+    /// </summary>
+    public void Configure (Friend friend)
+    {
+        // Save parameters
+        this.removeFriend = friend;
+    }
+
+
+    protected override string GetTitleText ()
+    {
+        // The title follows the friend's status: ignored is checked first, then requested, else
+        // remove. With no friend configured, the remove title is used.
+        return this.removeFriend != null ? this.removeFriend.IsIgnored ? Localize.GetText("PROMPT_IGNORE_FRIEND_TITLE") : this.removeFriend.IsRequested ? Localize.GetText("PROMPT_CANCEL_FRIEND_TITLE") : Localize.GetText("PROMPT_REMOVE_FRIEND_TITLE")
+            : Localize.GetText("PROMPT_REMOVE_FRIEND_TITLE");
+    }
+
+    protected override string GetMessageText ()
+    {
+        // The checks run in the same order as the title and the handle fills the placeholder. With
+        // no friend, the remove message is returned without substitution.
+        return this.removeFriend != null ? this.removeFriend.IsIgnored ? Localize.GetText("PROMPT_IGNORE_FRIEND_MSG").Replace("{66}", this.removeFriend.NamedHandle) : this.removeFriend.IsRequested ? Localize.GetText("PROMPT_CANCEL_FRIEND_MSG").Replace("{66}", this.removeFriend.NamedHandle) : Localize.GetText("PROMPT_REMOVE_FRIEND_MSG").Replace("{66}", this.removeFriend.NamedHandle)
+            : Localize.GetText("PROMPT_REMOVE_FRIEND_MSG");
+    }
+
+
+    protected override string GetOkButtonText ()
+    {
+        return Localize.GetText("YES_BTN");
+    }
+
+    protected override string GetCancelButtonText ()
+    {
+        return Localize.GetText("NO_BTN");
+    }
+
+
+    /// <summary>
+    /// Inactive is reached only when Remove() returns true. A missing friend or a false result
+    /// shows the unable-to-process panel.
+    /// </summary>
+    protected override void OnOkConfirmed ()
+    {
+        // Delete friend
+        if ((this.removeFriend != null) && (this.removeFriend.Remove() == true))
+            _sm.GotoState(AccountSettings_Inactive.self);
+        else
+            _sm.GotoState(AccountSettings_UnableToProcessRequest.self);
+    }
+
+    /// <summary>
+    /// Cancel leaves the friend untouched and just closes to Inactive.
+    /// </summary>
+    protected override void OnCancelConfirmed ()
+    {
+        _sm.GotoState(AccountSettings_Inactive.self);
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+using Game;
+
+using Random = UnityEngine.Random;
+
+public class AddFacebookFriendWebRequest : WebRequest
+{
+	public enum AddFriendFailedReason
+	{
+		Aborted = 1,
+		NoConnection = 2,
+		NoServer = 3,
+		ServerClosed = 4,
+		ServerDatabase = 5,
+		ServerFormat = 6,
+		InvalidParameters = 7,
+		SessionInvalid = 8,
+		ClientUpdateRequired = 9,
+		Unknown = 12,
+		UserNotFound = 13,
+		UserFriendshipAlreadyBlocked = 14,
+		UserFriendshipAlreadyRequested = 15,
+		UserFriendshipAlreadyExists = 16,
+		UserFriendshipWithSelfIsInvalid = 17,
+	};
+
+	public AddFacebookFriendWebRequest() : base() {}
+
+	override protected void RegisterErrors()
+	{
+		base.RegisterErrors();
+
+		RegisterError(13, "USER_NOT_FOUND");
+		RegisterError(14, "USER_FRIENDSHIP_ALREADY_BLOCKED");
+		RegisterError(15, "USER_FRIENDSHIP_ALREADY_REQUESTED");
+		RegisterError(16, "USER_FRIENDSHIP_ALREADY_EXISTS");
+		RegisterError(17, "USER_FRIENDSHIP_WITH_SELF_IS_INVALID");
+	}
+
+	public void Execute(string facebookFriendId)
+	{
+		string urlRequest = SubSystem<ConnectionMgr>.Instance.UrlRequestAction("add_facebook_friend") +
+												"&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
+												"&auth=" + (SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid") +
+												"&facebook_friend_id=" + (!string.IsNullOrEmpty(facebookFriendId) ? facebookFriendId : "invalid");
+		Start(urlRequest, StringHolder.Text);
+	}
+
+	override protected int ParseResponse(DbXmlReader reader)
+	{
+		int result = RETURN_SUCCESS;
+		return result;
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+using TwitterSNSLib;
+
+/// <summary>
+/// Has no fields and does no work; Start and Update are empty.
+/// </summary>
+public class ArcadeSyncMachineWebRequest : MonoBehaviour
+{
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

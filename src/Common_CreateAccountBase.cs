@@ -1,0 +1,388 @@
+using P31RestKit;
+using System;
+using UnityEngine;
+
+public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T : Common_CreateAccountBase<T>
+{
+    private static Label2.GetText titleLabelText;
+    private static Label2.GetText subTitleLabelText;
+    private static Label2.GetText requiredInfoHeaderLabelText;
+    private static Label2.GetText requiredInfoDescLabelText;
+    private static Label2.GetText newsletterHeaderLabelText;
+    private static Label2.GetText newsletterDescLabelText;
+    private static Label2.GetText newsletterToggleLabelText;
+    private static Label2.GetText registerButtonLabelText;
+    private static Label2.GetText usernameLabelText;
+    private static Label2.GetText emailLabelText;
+    private static Label2.GetText choosePasswordLabelText;
+    private static Label2.GetText confirmPasswordLabelText;
+    protected string ConfirmPassword;
+    public Label2 LblTitle;
+    public Label2 LblSubTitle;
+    public Label2 LblRequiredInfoHeader;
+    public Label2 LblRequiredInfoDesc;
+    public Label2 LblNewsletterHeader;
+    public Label2 LblNewsletterDesc;
+    public Toggle TglNewsletter;
+    public Btn BtnRegister;
+    public InptFld InptUsername;
+    public InptFld InptEmailAddress;
+    public InptFld InptChoosePassword;
+    public InptFld InptConfirmPassword;
+
+    protected Common_CreateAccountBase()
+    {
+        this.ConfirmPassword = string.Empty;
+        return;
+    }
+
+    public override void Init(StateMachine sm)
+    {
+        Label2 v9;
+        Label2 v8;
+        Label2 v7;
+        Label2 v6;
+        Label2 v5;
+        Label2 v0;
+        Toggle v1;
+        Btn v3;
+        Btn v10;
+        InptFld v12;
+        InptFld v11;
+        InptFld v13;
+        InptFld v4;
+        base.Init(sm);
+        if (Common_CreateAccountBase<T>.titleLabelText == null)
+        {
+            Common_CreateAccountBase<T>.titleLabelText = new Label2.GetText(GetTitleLabelText);
+        }
+
+        v9 = new Label2(Common_CreateAccountBase<T>.titleLabelText);
+        this.LblTitle = v9;
+        if (Common_CreateAccountBase<T>.subTitleLabelText == null)
+        {
+            Common_CreateAccountBase<T>.subTitleLabelText = new Label2.GetText(GetSubTitleLabelText);
+        }
+
+        v8 = new Label2(Common_CreateAccountBase<T>.subTitleLabelText);
+        this.LblSubTitle = v8;
+        if (Common_CreateAccountBase<T>.requiredInfoHeaderLabelText == null)
+        {
+            Common_CreateAccountBase<T>.requiredInfoHeaderLabelText = new Label2.GetText(GetRequiredInfoHeaderLabelText);
+        }
+
+        v7 = new Label2(Common_CreateAccountBase<T>.requiredInfoHeaderLabelText);
+        this.LblRequiredInfoHeader = v7;
+        if (Common_CreateAccountBase<T>.requiredInfoDescLabelText == null)
+        {
+            Common_CreateAccountBase<T>.requiredInfoDescLabelText = new Label2.GetText(GetRequiredInfoDescLabelText);
+        }
+
+        v6 = new Label2(Common_CreateAccountBase<T>.requiredInfoDescLabelText);
+        this.LblRequiredInfoDesc = v6;
+        if (Common_CreateAccountBase<T>.newsletterHeaderLabelText == null)
+        {
+            Common_CreateAccountBase<T>.newsletterHeaderLabelText = new Label2.GetText(GetNewsletterHeaderLabelText);
+        }
+
+        v5 = new Label2(Common_CreateAccountBase<T>.newsletterHeaderLabelText);
+        this.LblNewsletterHeader = v5;
+        if (Common_CreateAccountBase<T>.newsletterDescLabelText == null)
+        {
+            Common_CreateAccountBase<T>.newsletterDescLabelText = new Label2.GetText(GetNewsletterDescLabelText);
+        }
+
+        v0 = new Label2(Common_CreateAccountBase<T>.newsletterDescLabelText);
+        this.LblNewsletterDesc = v0;
+        if (Common_CreateAccountBase<T>.newsletterToggleLabelText == null)
+        {
+            Common_CreateAccountBase<T>.newsletterToggleLabelText = new Label2.GetText(GetNewsletterToggleLabelText);
+        }
+
+        v1 = new Toggle(new Label2(Common_CreateAccountBase<T>.newsletterToggleLabelText), new Toggle.TglGetSelected(this.GetNewsletterSelected), new Toggle.TglSetSelected(this.SetNewsletterSelected));
+        this.TglNewsletter = v1;
+        if (Common_CreateAccountBase<T>.registerButtonLabelText == null)
+        {
+            Common_CreateAccountBase<T>.registerButtonLabelText = new Label2.GetText(GetRegisterButtonLabelText);
+        }
+
+        v3 = new Btn(new Label2(Common_CreateAccountBase<T>.registerButtonLabelText), new Btn.BtnPressEvent(this.OnRegister));
+        this.BtnRegister = v3;
+        if (Common_CreateAccountBase<T>.usernameLabelText == null)
+        {
+            Common_CreateAccountBase<T>.usernameLabelText = new Label2.GetText(GetUsernameLabelText);
+        }
+
+        v10 = new Btn(new Label2(Common_CreateAccountBase<T>.usernameLabelText), new Btn.BtnPressEvent(this.OnUsernameFieldSelected));
+        v12 = new InptFld(v10, new InptFld.FieldValue(this.GetUsername), new InptFld.FieldChanged(this.SetUsername), new InptFld.FieldMaxLength(this.GetUsernameMaxLength), false);
+        this.InptUsername = v12;
+        if (Common_CreateAccountBase<T>.emailLabelText == null)
+        {
+            Common_CreateAccountBase<T>.emailLabelText = new Label2.GetText(GetEmailLabelText);
+        }
+
+        v11 = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.emailLabelText), new Btn.BtnPressEvent(this.OnEmailFieldSelected)), new InptFld.FieldValue(this.GetEmail), new InptFld.FieldChanged(this.SetEmail), new InptFld.FieldMaxLength(this.GetEmailMaxLength), false);
+        this.InptEmailAddress = v11;
+        if (Common_CreateAccountBase<T>.choosePasswordLabelText == null)
+        {
+            Common_CreateAccountBase<T>.choosePasswordLabelText = new Label2.GetText(GetChoosePasswordLabelText);
+        }
+
+        v13 = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.choosePasswordLabelText), new Btn.BtnPressEvent(this.OnPasswordFieldSelected)), new InptFld.FieldValue(this.GetPassword), new InptFld.FieldChanged(this.SetPassword), new InptFld.FieldMaxLength(this.GetPasswordMaxLength), true);
+        this.InptChoosePassword = v13;
+        if (Common_CreateAccountBase<T>.confirmPasswordLabelText == null)
+        {
+            Common_CreateAccountBase<T>.confirmPasswordLabelText = new Label2.GetText(GetConfirmPasswordLabelText);
+        }
+
+        v4 = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.confirmPasswordLabelText), new Btn.BtnPressEvent(this.OnConfirmPasswordFieldSelected)), new InptFld.FieldValue(this.GetConfirmPassword), new InptFld.FieldChanged(this.SetConfirmPassword), new InptFld.FieldMaxLength(this.GetConfirmPasswordMaxLength), true);
+        this.InptConfirmPassword = v4;
+        MashButtonRegistry.RegisterMashButton(this.BtnRegister, 1f, 2f, 0.5f, 2f);
+        return;
+    }
+
+    private bool SetNewsletterSelected(bool a)
+    {
+        Nullable<float> v0;
+        Nullable<float> v1;
+        base.IsNewsletterChecked = a;
+        if (base.IsNewsletterChecked)
+        {
+            v0 = new Nullable<float>();
+            SubSystem<AudioMgr>.Instance.SFX.ToggleOn.Play(v0);
+        }
+        else
+        {
+            v1 = new Nullable<float>();
+            SubSystem<AudioMgr>.Instance.SFX.ToggleOff.Play(v1);
+        }
+
+        return base.IsNewsletterChecked;
+    }
+
+    private bool GetNewsletterSelected()
+    {
+        return base.IsNewsletterChecked;
+    }
+
+    private bool CanRegister
+    {
+        get
+        {
+            return base.IsUsernameValid && base.IsEmailValid && base.IsPasswordValid && String.Compare(this.ConfirmPassword, base.Password) == 0;
+        }
+    }
+
+    private uint GetUsernameMaxLength()
+    {
+        return base.UsernameMaxLength;
+    }
+
+    private uint GetEmailMaxLength()
+    {
+        return base.EmailMaxLength;
+    }
+
+    private uint GetPasswordMaxLength()
+    {
+        return base.PasswordMaxLength;
+    }
+
+    private uint GetConfirmPasswordMaxLength()
+    {
+        return base.PasswordMaxLength;
+    }
+
+    private string GetUsername()
+    {
+        return base.Username;
+    }
+
+    private string GetEmail()
+    {
+        return base.Email;
+    }
+
+    private string GetPassword()
+    {
+        return base.Password;
+    }
+
+    private string GetConfirmPassword()
+    {
+        return this.ConfirmPassword;
+    }
+
+    private void SetUsername(string a)
+    {
+        base.Username = a;
+        this.InptUsername.ValidEntry = base.IsUsernameValid;
+        this.BtnRegister.Enabled = this.CanRegister;
+        return;
+    }
+
+    private void SetEmail(string a)
+    {
+        base.Email = a;
+        this.InptEmailAddress.ValidEntry = base.IsEmailValid;
+        this.BtnRegister.Enabled = this.CanRegister;
+        return;
+    }
+
+    private void SetPassword(string a)
+    {
+        base.Password = a;
+        this.InptChoosePassword.ValidEntry = base.IsPasswordValid;
+        this.BtnRegister.Enabled = this.CanRegister;
+        return;
+    }
+
+    private void SetConfirmPassword(string a)
+    {
+        this.ConfirmPassword = a;
+        this.InptConfirmPassword.ValidEntry = base.IsPasswordValid && String.Compare(this.ConfirmPassword, base.Password) == 0;
+        this.BtnRegister.Enabled = this.CanRegister;
+        return;
+    }
+
+    private void OnUsernameFieldSelected(Btn a)
+    {
+        Nullable<float> v0;
+        v0 = new Nullable<float>();
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        return;
+    }
+
+    private void OnEmailFieldSelected(Btn a)
+    {
+        Nullable<float> v0;
+        v0 = new Nullable<float>();
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        return;
+    }
+
+    private void OnPasswordFieldSelected(Btn a)
+    {
+        Nullable<float> v0;
+        v0 = new Nullable<float>();
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        return;
+    }
+
+    private void OnConfirmPasswordFieldSelected(Btn a)
+    {
+        Nullable<float> v0;
+        v0 = new Nullable<float>();
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        return;
+    }
+
+    private static string GetTitleLabelText()
+    {
+        return Localize.GetText("CREATE_NEW_ACCOUNT_TITLE");
+    }
+
+    private static string GetSubTitleLabelText()
+    {
+        return Localize.GetText("CREATE_NEW_ACCOUNT_SUBTITLE");
+    }
+
+    private static string GetRequiredInfoHeaderLabelText()
+    {
+        return Localize.GetText("CREATE_NEW_ACCOUNT_TITLE");
+    }
+
+    private static string GetRequiredInfoDescLabelText()
+    {
+        return Localize.GetText("CREATE_NEW_ACCOUNT_MSG");
+    }
+
+    private static string GetNewsletterHeaderLabelText()
+    {
+        return Localize.GetText("SUBSCRIBE_NEWSLETTER_LBL");
+    }
+
+    private static string GetNewsletterDescLabelText()
+    {
+        return Localize.GetText("SUBSCRIBE_NEWSLETTER_MSG");
+    }
+
+    private static string GetNewsletterToggleLabelText()
+    {
+        return Localize.GetText("SUBSCRIBE_NEWSLETTER_LBL");
+    }
+
+    private static string GetRegisterButtonLabelText()
+    {
+        return Localize.GetText("REGISTER_BTN");
+    }
+
+    private static string GetUsernameLabelText()
+    {
+        return Localize.GetText("USERNAME_LBL");
+    }
+
+    private static string GetEmailLabelText()
+    {
+        return Localize.GetText("EMAIL_ADDRESS_LBL");
+    }
+
+    private static string GetChoosePasswordLabelText()
+    {
+        return Localize.GetText("CHOOSE_PASSWORD_LBL");
+    }
+
+    private static string GetConfirmPasswordLabelText()
+    {
+        return Localize.GetText("CONFIRM_PASSWORD_LBL");
+    }
+    public virtual void OnRegister(Btn btn)
+    {
+        Nullable<float> v1;
+        if (this.IsFormValid)
+        {
+            v1 = new Nullable<float>();
+            SubSystem<AudioMgr>.Instance.SFX.Yes.Play(v1);
+            this.BtnRegister.Enabled = false;
+            this.SaveCredientials();
+            SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory(this.GetStateName()).SetEventAction("Register"));
+            SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("RegisterAccount").SetEventAction("RequestAccount").SetEventLabel("Newsletter").SetEventValue(base.IsNewsletterChecked ? 1 : 0));
+        }
+
+        return;
+    }
+
+    public override void EnterState(StateBase priorState)
+    {
+        base.EnterState(priorState);
+        if (Game.ObjectGuard.ihy(State<AccountSettings_CheckNewAccountCredentialsFailed>.kdm, priorState))
+        {
+            this.SetEmail(string.Empty);
+            this.InptEmailAddress.Reset();
+            this.SetUsername(string.Empty);
+            this.InptUsername.Reset();
+            this.SetPassword(string.Empty);
+            this.InptChoosePassword.Reset();
+            this.SetConfirmPassword(string.Empty);
+            this.InptConfirmPassword.Reset();
+        }
+
+        base.IsNewsletterChecked = true;
+        this.TglNewsletter.kdz = base.IsNewsletterChecked;
+        this.BtnRegister.Enabled = this.CanRegister;
+        if (!SubSystem<UserAccountMgr>.Instance.IsGuest)
+        {
+            SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
+        }
+
+        return;
+    }
+
+    public bool IsFormValid
+    {
+        get
+        {
+            return base.IsEmailValid && base.IsPasswordValid;
+        }
+    }
+}

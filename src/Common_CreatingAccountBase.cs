@@ -1,0 +1,81 @@
+using P31RestKit;
+using System.Text;
+using UnityEngine;
+
+public abstract class Common_CreatingAccountBase<T> : CredentialsBase<T> where T : Common_CreatingAccountBase<T>
+{
+    private static Label2.GetText titleLabelText;
+    private static Label2.GetText messageLabelText;
+    public Label2 LblTitle;
+    public Label2 LblMessage;
+
+    protected Common_CreatingAccountBase()
+    {
+        return;
+    }
+
+    public override void Init(StateMachine sm)
+    {
+        Label2 v1;
+        Label2 v0;
+        base.Init(sm);
+        base.BtnBack.Enabled = false;
+        base.BtnBack.Hidden = true;
+        if (Common_CreatingAccountBase<T>.titleLabelText == null)
+        {
+            Common_CreatingAccountBase<T>.titleLabelText = new Label2.GetText(GetTitleLabelText);
+        }
+
+        v1 = new Label2(Common_CreatingAccountBase<T>.titleLabelText);
+        this.LblTitle = v1;
+        if (Common_CreatingAccountBase<T>.messageLabelText == null)
+        {
+            Common_CreatingAccountBase<T>.messageLabelText = new Label2.GetText(GetMessageLabelText);
+        }
+
+        v0 = new Label2(Common_CreatingAccountBase<T>.messageLabelText);
+        this.LblMessage = v0;
+        return;
+    }
+
+    public override void EnterState(StateBase priorState)
+    {
+        string v1;
+        string v3;
+        string v2;
+        bool v4;
+        base.EnterState(priorState);
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestSucceeded += new WebRequest.RequestSucceededEvent(this.OnRegisterSucceeded);
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestFailed += new WebRequest.RequestFailedEvent(this.OnRegisterFailed);
+        v1 = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_username", string.Empty, true);
+        v3 = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true);
+        v2 = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_password", string.Empty, true);
+        v4 = SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "account_newsletter", 0, true) == 1 ? true : false;
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.Execute(v3, v1, v2, v4);
+        return;
+    }
+
+    protected virtual void OnRegisterSucceeded(bool a)
+    {
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestSucceeded -= new WebRequest.RequestSucceededEvent(this.OnRegisterSucceeded);
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestFailed -= new WebRequest.RequestFailedEvent(this.OnRegisterFailed);
+        return;
+    }
+
+    protected virtual void OnRegisterFailed(int a, string b, bool c)
+    {
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestSucceeded -= new WebRequest.RequestSucceededEvent(this.OnRegisterSucceeded);
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestFailed -= new WebRequest.RequestFailedEvent(this.OnRegisterFailed);
+        return;
+    }
+
+    private static string GetTitleLabelText()
+    {
+        return Localize.GetText("REGISTERING_ACCOUNT_TITLE");
+    }
+
+    private static string GetMessageLabelText()
+    {
+        return Localize.GetText("REGISTERING_ACCOUNT_MSG");
+    }
+}

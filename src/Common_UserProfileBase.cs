@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// Each property reads UserAccountMgr on every access instead of caching, so the screen follows
+/// sign-in changes as they happen.
+/// </summary>
+public abstract class Common_UserProfileBase<T> : State<T> where T : Common_UserProfileBase<T>
+{
+	public bool IsActive
+	{
+		get
+		{
+			return SubSystem<UserAccountMgr>.V.IsLoggedIn;
+		}
+	}
+
+	public string DisplayName
+	{
+		get
+		{
+			return SubSystem<UserAccountMgr>.V.UserName;
+		}
+	}
+
+	public Texture2D Avatar
+	{
+		get
+		{
+			return SubSystem<UserAccountMgr>.V.UserAvatar;
+		}
+	}
+
+	public float Rating
+	{
+		get
+		{
+			return SubSystem<UserAccountMgr>.V.UserLevel;
+		}
+	}
+
+	public uint Level
+	{
+		get
+		{
+			return SubSystem<UserAccountMgr>.V.UserCurrentXp;
+		}
+	}
+
+	public uint Experience
+	{
+		get
+		{
+			return SubSystem<UserAccountMgr>.V.UserMaxXp;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Table of DbIpAddressBlacklist rows; all behavior comes from DbTable.
+/// </summary>
+public class DbIpAddressBlacklistTable : DbTable<DbIpAddressBlacklistTable, DbIpAddressBlacklist>
+{
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class DisableIfTutorial : MonoBehaviour
+{
+    private GameObject cachedGameObject;
+
+    void Start()
+    {
+        cachedGameObject = gameObject;
+    }
+
+    void Update()
+    {
+        // Changes activity only when it disagrees with the tutorial flag.
+        if (cachedGameObject.activeSelf && SubSystem<GameplayMgr>.Instance.TutorialSystem)
+        {
+            cachedGameObject.SetActive(false);
+        } else if (!cachedGameObject.activeSelf && !SubSystem<GameplayMgr>.Instance.TutorialSystem) {
+            cachedGameObject.SetActive(true);
+        }
+    }
+}

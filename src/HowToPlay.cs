@@ -1,0 +1,12 @@
+using Monkey;
+
+/// <summary>
+/// Back action of the how-to-play section; always returns to the main menu state.
+/// </summary>
+public class HowToPlay : Common_Back<HowToPlay>
+{
+	protected override void GoBack()
+	{
+		((StateBase)this).kdo.GotoState("MainMenu");
+	}
+}

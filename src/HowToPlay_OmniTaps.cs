@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component; Start and Update currently do nothing.
+/// </summary>
+public class HowToPlay_OmniTaps : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+using Random = UnityEngine.Random;
+
+public class InviteToTeamWebRequest : WebRequest
+{
+	public enum InviteToTeamFailedReason
+	{
+		Aborted = 1,
+		NoConnection = 2,
+		NoServer = 3,
+		ServerClosed = 4,
+		ServerDatabase = 5,
+		ServerFormat = 6,
+		InvalidParameters = 7,
+		SessionInvalid = 8,
+		ClientUpdateRequired = 9,
+		Unknown = 12,
+		UserNotFound = 13,
+		TeamIsFull = 14,
+		PendingUserLimitReached = 15,
+	};
+
+	public InviteToTeamWebRequest() : base() {}
+
+	override protected void RegisterErrors()
+	{
+		base.RegisterErrors();
+	}
+
+	public void Execute(string usernameOrEmail)
+	{
+	}
+
+	override protected int ParseResponse(DbXmlReader reader)
+	{
+		int result = RETURN_SUCCESS;
+		return result;
+	}
+}

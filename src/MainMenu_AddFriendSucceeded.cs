@@ -1,0 +1,16 @@
+using Monkey;
+
+public class MainMenu_AddFriendSucceeded : State<MainMenu_AddFriendSucceeded>
+{
+	public override void Init(StateMachine sm)
+	{
+		base.Init(sm);
+		// Base Init runs first; OK always returns to the inactive add-friend state.
+		dww.RegisterMashButton(new Monkey.MashEvent(ChooseOK), 0f, 10f, 0.5f, 2f);
+	}
+
+	public void ChooseOK()
+	{
+		((StateBase)this).kdo.GotoState((StateBase)State<MainMenu_AddFriendInactive>.kdm);
+	}
+}

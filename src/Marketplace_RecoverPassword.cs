@@ -1,0 +1,15 @@
+public class Marketplace_RecoverPassword : CredentialsBase<Marketplace_RecoverPassword>
+{
+    public Marketplace_RecoverPassword()
+    {
+    }
+
+    /// <summary>
+    /// After password recovery the player is sent back to sign in instead of staying in the
+    /// credentials flow.
+    /// </summary>
+    protected override void GoToRequireLogin()
+    {
+        GotoState<Marketplace_RequireLogin>();
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class Marketplace_RequireLogin : Common_Back<Marketplace_RequireLogin> 
+{
+	public Lbl LblMessage;
+	public Btn BtnExistingAccount;
+	public Btn BtnNewAccount;
+	StateBase loginSuccessTargetState;
+	public StateBase LoginSuccessTargetState {
+		get {
+			return loginSuccessTargetState;
+		}
+		protected set {
+			loginSuccessTargetState = value;
+		}
+	}
+
+	public override void Init(StateMachine sm)
+	{
+		base.Init(sm);		
+		LblMessage = new Lbl(()=>{
+			return Localize.GetText("REQUIRE_LOGIN_MSG");
+		});
+		
+		BtnNewAccount = new Btn(new Lbl(() =>
+			{
+				return Localize.GetText("NEW_ACCOUNT_BTN");
+			}), ChooseNewAccount);
+		
+		BtnExistingAccount= new Btn(new Lbl(() =>
+			{
+				return Localize.GetText("EXISTING_ACCOUNT_BTN");
+			}), OnExistingAccountPressed);
+	}
+
+	public override void EnterState(StateBase priorState)
+	{
+		// Records the state that asked for login; LoginSucceeded and WaitForAccountSettings go
+		// back to it once the player is signed in.
+		LoginSuccessTargetState = priorState;
+		base.EnterState(priorState);
+	}
+	
+	void ChooseNewAccount(Btn btn)
+	{
+		bool request = AccountSettings.Instance.RequestCreateNewAccount();
+		// Whatever the request returns, wait for account settings to close; that state decides
+		// where to go next.
+		StateMachine.GotoState(State<Marketplace_WaitForAccountSettings>.Instance);
+	}
+
+	protected void OnExistingAccountPressed(Btn btn)
+	{
+		bool request = AccountSettings.Instance.RequestLoginExistingAccount();
+		StateMachine.GotoState(State<Marketplace_WaitForAccountSettings>.Instance);
+	}
+
+	protected override void GoToShowOffers()
+	{
+		this.StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
+	}
+}

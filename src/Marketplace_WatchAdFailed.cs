@@ -1,0 +1,20 @@
+[HasSubStates]
+public class Marketplace_WatchAdFailed : Common_ErrorBase<Marketplace_WatchAdFailed>
+{
+	public void Configure(string reasonKey)
+	{
+		base.Configure("WATCH_AD_FAILED_TITLE", reasonKey);
+	}
+	
+	protected override void OnErrorDismissed ()
+	{
+		base.OnErrorDismissed ();
+		
+		// Returns to the offers list only if offers were already requested; otherwise goes back to
+		// inactive.
+		if(Marketplace.Instance.AttemptedToGetOffers)
+			this.GotoChildState<Marketplace_ShowOffers>();
+		else
+			this.GotoChildState<Marketplace_Inactive>();
+	}
+}

@@ -1,0 +1,12 @@
+[HasSubStates]
+public class PlaySong_CreateAccountSucceeded : Common_CreateAccountSucceededBase<PlaySong_CreateAccountSucceeded>
+{	
+	/// <summary>
+	/// The account was just created, so acknowledging goes to login without asking for credentials.
+	/// </summary>
+	protected override void OnAcknowledged (Btn b)
+	{
+		// Go straight to logging in
+		this.GotoChildState<PlaySong_LoggingIn>();
+	}
+}

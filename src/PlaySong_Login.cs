@@ -1,0 +1,44 @@
+public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
+{
+    public override void Init(StateMachine sm)
+    {
+        base.Init(sm);
+        // The numeric arguments go to the mash-button setup as they stand; mashing opens account
+        // creation.
+        m_SubMenu.RegisterMashButton(OnCreateAccount, 0f, 5, 0.5f, 2f);
+    }
+
+    public override void EnterState(StateBase priorState)
+    {
+        base.EnterState(priorState);
+        // Prefills the stored account email each time the screen opens, falling back to empty when
+        // none is saved.
+        m_Email = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true);
+    }
+
+    protected override void OnLoggingIn()
+    {
+        base.OnLoggingIn();
+        GotoState<PlaySong_LoggingIn>();
+    }
+
+    protected override void OnRecoverPassword()
+    {
+        base.OnRecoverPassword();
+        GotoState<PlaySong_RecoverPassword>();
+    }
+
+    /// <summary>
+    /// Skips the base call and goes straight to the sign-in prompt.
+    /// </summary>
+    protected override void OnRequireLogin()
+    {
+        GotoState<PlaySong_RequireLogin>();
+    }
+
+    protected override void OnCreateAccount()
+    {
+        base.OnCreateAccount();
+        GotoState<PlaySong_NewAccount>();
+    }
+}

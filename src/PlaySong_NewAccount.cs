@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class PlaySong_NewAccount : Common_CreateAccountBase<PlaySong_NewAccount>
+{
+    StateBase prevState;
+
+    public override void OnRegister(Btn btn)
+    {
+        base.OnRegister(btn);
+        FSM.GotoState(PlaySong_CreatingAccount.Instance);
+    }
+
+    protected override void GoBack()
+    {
+        FSM.GotoState(prevState.GetStateName());
+    }
+
+    public override void EnterState(StateBase priorState)
+    {
+        base.EnterState(priorState);
+
+        // Kept so that GoBack returns to whichever state opened this screen.
+        prevState = priorState;
+    }
+}

@@ -1,0 +1,8 @@
+public class PlaySong_RecoverPassword : CredentialsBase<PlaySong_RecoverPassword>
+{
+    protected override void OnRequireLogin()
+    {
+        // Leaving recovery goes back to the sign-in prompt.
+        GotoState<PlaySong_RequireLogin>();
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Profile : Common_Back<Profile>
+{
+	/// <summary>
+	/// Back from the profile always goes to the main menu.
+	/// </summary>
+	protected override void ReturnToMainMenu()
+	{
+		GotoState<MainMenu>();
+	}
+	
+	public void ChooseSongSelect()
+	{
+        GotoState<SongSelect>();
+	}
+	
+	public void ChooseScores()
+	{
+		GotoState<ScoreOverview>();
+	}
+}

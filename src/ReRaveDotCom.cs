@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ReRaveDotCom : Common_Back<ReRaveDotCom>
+{
+    protected override void ReturnToMainMenu()
+    {
+        // Targets the state by its name string rather than by type.
+        GotoState("MainMenu");
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Security.Cryptography;
+
+/// <summary>
+/// Both Unity callbacks have empty bodies, so this component performs no work.
+/// </summary>
+public class Recover : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Tempory state for countdown on auto send delay
+/// </summary>
+public class Results_Ready_AutoPostDelay : State<Results_Ready_AutoPostDelay>
+{
+    private float delayTime = 2.0f;
+
+    public override void EnterState(StateBase priorState)
+    {
+        base.EnterState(priorState);
+
+        Coroutine coroutine = StartCoroutine(CoCheckIsFirstPlay());
+    }
+
+    IEnumerator CoCheckIsFirstPlay()
+    {
+        /// Hotfix to avoid double posting.
+        Results_Ready state = Results_Ready.Instance;
+        if (state.AutoShareProcessed == false)
+        {
+            // Setting the flag before any yield means a later entry finds it true and goes
+            // straight to the base state, so the share step opens once per results session.
+            state.AutoShareProcessed = true;
+
+            /// Don't autopost if this is a replay from posting stats
+            if (!state.IsReplay && (state.ReceivedReferrerBonus || state.IsHighestScore))
+            {
+                ///if the player has Facebook & will auto-share, wait for the results to be displayed, then post 
+                if ((SocialMgr.kInstance.CurrentUserFacebookPublishPermissions && UserAccountMgr.kInstance.CurrentUserFacebookAutoShareEnabled) ||
+                    (SocialMgr.kInstance.CurrentUserTwitterPublishPermissions && UserAccountMgr.kInstance.CurrentUserTwitterAutoShareEnabled))
+                {
+                    // The delay lets the results appear before sharing starts; during it the
+                    // coroutine holds no lock, so leaving the state early may still fire the
+                    // share.
+                    yield return new WaitForSeconds(delayTime);
+
+                    Results_Ready_ShareScreenshot.Instance.Configure(SocialMgr.ShareMethod.AllAutoShareEnabled);
+                    StateBase shareState = this._Parent.GotoState(Results_Ready_ShareScreenshot.Instance);
+                    yield break;
+                }
+            }
+        }
+
+        // Reached on every path except a started auto-share, including when the flag was already
+        // set.
+        StateBase baseState = this._Parent.GotoState(Results_Ready_Base.Instance);
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Setup flow counterpart of the account settings EULA screen. It branches the same way but uses
+/// its own analytics category and SetupAccount states.
+/// </summary>
+public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<SetupAccount_ShowEndUserLicenceAgreement> {
+
+	protected override void OnYes () {
+		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
+		if (SubSystem<UserAccountMgr>.instance.isGuest) {
+			fsm.GotoState<SetupAccount_CreatingAccount>();
+		}
+		else {
+			fsm.GotoState<SetupAccount_AcceptEndUserLicenceAgreement>();
+		}
+	}
+	
+	protected override void OnNo () {
+		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
+		fsm.GotoState<SetupAccount_PromptDeclineEndUserLicenceAgreement>();
+	}
+}
+
+public class SetupAccount_ShowTermsOfService : Common_ShowTermsOfService<SetupAccount_ShowTermsOfService> {
+	
+	protected override void OnYes () { // accept
+		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Accept"));
+		// After accepting the terms, guests go on to the EULA check and other users go to the
+		// acceptance state.
+		if (SubSystem<UserAccountMgr>.instance.isGuest) {
+			fsm.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
+		}
+		else {
+			fsm.GotoState<SetupAccount_AcceptTermsOfService>();
+		}
+	}
+	
+	protected override void OnNo () {
+		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Decline"));
+		fsm.GotoState<SetupAccount_PromptDeclineTermsOfService>();
+	}
+}

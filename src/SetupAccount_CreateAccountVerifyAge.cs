@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class SetupAccount_CreateAccountVerifyAge : Common_VerifyAgeBase<SetupAccount_CreateAccountVerifyAge>
+{
+    StateBase previousState;
+
+    public SetupAccount_CreateAccountVerifyAge()
+    {
+    }
+
+    public override void EnterState(StateBase priorState)
+    {
+        previousState = Game.StateHolder.State;
+        base.EnterState(priorState);
+    }
+
+    /// <summary>
+    /// Underage players go to the failure screen. Others continue to the terms-of-service check.
+    /// </summary>
+    protected override void OnNotOldEnoughPressed(Btn button)
+    {
+        AudioMgr.Instance.SFX.Yes.Play();
+        Parent.GotoState<SetupAccount_CreateAccountVerifyAgeFailed>();
+    }
+
+    protected override void OnOldEnoughPressed(Btn button)
+    {
+        AudioMgr.Instance.SFX.Yes.Play();
+        
+        Parent.GotoState<SetupAccount_CheckTermsOfService>();
+    }
+}

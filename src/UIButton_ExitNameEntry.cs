@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIButton_ExitNameEntry : MonoBehaviour
+{
+	public void CallExit(){
+	}
+}

@@ -1,0 +1,55 @@
+/// <summary>
+/// This file is included as part of UserAccountMgr.
+/// </summary>
+public partial class UserAccountMgr
+{	
+	/// <summary>
+	/// This class provides an accept request for the EULA last received from the server.
+	/// </summary>
+	public class AcceptEndUserLicenceAgreementWebRequest : WebRequest
+	{
+		protected UserAccountMgr accountManager;
+		
+		public enum CheckEndUserLicenceAgreementReason
+		{
+			Aborted = 1,
+			NoConnection = 2,
+			NoServer = 3,
+			ServerClosed = 4,
+			ServerDatabase = 5,
+			ServerFormat = 6,
+			InvalidParameters = 7,
+			SessionInvalid = 8,
+			ClientUpdateRequired = 9,
+			
+			Unknown = 12,
+		}
+	
+		public override void Init(EnhancedMonoBehavior behavior)
+		{
+			base.Init(behavior);
+			accountManager = (UserAccountMgr)behavior;
+		}
+
+		protected override void SetupErrors()
+		{
+			base.SetupErrors();			
+		}
+
+		/// <summary>
+		/// Sends the acceptance of the current EULA id for the user.
+		/// </summary>
+		/// <param name='sendExtraInfo'>
+		/// Not used.
+		/// </param>
+		public void Execute(bool sendExtraInfo = false)
+		{
+			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "accept_eula" ) + 
+					 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
+					 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" ) +
+					 "&agreement_id=" + SubSystem<UserAccountMgr>.Instance.EulaId;
+			
+			Start( useX, string.Empty ); 
+		}
+	}
+}
