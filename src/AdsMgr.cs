@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Game;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Prime31;
 using UnionAssets.FLE;
 using UnityEngine;
 using UnityEngine.Advertisements;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using TwitterSNSLib;
 
 /// <summary>
 /// Has no fields and does no work; Start and Update are empty.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using TwitterSNSLib;
 
 public class ChartPlayedWebRequest : WebRequest
 {

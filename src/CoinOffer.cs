@@ -1,4 +1,3 @@
-using com.sytatro.belraren.core;
 
 public class CoinOffer
 {

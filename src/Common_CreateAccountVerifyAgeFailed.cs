@@ -1,4 +1,3 @@
-using P31RestKit;
 using UnityEngine;
 
 public abstract class Common_CreateAccountVerifyAgeFailed<T> : Common_ErrorBase<T> where T : Common_CreateAccountVerifyAgeFailed<T>

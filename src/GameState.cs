@@ -12,7 +12,7 @@ public class GameState : StateMachine
 			if (s_instance == null)
 			{
 				GameState state = null;
-				UnityEngine.Object[] tObjectArr = GameObject.FindSceneObjectsOfType(typeof(GameState));
+				UnityEngine.Object[] tObjectArr = GameObject.FindSceneObjectsOfType(typeof(GameObject));
 				GameObject[] objArray = tObjectArr as GameObject[];
 				if (objArray != null)
 				{

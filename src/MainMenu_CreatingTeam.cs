@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Runs one create-team request. Call Configure before entering, because EnterState sends the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Buys the configured coin offer from the app store and then validates the receipt with the

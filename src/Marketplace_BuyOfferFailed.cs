@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 public class Marketplace_BuyOfferFailed : Common_ErrorBase<Marketplace_BuyOfferFailed> 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Confirmation shown after a validated coin purchase. OK closes the store and cancel returns to

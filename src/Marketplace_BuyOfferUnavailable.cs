@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Error dialog with a fixed title and message. OK returns to the offer list instead of closing the

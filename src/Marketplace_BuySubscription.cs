@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Buys the current subscription offer through a server request. Guests are sent to login first.

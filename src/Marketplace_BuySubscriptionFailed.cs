@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Error dialog for a failed subscription purchase. OK returns to the offer list.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 public class Marketplace_BuySubscriptionSucceeded : Common_ConfirmDialogBase<Marketplace_BuySubscriptionSucceeded>
 {

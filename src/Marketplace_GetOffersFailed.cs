@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Shown when loading offers or starting billing fails. OK closes the whole store instead of going

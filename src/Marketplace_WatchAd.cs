@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using SmartLocalization;
 
 /// <summary>
 /// Routes the player to an ad, to log-in, or to the failure screen. Each failure sets a

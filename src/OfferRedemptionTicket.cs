@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Ixvilin;
 
 public class OfferRedemptionTicket
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 
 /// <summary>
 /// Outer Play state that runs a sub machine, starting at Validate, and polls it each update. It

@@ -1,5 +1,3 @@
-using TouchScript.Hit;
-using SmartLocalization;
 
 public class PlaySong_BuySongSucceeded : Common_ErrorBase<PlaySong_BuySongSucceeded>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 
 /// <summary>
 /// Downloads all content of the current song through LibraryMgr. Results arrive only through the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hub;
-using Lib;
 
 /// <summary>
 /// Shown after a successful login. OK is the only way out, and it leads to SetupAccount_Finished.

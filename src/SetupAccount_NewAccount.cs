@@ -1,6 +1,4 @@
 using UnityEngine;
-using Lib;
-using Hub;
 
 public class SetupAccount_NewAccount : Common_CreateAccountBase<SetupAccount_NewAccount>
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hub;
-using Lib;
 
 /// <summary>
 /// First screen of account setup. Each choice asks AccountSettings to open its dialog, then waits

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hub;
-using Lib;
 
 public class SetupAccount_RecoverPassword : CredentialsBase<SetupAccount_RecoverPassword>
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Lib;
-using Hub;
 
 public class SetupAccount_WaitForAccountSettings : State<SetupAccount_WaitForAccountSettings>
 {

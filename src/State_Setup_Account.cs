@@ -1,7 +1,4 @@
-using QuaraLin;
-using Prime31;
 using UnityEngine;
-using TouchScript.Hit;
 
 /// ****************************************
 /// States for the setup account state machine

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Text;
 using CodeStage.AntiCheat.ObscuredTypes;
-using TwitterSNSLib;
 
 public class SyncAwardsWebRequest : WebRequest
 {

@@ -1,0 +1,14 @@
+// Scene "GameState": the GameState machine with each state on a child object, the sub-machines wired
+// into their parents' fields, and the stand-alone machines.
+using UnityEngine;
+
+namespace Run
+{
+	public static partial class Scenes
+	{
+		static void BuildGameState()
+		{
+			Add<global::GameState>(Obj("GameState"));
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The kind of build a boot object is configured for.
+/// </summary>
+public enum ConfigPlatform
+{
+	Mobile,
+	Arcade
+}
