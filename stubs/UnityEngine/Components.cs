@@ -16,7 +16,4 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class AudioSource : Behaviour
-	{
-	}
 }

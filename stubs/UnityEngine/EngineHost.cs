@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public static class EngineHost
+	public static partial class EngineHost
 	{
 		class Life
 		{
