@@ -67,9 +67,9 @@ public class Chart : EnhancedMonoBehavior
         return Song.Difficulty.Easy;
       // Values above Wild are clamped and written back into the record. Without a record the
       // difficulty is Easy.
-      if (this.ChartLink.record.jrv > Song.Difficulty.Wild)
-        this.ChartLink.record.jrv = Song.Difficulty.Wild;
-      return this.ChartLink.record.jrv;
+      if (this.ChartLink.record.difficulty > Song.Difficulty.Wild)
+        this.ChartLink.record.difficulty = Song.Difficulty.Wild;
+      return this.ChartLink.record.difficulty;
     }
   }
 
@@ -79,7 +79,7 @@ public class Chart : EnhancedMonoBehavior
     {
       // Unlike the other counters, this one also requires the chart to be available.
       if (this.HasRecord && this.IsAvailable)
-        return this.ChartLink.record.jrw;
+        return this.ChartLink.record.ClearCount;
       return 0;
     }
   }
@@ -89,7 +89,7 @@ public class Chart : EnhancedMonoBehavior
     get
     {
       if (this.HasRecord)
-        return this.ChartLink.record.jrx;
+        return this.ChartLink.record.FullComboCount;
       return 0;
     }
   }
@@ -99,7 +99,7 @@ public class Chart : EnhancedMonoBehavior
     get
     {
       if (this.HasRecord)
-        return this.ChartLink.record.jry;
+        return this.ChartLink.record.FailCount;
       return 0;
     }
   }
@@ -109,7 +109,7 @@ public class Chart : EnhancedMonoBehavior
     get
     {
       if (this.HasRecord)
-        return this.ChartLink.record.jrz;
+        return this.ChartLink.record.RetryCount;
       return 0;
     }
   }
@@ -120,7 +120,7 @@ public class Chart : EnhancedMonoBehavior
     {
       if (!this.HasRecord)
         return 0;
-      return this.ChartLink.record.jsa;
+      return this.ChartLink.record.PlayTime;
     }
   }
 
@@ -307,7 +307,7 @@ public class Chart : EnhancedMonoBehavior
     {
       if (!this.HasRecord)
         return 0;
-      return this.ChartLink.record.jsd;
+      return this.ChartLink.record.CacheVersion;
     }
   }
 
@@ -317,7 +317,7 @@ public class Chart : EnhancedMonoBehavior
     {
       if (!this.HasRecord)
         return 0;
-      return this.ChartLink.record.jsd;
+      return this.ChartLink.record.CacheVersion;
     }
   }
 
@@ -339,7 +339,7 @@ public class Chart : EnhancedMonoBehavior
     {
       if (!this.HasRecord)
         return 0;
-      return this.ChartLink.record.jse;
+      return this.ChartLink.record.version;
     }
   }
 
@@ -349,7 +349,7 @@ public class Chart : EnhancedMonoBehavior
     {
       if (!this.HasRecord)
         return string.Empty;
-      return this.ChartLink.record.jsf;
+      return this.ChartLink.record.ExpectedChecksum;
     }
   }
 
@@ -359,7 +359,7 @@ public class Chart : EnhancedMonoBehavior
     {
       if (!this.HasRecord)
         return 0;
-      return this.ChartLink.record.jsg;
+      return this.ChartLink.record.MinClientVersion;
     }
   }
 
@@ -699,7 +699,7 @@ public class Chart : EnhancedMonoBehavior
         try
         {
           string input = File.ReadAllText(path);
-          SimpleXmlReader simpleXmlReader = new SimpleXmlReader(input);
+          DbXmlReader simpleXmlReader = new DbXmlReader(input);
           simpleXmlReader.Read(false);
           string tagName = simpleXmlReader.tagName;
           this.chartData = new ChartData(simpleXmlReader);
@@ -752,9 +752,9 @@ public class Chart : EnhancedMonoBehavior
   {
     get
     {
-      // jrt must be set. When jru is also set, a valid subscription is required.
-      if (this.HasRecord && this.ChartLink.record.jrt)
-        return !this.ChartLink.record.jru || SubSystem<UserAccountMgr>.Instance.IsSubscriptionValid;
+      // Available must be set. When SubscriptionRequired is also set, a valid subscription is required.
+      if (this.HasRecord && this.ChartLink.record.Available)
+        return !this.ChartLink.record.SubscriptionRequired || SubSystem<UserAccountMgr>.Instance.IsSubscriptionValid;
       return false;
     }
   }

@@ -25,7 +25,7 @@ public class NodeData
     }
 
     //parse from xml
-    public NodeData(SimpleXmlReader reader)
+    public NodeData(DbXmlReader reader)
 	{
 		while (reader.Read("Node"))
 		{
@@ -106,7 +106,7 @@ public class PathData
     public float Delay;
     public List<NodeData> Nodes = new List<NodeData>();
 
-    public PathData(SimpleXmlReader reader)
+    public PathData(DbXmlReader reader)
 	{
 		while (reader.Read("Path"))
 		{
@@ -145,7 +145,7 @@ public class NoteData
 	/// Handles one tag per call; subclasses call it from their own element loop and then check
 	/// their own tags.
 	/// </summary>
-	protected void ReadXml(SimpleXmlReader reader)
+	protected void ReadXml(DbXmlReader reader)
 	{
         if (reader.tagName == "Beat" && reader.isOpeningTag)
         {
@@ -251,7 +251,7 @@ public class NoteDataComparer : IComparer<NoteData>
 
 public class TapNoteData : NoteData
 {
-    public TapNoteData(SimpleXmlReader reader)
+    public TapNoteData(DbXmlReader reader)
     {
 		while (reader.Read("TapNote"))
 		{
@@ -269,7 +269,7 @@ public class HoldNoteData : NoteData
     public float BeatDuration;
     public Note.EQuantization SampleQuant = Note.EQuantization.OtherNote;
 
-    public HoldNoteData(SimpleXmlReader reader)
+    public HoldNoteData(DbXmlReader reader)
     {
 		while (reader.Read("HoldNote"))
 		{
@@ -344,7 +344,7 @@ public class MultiTapNoteData : NoteData
 {
     public List<TapData> Taps = new List<TapData>();
 
-    public MultiTapNoteData(SimpleXmlReader reader)
+    public MultiTapNoteData(DbXmlReader reader)
     {
         while (reader.Read("MultiTapNote"))
         {
@@ -423,7 +423,7 @@ public class BPMChangeData : EventData
 {
     public float BPM;
 
-    public BPMChangeData(SimpleXmlReader reader)
+    public BPMChangeData(DbXmlReader reader)
     {
         while (reader.Read("BeatMarker"))
         {
@@ -446,7 +446,7 @@ public class FreezeEventData : EventData
 {
     public float BeatDuration;
 
-    public FreezeEventData(SimpleXmlReader reader)
+    public FreezeEventData(DbXmlReader reader)
     {
         while (reader.Read("FreezeMarker"))
         {
@@ -464,7 +464,7 @@ public class QuantizationOffsetData : EventData
 {
     public float Offset;
 
-    public QuantizationOffsetData(SimpleXmlReader reader)
+    public QuantizationOffsetData(DbXmlReader reader)
     {
         while (reader.Read("ColorOffset"))
         {
@@ -485,7 +485,7 @@ public class TickRateData : EventData
 {
     public float Rate = 1;
 
-    public TickRateData(SimpleXmlReader reader)
+    public TickRateData(DbXmlReader reader)
     {
         while (reader.Read("ComboTickGlobalRate"))
         {
@@ -506,7 +506,7 @@ public class BackgroundEffectData : EventData
     /// </summary>
     public string Name = "random";
 
-    public BackgroundEffectData(SimpleXmlReader reader)
+    public BackgroundEffectData(DbXmlReader reader)
     {
         // A null reader leaves the defaults so a subclass can parse its own element instead.
         if (reader == null)
@@ -534,7 +534,7 @@ public class UserLabelData : BackgroundEffectData
     /// base(null) skips the BackgroundEffect parsing. Name is reset so a label without Text is
     /// empty rather than "random".
     /// </summary>
-    public UserLabelData(SimpleXmlReader reader) : base(null)
+    public UserLabelData(DbXmlReader reader) : base(null)
     {
         Name = string.Empty;
         while (reader.Read("UserLabel"))
@@ -558,7 +558,7 @@ public class ChartData
     public List<NoteData> Notes = new List<NoteData>();
     public List<EventData> Events = new List<EventData>();
 
-    public ChartData(SimpleXmlReader reader)
+    public ChartData(DbXmlReader reader)
     {
         while (reader.Read("NoteChart"))
         {

@@ -10,8 +10,8 @@ public class DbTeam : DbRecord<DbTeam>
     {
         // Entries are registered with name first, then the creator id, which is not their
         // declaration order.
-        AddEntry(name);
-        AddEntry(createdByUserId);
+        AddValue(name);
+        AddValue(createdByUserId);
     }
 
     public string Name

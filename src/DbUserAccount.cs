@@ -206,8 +206,7 @@ public class DbUserAccount : DbRecord<DbUserAccount>
 	}
 
 	/// <summary>
-	/// Copies every column except UnlockFlags, which keeps this record's own value. Friend links
-	/// are cloned in the middle of the sequence, right after Level.
+	/// Copies every column. Friend links are cloned in the middle of the sequence, right after Level.
 	/// </summary>
 	public override void Update(DbUserAccount src)
 	{
@@ -226,5 +225,6 @@ public class DbUserAccount : DbRecord<DbUserAccount>
 		TwitterAutoFriendColumn.value = src.TwitterAutoFriendColumn.value;
 		TwitterAutoShareColumn.value = src.TwitterAutoShareColumn.value;
 		RichPresencePrivacyColumn.value = src.RichPresencePrivacyColumn.value;
+		UnlockFlags = src.UnlockFlags;
 	}
 }
