@@ -1,5 +1,5 @@
-// The start: registers the scenes, creates the boot object, and steps the engine's frames. The tests
-// start the program through this class too.
+// The start: starts the game-server stand-in (unless offline), registers the scenes, creates the boot
+// object, and steps the engine's frames. The tests start the program through this class too.
 using System;
 using UnityEngine;
 
@@ -8,13 +8,22 @@ namespace Run
 	public static class Host
 	{
 		public static Main Main { get; private set; }
+		/// <summary>The game-server stand-in of this start (null when offline).</summary>
+		public static GameServer.Server Server { get; private set; }
+		/// <summary>"127.0.0.1:PORT" of the game-server stand-in, for ConnectionMgr's `host` (null when offline).</summary>
+		public static string ServerHost { get { return Server?.Host; } }
 
-		/// <summary>Starts the program with its data folder (null keeps the current one).</summary>
+		/// <summary>Starts the program with its data folder (null keeps the current one); offline starts no server.</summary>
 		public static void Start(string dataPath = null, bool offline = false)
 		{
 			if (dataPath != null)
 			{
 				Application.persistentDataPath = dataPath;
+			}
+			if (!offline)
+			{
+				Server = GameServer.Server.Start();
+				EngineHost.TrustedCertificate = Server.Certificate;
 			}
 			Scenes.Register();
 			Main = Scenes.Boot();
@@ -25,6 +34,9 @@ namespace Run
 		{
 			EngineHost.Shutdown();
 			Main = null;
+			Server?.Stop();
+			Server = null;
+			EngineHost.TrustedCertificate = null;
 		}
 	}
 }
