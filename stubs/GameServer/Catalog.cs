@@ -163,19 +163,11 @@ namespace GameServer
 			const int frequency = 44100;
 			float preview = Math.Min(s.Length, 15f);
 			s.HeaderBundle = EngineHost.PackAssetBundle(
-				Signature(),
 				new Texture2D(256, 256) { name = "cover" },
 				AudioClip.Create(s.FileName + "-Preview", (int)(preview * frequency), 2, frequency, false, false));
 			s.SourceBundle = EngineHost.PackAssetBundle(
-				Signature(),
 				AudioClip.Create(s.FileName, (int)(s.Length * frequency), 2, frequency, false, false));
 			return s;
-		}
-
-		/// <summary>The first asset of every bundle: the signature the client looks for in a bundle's first bytes.</summary>
-		static TextAsset Signature()
-		{
-			return new TextAsset { name = "UnityWeb 3.x.x" };
 		}
 
 		static string Attr(XElement e, string name)

@@ -1,6 +1,6 @@
-// Stand-in for the Unity 4 engine: AssetBundle in the stand-in's own bundle format, a JSON list of
-// assets (a blank texture of a size, a silent clip of a length), which the game-server stand-in writes
-// with EngineHost.PackAssetBundle. Also Resources: text assets read from the Resources folder shipped
+// Stand-in for the Unity 4 engine: AssetBundle in the stand-in's own bundle format, the web bundle
+// header ("UnityWeb", "3.x.x") followed by a JSON list of assets (a blank texture of a size, a silent
+// clip of a length), which the game-server stand-in writes with EngineHost.PackAssetBundle. Also Resources: text assets read from the Resources folder shipped
 // beside the program.
 using System;
 using System.Collections.Generic;
@@ -23,13 +23,19 @@ namespace UnityEngine
 			public int frequency { get; set; }
 		}
 
+		static readonly byte[] s_Header = Encoding.ASCII.GetBytes("UnityWeb\03.x.x\0");
+
 		List<Entry> m_Entries;
 
 		internal static AssetBundle Read(byte[] data)
 		{
+			if (data == null || data.Length < s_Header.Length || !data.AsSpan(0, s_Header.Length).SequenceEqual(s_Header))
+			{
+				return null;
+			}
 			try
 			{
-				List<Entry> entries = JsonSerializer.Deserialize<List<Entry>>(data);
+				List<Entry> entries = JsonSerializer.Deserialize<List<Entry>>(data.AsSpan(s_Header.Length));
 				return entries == null ? null : new AssetBundle { m_Entries = entries };
 			}
 			catch (JsonException)
@@ -56,7 +62,7 @@ namespace UnityEngine
 				}
 				entries.Add(e);
 			}
-			return JsonSerializer.SerializeToUtf8Bytes(entries);
+			return s_Header.Concat(JsonSerializer.SerializeToUtf8Bytes(entries)).ToArray();
 		}
 
 		public Object mainAsset { get { return m_Entries.Count > 0 ? Make(m_Entries[0]) : null; } }
