@@ -1,8 +1,9 @@
 // Stand-in for the Android Native plug-in's singleton base: Instance finds the component in the
-// scenes, or makes an object that holds it.
+// scenes, or makes an object that holds it. As in the plug-in, it is an event dispatcher.
+using UnionAssets.FLE;
 using UnityEngine;
 
-public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
+public abstract class SA_Singleton<T> : EventDispatcher where T : MonoBehaviour
 {
 	static T s_Instance;
 
