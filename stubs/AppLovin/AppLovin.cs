@@ -21,6 +21,16 @@ public class AppLovin
 
 	public static AppLovin DefaultPlugin { get; } = new AppLovin();
 
+	static AppLovin()
+	{
+		EngineHost.ApplicationEnded += () =>
+		{
+			s_Listener = null;
+			s_InterstitialLoaded = false;
+			s_RewardedLoaded = false;
+		};
+	}
+
 	public AppLovinTargetingData targetingData { get; } = new AppLovinTargetingData();
 
 	public static void InitializeSdk()

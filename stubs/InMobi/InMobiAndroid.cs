@@ -53,6 +53,25 @@ public static class InMobiAndroidManager
 	public static event Action onDismissBannerScreenEvent;
 	public static event Action onShowBannerScreenEvent;
 
+	static InMobiAndroidManager()
+	{
+		EngineHost.ApplicationEnded += () =>
+		{
+			onShowInterstitialScreenEvent = null;
+			onDismissInterstitialScreenEvent = null;
+			onInterstitialFailedEvent = null;
+			onInterstitialLoadedEvent = null;
+			onInterstitialInteractionEvent = null;
+			onIncentCompletedEvent = null;
+			onLeaveApplicationEvent = null;
+			onBannerInteractionEvent = null;
+			onBannerRequestFailedEvent = null;
+			onBannerRequestSucceededEvent = null;
+			onDismissBannerScreenEvent = null;
+			onShowBannerScreenEvent = null;
+		};
+	}
+
 	internal static void InterstitialLoaded() { onInterstitialLoadedEvent?.Invoke(); }
 	internal static void InterstitialShown() { onShowInterstitialScreenEvent?.Invoke(); }
 	internal static void IncentCompleted() { onIncentCompletedEvent?.Invoke(new Dictionary<string, object>()); }

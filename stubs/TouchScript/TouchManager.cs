@@ -50,7 +50,17 @@ namespace TouchScript
 		static TouchPoint s_Touch;
 		static Gesture s_Target;
 
-		public static TouchManager Instance { get; } = new TouchManager();
+		public static TouchManager Instance { get; private set; } = new TouchManager();
+
+		static TouchManager()
+		{
+			EngineHost.ApplicationEnded += () =>
+			{
+				Instance = new TouchManager();
+				s_Touch = null;
+				s_Target = null;
+			};
+		}
 
 		public event EventHandler<TouchEventArgs> TouchesBegan;
 		public event EventHandler<TouchEventArgs> TouchesMoved;

@@ -53,6 +53,20 @@ public static class Unibiller
 
 	public static bool Initialised { get; private set; }
 
+	static Unibiller()
+	{
+		EngineHost.ApplicationEnded += () =>
+		{
+			onBillerReady = null;
+			onPurchaseComplete = null;
+			onPurchaseCancelled = null;
+			onPurchaseFailed = null;
+			Initialised = false;
+			s_PaidReceipt = null;
+			s_Items.Clear();
+		};
+	}
+
 	public static void Initialise(IList<PurchasableItem> runtimeProducts = null)
 	{
 		EngineHost.Later(0f, () =>

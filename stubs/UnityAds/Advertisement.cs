@@ -29,6 +29,15 @@ namespace UnityEngine.Advertisements
 		public static bool allowPrecache { get; set; }
 		public static bool isShowing { get; private set; }
 
+		static Advertisement()
+		{
+			EngineHost.ApplicationEnded += () =>
+			{
+				s_Ready = false;
+				isShowing = false;
+			};
+		}
+
 		public static void Initialize(string appId, bool testMode)
 		{
 			isShowing = false;

@@ -216,6 +216,7 @@ namespace UnityEngine
 			LoadedScenes.Clear();
 			s_LastFrame = 0;
 			Application.isPlaying = false;
+			ApplicationEnded?.Invoke();
 		}
 
 		static List<Component> Live()

@@ -1,5 +1,6 @@
-// The engine stand-in's own controls (Unity has no such class): callbacks that a device's native
-// services (ads, the app store) send back to the game on a later frame, for the plug-in stand-ins.
+// The engine stand-in's own controls (Unity has no such class), for the plug-in stand-ins: callbacks
+// that a device's native services (ads, the app store) send back to the game on a later frame, and
+// the end of the application, after which the plug-ins start afresh as in a new process.
 using System;
 using System.Collections;
 
@@ -12,6 +13,9 @@ namespace UnityEngine
 		}
 
 		static LaterRunner s_Later;
+
+		/// <summary>Raised when Shutdown has ended the application; the plug-in stand-ins forget their state.</summary>
+		internal static event Action ApplicationEnded;
 
 		/// <summary>Runs the action after the delay in seconds, or on the next frame for 0, as a native callback.</summary>
 		internal static void Later(float seconds, Action action)
