@@ -958,7 +958,7 @@ public class Note : MonoBehaviour
             // Mesh data is rewritten only when visible. At alpha 0 the renderer is disabled below.
             if (!Mathf.Approximately(FadeAlpha, 0))
             {
-                testColSigh.Set(_cachedColor.BaseColor.r, _cachedColor.BaseColor.g, _cachedColor.BaseColor.b, FadeAlpha);
+                testColSigh = new Color(_cachedColor.BaseColor.r, _cachedColor.BaseColor.g, _cachedColor.BaseColor.b, FadeAlpha);
                 testPulsp.Set(_cachedColor.HueColor.r, _cachedColor.HueColor.g, _cachedColor.HueColor.b);
                 testTella.Set(_cachedColor.HotColor.r, _cachedColor.HotColor.g, _cachedColor.HotColor.b, 0.0f);
 

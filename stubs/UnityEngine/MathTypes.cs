@@ -136,8 +136,6 @@ namespace UnityEngine
 		public static Color cyan { get { return new Color(0, 1, 1, 1); } }
 		public static Color magenta { get { return new Color(1, 0, 1, 1); } }
 
-		public void Set(float newR, float newG, float newB, float newA) { r = newR; g = newG; b = newB; a = newA; }
-
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
