@@ -47,8 +47,9 @@ public class UICamera : MonoBehaviour
 	public static bool IsPressed(GameObject go) { return s_Pressed != null && s_Pressed == go; }
 
 	/// <summary>
-	/// Taps the object as a finger on its collider would: nothing happens when the object is inactive
-	/// or its collider is disabled; otherwise it gets OnPress(true), OnPress(false) and OnClick.
+	/// Taps the object as a finger on its collider would: nothing happens when the object is inactive,
+	/// its collider is disabled or its button is not enabled; otherwise it gets OnPress(true),
+	/// OnPress(false) and OnClick.
 	/// Returns whether the tap reached the object.
 	/// </summary>
 	public static bool Click(GameObject go)
@@ -58,7 +59,8 @@ public class UICamera : MonoBehaviour
 			return false;
 		}
 		Collider col = go.collider;
-		if (col != null && !col.enabled)
+		UIButton button = go.GetComponent<UIButton>();
+		if ((col != null && !col.enabled) || (button != null && !button.isEnabled))
 		{
 			return false;
 		}
