@@ -1,5 +1,7 @@
-// The typed commands of the start, one a line (see README.md).
+// The typed commands of the start, one a line (see README.md): show, press, type, slide, select, wait,
+// until, quit. A widget is named by its field name in a current state (or, for press, by its label).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -19,11 +21,14 @@ namespace Run
 
 		public void Run(string line)
 		{
-			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0 || words[0].StartsWith("#"))
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
 			{
 				return;
 			}
+			string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			string rest = words.Length > 1 ? words[1].Trim() : "";
+			string[] args = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			try
 			{
 				switch (words[0])
@@ -32,16 +37,28 @@ namespace Run
 						Quit = true;
 						break;
 					case "wait":
-						EngineHost.RunFor(Number(words[1]));
+						EngineHost.RunFor(Number(args[0]));
 						break;
 					case "until":
-						if (!EngineHost.RunUntil(() => Current().Any(s => s.GetStateName() == words[1]), Number(words[2])))
+						if (!EngineHost.RunUntil(() => Current().Any(s => s.GetStateName() == args[0]), Number(args[1])))
 						{
-							Console.WriteLine("timed out waiting for " + words[1]);
+							Console.WriteLine("timed out waiting for " + args[0]);
 						}
 						break;
 					case "show":
-						Show();
+						m_Display.Show();
+						break;
+					case "press":
+						Press(rest);
+						break;
+					case "type":
+						Type(args[0], args.Length > 1 ? args[1] : "");
+						break;
+					case "slide":
+						Find<SliderWidget>(args[0], s => s.Label)?.Slide(Number(args[1]));
+						break;
+					case "select":
+						Select(args[0], int.Parse(args[1], CultureInfo.InvariantCulture));
 						break;
 					default:
 						Console.WriteLine("unknown command: " + words[0]);
@@ -65,13 +82,63 @@ namespace Run
 			return UnityEngine.Object.FindObjectsOfType<StateMachine>().Select(m => m.GetCurrentState()).Where(s => s != null).ToArray();
 		}
 
-		void Show()
+		/// <summary>The widgets of the current states, as (field name, widget).</summary>
+		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets()
 		{
-			foreach (StateMachine machine in UnityEngine.Object.FindObjectsOfType<StateMachine>())
+			return Current().SelectMany(Display.Widgets);
+		}
+
+		/// <summary>A widget of a current state by field name, or else by the text of its label.</summary>
+		static T Find<T>(string name, Func<T, Label2> label) where T : class
+		{
+			List<KeyValuePair<string, T>> widgets = CurrentWidgets().Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
+			T found = widgets.FirstOrDefault(w => string.Equals(w.Key, name, StringComparison.OrdinalIgnoreCase)).Value
+				?? widgets.FirstOrDefault(w => string.Equals(Display.Text(label(w.Value))?.Trim(), name, StringComparison.OrdinalIgnoreCase)).Value;
+			if (found == null)
 			{
-				StateBase state = machine.GetCurrentState();
-				Console.WriteLine(machine.name + ": " + (state != null ? state.GetStateName() : "-"));
+				Console.WriteLine("no " + typeof(T).Name + " named " + name + " on screen");
 			}
+			return found;
+		}
+
+		static void Press(string name)
+		{
+			Btn button = Find<Btn>(name, b => b.Label);
+			if (button == null)
+			{
+				return;
+			}
+			if (!button.Enabled || button.Hidden)
+			{
+				Console.WriteLine(name + " is " + (button.Hidden ? "hidden" : "disabled"));
+				return;
+			}
+			button.Press();
+		}
+
+		static void Type(string name, string text)
+		{
+			InptFld field = Find<InptFld>(name, f => f.Button.Label);
+			if (field != null)
+			{
+				field.Button.Press();
+				field.Enter(text);
+			}
+		}
+
+		static void Select(string name, int index)
+		{
+			ItemList list = Find<ItemList>(name, l => null);
+			if (list == null)
+			{
+				return;
+			}
+			if (index < 0 || index >= list.Count)
+			{
+				Console.WriteLine(name + " has no item " + index);
+				return;
+			}
+			list.Select(index);
 		}
 	}
 }

@@ -69,7 +69,7 @@ public class AccountSettings_Guest : Common_Back<AccountSettings_Guest>
 	// Protected
 	//------------------------------------------------------------------------
 
-	protected override string OnGetBtnNoText()
+	protected override string GetBackButtonText()
 	{
 		return	Localize.GetText( "NO_BTN" );
 	}

@@ -57,7 +57,7 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
     /// Back goes to the target recorded on entry. Only Options or account setup are kept; any other
     /// entry path returns to Inactive.
     /// </summary>
-    protected override void OnBackRequested ()
+    protected override void OnBackPressed ()
     {
         // Return to the prior state
         _sm.GotoState(this.priorState);

@@ -6,22 +6,22 @@ using UnityEngine;
 public class AccountSettings_LoginSucceeded : State<AccountSettings_LoginSucceeded>
 {
     // Public Member Fields
-    public Lbl LblTitle;
-    public Lbl LblMessage;
+    public Label2 LblTitle;
+    public Label2 LblMessage;
     public Btn BtnOK;
     
     // Private Member Fields
-    private static Lbl.GetText __FN_GetTitle = delegate ()
+    private static Label2.GetText __FN_GetTitle = delegate ()
     {
         // These static delegates are shared by all instances; each key is resolved through
         // Localize when its delegate is called.
         return Localize.GetText("ACCOUNT_LOGIN_SUCCEEDED_TITLE");
     };
-    private static Lbl.GetText __FN_GetMessage = delegate ()
+    private static Label2.GetText __FN_GetMessage = delegate ()
     {
         return Localize.GetText("ACCOUNT_LOGIN_SUCCEEDED_MSG");
     };
-    private static Lbl.GetText __FN_GetOK = delegate ()
+    private static Label2.GetText __FN_GetOK = delegate ()
     {
         return Localize.GetText("OK_BTN");
     };
@@ -34,10 +34,10 @@ public class AccountSettings_LoginSucceeded : State<AccountSettings_LoginSucceed
         base.Init(sm);
 
         // Initialize with safety values
-        this.LblTitle = new Lbl(__FN_GetTitle);
-        this.LblMessage = new Lbl(__FN_GetMessage);
+        this.LblTitle = new Label2(__FN_GetTitle);
+        this.LblMessage = new Label2(__FN_GetMessage);
         // The Btn argument is ignored and the press just calls OnOk.
-        this.BtnOK = new Btn(new Lbl(__FN_GetOK), (b) => { OnOk(); });
+        this.BtnOK = new Btn(new Label2(__FN_GetOK), (b) => { OnOk(); });
 
         // Register mash button to prevent accidental double-clicks 
         MashButtonRegistry.RegisterMashButton(this.BtnOK, 0.0f, 5.0f, 0.5f, 2.0f);

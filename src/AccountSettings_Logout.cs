@@ -4,20 +4,20 @@
 public class AccountSettings_Logout : Common_Back<AccountSettings_Logout>
 {
     // Public Member Fields
-    public Lbl LblTitle;
-    public Lbl LblMessage;
+    public Label2 LblTitle;
+    public Label2 LblMessage;
     public Btn BtnYes;
     
     // Private Member Fields
-    private static Lbl.GetText __FN_GetTitle = delegate ()
+    private static Label2.GetText __FN_GetTitle = delegate ()
     {
         return Localize.GetText("LOGOUT_TITLE");
     };
-    private static Lbl.GetText __FN_GetMessage = delegate ()
+    private static Label2.GetText __FN_GetMessage = delegate ()
     {
         return Localize.GetText("LOGOUT_MSG");
     };
-    private static Lbl.GetText __FN_GetYes = delegate ()
+    private static Label2.GetText __FN_GetYes = delegate ()
     {
         return Localize.GetText("YES_BTN");
     };
@@ -48,9 +48,9 @@ public class AccountSettings_Logout : Common_Back<AccountSettings_Logout>
         base.Init(sm);
 
         // Initialize with safety values
-        this.LblTitle = new Lbl(__FN_GetTitle);
-        this.LblMessage = new Lbl(__FN_GetMessage);
-        this.BtnYes = new Btn(new Lbl(__FN_GetYes), (b) => { ChooseOK(); });
+        this.LblTitle = new Label2(__FN_GetTitle);
+        this.LblMessage = new Label2(__FN_GetMessage);
+        this.BtnYes = new Btn(new Label2(__FN_GetYes), (b) => { ChooseOK(); });
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class AccountSettings_Logout : Common_Back<AccountSettings_Logout>
     /// Back is the "No" answer. It plays the same sound and goes to the same place as ChooseOK, but
     /// does not log out.
     /// </summary>
-    protected override void OnBackRequested()
+    protected override void OnBackPressed()
     {
         SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 

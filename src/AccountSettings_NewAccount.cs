@@ -25,7 +25,7 @@ public class AccountSettings_NewAccount : Common_CreateAccountBase<AccountSettin
     /// <summary>
     /// Back is logged to analytics before returning to the state recorded on entry.
     /// </summary>
-    protected override void OnBackRequested ()
+    protected override void OnBackPressed ()
     {
         SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_NewAccount").SetEventAction("Back"));
         _sm.GotoState(this.priorState);

@@ -6,31 +6,31 @@ using UnityEngine;
 public class AccountSettings_Options : State<AccountSettings_Options>
 {
     // Public Member Fields
-    public Lbl LblTitle;
-    public Lbl LblMessage;
+    public Label2 LblTitle;
+    public Label2 LblMessage;
     public Btn BtnNewAccount;
     public Btn BtnExistingAccount;
     public Btn BtnPlayAsGuest;
 
 
     // Private Member Fields
-    private static Lbl.GetText __FN_GetTitle = delegate ()
+    private static Label2.GetText __FN_GetTitle = delegate ()
     {
         return Localize.GetText("SETUP_ACCOUNT_OPTIONS_TITLE");
     };
-    private static Lbl.GetText __FN_GetMessage = delegate ()
+    private static Label2.GetText __FN_GetMessage = delegate ()
     {
         return Localize.GetText("SETUP_ACCOUNT_OPTIONS_MSG");
     };
-    private static Lbl.GetText __FN_GetNewAccount = delegate ()
+    private static Label2.GetText __FN_GetNewAccount = delegate ()
     {
         return Localize.GetText("NEW_ACCOUNT_BTN");
     };
-    private static Lbl.GetText __FN_GetExistingAccount = delegate ()
+    private static Label2.GetText __FN_GetExistingAccount = delegate ()
     {
         return Localize.GetText("EXISTING_ACCOUNT_BTN");
     };
-    private static Lbl.GetText __FN_GetPlayAsGuest = delegate ()
+    private static Label2.GetText __FN_GetPlayAsGuest = delegate ()
     {
         return Localize.GetText("PLAY_AS_GUEST_BTN");
     };
@@ -55,11 +55,11 @@ public class AccountSettings_Options : State<AccountSettings_Options>
     public override void EnterState (StateBase priorState)
     {
         // Initialize the UI
-        this.LblTitle = new Lbl(__FN_GetTitle);
-        this.LblMessage = new Lbl(__FN_GetMessage);
-        this.BtnNewAccount = new Btn(new Lbl(__FN_GetNewAccount), OnNewAccount);
-        this.BtnExistingAccount = new Btn(new Lbl(__FN_GetExistingAccount), OnExistingAccount);
-        this.BtnPlayAsGuest = new Btn(new Lbl(__FN_GetPlayAsGuest), OnPlayAsGuest);
+        this.LblTitle = new Label2(__FN_GetTitle);
+        this.LblMessage = new Label2(__FN_GetMessage);
+        this.BtnNewAccount = new Btn(new Label2(__FN_GetNewAccount), OnNewAccount);
+        this.BtnExistingAccount = new Btn(new Label2(__FN_GetExistingAccount), OnExistingAccount);
+        this.BtnPlayAsGuest = new Btn(new Label2(__FN_GetPlayAsGuest), OnPlayAsGuest);
 
         base.EnterState(priorState);
     }

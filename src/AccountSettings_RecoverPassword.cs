@@ -6,40 +6,40 @@ using UnityEngine;
 public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_RecoverPassword>
 {
     // Public Member Fields
-    public Lbl LblTitle;
-    public Lbl LblSubTitle;
-    public Lbl LblMessage;
-    public Lbl LblEmailAddress;
+    public Label2 LblTitle;
+    public Label2 LblSubTitle;
+    public Label2 LblMessage;
+    public Label2 LblEmailAddress;
     public Btn BtnRecover;
     public InptFld InptEmailAddress;
     
     // Private Member Fields
-    private static Lbl.GetText __FN_GetTitle = delegate ()
+    private static Label2.GetText __FN_GetTitle = delegate ()
     {
         return Localize.GetText("ACCOUNT_RECOVER_TITLE");
     };
 
-    private static Lbl.GetText __FN_GetSubTitle = delegate ()
+    private static Label2.GetText __FN_GetSubTitle = delegate ()
     {
         return Localize.GetText("ACCOUNT_RECOVER_SUBTITLE");
     };
 
-    private static Lbl.GetText __FN_GetMessage = delegate ()
+    private static Label2.GetText __FN_GetMessage = delegate ()
     {
         return Localize.GetText("ACCOUNT_RECOVER_MSG");
     };
 
-    private static Lbl.GetText __FN_GetEmailAddress = delegate ()
+    private static Label2.GetText __FN_GetEmailAddress = delegate ()
     {
         return Localize.GetText("EMAIL_ADDRESS_LBL");
     };
 
-    private static Lbl.GetText __FN_GetRecover = delegate ()
+    private static Label2.GetText __FN_GetRecover = delegate ()
     {
         return Localize.GetText("RECOVER_BTN");
     };
 
-    private static Lbl.GetText __FN_GetEmailAddressText = delegate ()
+    private static Label2.GetText __FN_GetEmailAddressText = delegate ()
     {
         return Localize.GetText("EMAIL_ADDRESS_LBL");
     };
@@ -52,17 +52,17 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
         base.Init(sm);
 
         // These labels are built once in Init, not on each entry.
-        this.LblTitle = new Lbl(__FN_GetTitle);
-        this.LblSubTitle = new Lbl(__FN_GetSubTitle);
-        this.LblMessage = new Lbl(__FN_GetMessage);
-        this.LblEmailAddress = new Lbl(__FN_GetEmailAddress);
-        this.BtnRecover = new Btn(new Lbl(__FN_GetRecover), (b) =>
+        this.LblTitle = new Label2(__FN_GetTitle);
+        this.LblSubTitle = new Label2(__FN_GetSubTitle);
+        this.LblMessage = new Label2(__FN_GetMessage);
+        this.LblEmailAddress = new Label2(__FN_GetEmailAddress);
+        this.BtnRecover = new Btn(new Label2(__FN_GetRecover), (b) =>
             {
                 ChooseRecoverPassword();
             });
         // The field reads and writes this.Email, and its max length is read from EmailMaxLength.
         // Its label button does nothing when pressed.
-        this.InptEmailAddress = new InptFld(new Btn(new Lbl(__FN_GetEmailAddressText), (b) => { }),
+        this.InptEmailAddress = new InptFld(new Btn(new Label2(__FN_GetEmailAddressText), (b) => { }),
                 new InptFld.FieldValue(() =>
                 {
                     return this.Email;
@@ -154,7 +154,7 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
     /// <summary>
     /// Back always returns to Login, whatever state led here.
     /// </summary>
-    protected override void OnBackRequested()
+    protected override void OnBackPressed()
     {
         // Transition to login state
         _sm.GotoState(AccountSettings_Login.self);

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class AccountSettings_SelectFlag : State<AccountSettings_SelectFlag>
 {
-	public Lbl LblTitle;
-	public Lbl LblSubtitle;
+	public Label2 LblTitle;
+	public Label2 LblSubtitle;
 	public Btn BtnOK;
 
 	Country.Code newCountryCode;
@@ -24,10 +24,10 @@ public class AccountSettings_SelectFlag : State<AccountSettings_SelectFlag>
 	public override void Init (StateMachine sm)
 	{
 		base.Init (sm);
-		LblTitle = new Lbl(() => Localize.GetText("SELECT_FLAG_TITLE"));
-		LblSubtitle = new Lbl(() => Localize.GetText("SELECT_FLAG_SUBTITLE"));
+		LblTitle = new Label2(() => Localize.GetText("SELECT_FLAG_TITLE"));
+		LblSubtitle = new Label2(() => Localize.GetText("SELECT_FLAG_SUBTITLE"));
 
-		BtnOK = new Btn(new Lbl (() => Localize.GetText("OK_BTN")), (b) => 
+		BtnOK = new Btn(new Label2 (() => Localize.GetText("OK_BTN")), (b) => 
 		{
 			if(newCountryCode != SubSystem<UserAccountMgr>.Instance.CountryCode)
 			{

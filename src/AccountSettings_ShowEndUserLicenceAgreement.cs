@@ -8,7 +8,7 @@ public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLic
 {
 	protected override void OnAccept()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowEndUserLicenceAgreement).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowEndUserLicenceAgreement).Name)
                                                                           .SetEventAction("Accept"));
 
         // Signed-in users go straight on to account creation, while everyone else passes through
@@ -25,7 +25,7 @@ public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLic
 
 	protected override void OnDecline()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowEndUserLicenceAgreement).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowEndUserLicenceAgreement).Name)
                                                                           .SetEventAction("Decline"));
 
 		// A decline never changes account state here; it only routes to the decline prompt.

@@ -13,7 +13,7 @@ public class AccountSettings_ShowGuestEndUserLicenceAgreement : Common_ShowEndUs
 
 	protected override void OnAccept()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestEndUserLicenceAgreement).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestEndUserLicenceAgreement).Name)
                                                                           .SetEventAction("Accept"));
 
 		// Stores the version that was shown, not a flag, so a later version bump can be detected
@@ -26,7 +26,7 @@ public class AccountSettings_ShowGuestEndUserLicenceAgreement : Common_ShowEndUs
 
 	protected override void OnDecline()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestEndUserLicenceAgreement).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestEndUserLicenceAgreement).Name)
                                                                           .SetEventAction("Decline"));
 
 		// The accepted version is left untouched on decline.

@@ -12,7 +12,7 @@ public class AccountSettings_ShowGuestTermsOfService : Common_ShowTermsOfService
 
 	protected override void OnAccept()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestTermsOfService).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestTermsOfService).Name)
                                                                           .SetEventAction("Accept"));
 
 		// Record the version before moving on, so the agreement check that follows sees the terms
@@ -25,7 +25,7 @@ public class AccountSettings_ShowGuestTermsOfService : Common_ShowTermsOfService
 
 	protected override void OnDecline()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestTermsOfService).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowGuestTermsOfService).Name)
                                                                           .SetEventAction("Decline"));
 
 		// The accepted version is left unchanged on decline.

@@ -7,7 +7,7 @@ public class AccountSettings_ShowTermsOfService : Common_ShowTermsOfService<Acco
 {
     protected override void OnAccept()
     {
-        Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowTermsOfService).Name)
+        Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowTermsOfService).Name)
                                                                           .SetEventAction("Accept"));
 
         // Signed-in users skip the accept step and go straight to the agreement check.
@@ -23,7 +23,7 @@ public class AccountSettings_ShowTermsOfService : Common_ShowTermsOfService<Acco
 
     protected override void OnDecline()
     {
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowTermsOfService).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(AccountSettings_ShowTermsOfService).Name)
                                                                           .SetEventAction("Decline"));
 
         // A decline only routes to the prompt and records nothing on the account.

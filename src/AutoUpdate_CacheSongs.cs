@@ -7,10 +7,10 @@ using Game;
 /// </summary>
 public class AutoUpdate_CacheSongs : State<AutoUpdate_CacheSongs>
 {
-	public Lbl LblTitle;
-	public Lbl LblMessage;
-	public Lbl LblSubAction;
-	public Lbl LblAbort;
+	public Label2 LblTitle;
+	public Label2 LblMessage;
+	public Label2 LblSubAction;
+	public Label2 LblAbort;
 	public Btn BtnAbort;
 
 	/// <summary>
@@ -32,8 +32,8 @@ public class AutoUpdate_CacheSongs : State<AutoUpdate_CacheSongs>
     {
 		base.Init(sm);
 		
-		LblTitle = new Lbl(() => Localize.GetText("AUTO_UPDATE_CACHE_TITLE"));
-		LblMessage = new Lbl(() => 
+		LblTitle = new Label2(() => Localize.GetText("AUTO_UPDATE_CACHE_TITLE"));
+		LblMessage = new Label2(() => 
 		                     {
 								if (isAborting)
 								{
@@ -51,7 +51,7 @@ public class AutoUpdate_CacheSongs : State<AutoUpdate_CacheSongs>
 								}
 							});
 		
-		LblSubAction = new Lbl(() => 
+		LblSubAction = new Label2(() => 
 		{
 			if (string.IsNullOrEmpty(PhaseLabel))
 			{
@@ -62,7 +62,7 @@ public class AutoUpdate_CacheSongs : State<AutoUpdate_CacheSongs>
 			return Localize.GetText("AUTO_UPDATE_CACHE_SONG_PREVIEW").Replace("{1}", PhaseLabel);
 		});
 		
-		LblAbort = new Lbl(() =>
+		LblAbort = new Label2(() =>
 			{
 				if (isAborting)
 				{
@@ -74,7 +74,7 @@ public class AutoUpdate_CacheSongs : State<AutoUpdate_CacheSongs>
 				}
 			});
 
-		BtnAbort = new Btn(new Lbl(() => Localize.GetText("SKIP_UPDATES_BTN")), new Btn.BtnPressEvent(OnAbort));
+		BtnAbort = new Btn(new Label2(() => Localize.GetText("SKIP_UPDATES_BTN")), new Btn.BtnPressEvent(OnAbort));
 
 		// Register for mashing
 		MashButtonRegistry.RegisterMashButton(BtnAbort, 1.0f, 360.0f, 0.5f, 2.0f);

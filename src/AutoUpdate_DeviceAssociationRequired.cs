@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class AutoUpdate_DeviceAssociationRequired : Common_Back<AutoUpdate_DeviceAssociationRequired>
 {	
-	public Lbl LblTitle;
-	public Lbl LblMessage;
+	public Label2 LblTitle;
+	public Label2 LblMessage;
 	public Btn BtnYes;
 	
 	public override void EnterState (StateBase priorState)
@@ -28,12 +28,12 @@ public class AutoUpdate_DeviceAssociationRequired : Common_Back<AutoUpdate_Devic
 	{
 		base.Init (sm);
 		
-		LblTitle = new Lbl(() => Localize.GetText("DEVICE_ASSOCIATION_REQUIRED_TITLE"));
+		LblTitle = new Label2(() => Localize.GetText("DEVICE_ASSOCIATION_REQUIRED_TITLE"));
 		// "{66}" is filled with the account username.
-		LblMessage = new Lbl(() => Localize.GetText("DEVICE_ASSOCIATION_REQUIRED_MSG").Replace("{66}", SubSystem<UserAccountMgr>.Instance.Username));
+		LblMessage = new Label2(() => Localize.GetText("DEVICE_ASSOCIATION_REQUIRED_MSG").Replace("{66}", SubSystem<UserAccountMgr>.Instance.Username));
 
 		// Yes is routed through OnOk so the sound and transition stay in one place.
-		BtnYes = new Btn(new Lbl(() => Localize.GetText("YES_BTN")), (a) => OnOk());
+		BtnYes = new Btn(new Label2(() => Localize.GetText("YES_BTN")), (a) => OnOk());
 	}
 
 	public void OnOk()
@@ -43,12 +43,12 @@ public class AutoUpdate_DeviceAssociationRequired : Common_Back<AutoUpdate_Devic
 		StateMachine.GotoState(State<AutoUpdate_RequestDeviceAssociation>.Instance);
 	}
 
-	protected override string GetNoBtnText ()
+	protected override string GetBackButtonText ()
 	{
 		return Localize.GetText("NO_BTN");
 	}
 
-	protected override void OnNoPressed ()
+	protected override void OnBackPressed ()
 	{
 		SubSystem<AudioMgr>.Instance.SFX.No.Play();
 		

@@ -14,7 +14,7 @@ public class AwardNotification_Details : Common_Back<AwardNotification_Details>
 
     #region Overrides
 
-    protected override void BackPress()
+    protected override void OnBackPressed()
     {
         //This window doesn't remove the currently notified award. It expects the user to hit back when they are ready.
         BtnBack.Enabled = false;

@@ -102,7 +102,7 @@ public class AwardOverview : Common_Back<AwardOverview>
         
     }
 
-	protected override void BackPress()
+	protected override void OnBackPressed()
     {
         SubSystem<AudioMgr>.Instance.SFX.Back.Play();
         StateBase unusedState = SM.GotoState(State<MainMenu>.Inst);

@@ -367,7 +367,7 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
         }
 
         base.IsNewsletterChecked = true;
-        this.TglNewsletter.kdz = base.IsNewsletterChecked;
+        this.TglNewsletter.val = base.IsNewsletterChecked;
         this.BtnRegister.Enabled = this.CanRegister;
         if (!SubSystem<UserAccountMgr>.Instance.IsGuest)
         {

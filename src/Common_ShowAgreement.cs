@@ -111,7 +111,7 @@ public abstract class Common_ShowAgreement<T> : Common_Back<T> where T : Common_
 
 	#region Back Button
 
-	protected override string GetBackBtnLabel()
+	protected override string GetBackButtonText()
 	{
 		return Localize.GetText("DECLINE_BTN");
 	}
@@ -161,7 +161,7 @@ public abstract class Common_ShowAgreement<T> : Common_Back<T> where T : Common_
 		}
 	}
 
-	protected override void OnDeclinePressed()
+	protected override void OnBackPressed()
 	{
 		SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("Common_ShowAgreement").SetEventAction("Decline"));
 		SubSystem<AudioMgr>.Instance.SFX.Yes.Play();

@@ -19,7 +19,7 @@ public class Credits : Common_Back<Credits>
   }
   
   #region event handler methods
-  protected override void GoToMainMenu()
+  protected override void OnBackPressed()
   {
     GotoState<MainMenu>();
   }

@@ -5,7 +5,7 @@ using Monkey;
 /// </summary>
 public class HowToPlay : Common_Back<HowToPlay>
 {
-	protected override void GoBack()
+	protected override void OnBackPressed()
 	{
 		((StateBase)this).kdo.GotoState("MainMenu");
 	}

@@ -30,7 +30,7 @@ public class Launch : State<Launch> {
     #region Code
     IEnumerator FlowControl() {
 		
-		Languages lang_num = (Languages)SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.Prefs, "language", 0, useCache: true);
+		Languages lang_num = (Languages)SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.Prefs, "language", 0);
 		Localize.LoadLanguageFile(lang_num);
 		yield return new WaitForSeconds(0.5f);
 
@@ -41,7 +41,7 @@ public class Launch : State<Launch> {
 		SA_Singleton<ImmersiveMode>.Instance.EnableImmersiveMode();
 
 		// A missing key reads as 1, so a fresh install counts as a first launch.
-		bool firstLaunchFlag = (int)SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "first_launch", 1, useCache: true) == 1;
+		bool firstLaunchFlag = (int)SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "first_launch", 1) == 1;
         // tracking if player has launched before.
         
         if(	firstLaunchFlag
@@ -58,19 +58,19 @@ public class Launch : State<Launch> {
             SubSystem<UserAccountMgr>.Instance.IsRegistrationRequired = true;
 			// Cleared only after the event is logged, so the event is sent once per install unless
 			// the debug flag is set.
-			SubSystem<DataStoreMgr>.Instance.SetInt(DataStoreType.System, "first_launch", 0, useCache: true);
-			SubSystem<DataStoreMgr>.Instance.SetString(DataStoreType.System, "first_launch_date", DateTime.UtcNow.ToString(), useCache: true);
+			SubSystem<DataStoreMgr>.Instance.SetInt(DataStoreType.System, "first_launch", 0);
+			SubSystem<DataStoreMgr>.Instance.SetString(DataStoreType.System, "first_launch_date", DateTime.UtcNow.ToString());
         }
         //========================================================================
         // determine next state:
-		if(SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "select_language_presented", 0, useCache: true) == 0) {
-			kmHookRef.GotoState(State<SelectLanguage>.Instance);
-		} else if(SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "setup_account_presented", 0, useCache: true) == 0) {
+		if(SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "select_language_presented", 0) == 0) {
+			StateMachine.GotoState(State<SelectLanguage>.Instance);
+		} else if(SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "setup_account_presented", 0) == 0) {
 			// No player found, wait for a person to make an account
-			kmHookRef.GotoState(State<SetupAccount>.Instance);
+			StateMachine.GotoState(State<SetupAccount>.Instance);
 		} else {
 			// User has an account, go to autoupdating
-			kmHookRef.GotoState(State<AutoUpdate>.Instance);
+			StateMachine.GotoState(State<AutoUpdate>.Instance);
 		}
 	}
 

@@ -6,7 +6,7 @@ public class MainMenu_AddFriendInactive : State<MainMenu_AddFriendInactive>
 	{
 		base.Init(sm);
 		// Base Init must run first so the state machine is set before registering.
-		dww.RegisterMashButton(new Monkey.MashEvent(ChooseAdd), 0f, 60f, 0.5f, 2f);
+		MashButtonRegistry.RegisterMashButton(new Monkey.MashEvent(ChooseAdd), 0f, 60f, 0.5f, 2f);
 	}
 
 	public void ChooseAdd()

@@ -6,7 +6,7 @@ public class MainMenu_AddFriendSucceeded : State<MainMenu_AddFriendSucceeded>
 	{
 		base.Init(sm);
 		// Base Init runs first; OK always returns to the inactive add-friend state.
-		dww.RegisterMashButton(new Monkey.MashEvent(ChooseOK), 0f, 10f, 0.5f, 2f);
+		MashButtonRegistry.RegisterMashButton(new Monkey.MashEvent(ChooseOK), 0f, 10f, 0.5f, 2f);
 	}
 
 	public void ChooseOK()

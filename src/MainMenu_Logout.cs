@@ -28,7 +28,7 @@ public class MainMenu_Logout : Common_Back<MainMenu_Logout>
 	}
 
 	/*--------------------------------------------------------------------------------------------------------*/
-    protected override string GetBackBtnText()
+    protected override string GetBackButtonText()
     {
         // The inherited back button serves as "No", so declining uses the same path as Back.
         return Localize.GetText("NO_BTN");

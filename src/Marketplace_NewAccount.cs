@@ -8,7 +8,7 @@ public class Marketplace_NewAccount : Common_CreateAccountBase<Marketplace_NewAc
 		this.StateMachine.GotoState(State<Marketplace_CreatingAccount>.Instance);
 	}
 
-	protected override void GoBack()
+	protected override void OnBackPressed()
 	{
 		this.StateMachine.GotoState(PriorState);		
 	}
@@ -16,7 +16,7 @@ public class Marketplace_NewAccount : Common_CreateAccountBase<Marketplace_NewAc
 	public override void EnterState(StateBase priorState)
 	{
 		base.EnterState(priorState);
-		// Remembered here so GoBack returns to the state this screen was entered from.
+		// Remembered here so OnBackPressed returns to the state this screen was entered from.
 		PriorState = priorState;
 	}
 }

@@ -8,7 +8,7 @@ public class Marketplace_RecoverPassword : CredentialsBase<Marketplace_RecoverPa
     /// After password recovery the player is sent back to sign in instead of staying in the
     /// credentials flow.
     /// </summary>
-    protected override void GoToRequireLogin()
+    protected override void OnBackPressed()
     {
         GotoState<Marketplace_RequireLogin>();
     }

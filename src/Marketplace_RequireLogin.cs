@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Marketplace_RequireLogin : Common_Back<Marketplace_RequireLogin> 
 {
-	public Lbl LblMessage;
+	public Label2 LblMessage;
 	public Btn BtnExistingAccount;
 	public Btn BtnNewAccount;
 	StateBase loginSuccessTargetState;
@@ -18,16 +18,16 @@ public class Marketplace_RequireLogin : Common_Back<Marketplace_RequireLogin>
 	public override void Init(StateMachine sm)
 	{
 		base.Init(sm);		
-		LblMessage = new Lbl(()=>{
+		LblMessage = new Label2(()=>{
 			return Localize.GetText("REQUIRE_LOGIN_MSG");
 		});
 		
-		BtnNewAccount = new Btn(new Lbl(() =>
+		BtnNewAccount = new Btn(new Label2(() =>
 			{
 				return Localize.GetText("NEW_ACCOUNT_BTN");
 			}), ChooseNewAccount);
 		
-		BtnExistingAccount= new Btn(new Lbl(() =>
+		BtnExistingAccount= new Btn(new Label2(() =>
 			{
 				return Localize.GetText("EXISTING_ACCOUNT_BTN");
 			}), OnExistingAccountPressed);
@@ -55,7 +55,7 @@ public class Marketplace_RequireLogin : Common_Back<Marketplace_RequireLogin>
 		StateMachine.GotoState(State<Marketplace_WaitForAccountSettings>.Instance);
 	}
 
-	protected override void GoToShowOffers()
+	protected override void OnBackPressed()
 	{
 		this.StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 	}

@@ -3,12 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class LstCoinOfferItm : Lst<CoinOffer, LstCoinOfferItm>.Itm 
+public class LstCoinOfferItm : ItemList<CoinOffer, LstCoinOfferItm>.Item 
 {
-	public Lbl LblTitle;
-	public Lbl LblCoinPayout;
-	public Lbl LblPrice;
-	public Lbl LblDealTag;
+	public Label2 LblTitle;
+	public Label2 LblCoinPayout;
+	public Label2 LblPrice;
+	public Label2 LblDealTag;
 	public Btn BtnBuy;
 
 	static string GetBuyText()
@@ -19,29 +19,29 @@ public class LstCoinOfferItm : Lst<CoinOffer, LstCoinOfferItm>.Itm
 
 public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers> 
 {
-	public Lbl LblTitle;
-	public Lbl LblSubtitle;
+	public Label2 LblTitle;
+	public Label2 LblSubtitle;
 
-	public Lbl LblOfferInfo;
+	public Label2 LblOfferInfo;
 	public Btn BtnSubscribe;
-	public Lbl LblSubscribeInfo;
-	public Lbl LblSubscribeBuyNow;
-	public Lbl LblSubscribeCoinCost;
+	public Label2 LblSubscribeInfo;
+	public Label2 LblSubscribeBuyNow;
+	public Label2 LblSubscribeCoinCost;
 
 	public Btn BtnWatchAd;
-	public Lbl LblWatchAdCoinRewardCount;
-	public Lbl LblWatchAdInfo;
-	public Lbl LblWatchAdGetNow;
+	public Label2 LblWatchAdCoinRewardCount;
+	public Label2 LblWatchAdInfo;
+	public Label2 LblWatchAdGetNow;
 
-	public Lbl LblOfferName;
-	public Lbl LblPayout;
-	public Lbl LblPrice;
-	public Lbl LblSubscriptionStatus;
-	public Lbl LblTotal;
-	public Lbl LblCoinsCount;
-	public Lbl LblEmptyOffersList;
+	public Label2 LblOfferName;
+	public Label2 LblPayout;
+	public Label2 LblPrice;
+	public Label2 LblSubscriptionStatus;
+	public Label2 LblTotal;
+	public Label2 LblCoinsCount;
+	public Label2 LblEmptyOffersList;
 
-	public Lst<CoinOffer,LstCoinOfferItm> LstCoinOffers ;
+	public ItemList<CoinOffer,LstCoinOfferItm> LstCoinOffers ;
 
 	protected uint coinsNeeded;
 	protected StateBase returnState;
@@ -71,13 +71,13 @@ public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers>
 	public override void Init(StateMachine sm)
 	{
 		base.Init(sm);		
-		LblTitle = new Lbl(()=>{
+		LblTitle = new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_TITLE");
 		});
 
 		// Wording set on the marketplace overrides the default. Guests get the generic subtitle,
 		// and signed-in players get their username in place of "{66}".
-		LblSubtitle = new Lbl(()=>{
+		LblSubtitle = new Label2(()=>{
 			if(Marketplace.Instance.Wording != null)
 				return Marketplace.Instance.Wording;
 			if(SubSystem<UserAccountMgr>.Instance.IsGuest)
@@ -89,7 +89,7 @@ public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers>
 		// Empty when there is no subscription receipt. A failed hash check shows "invalid".
 		// Negative days show "expired". Zero or one day shows "a day or less". With 5 days, "5"
 		// fills {2}, and that text fills {1}.
-		LblSubscriptionStatus = new Lbl(()=>{
+		LblSubscriptionStatus = new Label2(()=>{
 			if(SubSystem<UserAccountMgr>.Instance.HasSubscriptionReceipt)
 			{
 				if(SubSystem<UserAccountMgr>.Instance.IsSubscriptionHashValid)
@@ -110,68 +110,68 @@ public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers>
 			return "";
 		});
 
-		LblOfferInfo = new Lbl(()=>{
+		LblOfferInfo = new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_OFFER_INFO_DESC");
 		});
-		BtnSubscribe = new Btn(new Lbl(()=>{			
+		BtnSubscribe = new Btn(new Label2(()=>{			
 			return ChooseSubscriptionBtnText();
 		}),OnChooseSubscribe);
 
-		LblSubscribeInfo = new Lbl(()=>{
+		LblSubscribeInfo = new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_SUBSCRIBE_INFO");					                          
 		});
 		
-		LblSubscribeCoinCost = new Lbl(()=>{
+		LblSubscribeCoinCost = new Label2(()=>{
 			return ChooseCoinCostText();
 		});
 
-		LblSubscribeBuyNow = new Lbl(()=>{
+		LblSubscribeBuyNow = new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_SUBSCRIBE_BUY_NOW");
 		});
 
-		BtnWatchAd = new Btn(new Lbl(()=>{
+		BtnWatchAd = new Btn(new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_WATCH_AD_BTN");
 		}),OnChooseWatchDailyAd);
 
-		LblWatchAdCoinRewardCount = new Lbl(()=>{
+		LblWatchAdCoinRewardCount = new Label2(()=>{
 			return Localize.GetText("COINS_COUNT").Replace("{1}", SubSystem<TransactionMgr>.Instance.AdBountyCoins.ToString());
 		});
 
-		LblWatchAdInfo = new Lbl(()=>{
+		LblWatchAdInfo = new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_WATCH_AD_INFO");
 		});
 
-		LblWatchAdGetNow = new Lbl(()=>{
+		LblWatchAdGetNow = new Label2(()=>{
 			return Localize.GetText("MARKETPLACE_WATCH_AD_GET_NOW");
 		});
 
-		LblEmptyOffersList = new Lbl(()=>{
+		LblEmptyOffersList = new Label2(()=>{
 			return ChooseNoOffersText();
 		});
 
-		LblOfferName = new Lbl(()=>{
+		LblOfferName = new Label2(()=>{
 			return Localize.GetText("OFFER_NAME_LBL");
 		});
 
-		LblPayout = new Lbl(()=>{
+		LblPayout = new Label2(()=>{
 			return Localize.GetText("PAYOUT_LBL");
 		});
 		
-		LblPrice= new Lbl(()=>{
+		LblPrice= new Label2(()=>{
 			return Localize.GetText("PRICE_LBL");
 		});
 
-		LblTotal = new Lbl(()=>{
+		LblTotal = new Label2(()=>{
 			return Localize.GetText("TOTAL_COINS");
 		});
 
-		LblCoinsCount = new Lbl(()=>{			
+		LblCoinsCount = new Label2(()=>{			
 			return Localize.GetText("COINS_COUNT").Replace("{1}", SubSystem<UserAccountMgr>.Instance.Coins.ToString());
 		});
 
 		// Offers are read through a delegate, so the list sees TransactionMgr's current offers
 		// each time rather than a snapshot from Init.
-		LstCoinOffers = new Lst<CoinOffer,LstCoinOfferItm>(()=>{
+		LstCoinOffers = new ItemList<CoinOffer,LstCoinOfferItm>(()=>{
 			return this.AvailableCoinOffers;
 		}, null);
 	}
@@ -202,7 +202,7 @@ public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers>
 		return Localize.GetText("MARKETPLACE_NO_COIN_OFFERS");
 	}
 
-	protected override void GoToInactive()
+	protected override void OnBackPressed()
 	{
 		this.StateMachine.GotoState(State<Marketplace_Inactive>.Instance);
 	}

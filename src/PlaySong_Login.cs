@@ -31,7 +31,7 @@ public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
     /// <summary>
     /// Skips the base call and goes straight to the sign-in prompt.
     /// </summary>
-    protected override void OnRequireLogin()
+    protected override void OnBackPressed()
     {
         GotoState<PlaySong_RequireLogin>();
     }

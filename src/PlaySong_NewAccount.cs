@@ -10,7 +10,7 @@ public class PlaySong_NewAccount : Common_CreateAccountBase<PlaySong_NewAccount>
         FSM.GotoState(PlaySong_CreatingAccount.Instance);
     }
 
-    protected override void GoBack()
+    protected override void OnBackPressed()
     {
         FSM.GotoState(prevState.GetStateName());
     }
@@ -19,7 +19,7 @@ public class PlaySong_NewAccount : Common_CreateAccountBase<PlaySong_NewAccount>
     {
         base.EnterState(priorState);
 
-        // Kept so that GoBack returns to whichever state opened this screen.
+        // Kept so that OnBackPressed returns to whichever state opened this screen.
         prevState = priorState;
     }
 }

@@ -1,6 +1,6 @@
 public class PlaySong_RecoverPassword : CredentialsBase<PlaySong_RecoverPassword>
 {
-    protected override void OnRequireLogin()
+    protected override void OnBackPressed()
     {
         // Leaving recovery goes back to the sign-in prompt.
         GotoState<PlaySong_RequireLogin>();

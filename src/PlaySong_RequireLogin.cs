@@ -60,7 +60,7 @@ public class PlaySong_RequireLogin : Common_Back<PlaySong_RequireLogin>
         FSM.GotoState(PlaySong_WaitForAccountSettings.Instance);
     }
 
-    protected override void GoBack()
+    protected override void OnBackPressed()
     {
         // Backing out always leaves the song flow. A non-guest player is also logged out, and the
         // top-level GameState is sent to AutoUpdate.

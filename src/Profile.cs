@@ -5,7 +5,7 @@ public class Profile : Common_Back<Profile>
 	/// <summary>
 	/// Back from the profile always goes to the main menu.
 	/// </summary>
-	protected override void ReturnToMainMenu()
+	protected override void OnBackPressed()
 	{
 		GotoState<MainMenu>();
 	}

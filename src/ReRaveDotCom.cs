@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ReRaveDotCom : Common_Back<ReRaveDotCom>
 {
-    protected override void ReturnToMainMenu()
+    protected override void OnBackPressed()
     {
         // Targets the state by its name string rather than by type.
         GotoState("MainMenu");

@@ -12,34 +12,34 @@ public class Results_Ready : State<Results_Ready>
 {
    public StateMachine SubSM;
 
-   public Lbl LblWindowTitle;
+   public Label2 LblWindowTitle;
 
-   public Lbl LblSongTitle;
-   public Lbl LblSongSubTitle;
-   public Lbl LblSongArtist;
-   public Lbl LblDifficulty;
-   public Lbl LblLevel;
-   public Lbl LblPlacement;
-   public Lbl LblTiming;
-   public Lbl LblNotesHit;
-   public Lbl LblNotesHitValue;
-   public Lbl LblMaxCombo;
-   public Lbl LblMaxComboValue;
-   public Lbl LblScoreGain;
-   public Lbl LblScoreGainValue;
-   public Lbl LblTotalScore;
-   public Lbl LblTotalScoreValue;
+   public Label2 LblSongTitle;
+   public Label2 LblSongSubTitle;
+   public Label2 LblSongArtist;
+   public Label2 LblDifficulty;
+   public Label2 LblLevel;
+   public Label2 LblPlacement;
+   public Label2 LblTiming;
+   public Label2 LblNotesHit;
+   public Label2 LblNotesHitValue;
+   public Label2 LblMaxCombo;
+   public Label2 LblMaxComboValue;
+   public Label2 LblScoreGain;
+   public Label2 LblScoreGainValue;
+   public Label2 LblTotalScore;
+   public Label2 LblTotalScoreValue;
 
    public Btn BtnRankingPopup;
    public Btn BtnShare;
    public Btn BtnContinue;
    public Btn BtnReplay;
    
-   public Lbl LblNewRecord; //green: only displayed when you beat your record
+   public Label2 LblNewRecord; //green: only displayed when you beat your record
 
-   public Lbl LblOtherUserTitle;
-   public Lbl LblOtherUserName;
-   public Lbl LblOtherUserScore;
+   public Label2 LblOtherUserTitle;
+   public Label2 LblOtherUserName;
+   public Label2 LblOtherUserScore;
    public float RotateScoreTime = 5.0f;
    public Btn BtnChangeOtherUser;
 
@@ -80,61 +80,61 @@ public class Results_Ready : State<Results_Ready>
    {
       base.Init( sm );
 
-      LblWindowTitle = new Lbl( delegate
+      LblWindowTitle = new Label2( delegate
       {
          return Localize.GetText( "SONG_RESULTS_TITLE" );
       } );
 
-      LblNotesHit = new Lbl( delegate
+      LblNotesHit = new Label2( delegate
       {
          return Localize.GetText( "RESULTS_NOTES_HIT_LBL" );
       } );
       
-      LblMaxCombo = new Lbl( delegate
+      LblMaxCombo = new Label2( delegate
       {
          return Localize.GetText( "RESULTS_MAX_COMBO_LBL" );
       } );
       
       // No gain applies when reviewing a saved best score, so both the label and the value are
       // left blank.
-      LblScoreGain = new Lbl( delegate
+      LblScoreGain = new Label2( delegate
       {
          if ( bestScoreMode != null )
             return string.Empty;
          return Localize.GetText( "RESULTS_SCORE_GAIN_LBL" );
       } );
 
-      LblTotalScore = new Lbl( delegate
+      LblTotalScore = new Label2( delegate
       {
          return Localize.GetText("RESULTS_TOTAL_SCORE_LBL");
       } );
        
       // Ratio scaled to a percentage with two decimals. Example: 0.9512 is shown as "95.12%".
-      LblNotesHitValue = new Lbl( delegate
+      LblNotesHitValue = new Label2( delegate
       {
          return ( 100.0f * ResultTapHitPercentage ).ToString( "0.00" ) + "%";
       } );
       
       // Thousands separators come from the current culture. Example: 1234567 is shown as
       // "1,234,567" with an English culture, and 0 is shown as "0".
-      LblMaxComboValue = new Lbl( delegate
+      LblMaxComboValue = new Label2( delegate
       {
          return string.Format( "{0:#,###0}", ResultMaxCombo );
       } );
       
-      LblScoreGainValue = new Lbl( delegate
+      LblScoreGainValue = new Label2( delegate
       {
          if ( bestScoreMode != null )
             return string.Empty;
          return string.Format( "{0:#,###0}", ResultScoreGain );
       } );
 
-      LblTotalScoreValue = new Lbl( delegate
+      LblTotalScoreValue = new Label2( delegate
       {
          return string.Format( "{0:#,###0}", ResultTotalScore );
       } );
 
-      LblSongTitle = new Lbl(delegate
+      LblSongTitle = new Label2(delegate
                              {
                                 if( ResultSongData != null )
                                 {
@@ -144,7 +144,7 @@ public class Results_Ready : State<Results_Ready>
                                 return string.Empty;
                              });
 
-      LblSongSubTitle = new Lbl( delegate
+      LblSongSubTitle = new Label2( delegate
       {
          if ( ResultSongData != null )
          {
@@ -154,7 +154,7 @@ public class Results_Ready : State<Results_Ready>
          return string.Empty;
       } );
       
-      LblSongArtist = new Lbl(delegate
+      LblSongArtist = new Label2(delegate
                               {
                                  if( ResultSongData != null )
                                  {
@@ -164,7 +164,7 @@ public class Results_Ready : State<Results_Ready>
                                  return string.Empty;
                               });
       
-      LblDifficulty = new Lbl(delegate
+      LblDifficulty = new Label2(delegate
                               {
                                  switch ( ResultDifficulty )
                                  {
@@ -183,7 +183,7 @@ public class Results_Ready : State<Results_Ready>
                                  }
                               });
       
-      LblLevel = new Lbl(delegate
+      LblLevel = new Label2(delegate
                          {
                             if( ResultSongData != null )
                             {
@@ -193,24 +193,24 @@ public class Results_Ready : State<Results_Ready>
                             return string.Empty;
                          });
       
-      LblTiming = new Lbl(delegate
+      LblTiming = new Label2(delegate
                           {
                              // The localized text carries a "{1}" placeholder, replaced with the
                              // percentage, for example 0.873 shown as "87.30%".
                              return Localize.GetText("RESULTS_TIMING_LBL").Replace("{1}", ( 100.0f * ResultTiming ).ToString( "0.00" ) + "%");
                           });
 
-      LblPlacement = new Lbl(delegate
+      LblPlacement = new Label2(delegate
                              {
                                 return Localize.GetText("RESULTS_PLACEMENT_LBL").Replace("{1}", ( 100.0f * ResultPlacement ).ToString( "0.00" ) + "%");
                              });
       
-      LblNewRecord = new Lbl( delegate
+      LblNewRecord = new Label2( delegate
                               {
                                  return Localize.GetText( "NEW_RECORD_LBL" );
                               } );
 
-      BtnRankingPopup = new Btn(new Lbl(delegate
+      BtnRankingPopup = new Btn(new Label2(delegate
                                           {
                                              return Localize.GetText( "RANKINGS_LBL" );
                                           } ),
@@ -236,7 +236,7 @@ public class Results_Ready : State<Results_Ready>
                               }
                            });
 
-      BtnShare = new Btn(new Lbl(delegate
+      BtnShare = new Btn(new Label2(delegate
                                           {
                                              return Localize.GetText( "SHARE_BTN" );
                                           } ),
@@ -247,7 +247,7 @@ public class Results_Ready : State<Results_Ready>
                               SubSM.GotoState(Results_Ready_ShareOptions.Instance);
                            } );
 
-      BtnContinue = new Btn(new Lbl(delegate
+      BtnContinue = new Btn(new Label2(delegate
                                     {
                                        return Localize.GetText("CONTINUE_BTN");
                                     }),
@@ -256,7 +256,7 @@ public class Results_Ready : State<Results_Ready>
                                OnStartPressed();
                             });
 
-      BtnReplay = new Btn( new Lbl( delegate
+      BtnReplay = new Btn( new Label2( delegate
                                           {
                                              return Localize.GetText( "BACK_BTN" );
                                         }),
@@ -265,7 +265,7 @@ public class Results_Ready : State<Results_Ready>
                                OnBackPressed();
                             });
       
-      LblOtherUserTitle = new Lbl( delegate
+      LblOtherUserTitle = new Label2( delegate
                                    {
                                       switch ( internalState )
                                       {
@@ -278,7 +278,7 @@ public class Results_Ready : State<Results_Ready>
                                       }
                                    } );
       
-      LblOtherUserName = new Lbl( delegate
+      LblOtherUserName = new Label2( delegate
                                   {
                                      switch ( internalState )
                                      {
@@ -291,7 +291,7 @@ public class Results_Ready : State<Results_Ready>
                                      }
                                   } );
       
-      LblOtherUserScore = new Lbl( delegate
+      LblOtherUserScore = new Label2( delegate
                                    {
                                       switch ( internalState )
                                       {
@@ -304,7 +304,7 @@ public class Results_Ready : State<Results_Ready>
                                       }
                                    } );
 
-      BtnChangeOtherUser = new Btn(new Lbl(delegate
+      BtnChangeOtherUser = new Btn(new Label2(delegate
                                    {
                                        return "Rivals";
                                    } ),

@@ -144,7 +144,7 @@ public class SelectLanguage : State< SelectLanguage >
                                                                           .SetEventAction( lang.ToString() ) );
 
         // Always continues to account setup, whichever state opened this popup.
-        sm.GotoState( State< SetupAccount >.Instance );
+        StateMachine.GotoState( State< SetupAccount >.Instance );
     }
 
     public override void ExitState( StateBase nextState )

@@ -152,7 +152,7 @@ public class Settings : Common_Back< Settings >
         StateBase sm = SubSM.GotoState( State< Settings_Inactive >.Instance );
     }
 
-    protected override void NavigateBack()
+    protected override void OnBackPressed()
     {
         // Chooses the Back target from the flag set during this visit.
         if( somethingEnabled )

@@ -44,7 +44,7 @@ public class SetupAccount_Guest : Common_Back<SetupAccount_Guest>
         Parent.GotoState("SetupAccount_Finished");
     }
 
-    protected override string GetStringBack()
+    protected override string GetBackButtonText()
     {
         // Here the back button acts as the "No" answer.
         return Localize.GetText("NO_BTN");

@@ -17,7 +17,7 @@ public class SetupAccount_NewAccount : Common_CreateAccountBase<SetupAccount_New
   protected override void OnBackPressed()
   {
     SubSystem<AnalyticsMgr>.Instance.LogEvent(
-      new GoogleAnalyticsV3.DataHit.EventHitBuilder()
+      new EventHitBuilder()
       .SetEventCategory("SetupAccount_NewAccount")
       .SetEventAction("Back"));
 

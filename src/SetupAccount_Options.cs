@@ -47,7 +47,7 @@ public class SetupAccount_Options : State<SetupAccount_Options>
     SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
     SubSystem<AnalyticsMgr>.Instance.LogEvent(
-      new GoogleAnalyticsV3.DataHit.EventHitBuilder()
+      new EventHitBuilder()
       .SetEventCategory("SetupAccount")
       .SetEventAction("NewAccount"));
 
@@ -64,7 +64,7 @@ public class SetupAccount_Options : State<SetupAccount_Options>
     SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
     SubSystem<AnalyticsMgr>.Instance.LogEvent(
-      new GoogleAnalyticsV3.DataHit.EventHitBuilder()
+      new EventHitBuilder()
       .SetEventCategory("SetupAccount")
       .SetEventAction("ExistingAccount"));
 
@@ -79,7 +79,7 @@ public class SetupAccount_Options : State<SetupAccount_Options>
   {
     SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
     SubSystem<AnalyticsMgr>.Instance.LogEvent(
-      new GoogleAnalyticsV3.DataHit.EventHitBuilder()
+      new EventHitBuilder()
       .SetEventCategory("SetupAccount")
       .SetEventAction("PlayAsGuest"));
 

@@ -7,7 +7,7 @@ public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenc
 {
 	protected override void OnAccept()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowEndUserLicenceAgreement).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowEndUserLicenceAgreement).Name)
                                                                           .SetEventAction("Accept"));
 		
 		// Only signed-in users can move directly to account creation.
@@ -23,7 +23,7 @@ public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenc
 
 	protected override void OnDecline()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowEndUserLicenceAgreement).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowEndUserLicenceAgreement).Name)
                                                                           .SetEventAction("Decline"));
 
 		// The decline prompt decides what happens next.

@@ -7,7 +7,7 @@ public class SetupAccount_ShowTermsOfService : Common_ShowTermsOfService<SetupAc
 {
 	protected override void OnAccept()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowTermsOfService).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowTermsOfService).Name)
                                                                           .SetEventAction("Accept"));
 		
 		// Signed-in users continue to the end-user licence agreement check without the separate
@@ -24,7 +24,7 @@ public class SetupAccount_ShowTermsOfService : Common_ShowTermsOfService<SetupAc
 
 	protected override void OnDecline()
 	{
-		Kernel.analyticsMgr.LogEvent(new Google.Analytics.EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowTermsOfService).Name)
+		Kernel.analyticsMgr.LogEvent(new EventHitBuilder().SetEventCategory(typeof(SetupAccount_ShowTermsOfService).Name)
                                                                           .SetEventAction("Decline"));
 
 		// A decline records nothing and only shows the prompt.

@@ -278,7 +278,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 	}
 	
 	// Back
-	protected override void ReturnToResults()
+	protected override void OnBackPressed()
 	{
 		EnableButtons(false);
 		

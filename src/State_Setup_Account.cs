@@ -646,7 +646,7 @@ public class SetupAccount_Login : Common_LoginBase<SetupAccount_Login>
     /// <summary>
     /// Back skips the base handler, unlike the other actions here.
     /// </summary>
-    protected override void OnBack()
+    protected override void OnBackPressed()
     {
         this.Machine.GotoState(State<SetupAccount_Options>.Instance);
     }

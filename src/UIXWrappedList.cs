@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Binds a Lst to item widgets under Container and maps each widget's wrap position (VirtualIndex)
+/// Binds a ItemList to item widgets under Container and maps each widget's wrap position (VirtualIndex)
 /// onto a data index, wrapping around the list unless WrapList is off.
 /// </summary>
 public class UIXWrappedList : UIXBehavior
@@ -18,10 +18,10 @@ public class UIXWrappedList : UIXBehavior
     public bool WrapList      = true;
     public bool InvertList    = false;
 
-    protected Lst                           itemList            = null;
+    protected ItemList                           itemList            = null;
     protected List<UIXWrappedListItem>      spawnedItems        = new List<UIXWrappedListItem>();
     protected UIXWrappedListItem            centeredItem        = null;
-    protected Lst.ItmBase                   centeredData        = null;
+    protected ItemList.ItmBase                   centeredData        = null;
     protected int                           centeredIndex		= 0;
     protected UIWrapContentEx               mWrapContent        = null;
     protected int                           indexOffset			= 0;
@@ -31,7 +31,7 @@ public class UIXWrappedList : UIXBehavior
     /// </summary>
     public virtual int GetListSize()
     {
-        return itemList != null ? (itemList as Lst).Count : 0;
+        return itemList != null ? (itemList as ItemList).Count : 0;
     }
 
     protected override void Init()
@@ -131,7 +131,7 @@ public class UIXWrappedList : UIXBehavior
         }
     }
 
-    public virtual void Bind(Lst lst)
+    public virtual void Bind(ItemList lst)
     {
         // Detach from the previous list first, or its rebuilds would keep driving this widget.
         if(itemList.NotNull())
@@ -204,7 +204,7 @@ public class UIXWrappedList : UIXBehavior
             {
                 if(item != null)
                 {
-                    Lst.ItmBase dataItem = itemList.GetItem(item.RealIndex);
+                    ItemList.ItmBase dataItem = itemList.GetItem(item.RealIndex);
                     if(dataItem != null)
                     {
                         item.Sync(dataItem);
@@ -280,7 +280,7 @@ public class UIXWrappedList : UIXBehavior
             uixItem.RealIndex = mySize;
             if(itemList.NotNull())
             {
-                Lst.ItmBase item = itemList.GetItem(uixItem.RealIndex);
+                ItemList.ItmBase item = itemList.GetItem(uixItem.RealIndex);
                 uixItem.Bind(item);
             }
         }
@@ -297,7 +297,7 @@ public class UIXWrappedList : UIXBehavior
             {
                 if(itemList.NotNull())
                 {
-                    Lst.ItmBase dataItem = itemList.GetItem(listItem.RealIndex);
+                    ItemList.ItmBase dataItem = itemList.GetItem(listItem.RealIndex);
                     if(dataItem.NotNull())
                     {
                         dataItem.Select();
@@ -308,7 +308,7 @@ public class UIXWrappedList : UIXBehavior
         }
     }
 
-    public void CenterOn( UIXWrappedListItem target, Lst.ItmBase itm ) 
+    public void CenterOn( UIXWrappedListItem target, ItemList.ItmBase itm ) 
     {
         if(CenterOnChild.NotNull())
         {

@@ -56,12 +56,12 @@ public class UIXWrappedListItem : UIXBehavior
         set { mItemIndex = value; }
     }
 
-    public virtual void Bind(Lst.ItmBase item)
+    public virtual void Bind(ItemList.ItmBase item)
     {
         
     }
 
-    public virtual void Sync(Lst.ItmBase item)
+    public virtual void Sync(ItemList.ItmBase item)
     {
         
     }

@@ -17,7 +17,7 @@ public class UIXWrappedRankList : UIXWrappedList
             int listSize = base.GetListSize();
             for(int iCnt = 0; iCnt < listSize; ++iCnt)
             {
-                Lst.ItmBase listItem = itemList.GetItem(iCnt);
+                ItemList.ItmBase listItem = itemList.GetItem(iCnt);
                 if(listItem != null)
                 {
                     LstChartRanksItm rankItm = listItem.CastTo<LstChartRanksItm>();

@@ -10,11 +10,11 @@ public class UIXWrappedSongSelectList : UIXWrappedList
     /// Only a song-cover list gets the extra selection handler. Any other list type binds as in the
     /// base class.
     /// </summary>
-    public override void Bind(Lst lst)
+    public override void Bind(ItemList lst)
     {
         base.Bind(lst);
 
-        Lst<Song,SongSelect.LstSongCoverItm> sbList = itemList.CastTo<Lst<Song,SongSelect.LstSongCoverItm>>();
+        ItemList<Song,SongSelect.LstSongCoverItm> sbList = itemList.CastTo<ItemList<Song,SongSelect.LstSongCoverItm>>();
         if(sbList.NotNull())
         {
             sbList.OnSelectionChanged += OnSelectionChanged;
@@ -26,7 +26,7 @@ public class UIXWrappedSongSelectList : UIXWrappedList
     /// maps to it, then centering is retried. With the selection at index 12 and the centered item
     /// at virtual 2, the offset becomes 10, so virtual 2 shows entry 12.
     /// </summary>
-    void OnSelectionChanged(Lst<Song,SongSelect.LstSongCoverItm>.Itm prior, Lst<Song,SongSelect.LstSongCoverItm>.Itm selected)
+    void OnSelectionChanged(ItemList<Song,SongSelect.LstSongCoverItm>.Item prior, ItemList<Song,SongSelect.LstSongCoverItm>.Item selected)
     {
         bool centered = TryToCenterOnSelected(selected);
         if(!centered)
@@ -43,7 +43,7 @@ public class UIXWrappedSongSelectList : UIXWrappedList
     /// Bindings are refreshed first, so RealIndex reflects the current indexOffset. Only active
     /// items are searched.
     /// </summary>
-    bool TryToCenterOnSelected(Lst<Song,SongSelect.LstSongCoverItm>.Itm selected)
+    bool TryToCenterOnSelected(ItemList<Song,SongSelect.LstSongCoverItm>.Item selected)
     {
         GameObject go = Container.gameObject;
         UIXSongSelectListItem[] listItems = go.GetComponentsInChildren<UIXSongSelectListItem>();
@@ -55,7 +55,7 @@ public class UIXWrappedSongSelectList : UIXWrappedList
         bool changeComplete = false;
         foreach(UIXSongSelectListItem item in listItems)
         {
-            Lst.ItmBase dataItem = itemList.GetItem(item.RealIndex);
+            ItemList.ItmBase dataItem = itemList.GetItem(item.RealIndex);
             if(dataItem == selected)
             {
                 changeComplete = true;
@@ -91,7 +91,7 @@ public class UIXWrappedSongSelectList : UIXWrappedList
             }
         }
 
-        Lst.ItmBase item = itemList.GetItem(idx < 0 ? centeredIndex : idx);
+        ItemList.ItmBase item = itemList.GetItem(idx < 0 ? centeredIndex : idx);
 
         if(item.Null())
             item = itemList.GetItem(itemList.Count - 1);
@@ -115,7 +115,7 @@ public class UIXWrappedSongSelectList : UIXWrappedList
     {
         RepositionList();
 
-        Lst<Song,SongSelect.LstSongCoverItm> sbList = itemList.CastTo<Lst<Song,SongSelect.LstSongCoverItm>>();
+        ItemList<Song,SongSelect.LstSongCoverItm> sbList = itemList.CastTo<ItemList<Song,SongSelect.LstSongCoverItm>>();
         if(sbList.NotNull())
         {
             // Selection is reset to the first entry after repositioning and before the refresh.

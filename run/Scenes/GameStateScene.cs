@@ -8,7 +8,9 @@ namespace Run
 	{
 		static void BuildGameState()
 		{
-			Add<global::GameState>(Obj("GameState"));
+			global::GameState gameState = Add<global::GameState>(Obj("GameState"));
+			AddState<Launch>(gameState.transform);
+			AddState<SelectLanguage>(gameState.transform);
 		}
 	}
 }

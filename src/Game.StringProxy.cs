@@ -1,0 +1,10 @@
+namespace Game
+{
+	public static class StringProxy
+	{
+		public static string Get(string value)
+		{
+			return value;
+		}
+	}
+}
