@@ -19,7 +19,7 @@ public class SoundCue
 	private AudioSource m_Source;
 	private float m_CooldownRemaining;
 
-	public void Attach(AudioSource source)
+	internal void Attach(AudioSource source)
 	{
 		m_Source = source;
 	}
