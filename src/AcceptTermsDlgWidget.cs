@@ -16,9 +16,9 @@ public class AcceptTermsDlgWidget : PanelWidget
 	public UIScrollBar ScollBar;
 	private bool _hasWaited = false;
 
-	protected override void __n452ba1ddef80246c48be7690()
+	protected override void __OnStart()
 	{
-		base.__n452ba1ddef80246c48be7690();
+		base.__OnStart();
 		StartCoroutine(prepareOutro());
 	}
 

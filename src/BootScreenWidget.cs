@@ -28,9 +28,9 @@ public class BootScreenWidget : PanelWidget
     protected override void ActiveUpdate()
     {
         // While the gameplay state is on the stack, even the base update is skipped.
-        if(State<Gameplay>.instance.IsValid())
+        if(State<Gameplay>.Instance.IsValid())
         {
-            if(State<Gameplay>.instance.mIsOnStack)
+            if(State<Gameplay>.Instance.mIsOnStack)
                 return;
         }
 

@@ -19,9 +19,9 @@ public class ConnectWidget : PanelWidget
 	private bool _canConnect = false;
 	private bool _isConnected = false;
 	
-	protected override void __n452ba1ddef80246c48be7690()
+	protected override void __OnStart()
 	{
-		base.__n452ba1ddef80246c48be7690();
+		base.__OnStart();
 		// The base setup runs before the delay coroutine starts.
 		StartCoroutine(prepareConnect());
 	}

@@ -29,9 +29,9 @@ public class ContinueWidget : PanelWidget
 	private bool _hasWaited = false;
 	private bool _canContinue = false;
 	
-	protected override void __n452ba1ddef80246c48be7690()
+	protected override void __OnStart()
 	{
-		base.__n452ba1ddef80246c48be7690();
+		base.__OnStart();
 		StartCoroutine(prepareOutro());
 	}
 	

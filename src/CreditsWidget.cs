@@ -38,9 +38,9 @@ public class CreditsWidget : PanelWidget
 		return 0;
 	}
 	
-	protected override void __n452ba1ddef80246c48be7690()
+	protected override void __OnStart()
 	{
-		base.__n452ba1ddef80246c48be7690();
+		base.__OnStart();
 		StartCoroutine(prepareOutro());
 	}
 	

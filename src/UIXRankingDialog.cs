@@ -80,9 +80,6 @@ public class UIXRankingDialog : UIXPanel
         State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToTopRank
             += OnJumpToTopRank;
 
-        State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToTopRank
-            += OnJumpToTopRank;
-
 
         State<TContext_SongGlobalRankings>.Instance.OnJumpToMyRank
             += OnJumpToMyRank;
@@ -94,9 +91,6 @@ public class UIXRankingDialog : UIXPanel
             += OnJumpToMyRank;
 
         State<TContext_ResultsSongFriendRankings>.Instance.OnJumpToMyRank
-            += OnJumpToMyRank;
-
-        State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToMyRank
             += OnJumpToMyRank;
 
         State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToMyRank
@@ -165,11 +159,11 @@ public class UIXRankingDialog : UIXPanel
         // Runs every active frame, after the base update.
         LstRankings.Refresh();
 
-        // Keeps the swap button's active flag the opposite of IsRendered. SetActive is called only
-        // when the two match, so it is not called every frame.
-        if (this.BtnSwapLeaderboards.gameObject.activeSelf == this.BtnSwapLeaderboards.IsRendered)
+        // Keeps the swap button's active flag the same as IsRendered. SetActive is called only
+        // when the two differ, so it is not called every frame.
+        if (this.BtnSwapLeaderboards.gameObject.activeSelf != this.BtnSwapLeaderboards.IsRendered)
         {
-            this.BtnSwapLeaderboards.gameObject.SetActive(!this.BtnSwapLeaderboards.IsRendered);
+            this.BtnSwapLeaderboards.gameObject.SetActive(this.BtnSwapLeaderboards.IsRendered);
         }
     }
 
