@@ -25,9 +25,9 @@ public class AcceptTeamInviteWebRequest : WebRequest
 
 	public AcceptTeamInviteWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute(int teamId)
@@ -36,7 +36,7 @@ public class AcceptTeamInviteWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

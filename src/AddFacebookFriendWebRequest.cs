@@ -27,9 +27,9 @@ public class AddFacebookFriendWebRequest : WebRequest
 
 	public AddFacebookFriendWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 
 		RegisterError(13, "USER_NOT_FOUND");
 		RegisterError(14, "USER_FRIENDSHIP_ALREADY_BLOCKED");
@@ -49,7 +49,7 @@ public class AddFacebookFriendWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

@@ -4,16 +4,16 @@ public class BuySongTimedAccessWebRequest : WebRequest
 	{
 		
 	}
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 	
 	public void Execute()
 	{
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		return NetworkErrorType.No_Errors;
 	}

@@ -6,9 +6,9 @@ public class BuySongWebRequest : WebRequest
 	{
 		
 	}
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)BuySongFailedReason.InsufficientFunds, "INSUFFICIENT_FUNDS");
 		RegisterError((int)BuySongFailedReason.ItemNotAvaliable, "ITEM_NOT_AVALIABLE");
 		RegisterError((int)BuySongFailedReason.AlreadyOwned, "ALREADY_OWNED");
@@ -30,7 +30,7 @@ public class BuySongWebRequest : WebRequest
 		Start(urlArgs, KeepAliveEquivalent.Important);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		if (reader.tagName == "Receipt")
 		{
@@ -63,16 +63,16 @@ public class BuySongWebRequest : WebRequest
 		return NetworkErrorType.No_Errors;
 	}
 	
-	protected override void OnCancel(bool was_user_initiated)
+	protected override void FailTask(bool was_user_initiated)
 	{
 		_songPurchased = null;
-		base.OnCancel(was_user_initiated);
+		base.FailTask(was_user_initiated);
 	}	
 	
-	protected override void OnError(NetworkErrorType type, bool is_main_thread_exception)
+	protected override void ErrorTask(int type, bool is_main_thread_exception)
 	{
 		_songPurchased = null;
-		base.OnError(type, is_main_thread_exception);
+		base.ErrorTask(type, is_main_thread_exception);
 	}
 	
 	public enum BuySongFailedReason

@@ -5,9 +5,9 @@ public class BuySubscriptionWebRequest : WebRequest
 		
 	}
 	
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)BuySubscriptionFailedReason.OfferNotAvailable, "OFFER_NOT_AVAILABLE");
 		RegisterError((int)BuySubscriptionFailedReason.InsufficientFunds, "INSUFFICIENT_FUNDS");
 		RegisterError((int)BuySubscriptionFailedReason.ItemNotAvaliable, "ITEM_NOT_AVALIABLE");
@@ -32,7 +32,7 @@ public class BuySubscriptionWebRequest : WebRequest
 		Start(urlArgs, KeepAliveEquivalent.Important);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		// <Profile>
 		//   <ServerTime>2013-04-25T02:05:42</ServerTime>

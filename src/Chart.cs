@@ -831,9 +831,9 @@ public class Chart : EnhancedMonoBehavior
       this.OwnerChart = ((Component) behavior).GetComponent<Chart>();
     }
 
-    protected override void __n452ba1ddef80246c48be7690()
+    protected override void SetupErrors()
     {
-      base.__n452ba1ddef80246c48be7690();
+      base.SetupErrors();
       // These codes match the enum values 13 to 18 below.
       this.RegisterError(13, "ACCOUNT_REQUIRED");
       this.RegisterError(14, "SUBSCRIPTION_REQUIRED");
@@ -849,7 +849,7 @@ public class Chart : EnhancedMonoBehavior
       // A valid cache finishes at once with no network request.
       if (this.IsCacheValid())
       {
-        this.__nc555eab45d08845ae9f10d45(true);
+        this.SucceedTask(true);
       }
       else
       {
@@ -863,11 +863,11 @@ public class Chart : EnhancedMonoBehavior
           this.Start(morpher, null);
         }
         else
-          this.__nc555eab45d08845ae9f10d45(true);
+          this.SucceedTask(true);
       }
     }
 
-    protected override IEnumerator RequestRoutine(string url, string tag = null)
+    protected override IEnumerator DoUpdate(string url, string tag = null)
     {
       // The target path is fixed from CacheVersion before the download starts.
       string cachePath = this.OwnerChart.GetCachePath(this.OwnerChart.CacheVersion);
@@ -879,7 +879,7 @@ public class Chart : EnhancedMonoBehavior
         while (!www.isDone && www.error == null)
         {
           yield return (object) new WaitForSeconds(0.1f);
-          if (this.dzf)
+          if (this.wasAbortFlagSet)
           {
             www.Dispose();
             www = null;
@@ -887,7 +887,7 @@ public class Chart : EnhancedMonoBehavior
           }
           this.Progress = www.progress;
         }
-        if (!this.dzf)
+        if (!this.wasAbortFlagSet)
         {
           if (www.error == null)
           {
@@ -921,14 +921,14 @@ public class Chart : EnhancedMonoBehavior
                 else if (this.OwnerChart.CacheVersion > 0U)
                   this.OwnerChart.DeleteCacheFiles((uint) Mathf.Max(0.0f, (float) ((int) this.OwnerChart.CacheVersion - 1)));
                 if (writeFailed)
-                  this.__nca358758f6d27e6cf4527293(resultCode, tag.NotNull());
+                  this.ErrorTask(resultCode, tag.NotNull());
                 else
-                  this.__nc555eab45d08845ae9f10d45(tag.NotNull());
+                  this.SucceedTask(tag.NotNull());
               }
               else
               {
                 DbXmlReader xmlReader = new DbXmlReader(www.text);
-                resultCode = this.__n2f0fd1e89b8de1d57292742e(xmlReader);
+                resultCode = this.PostResultProcessing(xmlReader);
               }
             }
             catch (Exception)
@@ -936,25 +936,25 @@ public class Chart : EnhancedMonoBehavior
               // 6 is ServerFormat: the body could not be handled.
               resultCode = 6;
             }
-            if (resultCode == WebRequest.dzc)
-              this.__nc555eab45d08845ae9f10d45(tag.NotNull());
+            if (resultCode == WebRequest.Succeeded)
+              this.SucceedTask(tag.NotNull());
             else
-              this.__nca358758f6d27e6cf4527293(resultCode, tag.NotNull());
+              this.ErrorTask(resultCode, tag.NotNull());
           }
           else
-            this.__nca358758f6d27e6cf4527293(3, tag.NotNull());
+            this.ErrorTask(3, tag.NotNull());
         }
         else
-          this.__nca358758f6d27e6cf4527293(1, tag.NotNull());
+          this.ErrorTask(1, tag.NotNull());
       }
       else
-        this.__nca358758f6d27e6cf4527293(2, tag.NotNull());
-      this.dze = false;
+        this.ErrorTask(2, tag.NotNull());
+      this.httpRequest = false;
     }
 
     protected override int ParseResponse(DbXmlReader a)
     {
-      return WebRequest.dzc;
+      return WebRequest.Succeeded;
     }
 
     protected bool IsCacheValid()

@@ -200,16 +200,16 @@ public class ChartHighScorePage : EnhancedMonoBehavior
             Start(url, StringHolder.Text);
         }
 
-        protected override int BeginReading()
+        protected override int PrepareHighScore()
         {
             // Each response fills slots starting again from index 0.
             m_ActualFetchedScoreCount = 0u;
-            return base.BeginReading();
+            return base.PrepareHighScore();
         }
 
-        protected override int ParseXmlElement(DbXmlReader xmlReader)
+        protected override int ParseResponse(DbXmlReader xmlReader)
         {
-            int num = WebRequest.dzc;
+            int num = WebRequest.Succeeded;
             if (xmlReader.tagName == "HighScore")
             {
                 // Child tags are read into the current slot until the closing HighScore tag. Only
@@ -245,7 +245,7 @@ public class ChartHighScorePage : EnhancedMonoBehavior
             return num;
         }
 
-        protected override int FinishReading(int httpResponseCode)
+        protected override int ProcessResultCode(int httpResponseCode)
         {
             // Slots past the last received entry are flagged End and keep Loading set. With 25
             // slots and 10 entries, slots 10 to 24 are marked.
@@ -253,7 +253,7 @@ public class ChartHighScorePage : EnhancedMonoBehavior
             {
                 page.m_FetchedScores[num].End = true;
             }
-            return base.FinishReading(httpResponseCode);
+            return base.ProcessResultCode(httpResponseCode);
         }
 
         protected ChartHighScorePage page;

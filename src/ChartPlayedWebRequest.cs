@@ -35,7 +35,7 @@ public class ChartPlayedWebRequest : WebRequest
 	/// </summary>
 	override protected int ParseResponse(DbXmlReader xml_reader)
 	{
-		int result = WebRequest.OK;
+		int result = WebRequest.Succeeded;
 		
 		return result;
 	}

@@ -114,7 +114,7 @@ public class ConnectionMgr : SubSystem<ConnectionMgr>
 		while (true)
 		{
 			// Wait until signing in has finished.
-			while (State<Gameplay>.Instance.isSigningIn)
+			while (SubSystem<UserAccountMgr>.Instance.LoginRequest.httpRequest)
 				yield return new WaitForSeconds(10);
 
 			// Wait longer between pings while not simulating offline mode.

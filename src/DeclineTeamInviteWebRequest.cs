@@ -21,9 +21,9 @@ public class DeclineTeamInviteWebRequest : WebRequest
 
 	public DeclineTeamInviteWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute(int teamId)
@@ -32,7 +32,7 @@ public class DeclineTeamInviteWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

@@ -24,9 +24,9 @@ public class DemoteTeamMemberWebRequest : WebRequest
 
 	public DemoteTeamMemberWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute(int teamId, int userId)
@@ -35,7 +35,7 @@ public class DemoteTeamMemberWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

@@ -24,9 +24,9 @@ public class InviteToTeamWebRequest : WebRequest
 
 	public InviteToTeamWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute(string usernameOrEmail)
@@ -35,7 +35,7 @@ public class InviteToTeamWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

@@ -8,9 +8,9 @@ public class LeaveTeamWebRequest : WebRequest
 	{
 		
 	}
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 	
 	
@@ -19,7 +19,7 @@ public class LeaveTeamWebRequest : WebRequest
 	}
 	
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		return NetworkErrorType.No_Errors;
 	}

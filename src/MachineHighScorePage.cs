@@ -142,18 +142,18 @@ public class MachineHighScorePage : EnhancedMonoBehavior
         {
         }
 
-        protected override int PrepareRead()
+        protected override int PrepareHighScore()
         {
             // Each read starts filling from slot 0.
             scoreNumber = 0;
-            return base.PrepareRead();
+            return base.PrepareHighScore();
         }
 
         protected override int ParseResponse(
            DbXmlReader reader
             )
         {
-            int result = WebRequest.ResultSuccess;
+            int result = WebRequest.Succeeded;
 
             if (reader.tagName == "MachineScore")
             {
@@ -195,7 +195,7 @@ public class MachineHighScorePage : EnhancedMonoBehavior
         /// </summary>
         /// <param name="result"></param>
         /// <returns></returns>
-        protected override int FinishResponse(int result)
+        protected override int ProcessResultCode(int result)
         {
             // Slots the server did not fill are marked End; 37 records of 100 mark slots 37 to 99.
             // With none parsed, every slot is marked.
@@ -205,7 +205,7 @@ public class MachineHighScorePage : EnhancedMonoBehavior
             }
 
             // get the results from the base
-            return base.FinishResponse(result);
+            return base.ProcessResultCode(result);
         }
     }
 }

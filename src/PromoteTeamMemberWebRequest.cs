@@ -3,9 +3,9 @@ public class PromoteTeamMemberWebRequest : WebRequest
 	public PromoteTeamMemberWebRequest()
 	{
 	}
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 	
 	
@@ -15,7 +15,7 @@ public class PromoteTeamMemberWebRequest : WebRequest
 	}
 	
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		return NetworkErrorType.No_Errors;
 	}

@@ -4,9 +4,9 @@ public class RecoverPasswordWebRequest : WebRequest
 	{
 	}
 	
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)RecoverPasswordFailedReason.InvalidEmail, "RECOVER_PASSWORD_INVALID_EMAIL");
 	}
 	
@@ -21,7 +21,7 @@ public class RecoverPasswordWebRequest : WebRequest
 		Start(urlArgs, KeepAliveEquivalent.Important);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		return NetworkErrorType.No_Errors;
 	}

@@ -4,9 +4,9 @@ public class RegisterWebRequest : WebRequest
 	{
 		
 	}
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)RegisterFailedReason.UsernameTaken, "REGISTRATION_FAILED_NAME_TAKEN");
 		RegisterError((int)RegisterFailedReason.EmailTaken, "REGISTRATION_FAILED_EMAIL_TAKEN");
 		RegisterError((int)RegisterFailedReason.PasswordFormat, "REGISTRATION_FAILED_PASSWORD_FORMAT");
@@ -36,7 +36,7 @@ public class RegisterWebRequest : WebRequest
 		return string.IsNullOrEmpty(value) ? string.Empty : System.Uri.EscapeDataString(value);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		return NetworkErrorType.No_Errors;
 	}

@@ -52,9 +52,9 @@ public class Song : EnhancedMonoBehavior
             song = behavior as Song;
         }
         
-        protected override void DefineErrorCodes()
+        protected override void SetupErrors()
         {
-            base.DefineErrorCodes();
+            base.SetupErrors();
             
             RegisterError((int) CacheSongSourceFailedReason.AccountRequired, "ACCOUNT_REQUIRED");
             RegisterError((int) CacheSongSourceFailedReason.SubscriptionRequired, "SUBSCRIPTION_REQUIRED");
@@ -145,11 +145,11 @@ public class Song : EnhancedMonoBehavior
                                 
                                 if (bRawDataWriteError)
                                 {
-                                    ReportFailure((int) CacheSongSourceFailedReason.Unknown, traceData != null);
+                                    ErrorTask((int) CacheSongSourceFailedReason.Unknown, traceData != null);
                                 }
                                 else
                                 {
-                                    ReportSuccess(traceData != null);
+                                    SucceedTask(traceData != null);
                                 }
                             }
                             else
@@ -157,7 +157,7 @@ public class Song : EnhancedMonoBehavior
                                 // read the result into a new xdoc
                                 var xdoc = new DbXmlReader(wr_webRequest.text);
                                 
-                                wr_failureCode = DecodeXmlResult(xdoc);
+                                wr_failureCode = PostResultProcessing(xdoc);
                             }
                         }
                         catch (Exception)
@@ -165,37 +165,37 @@ public class Song : EnhancedMonoBehavior
                             wr_failureCode = (int) CacheSongSourceFailedReason.ServerFormat;
                         }
                         
-                        if (wr_failureCode == WebRequest.WEB_REQUEST_FAILURE_CODE_SUCCESSFUL)
+                        if (wr_failureCode == WebRequest.Succeeded)
                         {
-                            ReportSuccess(traceData != null);
+                            SucceedTask(traceData != null);
                         }
                         else
                         {
-                            ReportFailure(wr_failureCode, traceData != null);
+                            ErrorTask(wr_failureCode, traceData != null);
                         }
                     }
                     else
                     {
-                        ReportFailure((int) CacheSongSourceFailedReason.NoServer, traceData != null);
+                        ErrorTask((int) CacheSongSourceFailedReason.NoServer, traceData != null);
                     }
                 }
                 else
                 {
                     // the abort flag was set
-                    ReportFailure((int) CacheSongSourceFailedReason.Aborted, traceData != null);
+                    ErrorTask((int) CacheSongSourceFailedReason.Aborted, traceData != null);
                 }
             }
             else
             {
-                ReportFailure((int) CacheSongSourceFailedReason.NoConnection, traceData != null);
+                ErrorTask((int) CacheSongSourceFailedReason.NoConnection, traceData != null);
             }
             
-            isRunning = false;
+            httpRequest = false;
         }
         
-        protected override int OnDecodeXmlResult(DbXmlReader webResult)
+        protected override int ParseResponse(DbXmlReader webResult)
         {
-            return WebRequest.WEB_REQUEST_FAILURE_CODE_SUCCESSFUL;
+            return WebRequest.Succeeded;
         }
     }
     

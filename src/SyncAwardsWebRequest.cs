@@ -55,7 +55,7 @@ public class SyncAwardsWebRequest : WebRequest
 	/// </summary>
 	override protected int ParseResponse(DbXmlReader xml_reader)
 	{
-		int result = WebRequest.OK;
+		int result = WebRequest.Succeeded;
 		// One timestamp covers every record updated from this response.
 		TimeStamp current_timeStamp = new TimeStamp(false);
 

@@ -40,15 +40,15 @@ public class SyncInfoWebRequest : WebRequest
 		Start(urlRequest, useXml);
 	}
 
-	override protected void CacheServerInfo(string xml)
+	override protected void SaveResponse(string xml)
 	{
 		SubSystem<DataStoreMgr>.Instance.SetString(DataStoreType.System, "ServerInfo", xml, true);
-		base.CacheServerInfo(xml);
+		base.SaveResponse(xml);
 	}
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 
 		if(reader.tagName == "Info" && reader.isOpeningTag)
 		{

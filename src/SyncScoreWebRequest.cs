@@ -62,9 +62,9 @@ public class SyncScoreWebRequest : WebRequest
 		UserAccount = SubSystemMgr.Get<UserAccountMgr>(behavior);
 	}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute(Chart chart, uint playCount, float playTime, Ref<float> refXp = null, Ref<uint> refLevel = null, Ref<uint> refRank = null, Ref<string> refLeaderName = null, Ref<uint> refLeaderPoints = null, Ref<Country.Code> refLeaderFlag = null, Ref<string> refFriendLeaderName = null, Ref<uint> refFriendLeaderPoints = null, Ref<Country.Code> refFriendLeaderFlag = null, Ref<string> refRivalName = null, Ref<uint> refRivalPoints = null, Ref<Country.Code> refRivalFlag = null, Ref<string> refFriendRivalName = null, Ref<uint> refFriendRivalPoints = null, Ref<Country.Code> refFriendRivalFlag = null)
@@ -130,7 +130,7 @@ public class SyncScoreWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 
 		if(reader.tagName == "ChartHighScore")
 		{
@@ -287,7 +287,7 @@ public class SyncScoreWebRequest : WebRequest
 
 	override protected int ProcessResultCode(int result)
 	{
-		if(result == RETURN_SUCCESS)
+		if(result == Succeeded)
 		{
 			if(m_dbHighScore != null)
 			{

@@ -21,9 +21,9 @@ public class SyncSongsWebRequest : WebRequest
 
 	public SyncSongsWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute()
@@ -33,7 +33,7 @@ public class SyncSongsWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

@@ -22,9 +22,9 @@ public class SyncStringsWebRequest : WebRequest
 
 	public SyncStringsWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 	}
 
 	public void Execute()
@@ -35,7 +35,7 @@ public class SyncStringsWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 		return result;
 	}
 }

@@ -3,9 +3,9 @@ public class SyncTeamWebRequest : WebRequest
     public SyncTeamWebRequest()
     {
     }
-    protected override void RegisterErrors()
+    protected override void SetupErrors()
     {
-        base.RegisterErrors();
+        base.SetupErrors();
     }
 
 
@@ -14,7 +14,7 @@ public class SyncTeamWebRequest : WebRequest
     }
 
 
-    protected override NetworkErrorType ProcessXmlLines(DbXmlReader reader)
+    protected override int ParseResponse(DbXmlReader reader)
     {
         return NetworkErrorType.No_Errors;
     }

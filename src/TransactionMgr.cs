@@ -139,9 +139,9 @@ public class TransactionMgr : SubSystem<TransactionMgr>
 			owner = behavior as TransactionMgr;
 		}
 
-		protected override void RegisterErrors()
+		protected override void SetupErrors()
         {
-            base.RegisterErrors();
+            base.SetupErrors();
             RegisterError((int)SyncMarketplaceOffersFailedReason.NoAvalibleOffers, "OFFER_NOT_AVAILABLE");
         }
 
@@ -151,13 +151,13 @@ public class TransactionMgr : SubSystem<TransactionMgr>
             Start(urlAction, Game.StringHolder.Text);
         }
 
-        protected override int PrepareRequest()
+        protected override int PrepareHighScore()
         {
 			// Clearing happens before each request is sent, so offers from an earlier sync never
 			// survive a new one. If the server omits an offer type, that type falls back to the
 			// reset value.
 			owner.ResetOffers();
-            return base.PrepareRequest();
+            return base.PrepareHighScore();
         }
 
         protected override int ParseResponse(DbXmlReader xml)
@@ -248,7 +248,7 @@ public class TransactionMgr : SubSystem<TransactionMgr>
             // Success requires at least one coin offer, subscription offer or parsed ad bounty.
             // Days or coin cost alone do not count. An empty MarketplaceOffers block returns
             // NoAvalibleOffers, which is registered as "OFFER_NOT_AVAILABLE".
-            return (addedRecords) ? WebRequest.dzc : (int)SyncMarketplaceOffersFailedReason.NoAvalibleOffers;
+            return (addedRecords) ? WebRequest.Succeeded : (int)SyncMarketplaceOffersFailedReason.NoAvalibleOffers;
         }
     }
 

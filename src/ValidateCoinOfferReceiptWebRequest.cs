@@ -5,9 +5,9 @@ public class ValidateCoinOfferReceiptWebRequest : WebRequest
 		
 	}
 	
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)ValidateBuyCoinOfferFailedReason.OfferNotAvailable, "OFFER_NOT_AVAILABLE");
 		RegisterError((int)ValidateBuyCoinOfferFailedReason.InvalidReceipt, "INVALID_RECEIPT");
 		RegisterError((int)ValidateBuyCoinOfferFailedReason.UnableToValidateReceipt, "UNABLE_TO_VALIDATE_RECEIPT");
@@ -36,7 +36,7 @@ public class ValidateCoinOfferReceiptWebRequest : WebRequest
 		Start(urlArgs, KeepAliveEquivalent.Important);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		// Only the stats record is read; any other tag is ignored and the call succeeds.
 		if (reader.tagName == "UserPlatformStats")

@@ -33,9 +33,9 @@ public class ValidateSongWebRequest : WebRequest
 
 	public ValidateSongWebRequest() : base() {}
 
-	override protected void RegisterErrors()
+	override protected void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 
 		RegisterError(13, "ACCOUNT_REQUIRED");
 		RegisterError(14, "SUBSCRIPTION_REQUIRED");
@@ -55,7 +55,7 @@ public class ValidateSongWebRequest : WebRequest
 	{
 		if(m_chart.NotNull()) { return; }
 
-		if(chart.Null()) { HandleFailure(1, true); return; }
+		if(chart.Null()) { ErrorTask(1, true); return; }
 		m_chart = chart;
 
 		Song song = chart.LinkedSong;
@@ -70,29 +70,29 @@ public class ValidateSongWebRequest : WebRequest
 
 	override protected int ParseResponse(DbXmlReader reader)
 	{
-		int result = RETURN_SUCCESS;
+		int result = Succeeded;
 
 		return result;
 	}
 
 	override protected int ProcessResultCode(int result)
 	{
-		if(result == RETURN_SUCCESS)
+		if(result == Succeeded)
 		{
 			if(m_chart.LinkedSong.IsSourceReady || m_chart.NeedsRedownload) { result = (int)ValidateSongFailedReason.MissingOrCorruptContent; }
 		}
 		return base.ProcessResultCode(result);
 	}
 
-	override protected void HandleFinished(bool success)
+	override protected void SucceedTask(bool success)
 	{
 		m_chart = ChartHolder.Chart;
-		base.HandleFinished(success);
+		base.SucceedTask(success);
 	}
 
-	override protected void HandleFailure(int error, bool manualStop)
+	override protected void ErrorTask(int error, bool manualStop)
 	{
 		m_chart = ChartHolder.Chart;
-		base.HandleFailure(error, manualStop);
+		base.ErrorTask(error, manualStop);
 	}
 }

@@ -5,9 +5,9 @@ public class ValidateSubscriptionOfferReceiptWebRequest : WebRequest
 		
 	}
 	
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)ValidateSubscriptionOfferFailedReason.OfferNotAvailable, "OFFER_NOT_AVAILABLE");
 		RegisterError((int)ValidateSubscriptionOfferFailedReason.InvalidReceipt, "INVALID_RECEIPT");
 		RegisterError((int)ValidateSubscriptionOfferFailedReason.UnableToValidateReceipt, "UNABLE_TO_VALIDATE_RECEIPT");
@@ -36,7 +36,7 @@ public class ValidateSubscriptionOfferReceiptWebRequest : WebRequest
 		Start(urlArgs, KeepAliveEquivalent.Important);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		// <Profile>
 		//   <ServerTime>2013-04-25T02:05:42</ServerTime>

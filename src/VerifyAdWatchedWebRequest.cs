@@ -5,9 +5,9 @@ public class VerifyAdWatchedWebRequest : WebRequest
 		
 	}
 	
-	protected override void RegisterErrors()
+	protected override void SetupErrors()
 	{
-		base.RegisterErrors();
+		base.SetupErrors();
 		RegisterError((int)VerifyAdWatchedFailedReason.ExceedsQuota, "EXCEEDS_QUOTA");
 		RegisterError((int)VerifyAdWatchedFailedReason.UnableToValidate, "UNABLE_TO_VALIDATE");
 	}
@@ -30,7 +30,7 @@ public class VerifyAdWatchedWebRequest : WebRequest
 		Start(urlArgs, KeepAliveEquivalent.Important);
 	}
 	
-	protected override NetworkErrorType ProcessXmlLines (DbXmlReader reader)
+	protected override int ParseResponse (DbXmlReader reader)
 	{
 		// Only the stats record is read from the reply; a record that cannot be applied becomes a
 		// format error.

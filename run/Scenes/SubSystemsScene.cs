@@ -15,6 +15,12 @@ namespace Run
 				a.GoogleAnalyticsTracker = "UA-TRACKER";
 				a.GoogleAnalyticsBackupTracker = "UA-BACKUP";
 			});
+			Add<ConnectionMgr>(Obj("ConnectionMgr", root), c =>
+			{
+				c.host = Host.ServerHost;
+				c.Request = GameServer.Server.RequestPath;
+				c.SimulateOfflineMode = false;
+			});
 			Add<UserAccountMgr>(Obj("UserAccountMgr", root));
 			BuildAudio(root);
 		}

@@ -1,0 +1,7 @@
+namespace Game
+{
+	public static class ChartHolder
+	{
+		public static readonly Chart Chart = null;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Game
+{
+	public static class HighScoreHolder
+	{
+		public static readonly DbChartHighScore Score = null;
+	}
+}
