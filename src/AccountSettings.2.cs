@@ -7,20 +7,20 @@ using UnityEngine;
 public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<AccountSettings_ShowEndUserLicenceAgreement> {
 	
 	protected override void OnYes () { // accept
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
 		// Guests go on to account creation; other users go to the state that records the
 		// acceptance.
-		if (SubSystem<UserAccountMgr>.instance.isGuest) {
-			fsm.GotoState<AccountSettings_CreatingAccount>();
+		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+			StateMachine.GotoState<AccountSettings_CreatingAccount>();
 		}
 		else {
-			fsm.GotoState<AccountSettings_AcceptEndUserLicenceAgreement>();
+			StateMachine.GotoState<AccountSettings_AcceptEndUserLicenceAgreement>();
 		}
 	}
 	
 	protected override void OnNo () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
-		fsm.GotoState<AccountSettings_PromptDeclineEndUserLicenceAgreement>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
+		StateMachine.GotoState<AccountSettings_PromptDeclineEndUserLicenceAgreement>();
 	}
 }
 
@@ -30,57 +30,57 @@ public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLic
 /// </summary>
 public class AccountSettings_ShowGuestEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<AccountSettings_ShowGuestEndUserLicenceAgreement> {
 	protected override string OnGetText() {
-		return SubSystem<UserAccountMgr>.instance.guestEndUserLicenceAgreementText;
+		return SubSystem<UserAccountMgr>.Instance.guestEndUserLicenceAgreementText;
 	}
 	
 	protected override void OnYes () { // accept
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestEndUserLicenceAgreement").SetEventAction("Accept"));
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestEndUserLicenceAgreement").SetEventAction("Accept"));
 		// Stores the version ID shown right now as the accepted one, then leaves the settings
 		// flow.
-		SubSystem<UserAccountMgr>.instance.chosenGuestEndUserLicenceAgreementVersionID = SubSystem<UserAccountMgr>.instance.currentGuestEndUserLicenceAgreementVersionID;
-		fsm.GotoState<AccountSettings_Inactive>();
+		SubSystem<UserAccountMgr>.Instance.chosenGuestEndUserLicenceAgreementVersionID = SubSystem<UserAccountMgr>.Instance.currentGuestEndUserLicenceAgreementVersionID;
+		StateMachine.GotoState<AccountSettings_Inactive>();
 	}
 	
 	protected override void OnNo () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestEndUserLicenceAgreement").SetEventAction("Decline"));
-		fsm.GotoState<AccountSettings_PromptDeclineGuestEndUserLicenceAgreement>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestEndUserLicenceAgreement").SetEventAction("Decline"));
+		StateMachine.GotoState<AccountSettings_PromptDeclineGuestEndUserLicenceAgreement>();
 	}
 }
 
 public class AccountSettings_ShowGuestTermsOfService : Common_ShowTermsOfService<AccountSettings_ShowGuestTermsOfService> {
 	protected override string OnGetText() {
-		return SubSystem<UserAccountMgr>.instance.guestTermsOfServiceText;
+		return SubSystem<UserAccountMgr>.Instance.guestTermsOfServiceText;
 	}
 	
 	protected override void OnYes () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestTermsOfService").SetEventAction("Accept"));
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestTermsOfService").SetEventAction("Accept"));
 		// Records the hash of the terms just accepted. The next state is the SetupAccount EULA
 		// check, not an AccountSettings state.
-		SubSystem<UserAccountMgr>.instance.chosenGuestTermsOfServiceHash = SubSystem<UserAccountMgr>.instance.currentGuestTermsOfServiceHash;
-		fsm.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
+		SubSystem<UserAccountMgr>.Instance.chosenGuestTermsOfServiceHash = SubSystem<UserAccountMgr>.Instance.currentGuestTermsOfServiceHash;
+		StateMachine.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
 	}
 	
 	protected override void OnNo () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestTermsOfService").SetEventAction("Decline"));
-		fsm.GotoState<AccountSettings_PromptDeclineGuestTermsOfService>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestTermsOfService").SetEventAction("Decline"));
+		StateMachine.GotoState<AccountSettings_PromptDeclineGuestTermsOfService>();
 	}
 }
 
 public class AccountSettings_ShowTermsOfService : Common_ShowTermsOfService<AccountSettings_ShowTermsOfService> {
 	
 	protected override void OnYes () { // accept
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowTermsOfService").SetEventAction("Accept"));
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowTermsOfService").SetEventAction("Accept"));
 		// Guests must still pass the EULA check. Other users record the terms acceptance first.
-		if (SubSystem<UserAccountMgr>.instance.isGuest) {
-			fsm.GotoState<AccountSettings_CheckEndUserLicenceAgreement>();
+		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+			StateMachine.GotoState<AccountSettings_CheckEndUserLicenceAgreement>();
 		}
 		else {
-			fsm.GotoState<AccountSettings_AcceptTermsOfService>();
+			StateMachine.GotoState<AccountSettings_AcceptTermsOfService>();
 		}
 	}
 	
 	protected override void OnNo () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowTermsOfService").SetEventAction("Decline"));
-		fsm.GotoState<AccountSettings_PromptDeclineTermsOfService>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowTermsOfService").SetEventAction("Decline"));
+		StateMachine.GotoState<AccountSettings_PromptDeclineTermsOfService>();
 	}
 }

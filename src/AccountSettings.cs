@@ -20,7 +20,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestOfflineModePrompt()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			// Without simulated offline mode this returns false and attaches no close hook.
 			if(SubSystem<ConnectionMgr>.Instance.SimulateOfflineMode)
@@ -36,7 +36,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestDeviceUnassociatedPrompt()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_DeviceUnassociatedPrompt>.Instance);
@@ -48,7 +48,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestAcceptFriend(Friend friend)
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			// Configure runs before GotoState so the dialog already holds the friend when it is
 			// entered. The same order is used for the other friend requests.
@@ -63,7 +63,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestRemoveFriend(Friend friend)
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			State<AccountSettings_RemoveFriend>.Instance.Configure(friend);
@@ -76,7 +76,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestBlockFriend(Friend friend)
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			State<AccountSettings_BlockFriend>.Instance.Configure(friend);
@@ -89,7 +89,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestUnblockFriend(Friend friend)
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			State<AccountSettings_UnblockFriend>.Instance.Configure(friend);
@@ -102,7 +102,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestOpenSelectFlag()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_SelectFlag>.Instance);
@@ -114,7 +114,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestCreateNewAccount()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_NewAccount>.Instance);
@@ -126,7 +126,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestLoginExistingAccount()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_Login>.Instance);
@@ -138,7 +138,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestCheckGuestAgreements()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			// Moves only for a guest whose EULA and TOS are not current. Otherwise it returns
@@ -155,7 +155,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestCheckAgreements()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			// Guests and registered users get different terms checks. Once Inactive can be entered
@@ -172,7 +172,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestPromptGuestAccount()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_Guest>.Instance);
@@ -184,7 +184,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestLogout()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_Logout>.Instance);
@@ -196,7 +196,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestChangeAvatar()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_ChangeAvatar>.Instance);
@@ -208,7 +208,7 @@ public class AccountSettings : StateMachine
 
 	public bool RequestAddFriend()
 	{
-		if(State<AccountSettings_Inactive>.Instance.CanEnter)
+		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
 			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			this.GotoState(State<AccountSettings_AddFriend>.Instance);

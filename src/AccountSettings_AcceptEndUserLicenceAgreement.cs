@@ -5,7 +5,7 @@ public class AccountSettings_AcceptEndUserLicenceAgreement : Common_AcceptEndUse
 	/// </summary>
 	protected override void OnAccepted()
 	{
-		Machine.GotoState(State<AccountSettings_LoginSucceeded>.Instance);
+		StateMachine.GotoState(State<AccountSettings_LoginSucceeded>.Instance);
 	}
 
 	protected override void OnAcceptFailed(string value)
@@ -13,6 +13,6 @@ public class AccountSettings_AcceptEndUserLicenceAgreement : Common_AcceptEndUse
 		// Configure runs before the transition so the failure state already has the message when
 		// it enters.
 		State<AccountSettings_AcceptTermsOfServiceFailed>.Instance.Configure(value);
-		Machine.GotoState(State<AccountSettings_AcceptTermsOfServiceFailed>.Instance);
+		StateMachine.GotoState(State<AccountSettings_AcceptTermsOfServiceFailed>.Instance);
 	}
 }

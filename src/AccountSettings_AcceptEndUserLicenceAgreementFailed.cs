@@ -5,12 +5,12 @@ public class AccountSettings_AcceptEndUserLicenceAgreementFailed : Common_Accept
 		base.OnEnter();
 		// The player is signed out after base entry and before the transition, so the inactive
 		// state starts without a session.
-		SubSystem<UserAccountMgr>.V.LogoutRequest.Execute();
-		Machine.GotoState(State<AccountSettings_Inactive>.Instance);
+		SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
+		StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
 	}
 
 	protected override void OnRetryClicked(Btn btn)
 	{
-		Machine.GotoState(State<AccountSettings_CheckEndUserLicenceAgreementFailed>.Instance);
+		StateMachine.GotoState(State<AccountSettings_CheckEndUserLicenceAgreementFailed>.Instance);
 	}
 }

@@ -67,14 +67,14 @@ public class AccountSettings_AcceptFriend : Common_ConfirmDialogBase<AccountSett
 		// A missing friend or a failed Accept goes to the unable-to-process state. Success closes
 		// the flow through Inactive.
 		if(m_Friend.NotNull() && m_Friend.Accept())
-			Owner.GotoState(State<AccountSettings_Inactive>.Instance);
+			StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
 		else
-			Owner.GotoState(State<AccountSettings_UnableToProcessRequest>.Instance);
+			StateMachine.GotoState(State<AccountSettings_UnableToProcessRequest>.Instance);
 	}
 	
 	protected override void OnCancelConfirmed()
 	{
-		Owner.GotoState(State<AccountSettings_Inactive>.Instance);
+		StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
 	}
 	
 	#endregion	// Buttons

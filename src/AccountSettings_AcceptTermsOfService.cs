@@ -17,7 +17,7 @@ public class AccountSettings_AcceptTermsOfService : Common_AcceptTermsOfService<
 	{
 		SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_AcceptTermsOfService").SetEventAction("RequestSucceeded"));
 
-		Owner.GotoState(State<AccountSettings_CheckEndUserLicenceAgreement>.Instance);
+		StateMachine.GotoState(State<AccountSettings_CheckEndUserLicenceAgreement>.Instance);
 	}
 
 	protected override void OnTermsRequestFailed(string errorMessage)
@@ -27,6 +27,6 @@ public class AccountSettings_AcceptTermsOfService : Common_AcceptTermsOfService<
 
 		// Configured before entry so the failure state has the message when it shows.
 		State<AccountSettings_AcceptTermsOfServiceFailed>.Instance.Configure(errorMessage);
-		Owner.GotoState(State<AccountSettings_AcceptTermsOfServiceFailed>.Instance);
+		StateMachine.GotoState(State<AccountSettings_AcceptTermsOfServiceFailed>.Instance);
 	}
 }

@@ -5,15 +5,15 @@ public class AccountSettings_AcceptTermsOfServiceFailed : Common_AcceptTermsOfSe
 		base.OnEnter();
 		// The player is signed out first, then the choice is logged and play continues in the
 		// guest state.
-		SubSystem<UserAccountMgr>.V.LogoutRequest.Execute();
-		SubSystem<AnalyticsMgr>.V.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_AcceptTermsOfServiceFailed").SetEventAction("PlayAsGuest"));
-		Machine.GotoState(State<AccountSettings_Guest>.Instance);
+		SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_AcceptTermsOfServiceFailed").SetEventAction("PlayAsGuest"));
+		StateMachine.GotoState(State<AccountSettings_Guest>.Instance);
 	}
 
 	protected override void OnRetryClicked(Btn btn)
 	{
-		SubSystem<AnalyticsMgr>.V.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_AcceptTermsOfServiceFailed").SetEventAction("Retry"));
+		SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_AcceptTermsOfServiceFailed").SetEventAction("Retry"));
 		// Retry restarts from the terms check rather than repeating the acceptance step directly.
-		Machine.GotoState(State<AccountSettings_CheckTermsOfService>.Instance);
+		StateMachine.GotoState(State<AccountSettings_CheckTermsOfService>.Instance);
 	}
 }

@@ -147,13 +147,13 @@ public class AccountSettings_AddFriend : Common_Back<AccountSettings_AddFriend>
 			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 			//#---<< Sets the state to search for and add a friend by their username >>---
 			State<AccountSettings_AddingFriend>.Instance.Configure( this.Username );
-			this.SM.GotoState( State<AccountSettings_AddingFriend>.Instance );
+			StateMachine.GotoState( State<AccountSettings_AddingFriend>.Instance );
 		}
 	}
 
 	protected override void OnBackPressed()
 	{
 		this.SetButtonsEnabled( false );
-		this.SM.GotoState( State<AccountSettings_Inactive>.Instance );
+		StateMachine.GotoState( State<AccountSettings_Inactive>.Instance );
 	}
 }

@@ -22,6 +22,6 @@ public class AccountSettings_AddFriendFailed : Common_ErrorBase<AccountSettings_
     {
         base.OnAcknowledged();
 
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
 }

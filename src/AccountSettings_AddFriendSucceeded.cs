@@ -24,6 +24,6 @@ public class AccountSettings_AddFriendSucceeded : Common_ErrorBase<AccountSettin
         // Base handling runs first, then the flow always returns to the inactive state.
         base.OnAcknowledged();
 
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
 }

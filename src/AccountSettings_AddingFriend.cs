@@ -63,7 +63,7 @@ public class AccountSettings_AddingFriend : State<AccountSettings_AddingFriend>
 		SubSystem<UserAccountMgr>.Instance.AddFriendRequest.OnRequestFailed		-= OnAddFriendFailed;
 		// The profile is resynced after a successful add, before the success screen is shown.
 		SubSystem<UserAccountMgr>.Instance.SyncProfileRequest.Execute();
-		this.SM.GotoState( State<AccountSettings_AddFriendSucceeded>.Instance );
+		StateMachine.GotoState( State<AccountSettings_AddFriendSucceeded>.Instance );
 	}
 
 	protected void OnAddFriendFailed(int errorCode, string errorMsg, bool isCached)
@@ -73,6 +73,6 @@ public class AccountSettings_AddingFriend : State<AccountSettings_AddingFriend>
 		// The error message is handed over before the state change so the failure screen has it on
 		// entry.
 		State<AccountSettings_AddFriendFailed>.Instance.Configure( errorMsg );
-		this.SM.GotoState( State<AccountSettings_AddFriendFailed>.Instance );
+		StateMachine.GotoState( State<AccountSettings_AddFriendFailed>.Instance );
 	}
 }

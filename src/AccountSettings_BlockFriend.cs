@@ -77,15 +77,15 @@ public class AccountSettings_BlockFriend : Common_ConfirmDialogBase<AccountSetti
 		{
 			if ( this.m_Friend.Block() )
 			{
-				this.SM.GotoState( State<AccountSettings_Inactive>.Instance );
+				StateMachine.GotoState( State<AccountSettings_Inactive>.Instance );
 				return;
 			}
 		}	
-		this.SM.GotoState( State<AccountSettings_UnableToProcessRequest>.Instance );
+		StateMachine.GotoState( State<AccountSettings_UnableToProcessRequest>.Instance );
 	}
 
 	protected override void OnCancelConfirmed()
 	{
-		this.SM.GotoState( State<AccountSettings_Inactive>.Instance );
+		StateMachine.GotoState( State<AccountSettings_Inactive>.Instance );
 	}
 }

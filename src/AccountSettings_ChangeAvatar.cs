@@ -35,11 +35,11 @@ public class AccountSettings_ChangeAvatar : Common_ConfirmDialogBase<AccountSett
         // away, as it does on cancel.
         Application.OpenURL("http://www.game-site.example/");
 
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
     
     protected override void OnCancelled()
     {
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
 }

@@ -8,7 +8,7 @@ public class AccountSettings_CheckEndUserLicenceAgreement : Common_CheckEndUserL
 
     protected override void OnDocumentRequired()
     {
-        GotoState<AccountSettings_ShowEndUserLicenceAgreement>();
+        StateMachine.GotoState(State<AccountSettings_ShowEndUserLicenceAgreement>.Instance);
     }
 
     /// <summary>
@@ -19,11 +19,11 @@ public class AccountSettings_CheckEndUserLicenceAgreement : Common_CheckEndUserL
     {
         if (SubSystem<UserAccountMgr>.Instance.isCreateDelayed)
         {
-            GotoState<AccountSettings_CreatingAccount>();
+            StateMachine.GotoState(State<AccountSettings_CreatingAccount>.Instance);
         }
         else
         {
-            GotoState<AccountSettings_LoginSucceeded>();
+            StateMachine.GotoState(State<AccountSettings_LoginSucceeded>.Instance);
         }
     }
 
@@ -32,6 +32,6 @@ public class AccountSettings_CheckEndUserLicenceAgreement : Common_CheckEndUserL
     /// </summary>
     protected override void OnCheckFailed(string errorCode)
     {
-        GotoState<AccountSettings_CheckEndUserLicenceAgreementFailed>();
+        StateMachine.GotoState(State<AccountSettings_CheckEndUserLicenceAgreementFailed>.Instance);
     }
 }

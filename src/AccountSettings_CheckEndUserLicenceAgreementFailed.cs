@@ -13,7 +13,7 @@ public class AccountSettings_CheckEndUserLicenceAgreementFailed : Common_CheckEn
         // Logs out before going inactive, so the session does not outlive the failed check.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
 
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
 
     /// <summary>
@@ -21,6 +21,6 @@ public class AccountSettings_CheckEndUserLicenceAgreementFailed : Common_CheckEn
     /// </summary>
     protected override void OnRetryPressed(Btn btn)
     {
-        GotoState<AccountSettings_CheckEndUserLicenceAgreement>();
+        StateMachine.GotoState(State<AccountSettings_CheckEndUserLicenceAgreement>.Instance);
     }
 }

@@ -21,11 +21,11 @@ public class AccountSettings_CheckGuestEndUserLicenceAgreement : State<AccountSe
 		// with accepted 2 shows it, accepted 3 or higher closes the machine.
 		if ( SubSystem<UserAccountMgr>.Instance.LatestGuestEulaVersion > SubSystem<UserAccountMgr>.Instance.AcceptedGuestEulaVersion )
 		{
-			this.SM.GotoState( State<AccountSettings_ShowGuestEndUserLicenceAgreement>.Instance );
+			StateMachine.GotoState( State<AccountSettings_ShowGuestEndUserLicenceAgreement>.Instance );
 		}
 		else
 		{
-			this.SM.GotoState( State<AccountSettings_Inactive>.Instance );
+			StateMachine.GotoState( State<AccountSettings_Inactive>.Instance );
 		}
 	}
 }

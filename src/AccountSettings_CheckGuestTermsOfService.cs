@@ -21,11 +21,11 @@ public class AccountSettings_CheckGuestTermsOfService : State<AccountSettings_Ch
 		// (latest 2, accepted 2) flow moves on, otherwise the terms are shown.
 		if ( SubSystem<UserAccountMgr>.Instance.LatestGuestTosVersion <= SubSystem<UserAccountMgr>.Instance.AcceptedGuestTosVersion )
 		{
-			this.SM.GotoState( State<AccountSettings_CheckGuestEndUserLicenceAgreement>.Instance );
+			StateMachine.GotoState( State<AccountSettings_CheckGuestEndUserLicenceAgreement>.Instance );
 		}
 		else
 		{
-			this.SM.GotoState( State<AccountSettings_ShowGuestTermsOfService>.Instance );
+			StateMachine.GotoState( State<AccountSettings_ShowGuestTermsOfService>.Instance );
 		}
 	}
 }

@@ -11,7 +11,7 @@ public class AccountSettings_CheckNewAccountCredentials : Common_CheckNewAccount
     /// </summary>
     protected override void OnCredentialsValid()
     {
-        GotoState<AccountSettings_CreateAccountVerifyAge>();
+        StateMachine.GotoState(State<AccountSettings_CreateAccountVerifyAge>.Instance);
     }
 
     protected override void OnCheckFailed(string errorCode)
@@ -19,6 +19,6 @@ public class AccountSettings_CheckNewAccountCredentials : Common_CheckNewAccount
         // Configure must run before the transition so the dialog shows this error code's message.
         State<AccountSettings_CheckNewAccountCredentialsFailed>.Instance.Configure(errorCode);
 
-        GotoState<AccountSettings_CheckNewAccountCredentialsFailed>();
+        StateMachine.GotoState(State<AccountSettings_CheckNewAccountCredentialsFailed>.Instance);
     }
 }

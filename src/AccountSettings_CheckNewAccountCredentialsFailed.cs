@@ -11,7 +11,7 @@ public class AccountSettings_CheckNewAccountCredentialsFailed : Common_ErrorBase
         base.OnAcknowledged();
 
         // Returns to the new-account form so the user can correct the entries.
-        GotoState<AccountSettings_NewAccount>();
+        StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);
     }
     
     public void Configure(string reasonKey)

@@ -8,7 +8,7 @@ public class AccountSettings_CheckTermsOfService : Common_CheckTermsOfService<Ac
 
     protected override void OnDocumentRequired()
     {
-        GotoState<AccountSettings_ShowTermsOfService>();
+        StateMachine.GotoState(State<AccountSettings_ShowTermsOfService>.Instance);
     }
 
     /// <summary>
@@ -16,13 +16,13 @@ public class AccountSettings_CheckTermsOfService : Common_CheckTermsOfService<Ac
     /// </summary>
     protected override void OnAlreadyAccepted()
     {
-        GotoState<AccountSettings_CheckEndUserLicenceAgreement>();
+        StateMachine.GotoState(State<AccountSettings_CheckEndUserLicenceAgreement>.Instance);
     }
 
     protected override void OnCheckFailed(string errorCode)
     {
         // The error code is dropped. The failed state shows its own message.
-        GotoState<AccountSettings_CheckTermsOfServiceFailed>();
+        StateMachine.GotoState(State<AccountSettings_CheckTermsOfServiceFailed>.Instance);
     }
 }
 
@@ -45,16 +45,16 @@ public class AccountSettings_CheckTermsOfServiceFailed : Common_CheckTermsOfServ
 
         if (SubSystem<UserAccountMgr>.Instance.isCreateDelayed)
         {
-            GotoState<AccountSettings_NewAccount>();
+            StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);
         }
         else
         {
-            GotoState<AccountSettings_Guest>();
+            StateMachine.GotoState(State<AccountSettings_Guest>.Instance);
         }
     }
 
     protected override void OnRetryPressed(Btn btn)
     {
-        GotoState<AccountSettings_CheckTermsOfService>();
+        StateMachine.GotoState(State<AccountSettings_CheckTermsOfService>.Instance);
     }
 }

@@ -13,7 +13,7 @@ public class AccountSettings_CreateAccountFailed : Common_ErrorBase<AccountSetti
         // Logs out before returning to the form, so a retry starts without a session.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
 
-        GotoState<AccountSettings_NewAccount>();
+        StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);
     }
     
     public void Configure(string reasonKey)

@@ -11,6 +11,6 @@ public class AccountSettings_CreateAccountSucceeded : Common_CreateAccountSuccee
     /// </summary>
     protected override void OnAcknowledgedByButton(Btn btn)
     {
-        GotoState<AccountSettings_LoggingIn>();
+        StateMachine.GotoState(State<AccountSettings_LoggingIn>.Instance);
     }
 }

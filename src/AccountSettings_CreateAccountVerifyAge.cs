@@ -41,7 +41,7 @@ public class AccountSettings_CreateAccountVerifyAge : Common_VerifyAgeBase<Accou
 			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 			// The Yes answer leads to the account age-check failure state, not onward to account
 			// creation.
-			this.SM.GotoState( State<AccountSettings_CreateAccountVerifyAgeFailed>.Instance );
+			StateMachine.GotoState( State<AccountSettings_CreateAccountVerifyAgeFailed>.Instance );
 		}
 
 		protected override void OnOldEnoughPressed(Btn btn)
@@ -49,6 +49,6 @@ public class AccountSettings_CreateAccountVerifyAge : Common_VerifyAgeBase<Accou
 			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 			// Passing the age check continues to the account terms-of-service check, not the guest
 			// variant.
-			this.SM.GotoState( State<AccountSettings_CheckTermsOfService>.Instance );
+			StateMachine.GotoState( State<AccountSettings_CheckTermsOfService>.Instance );
 		}
 }

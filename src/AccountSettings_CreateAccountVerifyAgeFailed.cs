@@ -13,6 +13,6 @@ public class AccountSettings_CreateAccountVerifyAgeFailed : Common_CreateAccount
     {
         base.OnAcknowledged();
 
-        GotoState<AccountSettings_NewAccount>();
+        StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);
     }
 }

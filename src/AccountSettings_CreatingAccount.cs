@@ -11,7 +11,7 @@ public class AccountSettings_CreatingAccount : Common_CreatingAccountBase<Accoun
         // Base handling runs first in both outcomes, then the flow moves on.
         base.OnAccountCreated(isGuest);
 
-        GotoState<AccountSettings_CreateAccountSucceeded>();
+        StateMachine.GotoState(State<AccountSettings_CreateAccountSucceeded>.Instance);
     }
 
     protected override void OnAccountCreateFailed(int webErrorCode, string errorCode, bool isGuest)
@@ -21,6 +21,6 @@ public class AccountSettings_CreatingAccount : Common_CreatingAccountBase<Accoun
         // The failed state is configured with the error code before it is entered.
         State<AccountSettings_CreateAccountFailed>.Instance.Configure(errorCode);
 
-        GotoState<AccountSettings_CreateAccountFailed>();
+        StateMachine.GotoState(State<AccountSettings_CreateAccountFailed>.Instance);
     }
 }

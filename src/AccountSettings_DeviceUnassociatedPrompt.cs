@@ -40,12 +40,12 @@ public class AccountSettings_DeviceUnassociatedPrompt : Common_ConfirmDialogBase
     {
         GameState.Instance.GotoState(State<AutoUpdate>.Instance);
         
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
     
     protected override void OnCancelled()
     {
         // Declining leaves the game state alone and only closes the prompt.
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
 }

@@ -62,7 +62,7 @@ public class AccountSettings_Guest : Common_Back<AccountSettings_Guest>
 		SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
 		SubSystem<UserAccountMgr>.Instance.AcceptedGuestStatus	= true;
 		SubSystem<AnalyticsMgr>.Instance.LogEvent( new EventHitBuilder().SetEventCategory( "AccountSettings_Guest" ).SetEventAction( "OK" ) );
-		this.SM.GotoState( State<AccountSettings_Inactive>.Instance );
+		StateMachine.GotoState( State<AccountSettings_Inactive>.Instance );
 	}
 
 	//------------------------------------------------------------------------
@@ -80,6 +80,6 @@ public class AccountSettings_Guest : Common_Back<AccountSettings_Guest>
 		// Back logs under the same category as Yes with the action "Back" instead of "OK", so the
 		// two choices can be told apart.
 		SubSystem<AnalyticsMgr>.Instance.LogEvent( new EventHitBuilder().SetEventCategory( "AccountSettings_Guest" ).SetEventAction( "Back" ) );
-		this.SM.GotoState( State<AccountSettings_Inactive>.Instance );
+		StateMachine.GotoState( State<AccountSettings_Inactive>.Instance );
 	}
 }

@@ -41,7 +41,7 @@ public class AccountSettings_GuestAccountVerifyAge : Common_VerifyAgeBase<Accoun
 			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 			// The Yes answer leads to the guest age-check failure state, not onward to guest
 			// setup.
-			this.SM.GotoState( State<AccountSettings_GuestAccountVerifyAgeFailed>.Instance );
+			StateMachine.GotoState( State<AccountSettings_GuestAccountVerifyAgeFailed>.Instance );
 		}
 
 		protected override void OnOldEnoughPressed(Btn btn)
@@ -49,6 +49,6 @@ public class AccountSettings_GuestAccountVerifyAge : Common_VerifyAgeBase<Accoun
 			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 			// Passing the age check continues to the guest terms-of-service check, which then
 			// leads to the guest licence check.
-			this.SM.GotoState( State<AccountSettings_CheckGuestTermsOfService>.Instance );
+			StateMachine.GotoState( State<AccountSettings_CheckGuestTermsOfService>.Instance );
 		}
 }

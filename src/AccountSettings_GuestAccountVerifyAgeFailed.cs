@@ -25,6 +25,6 @@ public class AccountSettings_GuestAccountVerifyAgeFailed : Common_CreateAccountV
         base.OnAcknowledged();
 
         // Unlike the create-account age failure, this one goes inactive, not back to the form.
-        GotoState<AccountSettings_Inactive>();
+        StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
 }

@@ -11,7 +11,7 @@ public class AccountSettings_LoggingIn : Common_LoggingInBase<AccountSettings_Lo
         base.OnLoginSucceeded(isGuest);
 
         // A successful login still has to pass the terms of service and licence checks.
-        GotoState<AccountSettings_CheckTermsOfService>();
+        StateMachine.GotoState(State<AccountSettings_CheckTermsOfService>.Instance);
     }
 
     protected override void OnLoginFailed(int webErrorCode, string errorCode, bool isGuest)
@@ -21,6 +21,6 @@ public class AccountSettings_LoggingIn : Common_LoggingInBase<AccountSettings_Lo
         // Configure runs before the transition so the dialog shows this error code.
         State<AccountSettings_LoginFailed>.Instance.Configure(errorCode);
 
-        GotoState<AccountSettings_LoginFailed>();
+        StateMachine.GotoState(State<AccountSettings_LoginFailed>.Instance);
     }
 }

@@ -17,14 +17,14 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
         base.EnterState(priorState);
 
         // Play the announcer
-        if (!AutoUpdate.self.notUpdatable) SubSystem<AudioMgr>.Instance.Announcer.LoginDialogOpened.Play();
+        if (!AutoUpdate.Instance.notUpdatable) SubSystem<AudioMgr>.Instance.Announcer.LoginDialogOpened.Play();
 
         // Determine the state we will return to when exiting this state
-        if ((priorState == AccountSettings_Options.self) ||
-            (priorState == AutoUpdate_AccountSetup.self))
+        if ((priorState == AccountSettings_Options.Instance) ||
+            (priorState == AutoUpdate_AccountSetup.Instance))
             this.priorState = priorState;
         else
-            this.priorState = AccountSettings_Inactive.self;
+            this.priorState = AccountSettings_Inactive.Instance;
     }
 
 
@@ -34,7 +34,7 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
         base.HandleLogin();
 
         // Go to the ''Logging In'' panel
-        _sm.GotoState(AccountSettings_LoggingIn.self);
+        StateMachine.GotoState(AccountSettings_LoggingIn.Instance);
     }
 
     protected override void HandleNewAccount ()
@@ -42,7 +42,7 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
         base.HandleNewAccount();
 
         // Go to the ''New Account'' panel
-        _sm.GotoState(AccountSettings_NewAccount.self);
+        StateMachine.GotoState(AccountSettings_NewAccount.Instance);
     }
 
     protected override void HandleRecoverPassword ()
@@ -50,7 +50,7 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
         base.HandleRecoverPassword ();
 
         // Go to the ''Recover Password'' panel
-        _sm.GotoState(AccountSettings_RecoverPassword.self);
+        StateMachine.GotoState(AccountSettings_RecoverPassword.Instance);
     }
 
     /// <summary>
@@ -60,6 +60,6 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
     protected override void OnBackPressed ()
     {
         // Return to the prior state
-        _sm.GotoState(this.priorState);
+        StateMachine.GotoState(this.priorState);
     }
 }

@@ -21,7 +21,7 @@ public class AccountSettings_LoginFailed : Common_ErrorBase<AccountSettings_Logi
         base.ProcessOkPress();
 
         // Go to the ''Login'' panel
-        _sm.GotoState(AccountSettings_Login.self);
+        StateMachine.GotoState(AccountSettings_Login.Instance);
     }
 
     /// <summary>

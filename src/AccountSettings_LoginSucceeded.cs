@@ -51,14 +51,14 @@ public class AccountSettings_LoginSucceeded : State<AccountSettings_LoginSucceed
         base.EnterState(priorState);
 
         // Play announcer
-        if (!AutoUpdate.self.notUpdatable) SubSystem<AudioMgr>.Instance.Announcer.LoginSucceeded.Play();
+        if (!AutoUpdate.Instance.notUpdatable) SubSystem<AudioMgr>.Instance.Announcer.LoginSucceeded.Play();
 
         // Go to the ''Account Settings - Inactive'' panel
-        _sm.GotoState(AccountSettings_Inactive.self);
+        StateMachine.GotoState(AccountSettings_Inactive.Instance);
     }
     public void OnOk ()
     {
         // Go to the ''Account Settings - Inactive'' panel
-        _sm.GotoState(AccountSettings_Inactive.self);
+        StateMachine.GotoState(AccountSettings_Inactive.Instance);
     }
 }

@@ -67,7 +67,7 @@ public class AccountSettings_Logout : Common_Back<AccountSettings_Logout>
         SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
         // Make this panel inactive
-        _sm.GotoState(AccountSettings_Inactive.self);
+        StateMachine.GotoState(AccountSettings_Inactive.Instance);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class AccountSettings_Logout : Common_Back<AccountSettings_Logout>
     {
         SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
-        _sm.GotoState(AccountSettings_Inactive.self);
+        StateMachine.GotoState(AccountSettings_Inactive.Instance);
     }
 
 

@@ -17,7 +17,7 @@ public class AccountSettings_NewAccount : Common_CreateAccountBase<AccountSettin
             base.OnRegister(btn);
 
             // After base register handling, the credentials are checked in their own panel.
-            _sm.GotoState(AccountSettings_CheckNewAccountCredentials.self);
+            StateMachine.GotoState(AccountSettings_CheckNewAccountCredentials.Instance);
         }
     }
 
@@ -28,7 +28,7 @@ public class AccountSettings_NewAccount : Common_CreateAccountBase<AccountSettin
     protected override void OnBackPressed ()
     {
         SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_NewAccount").SetEventAction("Back"));
-        _sm.GotoState(this.priorState);
+        StateMachine.GotoState(this.priorState);
     }
 
 
@@ -42,11 +42,11 @@ public class AccountSettings_NewAccount : Common_CreateAccountBase<AccountSettin
 
         // If we're coming from the Account Settings Options or Login state, or Autoupdate account setup, go back to
         // our prior state, otherwise return to inactive.
-        if ((priorState == AccountSettings_Options.self) || (priorState == AccountSettings_Login.self) ||
-            (priorState == AutoUpdate_AccountSetup.self))
+        if ((priorState == AccountSettings_Options.Instance) || (priorState == AccountSettings_Login.Instance) ||
+            (priorState == AutoUpdate_AccountSetup.Instance))
             this.priorState = priorState;
         else
-            this.priorState = AccountSettings_Inactive.self;
+            this.priorState = AccountSettings_Inactive.Instance;
 
         // Play the announcer
         SubSystem<AudioMgr>.Instance.Announcer.NewAccount.Play();

@@ -70,20 +70,20 @@ public class AccountSettings_Options : State<AccountSettings_Options>
         // names are NewAccount, ExistingAccount and PlayAsGuest.
         SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings").SetEventAction("NewAccount"));
         // New Account also records Options as its Back target on entry.
-        _sm.GotoState(AccountSettings_NewAccount.self);
+        StateMachine.GotoState(AccountSettings_NewAccount.Instance);
     }
 
     public void OnExistingAccount (Btn btn)
     {
         SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings").SetEventAction("ExistingAccount"));
         // Login records Options as its Back target on entry, so Back from Login returns here.
-        _sm.GotoState(AccountSettings_Login.self);
+        StateMachine.GotoState(AccountSettings_Login.Instance);
     }
 
     public void OnPlayAsGuest (Btn btn)
     {
         SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings").SetEventAction("PlayAsGuest"));
         // Guest play leaves this panel without going through Login or New Account.
-        _sm.GotoState(AccountSettings_Guest.self);
+        StateMachine.GotoState(AccountSettings_Guest.Instance);
     }
 }

@@ -128,10 +128,10 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
         SubSystem<UserAccountMgr>.Instance.RecoverPasswordRequest.OnRequestFailed -= OnRecoverFailed;
 
         // Configure succeeded state
-        AccountSettings_RecoverPasswordSucceeded.self.Configure(this.Email);
+        AccountSettings_RecoverPasswordSucceeded.Instance.Configure(this.Email);
 
         // Transition to recover succeeded state
-        _sm.GotoState(AccountSettings_RecoverPasswordSucceeded.self);
+        _sm.GotoState(AccountSettings_RecoverPasswordSucceeded.Instance);
     }
 
     /// <summary>
@@ -145,10 +145,10 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
         SubSystem<UserAccountMgr>.Instance.RecoverPasswordRequest.OnRequestFailed -= OnRecoverFailed;
 
         // Configure error messages
-        AccountSettings_RecoverPasswordFailed.self.Configure(reason, this.Email);
+        AccountSettings_RecoverPasswordFailed.Instance.Configure(reason, this.Email);
 
         // Transition to recover failed state
-        _sm.GotoState(AccountSettings_RecoverPasswordFailed.self);
+        _sm.GotoState(AccountSettings_RecoverPasswordFailed.Instance);
     }
 
     /// <summary>
@@ -157,6 +157,6 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
     protected override void OnBackPressed()
     {
         // Transition to login state
-        _sm.GotoState(AccountSettings_Login.self);
+        _sm.GotoState(AccountSettings_Login.Instance);
     }
 }

@@ -41,6 +41,6 @@ public class AccountSettings_RecoverPasswordSucceeded : Common_ErrorBase<Account
     protected override void ProcessOkPress()
     {
         base.ProcessOkPress();
-        _sm.GotoState(AccountSettings_Login.self);
+        StateMachine.GotoState(AccountSettings_Login.Instance);
     }
 }

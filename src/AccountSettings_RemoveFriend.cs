@@ -67,9 +67,9 @@ public class AccountSettings_RemoveFriend : Common_ConfirmDialogBase<AccountSett
     {
         // Delete friend
         if ((this.removeFriend != null) && (this.removeFriend.Remove() == true))
-            _sm.GotoState(AccountSettings_Inactive.self);
+            StateMachine.GotoState(AccountSettings_Inactive.Instance);
         else
-            _sm.GotoState(AccountSettings_UnableToProcessRequest.self);
+            StateMachine.GotoState(AccountSettings_UnableToProcessRequest.Instance);
     }
 
     /// <summary>
@@ -77,6 +77,6 @@ public class AccountSettings_RemoveFriend : Common_ConfirmDialogBase<AccountSett
     /// </summary>
     protected override void OnCancelConfirmed ()
     {
-        _sm.GotoState(AccountSettings_Inactive.self);
+        StateMachine.GotoState(AccountSettings_Inactive.Instance);
     }
 }

@@ -985,7 +985,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 			string[] array = ev.Split(separator);
 			double.Parse(array[1]);
 			string text = array[2];
-			if (State<Marketplace_Inactive>.kdm.kdq)
+			if (State<Marketplace_Inactive>.Instance.IsActive)
 			{
 				Marketplace.Instance.RequestRedeemVideoAward();
 			}
@@ -1307,7 +1307,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdSkipped").SetEventAction(inMobiInterstitialType.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
 		}
-		else if (inMobiInterstitialType == AdType.InMobiPreLoadedRewardInterstisial && State<Marketplace_Inactive>.kdm.kdq)
+		else if (inMobiInterstitialType == AdType.InMobiPreLoadedRewardInterstisial && State<Marketplace_Inactive>.Instance.IsActive)
 		{
 			Marketplace.Instance.RequestRedeemVideoAward();
 		}
@@ -1416,7 +1416,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 		else
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdCompleted").SetEventAction(unityAdType.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			if ((unityAdType == AdType.UnityRewardInterstisial || unityAdType == AdType.UnityPreLoadedRewardInterstisial) && State<Marketplace_Inactive>.kdm.kdq)
+			if ((unityAdType == AdType.UnityRewardInterstisial || unityAdType == AdType.UnityPreLoadedRewardInterstisial) && State<Marketplace_Inactive>.Instance.IsActive)
 			{
 				Marketplace.Instance.RequestRedeemVideoAward();
 			}

@@ -35,9 +35,9 @@ public class AutoUpdate : State<AutoUpdate>
 		base.ExitState (nextState);
 	}
 
-	protected override void OnSubStateUpdated()
+	protected override void Update()
 	{
-		base.OnSubStateUpdated();
+		base.Update();
 
 		if (SubSM.GetCurrentState () == finishedState)
 		{

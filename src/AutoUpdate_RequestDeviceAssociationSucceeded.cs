@@ -32,7 +32,7 @@ public class AutoUpdate_RequestDeviceAssociationSucceeded : State<AutoUpdate_Req
 	#region Events
 	public void OnOk()
 	{
-		StateBase unusedState = SM.GotoState(State<SetupAccount_Finished>.Inst);
+		StateBase unusedState = StateMachine.GotoState(State<SetupAccount_Finished>.Instance);
 	}
 
 	private void BtnOK_Pressed(Btn pressed)

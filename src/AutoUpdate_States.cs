@@ -16,7 +16,7 @@ public class AccountSettings_UnableToProcessRequest : Common_ErrorBase<AccountSe
 	protected override void OnErrorAcknowledged()
 	{
 		base.OnErrorAcknowledged();
-		parent.GotoState(State<AccountSettings_Inactive>.Instance);
+		StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
 	}
 }
 
@@ -33,7 +33,7 @@ public class AutoUpdate_Aborted : Common_ErrorBase<AutoUpdate_Aborted>
 	protected override void OnErrorAcknowledged() 
 	{
 		base.OnErrorAcknowledged();
-		parent.GotoState(State<AutoUpdate_Finished>.Instance);
+		StateMachine.GotoState(State<AutoUpdate_Finished>.Instance);
 	}
 }
 
@@ -49,7 +49,7 @@ public class AutoUpdate_CacheSongsFailed : Common_ErrorBase<AutoUpdate_CacheSong
 	protected override void OnErrorAcknowledged() 
 	{
 		base.OnErrorAcknowledged();
-		parent.GotoState(State<AutoUpdate_Login>.Instance);
+		StateMachine.GotoState(State<AutoUpdate_Login>.Instance);
 	}
 
 	public void Configure(string reasonKey)
@@ -76,7 +76,7 @@ public class AutoUpdate_RequestDeviceAssociationFailed: Common_ErrorBase<AutoUpd
 	protected override void OnErrorAcknowledged() 
 	{
 		base.OnErrorAcknowledged();
-		parent.GotoState(State<AutoUpdate_DeviceAssociationRequired>.Instance);
+		StateMachine.GotoState(State<AutoUpdate_DeviceAssociationRequired>.Instance);
 	}
 	
 	public void Configure(string msgKey)

@@ -15,14 +15,14 @@ public class AutoUpdate_SyncAwards : State<AutoUpdate_SyncAwards>
 
     private void SyncServerAwardsRequest_OnRequestSucceeded(bool bFromCache)
     {
-        StateBase unusedState = SM.GotoState(State<AutoUpdate_SyncSongs>.Inst);
+        StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_SyncSongs>.Instance);
     }
 
     private void SyncServerAwardsRequest_OnRequestFailed(int errCode, string errMsg, bool bFatal)
     {
         if (bFatal)
         {
-            StateBase unusedState = SM.GotoState(State<AutoUpdate_SyncSongs>.Inst);
+            StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_SyncSongs>.Instance);
         }
         else
         {

@@ -43,8 +43,8 @@ public class AutoUpdate_SyncInfo : State<AutoUpdate_SyncInfo>
             if (bIsOfflineRelatedError)
             {
                 SubSystem<ConnectionMgr>.Instance.SimulateOfflineMode = true;
-                State<AutoUpdate_SyncInfoFailed>.Inst.Configure(errMsg);
-                StateBase unusedState = SM.GotoState(State<AutoUpdate_SyncInfoFailed>.Inst);
+                State<AutoUpdate_SyncInfoFailed>.Instance.Configure(errMsg);
+                StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_SyncInfoFailed>.Instance);
             }
             else
             {
@@ -84,11 +84,11 @@ public class AutoUpdate_SyncInfo : State<AutoUpdate_SyncInfo>
             {
                 if (SubSystem<UserAccountMgr>.Instance.IsGuest)
                 {
-                    StateBase unusedState = SM.GotoState(State<AutoUpdate_AccountSetup>.Inst);
+                    StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_AccountSetup>.Instance);
                     return;
                 }
             }
-            StateBase unusedState2 = SM.GotoState(State<AutoUpdate_SyncAwards>.Inst);
+            StateBase unusedState2 = StateMachine.GotoState(State<AutoUpdate_SyncAwards>.Instance);
         }
     }
 
@@ -103,11 +103,11 @@ public class AutoUpdate_SyncInfo : State<AutoUpdate_SyncInfo>
         {
             if (SubSystem<UserAccountMgr>.Instance.IsGuest)
             {
-                StateBase unusedState = SM.GotoState(State<AutoUpdate_AccountSetup>.Inst);
+                StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_AccountSetup>.Instance);
                 return;
             }
         }
-        StateBase unusedState2 = SM.GotoState(State<AutoUpdate_SyncAwards>.Inst);
+        StateBase unusedState2 = StateMachine.GotoState(State<AutoUpdate_SyncAwards>.Instance);
     }
     #endregion
 

@@ -10,7 +10,7 @@ public class AutoUpdate_SyncInfoFailed : Common_ErrorBase<AutoUpdate_SyncInfoFai
 		base.OnFailureContinued();
 		 // Reconfigure the sync state before entering it, so it starts with this flag set.
 		 State<AutoUpdate_SyncInfo>.Instance.Configure (true);
-		Fsm.GotoState (State<AutoUpdate_SyncInfo>.Instance);
+		StateMachine.GotoState (State<AutoUpdate_SyncInfo>.Instance);
 		}
 		#endregion
 

@@ -6,7 +6,7 @@ public class AutoUpdate_SyncProfile : Common_SyncProfile<AutoUpdate_SyncProfile>
 	{		
 		base.MapSuccess (updated);
 
-		Fsm.GotoState (State<AutoUpdate_SyncInfo>.Instance);
+		StateMachine.GotoState (State<AutoUpdate_SyncInfo>.Instance);
 	}
 	
 	protected override void OnSyncFailed (int reasonId, string reasonStr, bool internalError)
@@ -19,17 +19,17 @@ public class AutoUpdate_SyncProfile : Common_SyncProfile<AutoUpdate_SyncProfile>
 		case 3:
 		case 4:
 		case 13:
-			Fsm.GotoState (State<AutoUpdate_SyncInfo>.Instance);
+			StateMachine.GotoState (State<AutoUpdate_SyncInfo>.Instance);
 			break;
 		// Reason 8 sends the player straight back to login.
 		case 8:
-			Fsm.GotoState (State<AutoUpdate_Login>.Instance);
+			StateMachine.GotoState (State<AutoUpdate_Login>.Instance);
 			break;
 		// Any other code shows the profile error screen, passing the reason string as its text
 		// key.
 		default:
 			State<AutoUpdate_SyncProfileFailed>.Instance.Configure (reasonStr);
-			Fsm.GotoState (State<AutoUpdate_SyncProfileFailed>.Instance);
+			StateMachine.GotoState (State<AutoUpdate_SyncProfileFailed>.Instance);
 			break;
 		}
 	}

@@ -8,7 +8,7 @@ public class AutoUpdate_SyncProfileFailed : Common_ErrorBase<AutoUpdate_SyncProf
 		protected override void OnFailureContinued ()
 		{
 		base.OnFailureContinued();		
-			Fsm.GotoState (State<AutoUpdate_Login>.Instance);
+			StateMachine.GotoState (State<AutoUpdate_Login>.Instance);
 		}
 		#endregion
 

@@ -52,14 +52,14 @@ public override void EnterState(StateBase priorState)
         // nothing for a plain C# event that is already detached.
         SubSystem<LibraryMgr>.Instance.OnSyncSucceeded -= this.OnSongSyncSucceeded;
         SubSystem<LibraryMgr>.Instance.OnSyncFailed -= this.OnSongSyncFailed;
-        StateBase unusedState = SM.GotoState(State<AutoUpdate_CacheSongs>.Inst);
+        StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_CacheSongs>.Instance);
     }
 
     protected void OnSongSyncFailed(string errMsg)
     {
         SubSystem<LibraryMgr>.Instance.OnSyncSucceeded -= this.OnSongSyncSucceeded;
         SubSystem<LibraryMgr>.Instance.OnSyncFailed -= this.OnSongSyncFailed;
-        StateBase unusedState = SM.GotoState(State<AutoUpdate_SyncSongsFailed>.Inst);
+        StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_SyncSongsFailed>.Instance);
     }
     #endregion
 

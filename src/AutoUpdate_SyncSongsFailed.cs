@@ -8,7 +8,7 @@ public class AutoUpdate_SyncSongsFailed : Common_ErrorBase<AutoUpdate_SyncSongsF
 		protected override void OnFailureContinued ()
 		{
 		base.OnFailureContinued();
-			Fsm.GotoState (State<AutoUpdate_Finished>.Instance);
+			StateMachine.GotoState (State<AutoUpdate_Finished>.Instance);
 		}
 		#endregion
 

@@ -38,7 +38,7 @@ public class AutoUpdate_ValidateSession : State<AutoUpdate_ValidateSession>
         SubSystem<UserAccountMgr>.Instance.AvatarImgRequest.Execute(false);
 
         // the User is Validated and Has Internet Connection. Proceed
-        StateBase unusedState = SM.GotoState(State<AutoUpdate_CheckAgreements>.Inst);
+        StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_CheckAgreements>.Instance);
     }
 
     protected void OnValidateSessionResult(int errCode, string errMsg, bool bFatal)
@@ -56,26 +56,26 @@ public class AutoUpdate_ValidateSession : State<AutoUpdate_ValidateSession>
             SubSystem<UserAccountMgr>.Instance.ValidDeviceAssociation = true;
             SubSystem<UserAccountMgr>.Instance.AvatarImgRequest.Execute(true);
 
-            StateBase unusedState = SM.GotoState(State<AutoUpdate_SyncInfo>.Inst);
+            StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_SyncInfo>.Instance);
         }
         else if(errCode == 8)
         {
             // Logs out before showing login.
             SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
-            StateBase unusedState = SM.GotoState(State<AutoUpdate_Login>.Inst);
+            StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_Login>.Instance);
         }
         else if(errCode == 14)
         {
             // Code 14 is the only result that marks the device link invalid; every other path here
             // sets it valid.
             SubSystem<UserAccountMgr>.Instance.ValidDeviceAssociation = false;
-            StateBase unusedState = SM.GotoState(State<AutoUpdate_DeviceAssociationRequired>.Inst);
+            StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_DeviceAssociationRequired>.Instance);
         }
         else
         {
             // Configured before the transition so the failure screen has the message on entry.
-            State<AutoUpdate_ValidateSessionFailed>.Inst.Configure(errMsg);
-            StateBase unusedState = SM.GotoState(State<AutoUpdate_ValidateSessionFailed>.Inst);
+            State<AutoUpdate_ValidateSessionFailed>.Instance.Configure(errMsg);
+            StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_ValidateSessionFailed>.Instance);
         }
     }
     #endregion

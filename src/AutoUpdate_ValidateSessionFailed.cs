@@ -8,7 +8,7 @@ public class AutoUpdate_ValidateSessionFailed : Common_ErrorBase<AutoUpdate_Vali
 		protected override void OnFailureContinued ()
 		{
 		base.OnFailureContinued();
-		Fsm.GotoState (State<AutoUpdate_Login>.Instance);
+		StateMachine.GotoState (State<AutoUpdate_Login>.Instance);
 		}
 		#endregion
 

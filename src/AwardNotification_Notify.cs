@@ -91,8 +91,8 @@ public class AwardNotification_Notify : State<AwardNotification_Notify>
                                                                                                                             pressed.Enabled = false;
                                                                                                                             // The details view gets the same link, so it shows
                                                                                                                             // the award this pop-up was showing.
-                                                                                                                            State<AwardNotification_Details>.Inst.Configure(awardLink);
-                                                                                                                            SM.GotoState(State<AwardNotification_Details>.Inst);
+                                                                                                                            State<AwardNotification_Details>.Instance.Configure(awardLink);
+                                                                                                                            StateMachine.GotoState(State<AwardNotification_Details>.Instance);
                                                                                                                         }
                                                                                                                     });
     }
@@ -129,9 +129,9 @@ public class AwardNotification_Notify : State<AwardNotification_Notify>
         return award.NotNull() ? Game.PathJoiner.Concat("+", Localize.GetText("UNLOCK_BONUS")) : string.Empty;
     }
 
-    protected override void Tick()
+    protected override void Update()
     {
-        base.Tick();
+        base.Update();
 
         //Countdown to hide
         displayTimeRemaining -= Time.deltaTime;
@@ -140,7 +140,7 @@ public class AwardNotification_Notify : State<AwardNotification_Notify>
             displayTimeRemaining = 0.0f;
             // Going back to Ready lets the queue check pick up the next award once its cooldown
             // has run out.
-            SM.GotoState(State<AwardNotification_Ready>.Inst);
+            StateMachine.GotoState(State<AwardNotification_Ready>.Instance);
         }
     }
 

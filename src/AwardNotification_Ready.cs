@@ -19,9 +19,9 @@ public class AwardNotification_Ready : State<AwardNotification_Ready>
 
     #region Overrides
 
-    protected override void Tick()
+    protected override void Update()
     {
-        base.Tick();
+        base.Update();
 
         //Check for a queued notification
         renotifyTimer -= Time.deltaTime;
@@ -33,8 +33,8 @@ public class AwardNotification_Ready : State<AwardNotification_Ready>
                 // Only one award is dequeued per pass. The rest stay queued until the cooldown
                 // reaches zero again.
                 renotifyTimer = RenotifyCooldownTime;
-                State<AwardNotification_Notify>.Inst.Configure(SubSystem<AwardsMgr>.Instance.DequeueNotification());
-                SM.GotoState(State<AwardNotification_Notify>.Inst);
+                State<AwardNotification_Notify>.Instance.Configure(SubSystem<AwardsMgr>.Instance.DequeueNotification());
+                StateMachine.GotoState(State<AwardNotification_Notify>.Instance);
             }
         }
     }

@@ -94,7 +94,7 @@ public class AwardOverview : Common_Back<AwardOverview>
     private void LoginCookieChanged()
     {
         SubSystem<AudioMgr>.Instance.SFX.Back.Play();
-        StateBase unusedState = SM.GotoState(State<AutoUpdate>.Inst);
+        StateBase unusedState = StateMachine.GotoState(State<AutoUpdate>.Instance);
     }
 
     void BtnInfo_Pressed(Btn pressed)
@@ -105,7 +105,7 @@ public class AwardOverview : Common_Back<AwardOverview>
 	protected override void OnBackPressed()
     {
         SubSystem<AudioMgr>.Instance.SFX.Back.Play();
-        StateBase unusedState = SM.GotoState(State<MainMenu>.Inst);
+        StateBase unusedState = StateMachine.GotoState(State<MainMenu>.Instance);
     }
     #endregion
 }

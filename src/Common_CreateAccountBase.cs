@@ -354,7 +354,7 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
     public override void EnterState(StateBase priorState)
     {
         base.EnterState(priorState);
-        if (Game.ObjectGuard.ihy(State<AccountSettings_CheckNewAccountCredentialsFailed>.kdm, priorState))
+        if (Game.ObjectGuard.ihy(State<AccountSettings_CheckNewAccountCredentialsFailed>.Instance, priorState))
         {
             this.SetEmail(string.Empty);
             this.InptEmailAddress.Reset();

@@ -18,7 +18,7 @@ public abstract class Common_CreateAccountVerifyAgeFailed<T> : Common_ErrorBase<
     {
         StateBase v0;
         base.ProcessOkPress();
-        v0 = this.kdo.GotoState(State<AutoUpdate_Finished>.kdm);
+        v0 = StateMachine.GotoState(State<AutoUpdate_Finished>.Instance);
         return;
     }
 }

@@ -16,6 +16,6 @@ public abstract class Common_ShowEndUserLicenceAgreement<T> : Common_ShowAgreeme
 
 	protected override string GetAgreementUrl()
 	{
-		return SubSystem<UserAccountMgr>.V.EndUserLicenceAgreementUrl;
+		return SubSystem<UserAccountMgr>.Instance.EndUserLicenceAgreementUrl;
 	}
 }

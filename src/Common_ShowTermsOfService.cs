@@ -15,6 +15,6 @@ public abstract class Common_ShowTermsOfService<T> : Common_ShowAgreement<T> whe
 
 	protected override string GetAgreementUrl()
 	{
-		return SubSystem<UserAccountMgr>.V.TermsOfServiceUrl;
+		return SubSystem<UserAccountMgr>.Instance.TermsOfServiceUrl;
 	}
 }

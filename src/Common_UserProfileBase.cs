@@ -10,7 +10,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.V.IsLoggedIn;
+			return SubSystem<UserAccountMgr>.Instance.IsLoggedIn;
 		}
 	}
 
@@ -18,7 +18,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.V.UserName;
+			return SubSystem<UserAccountMgr>.Instance.UserName;
 		}
 	}
 
@@ -26,7 +26,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.V.UserAvatar;
+			return SubSystem<UserAccountMgr>.Instance.UserAvatar;
 		}
 	}
 
@@ -34,7 +34,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.V.UserLevel;
+			return SubSystem<UserAccountMgr>.Instance.UserLevel;
 		}
 	}
 
@@ -42,7 +42,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.V.UserCurrentXp;
+			return SubSystem<UserAccountMgr>.Instance.UserCurrentXp;
 		}
 	}
 
@@ -50,7 +50,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.V.UserMaxXp;
+			return SubSystem<UserAccountMgr>.Instance.UserMaxXp;
 		}
 	}
 }

@@ -21,7 +21,7 @@ public class Credits : Common_Back<Credits>
   #region event handler methods
   protected override void OnBackPressed()
   {
-    GotoState<MainMenu>();
+    StateMachine.GotoState(State<MainMenu>.Instance);
   }
   #endregion
   

@@ -31,7 +31,7 @@ public class FacebookLink_Prompt : Common_ConfirmDialogBase<FacebookLink_Prompt>
 	{
 		// The localized text carries two placeholders: "{77}" gets the Facebook login name and
 		// "{66}" gets the game account name. Both must stay in the translations.
-		return Localize.GetText( "FACEBOOK_LINK_PROMPT_MSG" ).Replace( "{77}", SocialMgr.instance.facebookAuthUsername ).Replace( "{66}", UserAccountMgr.instance.currentUserName );
+		return Localize.GetText( "FACEBOOK_LINK_PROMPT_MSG" ).Replace( "{77}", SocialMgr.Instance.facebookAuthUsername ).Replace( "{66}", UserAccountMgr.Instance.currentUserName );
 	}
 
 	protected override string GetDisconnectLabel()
@@ -47,7 +47,7 @@ public class FacebookLink_Prompt : Common_ConfirmDialogBase<FacebookLink_Prompt>
 	protected override void OnDisconnect()
 	{
 		// The logout happens before the state change, so Ready starts without a Facebook session.
-		SocialMgr.instance.FacebookLogout();
+		SocialMgr.Instance.FacebookLogout();
 		GotoState<FacebookLink_Ready>();
 	}
 

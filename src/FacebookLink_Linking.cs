@@ -30,7 +30,7 @@ public class FacebookLink_Linking : State<FacebookLink_Linking>
   protected virtual void OnLinkSucceeded(bool bSaveUserInfo)
   {
     //We should only get back here after the web service request (FacebookLink)
-    GotoState<FacebookLink_Ready>();
+    StateMachine.GotoState(State<FacebookLink_Ready>.Instance);
   }
     
   protected virtual void OnLinkFailed(int error, string message, bool willRetry)
@@ -38,7 +38,7 @@ public class FacebookLink_Linking : State<FacebookLink_Linking>
     // The failure state gets the server message before the transition so it has text to show on
     // entry.
     FacebookLink_LinkingFailed.Instance.Configure(message);
-    GotoState<FacebookLink_LinkingFailed>();
+    StateMachine.GotoState(State<FacebookLink_LinkingFailed>.Instance);
   }
   
   #endregion

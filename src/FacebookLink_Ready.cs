@@ -14,8 +14,8 @@ public class FacebookLink_Ready : State<FacebookLink_Ready>
 		get
 		{
 			bool IsReady = 
-				 State<       UserAccount_Ready>.Instance.IsReady
-			  &&!State<Results_Ready_ShareScreenshot>.Instance.IsReady;	 // bit of screenshot stuff going on
+				 State<       UserAccount_Ready>.Instance.IsActive
+			  &&!State<Results_Ready_ShareScreenshot>.Instance.IsActive;	 // bit of screenshot stuff going on
 			return IsReady;	
 		}
 	}
@@ -29,9 +29,9 @@ public class FacebookLink_Ready : State<FacebookLink_Ready>
 	
     }
 
-	protected override void CheckFacebookLink()
+	protected override void Update()
 	{
-		base.CheckFacebookLink();
+		base.Update();
 
 		if(UserAccount_State_IsReady == false)
 			return;
@@ -52,7 +52,7 @@ public class FacebookLink_Ready : State<FacebookLink_Ready>
 			if(string.Compare(SubSystem<SocialMgr>.Instance.originalId, SubSystem<UserAccountMgr>.Instance.FacebookId, true )!= 0)
 			{
 				// the cached user is not the same as the server user	
-				GotoState<FacebookLink_Prompt>();
+				StateMachine.GotoState(State<FacebookLink_Prompt>.Instance);
 			}	
 			// we have not already loaded the friends to add
 			//

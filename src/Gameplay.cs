@@ -236,7 +236,7 @@ public class Gameplay : State<Gameplay> {
 
 		HasEnded = false;
 		IsPaused = false;
-		// Cleared so UpdateScoreAndTimer cannot end the play until SongTime has gone above zero
+		// Cleared so Update cannot end the play until SongTime has gone above zero
 		// again.
 		HasTimerStarted = false;
     }
@@ -282,7 +282,7 @@ public class Gameplay : State<Gameplay> {
 			if(OnUnpaused != null) {
 			    OnUnpaused();
 			}
-		    // Marked as ended before listeners run and the state changes, so UpdateScoreAndTimer
+		    // Marked as ended before listeners run and the state changes, so Update
 		    // cannot call End during the restart.
 		    HasEnded = true;
 		    if(OnRestarted != null) {
@@ -366,7 +366,7 @@ public class Gameplay : State<Gameplay> {
 	}
 
 	public void End() {
-		// Setting this stops UpdateScoreAndTimer from calling End a second time.
+		// Setting this stops Update from calling End a second time.
 		HasEnded = true;
         if(OnEnded != null) {
 		    OnEnded();
@@ -386,8 +386,8 @@ public class Gameplay : State<Gameplay> {
 	}
 	#endregion
 
-	protected override void UpdateScoreAndTimer() {
-		base.UpdateScoreAndTimer();
+	protected override void Update() {
+		base.Update();
 		// Eases toward the real score: at 60 fps the factor is about 0.083, so moving from 0
 		// toward 1000 shows about 83 after the first frame.
 		DisplayedPoints = Mathf.Lerp(DisplayedPoints, (float)SubSystem<GameplayMgr>.Instance.CurrentScore.points, Time.deltaTime * 5f);

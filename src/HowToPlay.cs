@@ -7,6 +7,6 @@ public class HowToPlay : Common_Back<HowToPlay>
 {
 	protected override void OnBackPressed()
 	{
-		((StateBase)this).kdo.GotoState("MainMenu");
+		StateMachine.GotoState("MainMenu");
 	}
 }

@@ -6,7 +6,7 @@ public class MainMenu_AddFriendFailed : Common_ErrorBase<MainMenu_AddFriendFaile
 	{
 		// Base dismissal runs before leaving, so the inactive state is entered afterwards.
 		base.OnDismissed();
-		((StateBase)this).kdo.GotoState((StateBase)State<MainMenu_AddFriendInactive>.kdm);
+		StateMachine.GotoState((StateBase)State<MainMenu_AddFriendInactive>.Instance);
 	}
 
 	/// <summary>

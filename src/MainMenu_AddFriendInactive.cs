@@ -11,6 +11,6 @@ public class MainMenu_AddFriendInactive : State<MainMenu_AddFriendInactive>
 
 	public void ChooseAdd()
 	{
-		((StateBase)this).kdo.GotoState((StateBase)State<MainMenu_AddFriend>.kdm);
+		StateMachine.GotoState((StateBase)State<MainMenu_AddFriend>.Instance);
 	}
 }

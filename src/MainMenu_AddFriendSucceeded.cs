@@ -11,6 +11,6 @@ public class MainMenu_AddFriendSucceeded : State<MainMenu_AddFriendSucceeded>
 
 	public void ChooseOK()
 	{
-		((StateBase)this).kdo.GotoState((StateBase)State<MainMenu_AddFriendInactive>.kdm);
+		StateMachine.GotoState((StateBase)State<MainMenu_AddFriendInactive>.Instance);
 	}
 }

@@ -57,7 +57,7 @@ public class MainMenu_CreatingTeam : State<MainMenu_CreatingTeam>
 		// Goto success state
 		//
 
-		myStateMachine.GotoState(State<MainMenu_CreateTeamSucceeded>.instance);
+		StateMachine.GotoState(State<MainMenu_CreateTeamSucceeded>.Instance);
 	}
 
 	protected void OnCreateTeamFailed(int responseCode, string reason, bool serverProvidedReason)
@@ -73,7 +73,7 @@ public class MainMenu_CreatingTeam : State<MainMenu_CreatingTeam>
 		// Goto failed state
 		//
 
-		State<MainMenu_CreateTeamFailed>.instance.Configure(reason);
-		myStateMachine.GotoState(State<MainMenu_CreateTeamFailed>.instance);
+		State<MainMenu_CreateTeamFailed>.Instance.Configure(reason);
+		StateMachine.GotoState(State<MainMenu_CreateTeamFailed>.Instance);
 	}
 }

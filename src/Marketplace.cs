@@ -55,7 +55,7 @@ public class Marketplace : StateMachine
 	{
 		// The request is ignored and false returned unless the store is idle, so a second open
 		// never restarts a running flow.
-		if(State<Marketplace_Inactive>.instance.Active)
+		if(State<Marketplace_Inactive>.Instance.IsActive)
 		{
 			this.AttemptedToGetOffers = false;
 
@@ -65,8 +65,8 @@ public class Marketplace : StateMachine
 			this.overrideModalWording = overrideWording;
 			// Added before the flow starts and removed by the handler itself, so
 			// OnMarketplaceClosed fires once per opened session.
-			State<Marketplace_Inactive>.instance.OnEnterState += OnMarketplaceInitialized;
-			this.GotoState(State<Marketplace_GetOffers>.instance);
+			State<Marketplace_Inactive>.Instance.OnEnterState += OnMarketplaceInitialized;
+			this.GotoState(State<Marketplace_GetOffers>.Instance);
 			return true;
 		}
 		else
@@ -77,7 +77,7 @@ public class Marketplace : StateMachine
 
 	public bool RequestRedeemVideoAward()
 	{
-		if(State<Marketplace_Inactive>.instance.Active)
+		if(State<Marketplace_Inactive>.Instance.IsActive)
 		{
 			this.AttemptedToGetOffers = false;
 
@@ -85,10 +85,10 @@ public class Marketplace : StateMachine
 			// Sequence the first states before showing root page
 			//
 			this.overrideModalWording = Game.StringHolder.Text;
-			State<Marketplace_Inactive>.instance.OnEnterState += OnMarketplaceInitialized;
+			State<Marketplace_Inactive>.Instance.OnEnterState += OnMarketplaceInitialized;
 			
 			// Request to verify whether the player has watched it or not
-			this.GotoState(State<Marketplace_VerifyAdWatched>.instance);
+			this.GotoState(State<Marketplace_VerifyAdWatched>.Instance);
 			return true;
 		}
 		else
@@ -104,7 +104,7 @@ public class Marketplace : StateMachine
 	{
 		this.AttemptedToGetOffers = false;
 
-		State<Marketplace_Inactive>.instance.OnEnterState -= OnMarketplaceInitialized;
+		State<Marketplace_Inactive>.Instance.OnEnterState -= OnMarketplaceInitialized;
 		if (this.OnMarketplaceClosed != null)
 		{
 			this.OnMarketplaceClosed();

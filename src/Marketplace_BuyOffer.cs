@@ -23,7 +23,7 @@ public class Marketplace_BuyOffer : State<Marketplace_BuyOffer>
 		// Guests go to login before any analytics event or purchase is made.
 		if (SubSystem<UserAccountMgr>.Instance.IsGuest)
 		{
-			this.myStateMachine.GotoState(State<Marketplace_RequireLogin>.instance);
+			StateMachine.GotoState(State<Marketplace_RequireLogin>.Instance);
 		}
 		else
 		{
@@ -51,7 +51,7 @@ public class Marketplace_BuyOffer : State<Marketplace_BuyOffer>
 		SubSystem<TransactionMgr>.Instance.OnBuyConsumableFailed -= OnStoreTransactionFailed;
 		SubSystem<TransactionMgr>.Instance.OnBuyConsumableCanceled -= OnStoreTransactionCanceled;
 		
-		this.myStateMachine.GotoState(State<Marketplace_StoreTransactionCanceled>.instance);
+		StateMachine.GotoState(State<Marketplace_StoreTransactionCanceled>.Instance);
 	}
 
 	void OnStoreTransactionSucceeded(PurchasableItem consumable)
@@ -71,8 +71,8 @@ public class Marketplace_BuyOffer : State<Marketplace_BuyOffer>
 
 		// A store failure is not a validation error (false), so the failed dialog appends the
 		// no-receipt message.
-		State<Marketplace_BuyOfferFailed>.instance.Configure("BUY_OFFER_STORE_TRANSACTION_FAILED_MSG", false);
-		this.myStateMachine.GotoState(State<Marketplace_BuyOfferFailed>.instance);
+		State<Marketplace_BuyOfferFailed>.Instance.Configure("BUY_OFFER_STORE_TRANSACTION_FAILED_MSG", false);
+		StateMachine.GotoState(State<Marketplace_BuyOfferFailed>.Instance);
 	}
 
 	protected void ValidateReceipt(PurchasableItem consumable)
@@ -124,8 +124,8 @@ public class Marketplace_BuyOffer : State<Marketplace_BuyOffer>
 
 		// true marks a validation error. receiptRejected switches the dialog to the message that
 		// names the app store.
-		State<Marketplace_BuyOfferFailed>.instance.Configure(reason, true, receiptRejected);
-		this.myStateMachine.GotoState(State<Marketplace_BuyOfferFailed>.instance);
+		State<Marketplace_BuyOfferFailed>.Instance.Configure(reason, true, receiptRejected);
+		StateMachine.GotoState(State<Marketplace_BuyOfferFailed>.Instance);
 	}
 
 	void OnValidateCoinOfferReceiptSucceeded(bool serverHasMoreData)
@@ -133,7 +133,7 @@ public class Marketplace_BuyOffer : State<Marketplace_BuyOffer>
 		SubSystem<TransactionMgr>.Instance.ValidateCoinOfferReceiptRequest.OnRequestSucceeded -= OnValidateCoinOfferReceiptSucceeded;
 		SubSystem<TransactionMgr>.Instance.ValidateCoinOfferReceiptRequest.OnRequestFailed -= OnValidateCoinOfferReceiptFailed;
 
-		this.myStateMachine.GotoState(State<Marketplace_BuyOfferSucceeded>.instance);
+		StateMachine.GotoState(State<Marketplace_BuyOfferSucceeded>.Instance);
 		this.pendingTicket = null;
 	}
 

@@ -14,7 +14,7 @@ public class Marketplace_BuyOfferFailed : Common_ErrorBase<Marketplace_BuyOfferF
 		protected override void ProcessOkPress()
 	{
 		base.ProcessOkPress();
-		this.myStateMachine.GotoState(State<Marketplace_ShowOffers>.instance);
+		StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 	}
 
 	public void Configure(string reasonKey, bool receiptValidationError, bool receiptRejected = false)

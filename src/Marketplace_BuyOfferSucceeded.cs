@@ -65,11 +65,11 @@ public class Marketplace_BuyOfferSucceeded : Common_ConfirmDialogBase<Marketplac
 	{
 		// Entering Inactive triggers the close hook added when the store was opened, which raises
 		// OnMarketplaceClosed.
-		this.myStateMachine.GotoState(State<Marketplace_Inactive>.instance);
+		StateMachine.GotoState(State<Marketplace_Inactive>.Instance);
 	}
 
 	protected override void OnCancelConfirmed ()
 	{
-		this.myStateMachine.GotoState(State<Marketplace_ShowOffers>.instance);
+		StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 	}
 }

@@ -15,7 +15,7 @@ public class Marketplace_BuyOfferUnavailable : Common_ErrorBase<Marketplace_BuyO
 	protected override void ProcessOkPress()
 	{
 		base.ProcessOkPress();
-		this.myStateMachine.GotoState(State<Marketplace_ShowOffers>.instance);
+		StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 	}
 	
 	protected override string GetTitleText()

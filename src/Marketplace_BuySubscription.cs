@@ -13,7 +13,7 @@ public class Marketplace_BuySubscription : State<Marketplace_BuySubscription>
 
 		if (SubSystem<UserAccountMgr>.Instance.IsGuest)
 		{
-			this.myStateMachine.GotoState(State<Marketplace_RequireLogin>.instance);
+			StateMachine.GotoState(State<Marketplace_RequireLogin>.Instance);
 		}
 		else
 		{
@@ -35,7 +35,7 @@ public class Marketplace_BuySubscription : State<Marketplace_BuySubscription>
 		SubSystem<TransactionMgr>.Instance.BuySubscriptionRequest.OnRequestSucceeded -= OnBuySubscriptionSucceeded;
 		SubSystem<TransactionMgr>.Instance.BuySubscriptionRequest.OnRequestFailed -= OnBuySubscriptionFailed;
 
-		this.myStateMachine.GotoState(State<Marketplace_BuySubscriptionSucceeded>.instance);
+		StateMachine.GotoState(State<Marketplace_BuySubscriptionSucceeded>.Instance);
 	}
 
 	void OnBuySubscriptionFailed(int responseCode, string reason, bool serverProvidedReason)
@@ -44,8 +44,8 @@ public class Marketplace_BuySubscription : State<Marketplace_BuySubscription>
 		SubSystem<TransactionMgr>.Instance.BuySubscriptionRequest.OnRequestFailed -= OnBuySubscriptionFailed;
 
 		// The failure reason becomes the message key of the error dialog.
-		State<Marketplace_BuySubscriptionFailed>.instance.Configure(reason);
-		this.myStateMachine.GotoState(State<Marketplace_BuySubscriptionFailed>.instance);
+		State<Marketplace_BuySubscriptionFailed>.Instance.Configure(reason);
+		StateMachine.GotoState(State<Marketplace_BuySubscriptionFailed>.Instance);
 	}
 
 	public override void ExitState (StateBase nextState)

@@ -14,7 +14,7 @@ public class Marketplace_BuySubscriptionFailed : Common_ErrorBase<Marketplace_Bu
 	protected override void ProcessOkPress()
 	{
 		base.ProcessOkPress();
-		this.myStateMachine.GotoState(State<Marketplace_ShowOffers>.instance);
+		StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 	}
 
 	/// <summary>

@@ -73,11 +73,11 @@ public class Marketplace_BuySubscriptionSucceeded : Common_ConfirmDialogBase<Mar
 	protected override void OnOkConfirmed()
 	{
 		// OK closes the store through Inactive. Cancel goes back to the offer list.
-		this.myStateMachine.GotoState(State<Marketplace_Inactive>.instance);
+		StateMachine.GotoState(State<Marketplace_Inactive>.Instance);
 	}
 	
 	protected override void OnCancelConfirmed ()
 	{
-		this.myStateMachine.GotoState(State<Marketplace_ShowOffers>.instance);
+		StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 	}
 }

@@ -6,6 +6,6 @@ public class Marketplace_CreateAccountSucceeded :
  /// </summary>
  protected override void ContinueToLogin(global::Btn button)
  {
-   base.fsm.GotoState(global::State<global::Marketplace_LoggingIn>.Instance);
+   StateMachine.GotoState(global::State<global::Marketplace_LoggingIn>.Instance);
  }
 }

@@ -4,7 +4,7 @@ public class Marketplace_CreatingAccount :
  protected override void OnAccountCreated(global::System.Boolean result)
  {
    base.OnAccountCreated(result);
-   base.fsm.GotoState(global::State<global::Marketplace_CreateAccountSucceeded>.Instance);
+   StateMachine.GotoState(global::State<global::Marketplace_CreateAccountSucceeded>.Instance);
  }
 
  protected override void OnCreateAccountError(global::System.Int32 errorCode, global::System.String reasonKey, global::System.Boolean flag)
@@ -13,6 +13,6 @@ public class Marketplace_CreatingAccount :
    // The failed state is a singleton, so it must be configured with the reason before the
    // transition, or it would show the previous attempt's message.
    global::State<global::Marketplace_CreateAccountFailed>.Instance.Configure(reasonKey);
-   base.fsm.GotoState(global::State<global::Marketplace_CreateAccountFailed>.Instance);
+   StateMachine.GotoState(global::State<global::Marketplace_CreateAccountFailed>.Instance);
  }
 }

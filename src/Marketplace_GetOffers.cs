@@ -53,7 +53,7 @@ public class Marketplace_GetOffers : State<Marketplace_GetOffers>
 		if (Unibiller.Initialised)
 #endif
 		{
-			this.myStateMachine.GotoState(State<Marketplace_ValidatePending>.instance);
+			StateMachine.GotoState(State<Marketplace_ValidatePending>.Instance);
 		} 
 #if UNITY_IPHONE || UNITY_ANDROID
 
@@ -71,18 +71,18 @@ public class Marketplace_GetOffers : State<Marketplace_GetOffers>
 		Unibiller.onBillerReady -= OnBillerInitializationComplete;
 		if(state != UnibillState.CRITICAL_ERROR)
 		{
-			this.myStateMachine.GotoState(State<Marketplace_ValidatePending>.instance);
+			StateMachine.GotoState(State<Marketplace_ValidatePending>.Instance);
 		}
 		else
 		{
-			State<Marketplace_GetOffersFailed>.instance.Configure("BILLING_SYSTEM_INIT_ERROR");
-			this.myStateMachine.GotoState(State<Marketplace_GetOffersFailed>.instance);
+			State<Marketplace_GetOffersFailed>.Instance.Configure("BILLING_SYSTEM_INIT_ERROR");
+			StateMachine.GotoState(State<Marketplace_GetOffersFailed>.Instance);
 		}
 	}
 #endif
 	void OnGetOffersFailed(int responseCode, string reason, bool serverProvidedReason)
 	{
-		State<Marketplace_GetOffersFailed>.instance.Configure(reason);
-		this.myStateMachine.GotoState(State<Marketplace_GetOffersFailed>.instance);
+		State<Marketplace_GetOffersFailed>.Instance.Configure(reason);
+		StateMachine.GotoState(State<Marketplace_GetOffersFailed>.Instance);
 	}
 }

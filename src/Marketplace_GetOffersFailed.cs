@@ -29,6 +29,6 @@ public class Marketplace_GetOffersFailed : Common_ErrorBase<Marketplace_GetOffer
 	protected override void ProcessOkPress()
 	{
 		base.ProcessOkPress();
-		this.myStateMachine.GotoState(State<Marketplace_Inactive>.instance);
+		StateMachine.GotoState(State<Marketplace_Inactive>.Instance);
 	}
 }

@@ -5,7 +5,7 @@ public class Marketplace_LoggingIn :
  {
    base.OnLoggedIn(result);
    // The success state is entered after the base handler runs, whatever the result flag holds.
-   base.fsm.GotoState(global::State<global::Marketplace_LoginSucceeded>.Instance);
+   StateMachine.GotoState(global::State<global::Marketplace_LoginSucceeded>.Instance);
  }
 
  protected override void OnLoginError(global::System.Int32 errorCode, global::System.String reasonKey, global::System.Boolean flag)
@@ -14,6 +14,6 @@ public class Marketplace_LoggingIn :
    // Configure runs before GotoState so the shared singleton already carries this attempt's reason
    // when it is entered.
    global::State<global::Marketplace_LoginFailed>.Instance.Configure(reasonKey);
-   base.fsm.GotoState(global::State<global::Marketplace_LoginFailed>.Instance);
+   StateMachine.GotoState(global::State<global::Marketplace_LoginFailed>.Instance);
  }
 }

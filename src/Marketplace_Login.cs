@@ -33,7 +33,7 @@ public class Marketplace_Login : Common_LoginBase<Marketplace_Login>
 	protected override void HandleLogin()
 	{
 		base.HandleLogin();
-		this.myStateMachine.GotoState(State<Marketplace_LoggingIn>.instance);
+		StateMachine.GotoState(State<Marketplace_LoggingIn>.Instance);
 	}
 	    
 	//
@@ -42,7 +42,7 @@ public class Marketplace_Login : Common_LoginBase<Marketplace_Login>
 	protected override void HandleRecoverPassword()
 	{
 		base.HandleRecoverPassword();
-		this.myStateMachine.GotoState(State<Marketplace_RecoverPassword>.instance);
+		StateMachine.GotoState(State<Marketplace_RecoverPassword>.Instance);
 	}
 	
 	//
@@ -51,7 +51,7 @@ public class Marketplace_Login : Common_LoginBase<Marketplace_Login>
 	protected override void OnBackPressed()
 	{
 		// Back returns to the login-required prompt rather than leaving the store.
-		this.myStateMachine.GotoState(State<Marketplace_RequireLogin>.instance);
+		StateMachine.GotoState(State<Marketplace_RequireLogin>.Instance);
 	}
 	    
 	//
@@ -60,6 +60,6 @@ public class Marketplace_Login : Common_LoginBase<Marketplace_Login>
 	protected override void HandleNewAccount()
 	{
 		base.HandleNewAccount ();
-		this.myStateMachine.GotoState(State<Marketplace_NewAccount>.instance);
+		StateMachine.GotoState(State<Marketplace_NewAccount>.Instance);
 	}
 }

@@ -4,7 +4,7 @@ public class Marketplace_LoginFailed :
  protected override void ReturnToLogin()
  {
    base.ReturnToLogin();
-   base.fsm.GotoState(global::State<global::Marketplace_RequireLogin>.Instance);
+   StateMachine.GotoState(global::State<global::Marketplace_RequireLogin>.Instance);
  }
 
  public void Configure(global::System.String reasonKey)

@@ -10,6 +10,6 @@ public class Marketplace_RecoverPassword : CredentialsBase<Marketplace_RecoverPa
     /// </summary>
     protected override void OnBackPressed()
     {
-        GotoState<Marketplace_RequireLogin>();
+        StateMachine.GotoState(State<Marketplace_RequireLogin>.Instance);
     }
 }

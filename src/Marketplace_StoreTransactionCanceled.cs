@@ -25,6 +25,6 @@ public class Marketplace_StoreTransactionCanceled : Common_ErrorBase<Marketplace
     {
         base.ReturnToOffers();
 
-        GotoState<Marketplace_ShowOffers>();
+        StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
     }
 }

@@ -53,9 +53,9 @@ public class Marketplace_ValidatePending : State<Marketplace_ValidatePending>
 		validatedCount++;
 	}
 
-	protected override void ValidateNextTicket()
+	protected override void Update()
 	{
-		base.ValidateNextTicket();
+		base.Update();
 		if(ticket == null)
 		{
 			if(pending != null && pending.Count > 0)

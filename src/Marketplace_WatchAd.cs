@@ -20,12 +20,12 @@ public class Marketplace_WatchAd : State<Marketplace_WatchAd>
         if (SubSystem<UserAccountMgr>.Instance.IsGuest)
         {
             //-- Send the user to the log-in screen first.
-            ParentMachine.GotoState(Marketplace_RequireLogin.Instance);
+            StateMachine.GotoState(Marketplace_RequireLogin.Instance);
         }
         else if (!SubSystem<UserAccountMgr>.Instance.IsSubscriptionExpired)
         {
             Marketplace_WatchAdFailed.Instance.Configure("NO_MORE_ADS_OVER_VIEW_QUOTA");
-            ParentMachine.GotoState(Marketplace_WatchAdFailed.Instance);
+            StateMachine.GotoState(Marketplace_WatchAdFailed.Instance);
         }
         else
         {
@@ -41,7 +41,7 @@ public class Marketplace_WatchAd : State<Marketplace_WatchAd>
                 SubSystem<AdsMgr>.Instance.OnFullScreenAdClosed -= OnWatchAdEvent_FullScreenHelper;
 
                 Marketplace_WatchAdFailed.Instance.Configure("NO_ADS_CURRENTLY_AVAILABLE");
-                ParentMachine.GotoState(Marketplace_WatchAdFailed.Instance);
+                StateMachine.GotoState(Marketplace_WatchAdFailed.Instance);
             }
         }
     }
@@ -55,17 +55,17 @@ public class Marketplace_WatchAd : State<Marketplace_WatchAd>
         // failure keys.
         if (showResult == ShowResult.Finished)
         {
-            ParentMachine.GotoState(Marketplace_VerifyAdWatched.Instance);
+            StateMachine.GotoState(Marketplace_VerifyAdWatched.Instance);
         }
         else if (showResult == ShowResult.Skipped)
         {
             Marketplace_WatchAdFailed.Instance.Configure("SKIP_ADS_DISALLOWED");
-            ParentMachine.GotoState(Marketplace_WatchAdFailed.Instance);
+            StateMachine.GotoState(Marketplace_WatchAdFailed.Instance);
         }
         else
         {
             Marketplace_WatchAdFailed.Instance.Configure("NO_ADS_CURRENTLY_AVAILABLE");
-            ParentMachine.GotoState(Marketplace_WatchAdFailed.Instance);
+            StateMachine.GotoState(Marketplace_WatchAdFailed.Instance);
         }
     }
 
@@ -75,17 +75,17 @@ public class Marketplace_WatchAd : State<Marketplace_WatchAd>
 
         if (showResult == ShowResult.Finished)
         {
-            ParentMachine.GotoState(Marketplace_VerifyAdWatched.Instance);
+            StateMachine.GotoState(Marketplace_VerifyAdWatched.Instance);
         }
         else if (showResult == ShowResult.Skipped)
         {
             Marketplace_WatchAdFailed.Instance.Configure("SKIP_ADS_DISALLOWED");
-            ParentMachine.GotoState(Marketplace_WatchAdFailed.Instance);
+            StateMachine.GotoState(Marketplace_WatchAdFailed.Instance);
         }
         else
         {
             Marketplace_WatchAdFailed.Instance.Configure("NO_ADS_CURRENTLY_AVAILABLE");
-            ParentMachine.GotoState(Marketplace_WatchAdFailed.Instance);
+            StateMachine.GotoState(Marketplace_WatchAdFailed.Instance);
         }
     }
 }

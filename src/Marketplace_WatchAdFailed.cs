@@ -13,8 +13,8 @@ public class Marketplace_WatchAdFailed : Common_ErrorBase<Marketplace_WatchAdFai
 		// Returns to the offers list only if offers were already requested; otherwise goes back to
 		// inactive.
 		if(Marketplace.Instance.AttemptedToGetOffers)
-			this.GotoChildState<Marketplace_ShowOffers>();
+			StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
 		else
-			this.GotoChildState<Marketplace_Inactive>();
+			StateMachine.GotoState(State<Marketplace_Inactive>.Instance);
 	}
 }

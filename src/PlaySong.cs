@@ -38,15 +38,15 @@ public class PlaySong : State<PlaySong>
         base.ExitState(nextState);
     }
 
-    protected override void UpdateScoreAndTimer()
+    protected override void Update()
     {
-        base.UpdateScoreAndTimer();
+        base.Update();
 
         StateBase state = SubSM.GetCurrentState();
 
         if (state == finishedState)
         {
-            ParentMachine.GotoState(Gameplay.Instance);
+            StateMachine.GotoState(Gameplay.Instance);
         }
         else if (state == exitState)
         {
@@ -56,11 +56,11 @@ public class PlaySong : State<PlaySong>
                 // Mark the tutorial system as done.
                 SubSystem<GameplayMgr>.Instance.TutorialSystem = false;
 
-                ParentMachine.GotoState(MainMenu.Instance);
+                StateMachine.GotoState(MainMenu.Instance);
             }
             else
             {
-                ParentMachine.GotoState(SongDetails.Instance);
+                StateMachine.GotoState(SongDetails.Instance);
             }
         }
     }

@@ -14,7 +14,7 @@ public class PlaySong_BuySinglePlayFailed : Common_ErrorBase<PlaySong_BuySingleP
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		this.GotoChildState<PlaySong_Inactive>();
+		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	
 }

@@ -10,7 +10,7 @@ public class PlaySong_BuySongFailed : Common_ErrorBase<PlaySong_BuySongFailed>
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		this.GotoChildState<PlaySong_RequirePremium>();
+		StateMachine.GotoState(State<PlaySong_RequirePremium>.Instance);
 	}
 	
 	public void Configure(string reasonKey)

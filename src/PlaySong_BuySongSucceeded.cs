@@ -23,7 +23,7 @@ public class PlaySong_BuySongSucceeded : Common_ErrorBase<PlaySong_BuySongSuccee
         base.ProcessOkPress();
 
         // OK returns to Validate so the newly bought song is checked again before play.
-        ParentMachine.GotoState(PlaySong_Validate.Instance);
+        StateMachine.GotoState(PlaySong_Validate.Instance);
     }
 
     public override void EnterState(StateBase priorState)

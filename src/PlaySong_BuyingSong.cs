@@ -31,7 +31,7 @@ public class PlaySong_BuyingSong : State<PlaySong_BuyingSong>
         else
         {
             // With no current song, no request is sent.
-            ParentMachine.GotoState(PlaySong_BuySongFailed.Instance);
+            StateMachine.GotoState(PlaySong_BuySongFailed.Instance);
         }
     }
 
@@ -59,7 +59,7 @@ public class PlaySong_BuyingSong : State<PlaySong_BuyingSong>
 
         // Handlers are removed before the transition, so a later request result cannot move this
         // machine.
-        ParentMachine.GotoState(PlaySong_BuySongSucceeded.Instance);
+        StateMachine.GotoState(PlaySong_BuySongSucceeded.Instance);
     }
     protected void HandleBuySongFailed(int error, string errorCat, bool fromServer)
     {
@@ -70,6 +70,6 @@ public class PlaySong_BuyingSong : State<PlaySong_BuyingSong>
         // Only the error category reaches the failure screen.
         PlaySong_BuySongFailed.Instance.Configure(errorCat);
 
-        ParentMachine.GotoState(PlaySong_BuySongFailed.Instance);
+        StateMachine.GotoState(PlaySong_BuySongFailed.Instance);
     }
 }

@@ -121,7 +121,7 @@ public class PlaySong_Cache : State<PlaySong_Cache>
             // this call still reaches this state.
             if (!SubSystem<LibraryMgr>.Instance.CacheAllContnet(new Song[] { mCurrentSong }))
             {
-                ParentMachine.GotoState(PlaySong_CacheFailed.Instance);
+                StateMachine.GotoState(PlaySong_CacheFailed.Instance);
             }
         }
         else
@@ -132,7 +132,7 @@ public class PlaySong_Cache : State<PlaySong_Cache>
 
         if (failed)
         {
-            ParentMachine.GotoState(PlaySong_CacheFailed.Instance);
+            StateMachine.GotoState(PlaySong_CacheFailed.Instance);
         }
     }
 
@@ -152,11 +152,11 @@ public class PlaySong_Cache : State<PlaySong_Cache>
     {
         SubSystem<AudioMgr>.Instance.Announcer.DownloadComplete.Play();
         // After download, the flow returns to Validate so the song is checked again before play.
-        ParentMachine.GotoState(PlaySong_Validate.Instance);
+        StateMachine.GotoState(PlaySong_Validate.Instance);
     }
     protected void OnContentCacheAborted()
     {
-        ParentMachine.GotoState(PlaySong_CacheAborted.Instance);
+        StateMachine.GotoState(PlaySong_CacheAborted.Instance);
     }
 
     public override void ExitState(StateBase nextState)

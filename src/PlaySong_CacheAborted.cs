@@ -22,6 +22,6 @@ public class PlaySong_CacheAborted : Common_ErrorBase<PlaySong_CacheAborted>
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		GotoChildState<PlaySong_Inactive>();
+		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 }

@@ -25,7 +25,7 @@ public class PlaySong_CacheFailed : Common_ErrorBase<PlaySong_CacheFailed>
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		GotoChildState<PlaySong_Inactive>();
+		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	
 }

@@ -12,7 +12,7 @@ public class PlaySong_ConnectionError : Common_ErrorBase<PlaySong_ConnectionErro
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		GotoChildState<PlaySong_Inactive>();
+		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	
 }

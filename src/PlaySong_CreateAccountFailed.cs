@@ -6,7 +6,7 @@ public class PlaySong_CreateAccountFailed : Common_ErrorBase<PlaySong_CreateAcco
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		GotoChildState<PlaySong_RequireLogin>();
+		StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
 	}
 	
 	/// <summary>

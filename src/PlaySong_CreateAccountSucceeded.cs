@@ -7,6 +7,6 @@ public class PlaySong_CreateAccountSucceeded : Common_CreateAccountSucceededBase
 	protected override void OnAcknowledged (Btn b)
 	{
 		// Go straight to logging in
-		this.GotoChildState<PlaySong_LoggingIn>();
+		StateMachine.GotoState(State<PlaySong_LoggingIn>.Instance);
 	}
 }

@@ -5,7 +5,7 @@ public class PlaySong_CreatingAccount : Common_CreatingAccountBase<PlaySong_Crea
 	{
 		base.OnAccountCreated(isFacebook);
 		
-		this.GotoChildState<PlaySong_CreateAccountSucceeded>();
+		StateMachine.GotoState(State<PlaySong_CreateAccountSucceeded>.Instance);
 	}
 	
 	protected override void OnAccountCreateFailed(int status, string reason, bool isFacebook)
@@ -15,7 +15,7 @@ public class PlaySong_CreatingAccount : Common_CreatingAccountBase<PlaySong_Crea
 		// The reason has to be set on the failure state before the switch, or the dialog shows an
 		// earlier reason.
 		PlaySong_CreateAccountFailed.Instance.Configure(reason);
-		this.GotoChildState<PlaySong_CreateAccountFailed>();		
+		StateMachine.GotoState(State<PlaySong_CreateAccountFailed>.Instance);		
 	}
 		
 }

@@ -6,7 +6,7 @@ public class PlaySong_LoadFailed : Common_ErrorBase<PlaySong_LoadFailed>
 	protected override void OnErrorDismissed() 
 	{
 		base.OnErrorDismissed();
-		this.GotoChildState<PlaySong_Inactive>();
+		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	
 	public void Configure(string reasonKey)

@@ -10,7 +10,7 @@ public class PlaySong_Loaded : State<PlaySong_Loaded>
         base.EnterState(priorState);
 
         // Moves straight on to PlaySong_Finished; this state does no work of its own.
-        ParentMachine.GotoState(PlaySong_Finished.Instance);
+        StateMachine.GotoState(PlaySong_Finished.Instance);
     }
 
     public override void ExitState(StateBase nextState)

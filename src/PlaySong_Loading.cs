@@ -75,12 +75,12 @@ public class PlaySong_Loading : State<PlaySong_Loading>
         if (!SubSystem<GameplayMgr>.Instance.CurrentChart.LoadChartData())
         {
             PlaySong_LoadFailed.Instance.Configure("CHART_DATA_LOADING_ERROR");
-            FSM.GotoState(PlaySong_LoadFailed.Instance);
+            StateMachine.GotoState(PlaySong_LoadFailed.Instance);
         }
         else if (!SubSystem<GameplayMgr>.Instance.CurrentChart.IsValid)
         {
             PlaySong_LoadFailed.Instance.Configure("CHART_DATA_INVALID_ERROR");
-            FSM.GotoState(PlaySong_LoadFailed.Instance);
+            StateMachine.GotoState(PlaySong_LoadFailed.Instance);
         }
         else if (SubSystem<GameplayMgr>.Instance.BackgroundQuality != BackgroundGraphicsLevel.Off)
         {
@@ -152,7 +152,7 @@ public class PlaySong_Loading : State<PlaySong_Loading>
                 SubSystem<BackgroundEffectMgr>.Instance.Unload();
             }
             PlaySong_LoadFailed.Instance.Configure("SOURCE_DATA_LOADING_ERROR");
-            FSM.GotoState(PlaySong_LoadFailed.Instance);
+            StateMachine.GotoState(PlaySong_LoadFailed.Instance);
         }
     }
 
@@ -171,7 +171,7 @@ public class PlaySong_Loading : State<PlaySong_Loading>
             {
                 // Cleared first so the transition is requested only once.
                 fsmTransitionFlag = false;
-                FSM.GotoState(PlaySong_Finished.Instance);
+                StateMachine.GotoState(PlaySong_Finished.Instance);
             }
         }
     }

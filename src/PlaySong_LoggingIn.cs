@@ -4,7 +4,7 @@ public class PlaySong_LoggingIn : Common_LoggingInBase<PlaySong_LoggingIn>
     {
         // Base handling runs before leaving this state.
         base.LoginSucceeded(dataMigrationOccured);
-        GotoState<PlaySong_LoginSucceeded>();
+        StateMachine.GotoState(State<PlaySong_LoginSucceeded>.Instance);
     }
 
     protected override void OnLoginFailed(int httpResponse, string errorKey, bool areCredentialsInvalid)
@@ -13,6 +13,6 @@ public class PlaySong_LoggingIn : Common_LoggingInBase<PlaySong_LoggingIn>
         // The failed state is a shared instance, so its message must be set before entering it or
         // the previous error text shows.
         State<PlaySong_LoginFailed>.Instance.Configure(errorKey);
-        GotoState<PlaySong_LoginFailed>();
+        StateMachine.GotoState(State<PlaySong_LoginFailed>.Instance);
     }
 }

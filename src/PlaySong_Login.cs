@@ -19,13 +19,13 @@ public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
     protected override void OnLoggingIn()
     {
         base.OnLoggingIn();
-        GotoState<PlaySong_LoggingIn>();
+        StateMachine.GotoState(State<PlaySong_LoggingIn>.Instance);
     }
 
     protected override void OnRecoverPassword()
     {
         base.OnRecoverPassword();
-        GotoState<PlaySong_RecoverPassword>();
+        StateMachine.GotoState(State<PlaySong_RecoverPassword>.Instance);
     }
 
     /// <summary>
@@ -33,12 +33,12 @@ public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
     /// </summary>
     protected override void OnBackPressed()
     {
-        GotoState<PlaySong_RequireLogin>();
+        StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
     }
 
     protected override void OnCreateAccount()
     {
         base.OnCreateAccount();
-        GotoState<PlaySong_NewAccount>();
+        StateMachine.GotoState(State<PlaySong_NewAccount>.Instance);
     }
 }

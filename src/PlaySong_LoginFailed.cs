@@ -4,7 +4,7 @@ public class PlaySong_LoginFailed : Common_ErrorBase<PlaySong_LoginFailed>
     {
         base.OnRetryLogin();
         // Retrying returns to the sign-in prompt rather than resubmitting the same credentials.
-        GotoState<PlaySong_RequireLogin>();
+        StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
     }
 
     public void Configure(string reasonKey)

@@ -5,6 +5,6 @@ public class PlaySong_LoginSucceeded : State<PlaySong_LoginSucceeded>
         // Validate the new login
         base.EnterState(priorState);
         // A fresh sign-in is always followed by validation.
-        GotoState<PlaySong_Validate>();
+        StateMachine.GotoState(State<PlaySong_Validate>.Instance);
     }
 }

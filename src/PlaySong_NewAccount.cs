@@ -7,12 +7,12 @@ public class PlaySong_NewAccount : Common_CreateAccountBase<PlaySong_NewAccount>
     public override void OnRegister(Btn btn)
     {
         base.OnRegister(btn);
-        FSM.GotoState(PlaySong_CreatingAccount.Instance);
+        StateMachine.GotoState(PlaySong_CreatingAccount.Instance);
     }
 
     protected override void OnBackPressed()
     {
-        FSM.GotoState(prevState.GetStateName());
+        StateMachine.GotoState(prevState.GetStateName());
     }
 
     public override void EnterState(StateBase priorState)

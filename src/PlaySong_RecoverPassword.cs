@@ -3,6 +3,6 @@ public class PlaySong_RecoverPassword : CredentialsBase<PlaySong_RecoverPassword
     protected override void OnBackPressed()
     {
         // Leaving recovery goes back to the sign-in prompt.
-        GotoState<PlaySong_RequireLogin>();
+        StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
     }
 }

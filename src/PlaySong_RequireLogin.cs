@@ -48,7 +48,7 @@ public class PlaySong_RequireLogin : Common_Back<PlaySong_RequireLogin>
         SoundCue _cmd = SubSystem<AudioMgr>.Instance.SFX.Yes;
         _cmd.Play();
         AccountSettings.Instance.RequestCreateNewAccount();
-        FSM.GotoState(PlaySong_WaitForAccountSettings.Instance);
+        StateMachine.GotoState(PlaySong_WaitForAccountSettings.Instance);
     }
 
     protected void OnLoginPressed(Btn sender)
@@ -57,14 +57,14 @@ public class PlaySong_RequireLogin : Common_Back<PlaySong_RequireLogin>
         _cmd.Play();
 
         AccountSettings.Instance.RequestLoginExistingAccount();
-        FSM.GotoState(PlaySong_WaitForAccountSettings.Instance);
+        StateMachine.GotoState(PlaySong_WaitForAccountSettings.Instance);
     }
 
     protected override void OnBackPressed()
     {
         // Backing out always leaves the song flow. A non-guest player is also logged out, and the
         // top-level GameState is sent to AutoUpdate.
-        FSM.GotoState(PlaySong_Inactive.Instance);
+        StateMachine.GotoState(PlaySong_Inactive.Instance);
         
         if (!SubSystem<UserAccountMgr>.Instance.IsGuest)
         {            

@@ -38,12 +38,12 @@ public class PlaySong_RequireSubscription : Common_ConfirmDialogBase<PlaySong_Re
     protected override void OnMarketplaceSelected()
     {
         // Choosing the store waits for a purchase rather than returning to play.
-        GotoState<PlaySong_WaitForSubscription>();
+        StateMachine.GotoState(State<PlaySong_WaitForSubscription>.Instance);
     }
 
     protected override void OnBackSelected()
     {
         // Backing out ends the song-play flow instead of retrying.
-        GotoState<PlaySong_Inactive>();
+        StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
     }
 }

@@ -78,16 +78,16 @@ public class PlaySong_ShowMarketplace : State<PlaySong_ShowMarketplace>
 		{
 			if( mRequiredCoins <= SubSystem<UserAccountMgr>.Instance.Coins )
 			{
-				GotoState( State<PlaySong_BuyingSong>.Instance );
+				StateMachine.GotoState( State<PlaySong_BuyingSong>.Instance );
 			}
 			else if( mMarketplacePrevState.NotNull() )
 			{
-				GotoState( mMarketplacePrevState );
+				StateMachine.GotoState( mMarketplacePrevState );
 			}
 		}
 		else if( mMarketplacePrevState.NotNull() )
 		{
-			GotoState( mMarketplacePrevState );
+			StateMachine.GotoState( mMarketplacePrevState );
 		}
 	}
 }

@@ -53,7 +53,7 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 		{
 			// An invalid song or chart never sends the request or adds handlers. Removing a
 			// handler that was never added has no effect, so ExitState's removal is harmless here.
-			GotoState( State<PlaySong_ValidateFailed>.Instance ); 
+			StateMachine.GotoState( State<PlaySong_ValidateFailed>.Instance ); 
 		}
 	}
 	
@@ -84,7 +84,7 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 		SubSystem<LibraryMgr>.Instance.ValidateSongRequest.OnRequestFailed -= HandleValidateSongFailed;
 
 		// Move to the next state
-		GotoState( State<PlaySong_Loading>.Instance ); 
+		StateMachine.GotoState( State<PlaySong_Loading>.Instance ); 
 	}
 
 	public void HandleValidateSongFailed( int reasonCode, string reasonKey, bool wasSimulatedResponce )
@@ -105,13 +105,13 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 				{
 					// Result: "Update Required"
 					State<PlaySong_ValidateFailed>.Instance.Configure( "OFFLINE_CONTENT_ERROR_TITLE", "OFFLINE_CONTENT_UPDATE_OR_DOWNLOAD_REQUIRED_MSG" );
-					GotoState( State<PlaySong_ValidateFailed>.Instance );
+					StateMachine.GotoState( State<PlaySong_ValidateFailed>.Instance );
 				}
 				// Everything is OK
 				else
 				{
 					// Result: "Goto ValidateSuccess"
-					GotoState( State<PlaySong_Loading>.Instance );
+					StateMachine.GotoState( State<PlaySong_Loading>.Instance );
 				}
 			}
 			// Not accessible, show song unavailable
@@ -131,25 +131,25 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 				}
 
 				State<PlaySong_ValidateFailed>.Instance.Configure( "OFFLINE_CONTENT_ERROR_TITLE", SubSystem<LibraryMgr>.Instance.ValidateSongRequest.ErrorCodeToKey( (int)type ) );
-				GotoState( State<PlaySong_ValidateFailed>.Instance );
+				StateMachine.GotoState( State<PlaySong_ValidateFailed>.Instance );
 			}
 		}
 		// Requires premium
 		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.InsufficientCoins )
 		{
 			// InsufficientCoins leads to the premium prompt, not the marketplace.
-			GotoState( State<PlaySong_RequirePremium>.Instance );
+			StateMachine.GotoState( State<PlaySong_RequirePremium>.Instance );
 		}
 		// Requires a subscription to gain access
 		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.MustSubscribe|| reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.NoLongerSubscribed )
 		{
 			// Both a missing and a lapsed subscription go to the subscription prompt.
-			GotoState( State<PlaySong_RequireSubscription>.Instance );
+			StateMachine.GotoState( State<PlaySong_RequireSubscription>.Instance );
 		}
 		// Must Login
 		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.NotLoggedIn || reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.ErrorMustLogin )
 		{
-			GotoState( State<PlaySong_RequireLogin>.Instance );
+			StateMachine.GotoState( State<PlaySong_RequireLogin>.Instance );
 		}
 		// Charging for premium songs is disabled
 		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.ChargingDisabled )
@@ -161,13 +161,13 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 				State<PlaySong_ValidateFailed>.Instance.Configure( reasonKey ); 
 				// The first ChargingDisabled reply goes to the cache state, which validates again.
 				// The same reply after caching shows the error, so the two states cannot loop.
-				GotoState( State<PlaySong_ValidateFailed>.Instance );
+				StateMachine.GotoState( State<PlaySong_ValidateFailed>.Instance );
 			}
 			// Everything is OK
 			else
 			{
 				// Result: "Goto Cache"
-				GotoState( State<PlaySong_Cache>.Instance ); 
+				StateMachine.GotoState( State<PlaySong_Cache>.Instance ); 
 			}
 		}
 		// Presents Generic Error that is also Critical
@@ -175,7 +175,7 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 		{
 			// Any other code, including unknown ones, shows the server's reasonKey.
 			State<PlaySong_ValidateFailed>.Instance.Configure( reasonKey ); 
-			GotoState( State<PlaySong_ValidateFailed>.Instance );
+			StateMachine.GotoState( State<PlaySong_ValidateFailed>.Instance );
 		}
 	}
 }

@@ -8,7 +8,7 @@ public class PlaySong_ValidateFailed : Common_ErrorBase<PlaySong_ValidateFailed>
     protected override void ReturnToInactive()
     {
         base.ReturnToInactive();
-        GotoState<PlaySong_Inactive>();
+        StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
     }
 
     /// <summary>

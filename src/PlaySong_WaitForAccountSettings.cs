@@ -28,16 +28,16 @@ public class PlaySong_WaitForAccountSettings : State<PlaySong_WaitForAccountSett
     void OnSettingsClosedHandler()
     {
         // User successfully created a guest account - proceed to validate the song play
-        if (SubSystem<UserAccountMgr>.instance.IsGuest)
+        if (SubSystem<UserAccountMgr>.Instance.IsGuest)
         {
-            GotoState<PlaySong_Validate>();
+            StateMachine.GotoState(State<PlaySong_Validate>.Instance);
         }
         // User abandoned account settings without logging in - exit out of the play flow
         else
         {   
             // A non-guest result is treated as abandoning settings and goes back to requiring
             // login.
-            GotoState<PlaySong_RequireLogin>();
+            StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
         }
     }
 }

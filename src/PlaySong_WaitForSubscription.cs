@@ -25,7 +25,7 @@ public class PlaySong_WaitForSubscription : State<PlaySong_WaitForSubscription>
 		// stays registered until ExitState removes it.
 		if( !Marketplace.Instance.RequestOpenMarketplace( Localize.GetText( "MARKETPLACE_REMOVE_ADS" ) ) )
 		{
-			GotoState( State<PlaySong_RequireSubscription>.Instance );
+			StateMachine.GotoState( State<PlaySong_RequireSubscription>.Instance );
 		}
 	}
 
@@ -45,11 +45,11 @@ public class PlaySong_WaitForSubscription : State<PlaySong_WaitForSubscription>
 		if( SubSystem<UserAccountMgr>.Instance.IsSubscriptionValid )
 		{
 			// Goes back through validation so access is checked again with the new subscription.
-			GotoState( State<PlaySong_Validate>.Instance );
+			StateMachine.GotoState( State<PlaySong_Validate>.Instance );
 		}
 		else
 		{
-			GotoState( State<PlaySong_RequireSubscription>.Instance );
+			StateMachine.GotoState( State<PlaySong_RequireSubscription>.Instance );
 		}
 	}
 }

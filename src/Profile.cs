@@ -7,16 +7,16 @@ public class Profile : Common_Back<Profile>
 	/// </summary>
 	protected override void OnBackPressed()
 	{
-		GotoState<MainMenu>();
+		StateMachine.GotoState(State<MainMenu>.Instance);
 	}
 	
 	public void ChooseSongSelect()
 	{
-        GotoState<SongSelect>();
+        StateMachine.GotoState(State<SongSelect>.Instance);
 	}
 	
 	public void ChooseScores()
 	{
-		GotoState<ScoreOverview>();
+		StateMachine.GotoState(State<ScoreOverview>.Instance);
 	}
 }

@@ -5,6 +5,6 @@ public class ReRaveDotCom : Common_Back<ReRaveDotCom>
     protected override void OnBackPressed()
     {
         // Targets the state by its name string rather than by type.
-        GotoState("MainMenu");
+        StateMachine.GotoState("MainMenu");
     }
 }

@@ -103,7 +103,7 @@ public class Results : State<Results>
 		SubSystem<AudioMgr>.Instance.SFX.Back.Play();
 
 		// Logging in or out during results leaves at once for AutoUpdate.
-		GotoState( State<AutoUpdate>.Instance );
+		StateMachine.GotoState( State<AutoUpdate>.Instance );
 	}
 
 	// ***********************************************************************************
@@ -184,16 +184,16 @@ public class Results : State<Results>
 		if( SubSystem<GameplayMgr>.Instance.TestPlay )
 		{
 			// Test play always returns to Settings, ahead of the original state.
-			GotoState( State<Settings>.Instance );
+			StateMachine.GotoState( State<Settings>.Instance );
 		}
 		else if( CameFromSongInfo )
 		{
-			GotoState( mOriginalState );
+			StateMachine.GotoState( mOriginalState );
 		}
 		else
 		{
 			// Replay falls back to SongDetails, while continue falls back to SongSelect.
-			GotoState( State<SongDetails>.Instance );
+			StateMachine.GotoState( State<SongDetails>.Instance );
 		}
 	}
 	IEnumerator ContinueExitRoutine()
@@ -232,15 +232,15 @@ public class Results : State<Results>
 		// Effectively just exit this state
 		if( SubSystem<GameplayMgr>.Instance.TestPlay )
 		{
-			GotoState( State<Settings>.Instance );
+			StateMachine.GotoState( State<Settings>.Instance );
 		}
 		else if( CameFromSongInfo )
 		{
-			GotoState( mOriginalState );
+			StateMachine.GotoState( mOriginalState );
 		}
 		else
 		{
-			GotoState( State<SongSelect>.Instance );
+			StateMachine.GotoState( State<SongSelect>.Instance );
 		}
 	}
 }

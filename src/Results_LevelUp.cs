@@ -66,11 +66,11 @@ public class Results_LevelUp : State<Results_LevelUp>
 		// Tier 3 over 2 goes to rank-up; 2 over 3 goes to ready.
 		if( !SubSystem<UserAccountMgr>.Instance.IsGuest && previousRank != -1 && ( previousRank > newRank ) )
 		{
-			GotoState( State<Results_RankUp>.Instance );
+			StateMachine.GotoState( State<Results_RankUp>.Instance );
 		}
 		else
 		{
-			GotoState( State<Results_Ready>.Instance );
+			StateMachine.GotoState( State<Results_Ready>.Instance );
 		}
 	}
 }

@@ -192,7 +192,7 @@ public class Results_Pending : State<Results_Pending>
 		// Check for a level up if not showing "best score" song history
 		if( !mBestScoreChart.IsValid && SubSystem<UserAccountMgr>.Instance.Level > mBeforeLevel )
 		{
-			GotoState( State<Results_LevelUp>.Instance );
+			StateMachine.GotoState( State<Results_LevelUp>.Instance );
 			return;
 		}
 
@@ -213,7 +213,7 @@ public class Results_Pending : State<Results_Pending>
 		// Show ranking up when rank is valid and changed from the last displayed rank
 		if( !mBestScoreChart.IsValid && !SubSystem<UserAccountMgr>.Instance.IsGuest && prevUserRank != -1 && ( prevUserRank != currUserRank ) )
 		{
-			GotoState( State<Results_RankUp>.Instance );
+			StateMachine.GotoState( State<Results_RankUp>.Instance );
 			return;
 		}
 
@@ -224,7 +224,7 @@ public class Results_Pending : State<Results_Pending>
 			SubSystem<AudioMgr>.Instance.Announcer.XpUp.Play();
 		}
 
-		GotoState( State<Results_Ready>.Instance );
+		StateMachine.GotoState( State<Results_Ready>.Instance );
 	}
 
 	float GetAwardExp()

@@ -327,7 +327,7 @@ public class Results_Ready : State<Results_Ready>
                                             break;
                                       }
 
-                                     // Stops automatic rotation in ServiceRefresh until the next
+                                     // Stops automatic rotation in Update until the next
                                      // EnterState.
                                      ResultsScreenChanged = true;
                                    });
@@ -729,9 +729,9 @@ public class Results_Ready : State<Results_Ready>
          }
       }
 
-   protected override void ServiceRefresh()
+   protected override void Update()
    {
-      base.ServiceRefresh();
+      base.Update();
       // Automatic leader rotation runs only for guest accounts. For signed-in users the panel
       // changes only when BtnChangeOtherUser is pressed.
       if ( !SubSystem<UserAccountMgr>.Instance.IsGuest )
@@ -933,7 +933,7 @@ public class Results_Ready : State<Results_Ready>
    {
       // Ignored while the base sub-state has buttons disabled, so no sound plays and no transition
       // happens.
-      if ( Results_Ready_Base.Instance.buttonsEnabled )
+      if ( Results_Ready_Base.Instance.IsActive )
       {
          SoundCue cue = SubSystem<AudioMgr>.Instance.SFX.Back;
          cue.Play();
@@ -945,7 +945,7 @@ public class Results_Ready : State<Results_Ready>
    protected void OnStartPressed()
    {
       // Ignored while the base sub-state has buttons disabled.
-      if ( Results_Ready_Base.Instance.buttonsEnabled )
+      if ( Results_Ready_Base.Instance.IsActive )
       {
          SoundCue cue = SubSystem<AudioMgr>.Instance.SFX.Start;
          cue.Play();

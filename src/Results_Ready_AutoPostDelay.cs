@@ -30,8 +30,8 @@ public class Results_Ready_AutoPostDelay : State<Results_Ready_AutoPostDelay>
             if (!state.IsReplay && (state.ReceivedReferrerBonus || state.IsHighestScore))
             {
                 ///if the player has Facebook & will auto-share, wait for the results to be displayed, then post 
-                if ((SocialMgr.kInstance.CurrentUserFacebookPublishPermissions && UserAccountMgr.kInstance.CurrentUserFacebookAutoShareEnabled) ||
-                    (SocialMgr.kInstance.CurrentUserTwitterPublishPermissions && UserAccountMgr.kInstance.CurrentUserTwitterAutoShareEnabled))
+                if ((SocialMgr.Instance.CurrentUserFacebookPublishPermissions && UserAccountMgr.Instance.CurrentUserFacebookAutoShareEnabled) ||
+                    (SocialMgr.Instance.CurrentUserTwitterPublishPermissions && UserAccountMgr.Instance.CurrentUserTwitterAutoShareEnabled))
                 {
                     // The delay lets the results appear before sharing starts; during it the
                     // coroutine holds no lock, so leaving the state early may still fire the
@@ -39,7 +39,7 @@ public class Results_Ready_AutoPostDelay : State<Results_Ready_AutoPostDelay>
                     yield return new WaitForSeconds(delayTime);
 
                     Results_Ready_ShareScreenshot.Instance.Configure(SocialMgr.ShareMethod.AllAutoShareEnabled);
-                    StateBase shareState = this._Parent.GotoState(Results_Ready_ShareScreenshot.Instance);
+                    StateBase shareState = StateMachine.GotoState(Results_Ready_ShareScreenshot.Instance);
                     yield break;
                 }
             }
@@ -47,6 +47,6 @@ public class Results_Ready_AutoPostDelay : State<Results_Ready_AutoPostDelay>
 
         // Reached on every path except a started auto-share, including when the flag was already
         // set.
-        StateBase baseState = this._Parent.GotoState(Results_Ready_Base.Instance);
+        StateBase baseState = StateMachine.GotoState(Results_Ready_Base.Instance);
     }
 }

@@ -67,7 +67,7 @@ public class Settings : Common_Back< Settings >
         // otherwise.
         BtnVersion = new Btn( null, (Btn btn) => 
         {
-            if( State<Settings_Other>.Instance.isActive ) { State<Settings_Other>.Instance.Pressed(); }
+            if( State<Settings_Other>.Instance.IsActive ) { State<Settings_Other>.Instance.Pressed(); }
         });
     }
 
@@ -190,7 +190,7 @@ public class Settings : Common_Back< Settings >
     {
         // Skips the sound and the transition when this page is already showing, such as on a
         // repeated press. Deselection does nothing. The other tab handlers use the same guard.
-        if( selected && !State< Settings_Game >.Instance.isActive )
+        if( selected && !State< Settings_Game >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_Game >.Instance );
@@ -206,7 +206,7 @@ public class Settings : Common_Back< Settings >
 
     private bool SelectVolume( bool selected )
     {
-        if( selected && !State< Settings_Volume >.Instance.isActive )
+        if( selected && !State< Settings_Volume >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_Volume >.Instance );
@@ -222,7 +222,7 @@ public class Settings : Common_Back< Settings >
 
     private bool SelectLanguage( bool selected )
     {
-        if( selected && !State< Settings_Language >.Instance.isActive )
+        if( selected && !State< Settings_Language >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_Language >.Instance );
@@ -238,7 +238,7 @@ public class Settings : Common_Back< Settings >
 
     private bool SelectSongManager( bool selected )
     {
-        if( selected && !State< Settings_SongManager >.Instance.isActive )
+        if( selected && !State< Settings_SongManager >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_SongManager >.Instance );
@@ -254,7 +254,7 @@ public class Settings : Common_Back< Settings >
 
     private bool SelectFacebook( bool selected )
     {
-        if( selected && !State< Settings_Facebook >.Instance.isActive )
+        if( selected && !State< Settings_Facebook >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_Facebook >.Instance );
@@ -270,7 +270,7 @@ public class Settings : Common_Back< Settings >
 
     private bool SelectTwitter( bool selected )
     {
-        if( selected && !State< Settings_Twitter >.Instance.isActive )
+        if( selected && !State< Settings_Twitter >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_Twitter >.Instance );
@@ -286,7 +286,7 @@ public class Settings : Common_Back< Settings >
 
     private bool SelectOther( bool selected )
     {
-        if( selected && !State< Settings_Other >.Instance.isActive )
+        if( selected && !State< Settings_Other >.Instance.IsActive )
         {
             SubSystem< AudioMgr >.Instance.SFX.GenericOptionChange.Play();
             StateBase state = SubSM.GotoState( State< Settings_Other >.Instance );

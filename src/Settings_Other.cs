@@ -43,9 +43,9 @@ public class Settings_Other : State<Settings_Other>
         LblDebugStatus = new Label2(GetAdDebugLblTxt);
 	}
 
-	protected override void __n01ba4719c80b6fe911b091a7()
+	protected override void Update()
 	{
-		base.__n01ba4719c80b6fe911b091a7();
+		base.Update();
 
         // A gap of more than 1 second since the last tap resets the count. 25 taps, each within a
         // second of the one before, reveal the panel.

@@ -27,7 +27,7 @@ public class LstSongItm : ItemList<Song, LstSongItm>.Item
         {
             if (song.IsDisabled != isEnabled)
             {
-                if (Settings_SongManager.kdm.kdq)
+                if (Settings_SongManager.Instance.IsActive)
                 {
                     if (isEnabled)
                     {
@@ -43,7 +43,7 @@ public class LstSongItm : ItemList<Song, LstSongItm>.Item
 
                 // Called only when isEnabled is false.
                 if (!isEnabled)
-                { Settings.kdm.MarkSomethingWasEnabled(); }
+                { Settings.Instance.MarkSomethingWasEnabled(); }
 
                 // Redraws the row so it shows the flag that was just written.
                 Refresh();
@@ -162,7 +162,7 @@ public class Settings_SongManager : State<Settings_SongManager>
 
     void OnDefaultsPressed(Btn btn)
     {
-        if (kdq)
+        if (IsActive)
         {
             SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
         }
@@ -178,14 +178,14 @@ public class Settings_SongManager : State<Settings_SongManager>
     /// </summary>
     bool GetMatureContentOn()
     {
-        Settings.kdm.MarkSomethingWasEnabled();
+        Settings.Instance.MarkSomethingWasEnabled();
         return SubSystem<LibraryMgr>.Instance.MatureContentAllowed;
     }
 
     bool SetMatureContentOn(bool value)
     {
         // Sound only when switching on from off. The check must come before the assignment below.
-        if (value && kdq)
+        if (value && IsActive)
         {
             if (!SubSystem<LibraryMgr>.Instance.MatureContentAllowed)
             {
@@ -207,7 +207,7 @@ public class Settings_SongManager : State<Settings_SongManager>
 
     bool SetMatureContentOff(bool value)
     {
-        if (value && kdq)
+        if (value && IsActive)
         {
             if (SubSystem<LibraryMgr>.Instance.MatureContentAllowed)
             {
@@ -230,7 +230,7 @@ public class Settings_SongManager : State<Settings_SongManager>
     {
         if (value)
         {
-            if (kdq && !SubSystem<LibraryMgr>.Instance.InternationalContentAllowed)
+            if (IsActive && !SubSystem<LibraryMgr>.Instance.InternationalContentAllowed)
             {
                 SubSystem<AudioMgr>.Instance.SFX.GenericOptionChange.Play();
             }
@@ -250,7 +250,7 @@ public class Settings_SongManager : State<Settings_SongManager>
     {
         if(value)
         {
-            if (kdq)
+            if (IsActive)
             {
                 if (SubSystem<LibraryMgr>.Instance.InternationalContentAllowed)
                 {

@@ -32,7 +32,7 @@ public class Settings_Twitter : State<Settings_Twitter>
 	/// </summary>
 	bool SetAutoShare(bool val)
 	{
-        if (kdq)
+        if (IsActive)
         {
             if (val)
             {

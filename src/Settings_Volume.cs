@@ -56,7 +56,7 @@ public class Settings_Volume : State<Settings_Volume>
     void OnVolumeButtonPress(Btn rp)
     {
         // Press and release feedback sounds play only while this screen is the active state.
-        if (IsInState)
+        if (IsActive)
         {
             AudioMgr.Instance.SFX.OperatorMenuSliderPressed.Play();
         }
@@ -64,7 +64,7 @@ public class Settings_Volume : State<Settings_Volume>
     
     void OnVolumeSliderDragEnd(SliderWidget sldr)
     {
-        if (IsInState)
+        if (IsActive)
         {
             AudioMgr.Instance.SFX.OperatorMenuSliderReleased.Play();
         }

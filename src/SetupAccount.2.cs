@@ -7,37 +7,37 @@ using UnityEngine;
 public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<SetupAccount_ShowEndUserLicenceAgreement> {
 
 	protected override void OnYes () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
-		if (SubSystem<UserAccountMgr>.instance.isGuest) {
-			fsm.GotoState<SetupAccount_CreatingAccount>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
+		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+			StateMachine.GotoState<SetupAccount_CreatingAccount>();
 		}
 		else {
-			fsm.GotoState<SetupAccount_AcceptEndUserLicenceAgreement>();
+			StateMachine.GotoState<SetupAccount_AcceptEndUserLicenceAgreement>();
 		}
 	}
 	
 	protected override void OnNo () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
-		fsm.GotoState<SetupAccount_PromptDeclineEndUserLicenceAgreement>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
+		StateMachine.GotoState<SetupAccount_PromptDeclineEndUserLicenceAgreement>();
 	}
 }
 
 public class SetupAccount_ShowTermsOfService : Common_ShowTermsOfService<SetupAccount_ShowTermsOfService> {
 	
 	protected override void OnYes () { // accept
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Accept"));
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Accept"));
 		// After accepting the terms, guests go on to the EULA check and other users go to the
 		// acceptance state.
-		if (SubSystem<UserAccountMgr>.instance.isGuest) {
-			fsm.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
+		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+			StateMachine.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
 		}
 		else {
-			fsm.GotoState<SetupAccount_AcceptTermsOfService>();
+			StateMachine.GotoState<SetupAccount_AcceptTermsOfService>();
 		}
 	}
 	
 	protected override void OnNo () {
-		SubSystem<AnalyticsMgr>.instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Decline"));
-		fsm.GotoState<SetupAccount_PromptDeclineTermsOfService>();
+		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Decline"));
+		StateMachine.GotoState<SetupAccount_PromptDeclineTermsOfService>();
 	}
 }

@@ -51,14 +51,14 @@ public class SetupAccount : State<SetupAccount>
         directToLogin = false;
     }
 
-    protected override void OnPostLoginCheck()
+    protected override void Update()
     {
-        base.OnPostLoginCheck();
+        base.Update();
         
         // The flow moves on to AutoUpdate only once the sub-steps have reached finishedState.
         if (SubSM.GetCurrentState() == finishedState)
         {
-            Parent.GotoState<AutoUpdate>();
+            StateMachine.GotoState<AutoUpdate>();
         }
     }
 }

@@ -25,7 +25,7 @@ public class SetupAccount_AcceptTermsOfService : Common_AcceptTermsOfService<Set
             new EventHitBuilder()
                 .SetEventCategory("SetupAccount_AcceptTermsOfService")
                 .SetEventAction("RequestSucceeded"));
-        Parent.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
+        StateMachine.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
     }
     
     protected override void OnRequestFailed(string errorString)
@@ -39,6 +39,6 @@ public class SetupAccount_AcceptTermsOfService : Common_AcceptTermsOfService<Set
         // The error must be handed over before the transition, because the failed state is entered
         // during GotoState.
         State<SetupAccount_AcceptTermsOfServiceFailed>.Instance.Configure(errorString);
-        Parent.GotoState<SetupAccount_AcceptTermsOfServiceFailed>();
+        StateMachine.GotoState<SetupAccount_AcceptTermsOfServiceFailed>();
     }
 }

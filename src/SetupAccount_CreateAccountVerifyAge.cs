@@ -20,13 +20,13 @@ public class SetupAccount_CreateAccountVerifyAge : Common_VerifyAgeBase<SetupAcc
     protected override void OnNotOldEnoughPressed(Btn button)
     {
         AudioMgr.Instance.SFX.Yes.Play();
-        Parent.GotoState<SetupAccount_CreateAccountVerifyAgeFailed>();
+        StateMachine.GotoState<SetupAccount_CreateAccountVerifyAgeFailed>();
     }
 
     protected override void OnOldEnoughPressed(Btn button)
     {
         AudioMgr.Instance.SFX.Yes.Play();
         
-        Parent.GotoState<SetupAccount_CheckTermsOfService>();
+        StateMachine.GotoState<SetupAccount_CheckTermsOfService>();
     }
 }

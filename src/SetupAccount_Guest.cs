@@ -41,7 +41,7 @@ public class SetupAccount_Guest : Common_Back<SetupAccount_Guest>
 
         // Continue
         AnalyticsMgr.Instance.LogEvent(new EventHitBuilder().SetEventCategory("SetupAccount_Guest").SetEventAction("OK"));
-        Parent.GotoState("SetupAccount_Finished");
+        StateMachine.GotoState("SetupAccount_Finished");
     }
 
     protected override string GetBackButtonText()
@@ -53,6 +53,6 @@ public class SetupAccount_Guest : Common_Back<SetupAccount_Guest>
     protected override void OnBackPressed()
     {
         AnalyticsMgr.Instance.LogEvent(new EventHitBuilder().SetEventCategory("SetupAccount_Guest").SetEventAction("Back"));
-        Parent.GotoState("SetupAccount_Options");
+        StateMachine.GotoState("SetupAccount_Options");
     }
 }

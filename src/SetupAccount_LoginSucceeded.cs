@@ -33,6 +33,6 @@ public class SetupAccount_LoginSucceeded : State<SetupAccount_LoginSucceeded>
   /////////////////////////////////////////////////////////////////////////
   public void OnOk()
   {
-    StateMachine.GotoState(State<SetupAccount_Finished>.Get());
+    StateMachine.GotoState(State<SetupAccount_Finished>.Instance);
   }
 }

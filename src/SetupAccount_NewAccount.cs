@@ -10,7 +10,7 @@ public class SetupAccount_NewAccount : Common_CreateAccountBase<SetupAccount_New
   {
     base.OnRegister(btn);
 
-    StateMachine.GotoState(State<SetupAccount_CheckNewAccountCredentials>.Get());
+    StateMachine.GotoState(State<SetupAccount_CheckNewAccountCredentials>.Instance);
   }
 
   //////////////////////////////////////////////////////////////////////////////
@@ -31,8 +31,8 @@ public class SetupAccount_NewAccount : Common_CreateAccountBase<SetupAccount_New
 
     // Any other prior state leaves the stored target as it was, so Back keeps pointing at one of
     // these two screens. If neither has been the prior state yet, the field is still null.
-    if (priorState == State<SetupAccount_Options>.Get()
-        || priorState == State<SetupAccount_Login>.Get()
+    if (priorState == State<SetupAccount_Options>.Instance
+        || priorState == State<SetupAccount_Login>.Instance
     )
     {
       mPriorState = priorState;

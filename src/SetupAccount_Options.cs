@@ -54,7 +54,7 @@ public class SetupAccount_Options : State<SetupAccount_Options>
     // If the request returns false, this screen stays active.
     if (AccountSettings.Instance.RequestCreateNewAccount())
     {
-      StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Get());
+      StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Instance);
     }
   }
 
@@ -70,7 +70,7 @@ public class SetupAccount_Options : State<SetupAccount_Options>
 
     if (AccountSettings.Instance.RequestLoginExistingAccount())
     {
-      StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Get());
+      StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Instance);
     }
   }
 
@@ -85,9 +85,9 @@ public class SetupAccount_Options : State<SetupAccount_Options>
 
     if (AccountSettings.Instance.RequestPromptGuestAccount())
     {
-      StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Get());
+      StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Instance);
     }
 
-    StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Get());
+    StateMachine.GotoState(State<SetupAccount_WaitForAccountSettings>.Instance);
   }
 };

@@ -34,7 +34,7 @@ public class SetupAccount_RecoverPassword : CredentialsBase<SetupAccount_Recover
     SubSystem<UserAccountMgr>.Instance.RecoverPasswordRequest.OnRequestSucceeded -= this.OnRecoverPasswordSucceeded;
     SubSystem<UserAccountMgr>.Instance.RecoverPasswordRequest.OnRequestFailed -= this.OnRecoverPasswordFailed;
 
-    StateMachine.GotoState(State<SetupAccount_RecoverPasswordSucceeded>.Get());
+    StateMachine.GotoState(State<SetupAccount_RecoverPasswordSucceeded>.Instance);
   }
 
   //////////////////////////////////////////////////////////////////////////////
@@ -44,14 +44,14 @@ public class SetupAccount_RecoverPassword : CredentialsBase<SetupAccount_Recover
     SubSystem<UserAccountMgr>.Instance.RecoverPasswordRequest.OnRequestFailed -= this.OnRecoverPasswordFailed;
 
     // Configure comes before GotoState so the failure screen holds the message when it is entered.
-    State<SetupAccount_RecoverPasswordFailed>.Get().Configure(errorMsg);
-    StateMachine.GotoState(State<SetupAccount_RecoverPasswordFailed>.Get());
+    State<SetupAccount_RecoverPasswordFailed>.Instance.Configure(errorMsg);
+    StateMachine.GotoState(State<SetupAccount_RecoverPasswordFailed>.Instance);
   }
 
   //////////////////////////////////////////////////////////////////////////////
   protected override void OnBackPressed()
   {
     // Back always leads to the login screen, whatever state came before.
-    StateMachine.GotoState(State<SetupAccount_Login>.Get());
+    StateMachine.GotoState(State<SetupAccount_Login>.Instance);
   }
 }

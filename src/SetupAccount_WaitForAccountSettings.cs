@@ -32,13 +32,13 @@ public class SetupAccount_WaitForAccountSettings : State<SetupAccount_WaitForAcc
     )
     {
       // A guest who did not accept guest status goes back to the choices.
-      StateMachine.GotoState(State<SetupAccount_Options>.Get());
+      StateMachine.GotoState(State<SetupAccount_Options>.Instance);
     }
     // account set up
     else
     {
       // Every other close finishes setup, including any non-guest account.
-      StateMachine.GotoState(State<SetupAccount_Finished>.Get());
+      StateMachine.GotoState(State<SetupAccount_Finished>.Instance);
     }
   }
 }

@@ -1188,14 +1188,14 @@ public class Song : EnhancedMonoBehavior
             yield return null;
         }
 
-        if (_requestCancel == false && State<SongSelect>.instance.selectedSong == this &&
+        if (_requestCancel == false && State<SongSelect>.Instance.selectedSong == this &&
             previewClip == null)
         {
             RetainCoverFactor();
             Task task;
             yield return this.StartCoroutineAsync(DoLoadHeaderBundle(true), out task);
 
-            if (!_requestCancel && State<SongSelect>.instance.selectedSong == this &&
+            if (!_requestCancel && State<SongSelect>.Instance.selectedSong == this &&
                 _cachedSongBundle != null)
             {
                 string mSongPreviewName = FileName + "-Preview";
@@ -1204,7 +1204,7 @@ public class Song : EnhancedMonoBehavior
 
                 yield return resourceRequest;
 
-                if (!_requestCancel && State<SongSelect>.instance.selectedSong == this)
+                if (!_requestCancel && State<SongSelect>.Instance.selectedSong == this)
                 {
                     previewClip = (AudioClip) resourceRequest.asset;
                 }

@@ -174,7 +174,7 @@ public class SongDetails_Info : Common_Back<SongDetails_Info>
         // Back is disabled before leaving so that a second press cannot issue another transition.
         BtnBack.Enabled = false;
         // Returning to the base state is how this popup closes.
-        Machine.GotoState(State<SongDetails_Base>.Instance);
+        StateMachine.GotoState(State<SongDetails_Base>.Instance);
     }
 
 }
@@ -410,7 +410,7 @@ public class SongDetails_Options : Common_Back<SongDetails_Options>
         SubSystem<AudioMgr>.Instance.SFX.PopupClose.Play();
         BtnBack.Enabled = false;
 
-        Machine.GotoState(State<SongDetails_Base>.Instance);
+        StateMachine.GotoState(State<SongDetails_Base>.Instance);
     }
 
 }
@@ -441,7 +441,7 @@ public class SongDetails_SongFriendRankings : Common_ChartRankings<SongDetails_S
 
     protected override void OnBackPressed()
     {
-        Machine.GotoState(State<SongDetails_Base>.Instance);
+        StateMachine.GotoState(State<SongDetails_Base>.Instance);
     }
 
     /// <summary>
@@ -465,7 +465,7 @@ public class SongDetails_SongFriendRankings : Common_ChartRankings<SongDetails_S
         // The swap button is disabled before switching so that repeated presses cannot start a
         // second transition.
         BtnSwapLeaderboards.Enabled = false;
-        Machine.GotoState(State<SongDetails_SongGlobalRankings>.Instance);
+        StateMachine.GotoState(State<SongDetails_SongGlobalRankings>.Instance);
     }
 
 }
@@ -492,7 +492,7 @@ public class SongDetails_SongGlobalRankings : Common_ChartRankings<SongDetails_S
 
     protected override void OnBackPressed()
     {
-        Machine.GotoState(State<SongDetails_Base>.Instance);
+        StateMachine.GotoState(State<SongDetails_Base>.Instance);
     }
 
     protected override HighScoreLists TypeOfLeaderboards()
@@ -509,6 +509,6 @@ public class SongDetails_SongGlobalRankings : Common_ChartRankings<SongDetails_S
     {
         // This mirrors the friend state: disable the button, then go to the friend board.
         BtnSwapLeaderboards.Enabled = false;
-        Machine.GotoState(State<SongDetails_SongFriendRankings>.Instance);
+        StateMachine.GotoState(State<SongDetails_SongFriendRankings>.Instance);
     }
 }

@@ -199,7 +199,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 			
 			SubSystem <AudioMgr>.Instance.Announcer.Share.Play();
 					
-			GotoState(State<Results_Ready_ShareScreenshot>.Instance);
+			StateMachine.GotoState(State<Results_Ready_ShareScreenshot>.Instance);
 		}
 	}
 	
@@ -216,7 +216,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 			
 			SubSystem <AudioMgr>.Instance.Announcer.Share.Play();
 					
-			GotoState(State<Results_Ready_ShareScreenshot>.Instance);
+			StateMachine.GotoState(State<Results_Ready_ShareScreenshot>.Instance);
 		}
 		
 		// Re-enabled whether or not login succeeded, so a failed login can be retried.
@@ -245,7 +245,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 			
 			SubSystem <AudioMgr>.Instance.Announcer.Share.Play();
 					
-			GotoState(State<Results_Ready_ShareScreenshot>.Instance);
+			StateMachine.GotoState(State<Results_Ready_ShareScreenshot>.Instance);
 		}
 	}
 	
@@ -260,7 +260,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 			
 			SubSystem <AudioMgr>.Instance.Announcer.Share.Play();
 					
-			GotoState(State<Results_Ready_ShareScreenshot>.Instance);
+			StateMachine.GotoState(State<Results_Ready_ShareScreenshot>.Instance);
 		}
 		
 		BtnFacebook.Enabled = true;
@@ -274,7 +274,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 	
 		State<Results_Ready_ShareScreenshot>.Instance.Configure(SocialMgr.ShareMethod.Other);
 				
-		GotoState(State<Results_Ready_ShareScreenshot>.Instance);
+		StateMachine.GotoState(State<Results_Ready_ShareScreenshot>.Instance);
 	}
 	
 	// Back
@@ -282,7 +282,7 @@ public class Results_Ready_ShareOptions : Common_Back<Results_Ready_ShareOptions
 	{
 		EnableButtons(false);
 		
-		GotoState(State<Results_Ready_Base>.Instance);	
+		StateMachine.GotoState(State<Results_Ready_Base>.Instance);	
 	}
 }
 
@@ -364,7 +364,7 @@ public class Results_Ready_ShareScreenshot : State<Results_Ready_ShareScreenshot
 		
 		// The state is left without waiting for the post. Results come back only through the two
 		// completion handlers.
-		GotoState(State<Results_Ready_Base>.Instance);
+		StateMachine.GotoState(State<Results_Ready_Base>.Instance);
 	}
 
 	void OnFacebookPosted(bool b)
@@ -440,7 +440,7 @@ public class Results_Ready_SongFriendRankings : Common_ChartRankings<Results_Rea
 	// Back
 	protected override void ReturnToResults()
 	{
-		GotoState(State<Results_Ready_Base>.Instance);	
+		StateMachine.GotoState(State<Results_Ready_Base>.Instance);	
 	}
 	
 	
@@ -464,7 +464,7 @@ public class Results_Ready_SongFriendRankings : Common_ChartRankings<Results_Rea
 	{
 		// Disabled so a second press before the move cannot queue another transition.
 		BtnSwapLeaderboards.Enabled = false;
-		GotoState(State<Results_Ready_SongGlobalRankings>.Instance);	
+		StateMachine.GotoState(State<Results_Ready_SongGlobalRankings>.Instance);	
 	}
 }
 
@@ -508,7 +508,7 @@ public class Results_Ready_SongGlobalRankings : Common_ChartRankings<Results_Rea
 	// Back
 	protected override void ReturnToResults()
 	{
-		GotoState(State<Results_Ready_Base>.Instance);	
+		StateMachine.GotoState(State<Results_Ready_Base>.Instance);	
 	}
 	
 	
@@ -528,7 +528,7 @@ public class Results_Ready_SongGlobalRankings : Common_ChartRankings<Results_Rea
 	protected override void OnSwapLeaderboardsPressed(Btn _btnPressed)
 	{
 		BtnSwapLeaderboards.Enabled = false;
-		GotoState(State<Results_Ready_SongFriendRankings>.Instance);	
+		StateMachine.GotoState(State<Results_Ready_SongFriendRankings>.Instance);	
 	}
 }
 
@@ -545,6 +545,6 @@ public class ScoreCard : State<ScoreCard>
 	public void ChooseBack()
 	{
 		// The target is given by name, not by a State<T> instance.
-		GotoState("ScoreOverview");
+		StateMachine.GotoState("ScoreOverview");
 	}
 }

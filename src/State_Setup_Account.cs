@@ -23,7 +23,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreement : Common_AcceptEndUserLi
     /// </summary>
 	protected override void OnContinue()
     {
-        this.Machine.GotoState(State<SetupAccount_LoginSucceeded>.Instance);
+        StateMachine.GotoState(State<SetupAccount_LoginSucceeded>.Instance);
     }
 
     /// <summary>
@@ -36,7 +36,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreement : Common_AcceptEndUserLi
         // that screen's guest and retry choices apply here, and it needs the message passed in
         // first.
         State<SetupAccount_AcceptTermsOfServiceFailed>.Instance.Configure(errorMessage);
-        this.Machine.GotoState(State<SetupAccount_AcceptTermsOfServiceFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_AcceptTermsOfServiceFailed>.Instance);
     }
 }
 
@@ -66,7 +66,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreementFailed : Common_AcceptEnd
         // The logout comes before leaving, so that Options opens with no half-accepted account
         // still signed in.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
-        this.Machine.GotoState(State<SetupAccount_Options>.Instance);
+        StateMachine.GotoState(State<SetupAccount_Options>.Instance);
     }
 
     /// <summary>
@@ -77,7 +77,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreementFailed : Common_AcceptEnd
     {
         // The click goes to the check-licence failed state, not straight back to the licence
         // check. That state's own enter step then logs out again.
-        this.Machine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreementFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreementFailed>.Instance);
     }
 }
 
@@ -109,7 +109,7 @@ public class SetupAccount_AcceptTermsOfServiceFailed : Common_AcceptTermsOfServi
             .SetEventCategory("SetupAccount_AcceptTermsOfServiceFailed")
             .SetEventAction("PlayAsGuest"));
 
-        this.Machine.GotoState(State<SetupAccount_Guest>.Instance);
+        StateMachine.GotoState(State<SetupAccount_Guest>.Instance);
     }
 
     /// <summary>
@@ -124,7 +124,7 @@ public class SetupAccount_AcceptTermsOfServiceFailed : Common_AcceptTermsOfServi
             .SetEventCategory("SetupAccount_AcceptTermsOfServiceFailed")
             .SetEventAction("Retry"));
 
-        this.Machine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
     }
 }
 
@@ -148,7 +148,7 @@ public class SetupAccount_CheckEndUserLicenceAgreement : Common_CheckEndUserLice
     /// </summary>
 	protected override void OnViewDetails()
     {
-        this.Machine.GotoState(State<SetupAccount_ShowEndUserLicenceAgreement>.Instance);
+        StateMachine.GotoState(State<SetupAccount_ShowEndUserLicenceAgreement>.Instance);
     }
 
     /// <summary>
@@ -160,11 +160,11 @@ public class SetupAccount_CheckEndUserLicenceAgreement : Common_CheckEndUserLice
         // are accepted. An existing login goes straight to success.
         if (SubSystem<UserAccountMgr>.Instance.IsCreatingNewAccount)
         {
-            this.Machine.GotoState(State<SetupAccount_CreatingAccount>.Instance);
+            StateMachine.GotoState(State<SetupAccount_CreatingAccount>.Instance);
         }
         else
         {
-            this.Machine.GotoState(State<SetupAccount_LoginSucceeded>.Instance);
+            StateMachine.GotoState(State<SetupAccount_LoginSucceeded>.Instance);
         }
     }
 
@@ -176,7 +176,7 @@ public class SetupAccount_CheckEndUserLicenceAgreement : Common_CheckEndUserLice
     {
         // The error message is dropped here, so the failed screen shows only what its base class
         // gives it.
-        this.Machine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreementFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreementFailed>.Instance);
     }
 }
 
@@ -204,7 +204,7 @@ public class SetupAccount_CheckEndUserLicenceAgreementFailed : Common_CheckEndUs
         // Logging out on entry means a retry starts from Options with no session left over.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
 
-        this.Machine.GotoState(State<SetupAccount_Options>.Instance);
+        StateMachine.GotoState(State<SetupAccount_Options>.Instance);
     }
 
     /// <summary>
@@ -213,7 +213,7 @@ public class SetupAccount_CheckEndUserLicenceAgreementFailed : Common_CheckEndUs
     /// <param name="clicked"></param>
 	protected override void OnButtonClicked(Btn clicked)
     {
-        this.Machine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreement>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreement>.Instance);
     }
 }
 
@@ -235,7 +235,7 @@ public class SetupAccount_CheckNewAccountCredentials : Common_CheckNewAccountCre
     /// </summary>
 	protected override void OnContinue()
     {
-        this.Machine.GotoState(State<SetupAccount_CreateAccountVerifyAge>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CreateAccountVerifyAge>.Instance);
     }
 
     /// <summary>
@@ -247,7 +247,7 @@ public class SetupAccount_CheckNewAccountCredentials : Common_CheckNewAccountCre
         // Configure must come before GotoState, so the failed screen has its reason key when it is
         // entered.
         State<SetupAccount_CheckNewAccountCredentialsFailed>.Instance.Configure(reasonKey);
-        this.Machine.GotoState(State<SetupAccount_CheckNewAccountCredentialsFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckNewAccountCredentialsFailed>.Instance);
     }
 }
 
@@ -274,7 +274,7 @@ public class SetupAccount_CheckNewAccountCredentialsFailed : Common_ErrorBase<Se
         base.OnEnter();
         // There is no logout here, unlike the other failed states. No account exists yet while the
         // credentials are still being checked.
-        this.Machine.GotoState(State<SetupAccount_NewAccount>.Instance);
+        StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
 
     /// <summary>
@@ -334,7 +334,7 @@ public class SetupAccount_CheckTermsOfService : Common_CheckTermsOfService<Setup
     /// </summary>
 	protected override void OnViewDetails()
     {
-        this.Machine.GotoState(State<SetupAccount_ShowTermsOfService>.Instance);
+        StateMachine.GotoState(State<SetupAccount_ShowTermsOfService>.Instance);
     }
 
     /// <summary>
@@ -344,7 +344,7 @@ public class SetupAccount_CheckTermsOfService : Common_CheckTermsOfService<Setup
     {
         // Terms of service always come before the licence agreement. The licence check is the one
         // that splits new and existing accounts.
-        this.Machine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreement>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreement>.Instance);
     }
 
     /// <summary>
@@ -353,7 +353,7 @@ public class SetupAccount_CheckTermsOfService : Common_CheckTermsOfService<Setup
     /// <param name="errorMessage"></param>
 	protected override void OnFailed(string errorMessage)
     {
-        this.Machine.GotoState(State<SetupAccount_CheckTermsOfServiceFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckTermsOfServiceFailed>.Instance);
     }
 }
 
@@ -384,11 +384,11 @@ public class SetupAccount_CheckTermsOfServiceFailed : Common_CheckTermsOfService
 
         if (SubSystem<UserAccountMgr>.Instance.IsCreatingNewAccount)
         {
-            this.Machine.GotoState(State<SetupAccount_NewAccount>.Instance);
+            StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
         }
         else
         {
-            this.Machine.GotoState(State<SetupAccount_Guest>.Instance);
+            StateMachine.GotoState(State<SetupAccount_Guest>.Instance);
         }
     }
 
@@ -398,7 +398,7 @@ public class SetupAccount_CheckTermsOfServiceFailed : Common_CheckTermsOfService
     /// <param name="clicked"></param>
 	protected override void OnButtonClicked(Btn clicked)
     {
-        this.Machine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
     }
 }
 
@@ -426,7 +426,7 @@ public class SetupAccount_CreateAccountFailed : Common_ErrorBase<SetupAccount_Cr
         // does not start inside a session.
         base.OnEnter();
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
-        this.Machine.GotoState(State<SetupAccount_NewAccount>.Instance);
+        StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
 
     /// <summary>
@@ -485,7 +485,7 @@ public class SetupAccount_CreateAccountSucceeded : Common_CreateAccountSucceeded
     {
         // After an account is created, the flow logs in with it through the normal login path.
         // That means terms of service and the licence agreement are checked again.
-        this.Machine.GotoState(State<SetupAccount_LoggingIn>.Instance);
+        StateMachine.GotoState(State<SetupAccount_LoggingIn>.Instance);
     }
 
 
@@ -511,7 +511,7 @@ public class SetupAccount_CreateAccountVerifyAgeFailed : Common_CreateAccountVer
     protected override void OnEnter()
     {
         base.OnEnter();
-        this.Machine.GotoState(State<SetupAccount_NewAccount>.Instance);
+        StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
 }
 
@@ -536,7 +536,7 @@ public class SetupAccount_CreatingAccount : Common_CreatingAccountBase<SetupAcco
     protected override void OnCreationCompleted(bool isPasswordRecovery)
     {
         base.OnCreationCompleted(isPasswordRecovery);
-        this.Machine.GotoState(State<SetupAccount_CreateAccountSucceeded>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CreateAccountSucceeded>.Instance);
     }
 
     protected override void OnCreationError(int errorCode, string errorMessage, bool isPasswordRecovery)
@@ -545,7 +545,7 @@ public class SetupAccount_CreatingAccount : Common_CreatingAccountBase<SetupAcco
         // The server error message is passed on as the reason key. FormatMessage then fills in the
         // stored email or username.
         State<SetupAccount_CreateAccountFailed>.Instance.Configure(errorMessage);
-        this.Machine.GotoState(State<SetupAccount_CreateAccountFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CreateAccountFailed>.Instance);
     }
 }
 
@@ -596,7 +596,7 @@ public class SetupAccount_LoggingIn : Common_LoggingInBase<SetupAccount_LoggingI
         base.Raw_Succeeded(isPasswordRecovery);
         // A successful login does not finish setup yet. It leads into the terms-of-service check
         // first.
-        this.Machine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
+        StateMachine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
     }
 
     protected override void OnLoginError(int errorCode, string errorMessage, bool isPasswordRecovery)
@@ -605,7 +605,7 @@ public class SetupAccount_LoggingIn : Common_LoggingInBase<SetupAccount_LoggingI
         // The message is set before the transition, so LoginFailed builds its text from this error
         // when it is entered.
         State<SetupAccount_LoginFailed>.Instance.Configure(errorMessage);
-        this.Machine.GotoState(State<SetupAccount_LoginFailed>.Instance);
+        StateMachine.GotoState(State<SetupAccount_LoginFailed>.Instance);
     }
 }
 
@@ -628,19 +628,19 @@ public class SetupAccount_Login : Common_LoginBase<SetupAccount_Login>
     protected override void OnLogin()
     {
         base.OnLogin();
-        this.Machine.GotoState(State<SetupAccount_LoggingIn>.Instance);
+        StateMachine.GotoState(State<SetupAccount_LoggingIn>.Instance);
     }
 
     protected override void OnCreateAccount()
     {
         base.OnCreateAccount();
-        this.Machine.GotoState(State<SetupAccount_NewAccount>.Instance);
+        StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
 
     protected override void OnForgotPassword()
     {
         base.OnForgotPassword();
-        this.Machine.GotoState(State<SetupAccount_RecoverPassword>.Instance);
+        StateMachine.GotoState(State<SetupAccount_RecoverPassword>.Instance);
     }
 
     /// <summary>
@@ -648,7 +648,7 @@ public class SetupAccount_Login : Common_LoginBase<SetupAccount_Login>
     /// </summary>
     protected override void OnBackPressed()
     {
-        this.Machine.GotoState(State<SetupAccount_Options>.Instance);
+        StateMachine.GotoState(State<SetupAccount_Options>.Instance);
     }
 }
 
@@ -678,7 +678,7 @@ public class SetupAccount_LoginFailed : Common_ErrorBase<SetupAccount_LoginFaile
         // The announcer sound plays on entry, before the state returns to Login. The sound is not
         // tied to showing the error.
         SubSystem<AudioMgr>.Instance.Announcer.LoginFailed.Play();
-        this.Machine.GotoState(State<SetupAccount_Login>.Instance);
+        StateMachine.GotoState(State<SetupAccount_Login>.Instance);
     }
 
     /// <summary>

@@ -72,15 +72,15 @@ public class UIXAutoUpdate : PanelWidget {
 
   protected override void ActiveUpdate() {
     base.ActiveUpdate();
-    if (State<AutoUpdate_SyncSongs>.Instance.isStateActive) {
+    if (State<AutoUpdate_SyncSongs>.Instance.IsActive) {
       // Sync reports no progress, so both bars stay empty.
       MainProgressBar.value = 0;
       SubProgressBar.value = 0;
-    } else if (State<AutoUpdate_CacheSongs>.Instance.isStateActive) {
+    } else if (State<AutoUpdate_CacheSongs>.Instance.IsActive) {
       m_HasAbortButton = SubSystem<LibraryMgr>.Instance.PreviewsCached;
       MainProgressBar.value = State<AutoUpdate_CacheSongs>.Instance.CurrentProgress;
       SubProgressBar.value = State<AutoUpdate_CacheSongs>.Instance.OverallProgress;
-    } else if (State<PlaySong_Cache>.Instance.isStateActive) {
+    } else if (State<PlaySong_Cache>.Instance.IsActive) {
       MainProgressBar.value = State<PlaySong_Cache>.Instance.CacheProgressValue;
       SubProgressBar.value = State<PlaySong_Cache>.Instance.CacheProgressMax;
     }

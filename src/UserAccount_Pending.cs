@@ -31,17 +31,17 @@ public class UserAccount_Pending : State< UserAccount_Pending >
 
     // Any one listed state with a finished transition is enough.
     if(
-       ( State< MainMenu >.sm_iInstance.TransitionComplete ) ||
-       ( State< SongDetails >.sm_iInstance.TransitionComplete ) ||
-       ( State< SongSelect >.sm_iInstance.TransitionComplete ) ||
-       ( State< Results >.sm_iInstance.TransitionComplete ) ||
-       ( State< ScoreOverview >.sm_iInstance.TransitionComplete ) ||
-       ( State< AwardOverview >.sm_iInstance.TransitionComplete ) ||
-       ( State< Settings >.sm_iInstance.TransitionComplete )
+       ( State< MainMenu >.Instance.IsActive ) ||
+       ( State< SongDetails >.Instance.IsActive ) ||
+       ( State< SongSelect >.Instance.IsActive ) ||
+       ( State< Results >.Instance.IsActive ) ||
+       ( State< ScoreOverview >.Instance.IsActive ) ||
+       ( State< AwardOverview >.Instance.IsActive ) ||
+       ( State< Settings >.Instance.IsActive )
       )
     {
       // Go to my account ready
-      StateBase tPrev = mParentSM.GotoState( State< UserAccount_Ready >.sm_iInstance );
+      StateBase tPrev = StateMachine.GotoState( State< UserAccount_Ready >.Instance );
     }
   }
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Ready state of the account panel. Labels and buttons read cached fields, and OnUpdateState
+/// Ready state of the account panel. Labels and buttons read cached fields, and Update
 /// recopies those fields from UserAccountMgr on each update.
 /// </summary>
 public class UserAccount_Ready : State<UserAccount_Ready>
@@ -66,7 +66,7 @@ public class UserAccount_Ready : State<UserAccount_Ready>
 	private string name = string.Empty;
 	/// <summary>
 	/// Starts true so the level and XP labels stay blank until EnterState reads IsGuest.
-	/// OnUpdateState never updates this flag, so it changes only when the state is entered again.
+	/// Update never updates this flag, so it changes only when the state is entered again.
 	/// </summary>
 	private bool guestAccount = true;
 
@@ -428,9 +428,9 @@ public class UserAccount_Ready : State<UserAccount_Ready>
     //	refresh
     //
 
-    protected override void OnUpdateState ()
+    protected override void Update()
 	{
-		base.OnUpdateState ();
+		base.Update();
         
         // Runs before the pending check, so it also refreshes on the update that leaves this
         // state.
@@ -447,7 +447,7 @@ public class UserAccount_Ready : State<UserAccount_Ready>
               State<AwardOverview>.Instance.IsActive ||
               State<Settings>.Instance.IsActive))
         {
-            this.smMgr.GotoState(State<UserAccount_Pending>.Instance);
+            StateMachine.GotoState(State<UserAccount_Pending>.Instance);
             return;
         }
         
@@ -508,11 +508,11 @@ public class UserAccount_Ready : State<UserAccount_Ready>
 
     private void Event_LoginRequestStarted(bool requestIsAsync)
     {
-        this.smMgr.GotoState(State<UserAccount_Pending>.Instance);
+        StateMachine.GotoState(State<UserAccount_Pending>.Instance);
     }
     private void Event_LogoutRequestStarted(bool requestIsAsync)
     {
-        this.smMgr.GotoState(State<UserAccount_Pending>.Instance);
+        StateMachine.GotoState(State<UserAccount_Pending>.Instance);
     }
 
     private string GetMenuCoins()

@@ -65,7 +65,7 @@ public class Settings_Facebook : State<Settings_Facebook> {
     // Indicators.
     bool TglEnableAutoShareIndicator_Selected(bool isSelected) {
         // The sound only plays once the state is ready; the stored value is written either way.
-        if (IsReady()) {
+        if (IsActive) {
             if (isSelected) SubSystem<AudioMgr>.Instance.SFX.ToggleOn.Play();
             else            SubSystem<AudioMgr>.Instance.SFX.ToggleOff.Play();
         }

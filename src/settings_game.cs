@@ -125,7 +125,7 @@ public class Settings_Game : State<Settings_Game> {
     }
     // Event Listeners: SldrVisualOffset
     void SldrVisualOffset_DragEnded(SliderWidget slider) {
-        if (this.IsReady()) SubSystem<AudioMgr>.Instance.SFX.OperatorMenuSliderReleased.Play();
+        if (this.IsActive) SubSystem<AudioMgr>.Instance.SFX.OperatorMenuSliderReleased.Play();
     }
 
     // Properties: SldrInputOffset
@@ -142,12 +142,12 @@ public class Settings_Game : State<Settings_Game> {
     }
     // Event Listeners: SldrInputOffset
     void SldrInputOffset_DragEnded(SliderWidget slider) {
-        if (this.IsReady()) SubSystem<AudioMgr>.Instance.SFX.OperatorMenuSliderReleased.Play();
+        if (this.IsActive) SubSystem<AudioMgr>.Instance.SFX.OperatorMenuSliderReleased.Play();
     }
 
     // Event Listeners: Sliders
     void Sldr_Pressed(Btn button) {
-        if (this.IsReady()) SubSystem<AudioMgr>.Instance.SFX.OperatorMenuSliderPressed.Play();
+        if (this.IsActive) SubSystem<AudioMgr>.Instance.SFX.OperatorMenuSliderPressed.Play();
     }
 
     // Event Listeners: 
