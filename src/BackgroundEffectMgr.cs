@@ -170,7 +170,7 @@ public class BackgroundEffectMgr : SubSystem<BackgroundEffectMgr>
 		UseProceduralBackground = false;
 	}
 
-	protected override BackgroundEffectMgr __Self()
+	protected override BackgroundEffectMgr GetInstance()
 	{
 		return this;
 	}

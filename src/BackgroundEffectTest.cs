@@ -23,8 +23,8 @@ public class BackgroundEffectTest : MonoBehaviour {
   void Update () {
     if (Input.GetKeyDown(KeyCode.Space)) {
       // Only recolours while the background layer is already playing.
-      if (BGMgr.IsPlaying(BackgroundEffectMgr.Layer.Background)) {
-        bool ok = BGMgr.PlayBackground(BackgroundEffectMgr.ColorMode.Random);
+      if (BGMgr.IsLoaded) {
+        bool ok = BGMgr.ChangeColor();
       }
     }
 
@@ -72,7 +72,7 @@ public class BackgroundEffectTest : MonoBehaviour {
   }
 
   void Test() { // Test function to cycle all scenes.
-    Manager.SetScenes(Manager.LevelOfDetail.MobileNormal);
+    Manager.SetScenes();
     Manager.NextScene();
 
     // A testScene other than None replaces the scene chosen by NextScene.

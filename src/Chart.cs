@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 
-public class Chart : EnhancedMonoBehavior
+public partial class Chart : EnhancedMonoBehavior
 {
   protected Song ParentSong;
   protected bool ScoreRefreshing;
@@ -383,7 +383,7 @@ public class Chart : EnhancedMonoBehavior
     this.ScoreRequest.OnRequestFailed += new WebRequest.RequestFailedEvent(this.OnScoreRefreshFailed);
     // Each Ref pairs a getter with a setter so the request can write results straight into these
     // fields.
-    this.ScoreRequest.Execute((EnhancedMonoBehavior) this, 0U, 0.0f, new Ref<float>(() => this.xp, (Ref<float>.Action) (value => this.xp = value)), new Ref<uint>(() => this.level, (Ref<uint>.Action) (value => this.level = value)), new Ref<uint>(() => this.globalRank, (Ref<uint>.Action) (value => this.globalRank = value)), new Ref<string>((Ref<string>.Func) (() => this.rank1Name), (Ref<string>.Action) (value => this.rank1Name = value)), new Ref<uint>(() => this.rank1Points, (Ref<uint>.Action) (value => this.rank1Points = value)), new Ref<Country.Code>(() => this.rank1Country, (Ref<Country.Code>.Action) (value => this.rank1Country = value)), new Ref<string>((Ref<string>.Func) (() => this.rank2Name), (Ref<string>.Action) (value => this.rank2Name = value)), new Ref<uint>(() => this.rank2Points, (Ref<uint>.Action) (value => this.rank2Points = value)), new Ref<Country.Code>((Ref<Country.Code>.Func) (() => this.rank2Country), (Ref<Country.Code>.Action) (value => this.rank2Country = value)), new Ref<string>((Ref<string>.Func) (() => this.rank3Name), (Ref<string>.Action) (value => this.rank3Name = value)), new Ref<uint>(() => this.rank3Points, (Ref<uint>.Action) (value => this.rank3Points = value)), new Ref<Country.Code>((Ref<Country.Code>.Func) (() => this.rank3Country), (Ref<Country.Code>.Action) (value => this.rank3Country = value)), new Ref<string>((Ref<string>.Func) (() => this.rank4Name), (Ref<string>.Action) (value => this.rank4Name = value)), new Ref<uint>(() => this.rank4Points, (Ref<uint>.Action) (value => this.rank4Points = value)), new Ref<Country.Code>((Ref<Country.Code>.Func) (() => this.rank4Country), (Ref<Country.Code>.Action) (value => this.rank4Country = value)));
+    this.ScoreRequest.Execute(this, 0U, 0.0f, new Ref<float>(() => this.xp, (Ref<float>.Action) (value => this.xp = value)), new Ref<uint>(() => this.level, (Ref<uint>.Action) (value => this.level = value)), new Ref<uint>(() => this.globalRank, (Ref<uint>.Action) (value => this.globalRank = value)), new Ref<string>((Ref<string>.Func) (() => this.rank1Name), (Ref<string>.Action) (value => this.rank1Name = value)), new Ref<uint>(() => this.rank1Points, (Ref<uint>.Action) (value => this.rank1Points = value)), new Ref<Country.Code>(() => this.rank1Country, (Ref<Country.Code>.Action) (value => this.rank1Country = value)), new Ref<string>((Ref<string>.Func) (() => this.rank2Name), (Ref<string>.Action) (value => this.rank2Name = value)), new Ref<uint>(() => this.rank2Points, (Ref<uint>.Action) (value => this.rank2Points = value)), new Ref<Country.Code>((Ref<Country.Code>.Func) (() => this.rank2Country), (Ref<Country.Code>.Action) (value => this.rank2Country = value)), new Ref<string>((Ref<string>.Func) (() => this.rank3Name), (Ref<string>.Action) (value => this.rank3Name = value)), new Ref<uint>(() => this.rank3Points, (Ref<uint>.Action) (value => this.rank3Points = value)), new Ref<Country.Code>((Ref<Country.Code>.Func) (() => this.rank3Country), (Ref<Country.Code>.Action) (value => this.rank3Country = value)), new Ref<string>((Ref<string>.Func) (() => this.rank4Name), (Ref<string>.Action) (value => this.rank4Name = value)), new Ref<uint>(() => this.rank4Points, (Ref<uint>.Action) (value => this.rank4Points = value)), new Ref<Country.Code>((Ref<Country.Code>.Func) (() => this.rank4Country), (Ref<Country.Code>.Action) (value => this.rank4Country = value)));
     return true;
   }
 
@@ -653,7 +653,7 @@ public class Chart : EnhancedMonoBehavior
     this.IsCaching = false;
     if (this.OnCacheChartDataFinished == null)
       return;
-    this.OnCacheChartDataFinished(this, true);
+    this.OnCacheChartDataFinished(this, false);
   }
 
   protected string GetCachePath(uint a)
@@ -672,9 +672,9 @@ public class Chart : EnhancedMonoBehavior
         break;
     }
     // Each server database gets its own file name so caches do not mix, and the version number is
-    // part of the name. ChartId 42, Test, version 3 gives "/C42.Test.<PlatformInfo.jqg>.3.chart".
+    // part of the name. ChartId 42, Test, version 3 gives "/C42.Test.<PlatformInfo.ASSET_BUNDLE_SUFFIX>.3.chart".
     // Without a record the id is -1.
-    return Application.persistentDataPath + "/C" + (object) this.ChartId + "." + str + PlatformInfo.jqg + "." + (object) a + ".chart";
+    return Application.persistentDataPath + "/C" + (object) this.ChartId + "." + str + PlatformInfo.ASSET_BUNDLE_SUFFIX + "." + (object) a + ".chart";
   }
 
   protected void DeleteCacheFiles(uint a)
@@ -920,10 +920,8 @@ public class Chart : EnhancedMonoBehavior
                 }
                 else if (this.OwnerChart.CacheVersion > 0U)
                   this.OwnerChart.DeleteCacheFiles((uint) Mathf.Max(0.0f, (float) ((int) this.OwnerChart.CacheVersion - 1)));
-                if (writeFailed)
-                  this.ErrorTask(resultCode, tag.NotNull());
-                else
-                  this.SucceedTask(tag.NotNull());
+                if (!writeFailed)
+                  resultCode = WebRequest.Succeeded;
               }
               else
               {

@@ -13,9 +13,9 @@ public class ChartCmpByTitle : IComparer<Chart>
 		if (NullCheck.IsNull(a, ObjectRefHolder.Object)) return NullCheck.IsNull(b, ObjectRefHolder.Object) ? 0 : -1;
 
 		// A chart without a linked song counts as having an empty title.
-		string u			= NullCheck.IsNull(a.LinkedSong, ObjectRefHolder.Object) ? "" : a.LinkedSong.title;
+		string u			= NullCheck.IsNull(a.LinkedSong, ObjectRefHolder.Object) ? "" : a.LinkedSong.Title2;
 		// b is checked here too because v is read before the null-b return.
-		string v			= NullCheck.IsNull(b, ObjectRefHolder.Object) || NullCheck.IsNull(b.LinkedSong, ObjectRefHolder.Object) ? "" : b.LinkedSong.title;
+		string v			= NullCheck.IsNull(b, ObjectRefHolder.Object) || NullCheck.IsNull(b.LinkedSong, ObjectRefHolder.Object) ? "" : b.LinkedSong.Title2;
 
 		return NullCheck.IsNull(b, ObjectRefHolder.Object) ? 1 : u.CompareTo(v);
 	}

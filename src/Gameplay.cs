@@ -223,7 +223,7 @@ public class Gameplay : State<Gameplay> {
 		// CurrentSong and CurrentChart are dereferenced without a null check, so both must be set
 		// before this state is entered.
 		SubSystem<AnalyticsMgr>.Instance.LogEvent("StartGameplay", SubSystem<GameplayMgr>.Instance.CurrentSong.FileName,
-			SubSystem<GameplayMgr>.Instance.CurrentChart.SelectedDifficulty.ToString(), (long)SubSystem<UserAccountMgr>.Instance.Stats.farthestPlayedLevel);
+			SubSystem<GameplayMgr>.Instance.CurrentChart.SelectedDifficulty.ToString(), (long)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedLevel);
 
 		// Resets the animated score so the count-up starts from zero for each play.
 		DisplayedPoints = 0f;
@@ -294,7 +294,7 @@ public class Gameplay : State<Gameplay> {
 	}
 
 	protected virtual void GotoPlaySong() {
-		kmHookRef.GotoState(State<PlaySong>.Instance);
+		StateMachine.GotoState(State<PlaySong>.Instance);
 	}
 
 	public void Pause() {
@@ -379,9 +379,9 @@ public class Gameplay : State<Gameplay> {
 	/// </summary>
 	protected virtual void GotoResultsOrMenu() {
 		if(SubSystem<GameplayMgr>.Instance.TutorialSystem) {
-			kmHookRef.GotoState(State<MainMenu>.Instance);
+			StateMachine.GotoState(State<MainMenu>.Instance);
 		} else {
-			kmHookRef.GotoState(State<Results>.Instance);
+			StateMachine.GotoState(State<Results>.Instance);
 		}
 	}
 	#endregion

@@ -548,7 +548,7 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
         _priorBestScore.Reset();
     }
 
-    protected override GameplayMgr __n452ba1ddef80246c48be7690 ()
+    protected override GameplayMgr GetInstance ()
     {
         return this;
     }
@@ -768,6 +768,7 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
         _hasMadeInitialTap = true;
 
         // start! another round, really
+        AudioMgr.Instance.AdditionalVisualOffset = CurrentSong.VisualOffset;
         CurrentSong.OnPlayMusicSourceStarted += Song_OnPlayMusicSourceStarted;
         // The handler is attached first: if PlayMusicSource raises the event synchronously, a
         // later subscription would miss it and the round would never run.
@@ -836,7 +837,6 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
         // first Begin the divisor is 1.
         _playerLifeRatioMax = _playerLifeMax;
 
-        AudioMgr.Instance.AdditionalVisualOffset = CurrentSong.VisualOffset;
         VisualizationMgr.Instance.Startup();
         // Easy rounds cannot fail. End clears NoFail again, which also drops a value set in the
         // inspector.
@@ -922,12 +922,12 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
 
         // Stats are captured before isEnded is set, because SongTime returns 0 once the round has
         // ended.
-        SubSystem<UserAccountMgr>.Instance.Stats.gameLifebarValueUponCompletion = LifeRatio;
-        SubSystem<UserAccountMgr>.Instance.Stats.gameMusicRemainingUponCompletion = SongTime;
-        SubSystem<UserAccountMgr>.Instance.Stats.recentPlayedSongId = CurrentSong.RecordId;
-        SubSystem<UserAccountMgr>.Instance.Stats.recentPlayedChartId = CurrentChart.ChartId;
-        SubSystem<UserAccountMgr>.Instance.Stats.recentPlayedBpm = CurrentSong.Bpm;
-        SubSystem<UserAccountMgr>.Instance.Stats.recentPlayedDifficulty = CurrentChart.SelectedDifficulty;
+        SubSystem<UserAccountMgr>.Instance.Stats.GameplayRemainingLifebar = LifeRatio;
+        SubSystem<UserAccountMgr>.Instance.Stats.GameplayTimeRemainingOnEnd = SongTime;
+        SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedSongId = CurrentSong.RecordId;
+        SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedChartId = CurrentChart.ChartId;
+        SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedBpm = CurrentSong.Bpm;
+        SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedDifficulty = CurrentChart.SelectedDifficulty;
 
         // An aborted round counts as failed for HasFailed and the grade.
         if (bAborted)

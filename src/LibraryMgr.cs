@@ -357,7 +357,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 				
 				if (OnStartCacheSongAllContent != null)
 				{
-					OnStartCacheSongAllContent.Invoke(song.title);
+					OnStartCacheSongAllContent.Invoke(song.Title2);
 				}
 				// The divisor is never below 1. With 5 songs the values are 0, 0.25, 0.5, 0.75 and
 				// 1.0. A single song stays at 0.
@@ -409,7 +409,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 						
 						var chart = song.GetChartForDiffifulty(diff, true);
 						
-						if (chart == null || !chart.IsSourceDownloaded)
+						if (chart == null || chart.IsSourceDownloaded)
 						{
 							break;
 						}
@@ -420,6 +420,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 
 				i++;
 			}
+			incompleteDownloadLists.Add(downloadList);
 
             foreach (var list in incompleteDownloadLists)
             {
@@ -735,7 +736,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                     {
                         if (OnFinishCachePreview != null)
                         {
-                            OnFinishCachePreview.Invoke(song.title);
+                            OnFinishCachePreview.Invoke(song.Title2);
                         }
                     }
 				    else
@@ -794,7 +795,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 				{
 					if (OnStartCachePreview != null)
 					{
-						OnStartCachePreview.Invoke(song.title);
+						OnStartCachePreview.Invoke(song.Title2);
 					}
 					
 					yield return StartCoroutine(SubSystem<DownloadMgr>.Instance.FetchAllSnippets(song, false, null, 0, true, 1));
@@ -1202,7 +1203,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 		return exception;
 	}
 
-	protected override LibraryMgr ThisSubSystem()
+	protected override LibraryMgr GetInstance()
 	{
 		return this;
 	}

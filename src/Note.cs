@@ -501,7 +501,7 @@ public class Note : MonoBehaviour
                 if (Mathf.Approximately((_previousTargetingTarget - Beat)%1.0f, 0.0f))
                 {
                     // add node on every full beat
-                    SpawnPathNode(_previousTargetingTarget, nextPos, prevPos, NoteType == Tap.EType.Follow? PathNode.Type.Hold01s: PathNode.Type.Multi01s);
+                    SpawnPathNode(_previousTargetingTarget, nextPos, prevPos, NoteType == Tap.EType.Follow? PathNode.Type.Follow: PathNode.Type.Moving);
                 }
                 else
                 {
@@ -524,7 +524,7 @@ public class Note : MonoBehaviour
                         var nexPos = nextPos;
                         var nexPos2 = prevPos;
                         SpawnPathNode(beat, nexPos, nexPos2,
-                            NoteType == Tap.EType.Follow ? PathNode.Type.Hold : PathNode.Type.Multi);
+                            NoteType == Tap.EType.Follow ? PathNode.Type.FollowPath : PathNode.Type.MovingPath);
                     }
                 }
 
@@ -533,7 +533,7 @@ public class Note : MonoBehaviour
 
             // add last node before changing direction directions
             SpawnPathNode(targetingTarget, _noteEvent.KeyframeArray[_seComponent].Position, _noteEvent.KeyframeArray[_seComponent].Position,
-                NoteType == Tap.EType.Follow ? PathNode.Type.Hold01s : PathNode.Type.Multi01s);
+                NoteType == Tap.EType.Follow ? PathNode.Type.Follow : PathNode.Type.Moving);
 
             _previousTargetingTarget += MaxDistInPathNodes;
             ++_seComponent;
@@ -1031,6 +1031,35 @@ public class Note : MonoBehaviour
         _posIndicator.Init(this, Beat);
 
         return _posIndicator;
+    }
+
+    #endregion
+
+    #region Touch
+
+    public void HandleTap(object sender, TouchScript.Events.GestureStateChangeEventArgs e)
+    {
+        RaycastHit hit;
+        if (e.State == TouchScript.Gestures.Gesture.GestureState.Recognized && ((TouchScript.Gestures.Gesture)sender).GetTargetHitResult(out hit))
+        {
+            Pressed(hit);
+        }
+    }
+
+    /// <summary>
+    /// Presses the first unfinished tap of this note at the hit point.
+    /// </summary>
+    public void Pressed(RaycastHit hit)
+    {
+        foreach (var tap in _tapsInNote)
+        {
+            if (!tap.IsComplete)
+            {
+                Vector3 offset = ParentPlayspace.transform.InverseTransformPoint(hit.point) - CachedTransform.localPosition;
+                tap.OnTouchPressed(new Vector2(offset.x, offset.y));
+                return;
+            }
+        }
     }
 
     #endregion

@@ -46,7 +46,8 @@ public class NoteEvent : EventBase
     public enum InterpolationMethod
     {
         Bezier,
-        Linear
+        Linear,
+        None
     }
 
     public enum NoteSide

@@ -10,7 +10,7 @@ using UnityEngine;
 
 using CielaSpike;
 
-public class Song : EnhancedMonoBehavior
+public partial class Song : EnhancedMonoBehavior
 {
     //----------------------------------------------------------------------------------------------------------------------------------------
     // *** RETURN VALUE OPTIMIZATION ***
@@ -143,13 +143,9 @@ public class Song : EnhancedMonoBehavior
                                     bRawDataWriteError = true;
                                 }
                                 
-                                if (bRawDataWriteError)
+                                if (!bRawDataWriteError)
                                 {
-                                    ErrorTask((int) CacheSongSourceFailedReason.Unknown, traceData != null);
-                                }
-                                else
-                                {
-                                    SucceedTask(traceData != null);
+                                    wr_failureCode = WebRequest.Succeeded;
                                 }
                             }
                             else
@@ -214,6 +210,7 @@ public class Song : EnhancedMonoBehavior
         SubscriptionEarlyAccessFree = 3,
         SubscriptionEarlyAccessPremium = 4,
         Tutorial = 5,
+        Unknown = -1,
     }
 
     public enum Difficulty
@@ -914,7 +911,7 @@ public class Song : EnhancedMonoBehavior
             // search for older versions
             if (HeaderVersion > 0)
             {
-                for (int i = (int)HeaderVersion - 1; i > 0; i--)
+                for (int i = (int)HeaderVersion - 1; i >= 0; i--)
                 {
                     var traceBackFilename = GetSongHeaderFile((uint)i);
 
@@ -971,7 +968,7 @@ public class Song : EnhancedMonoBehavior
             // search for older versions
             if (SourceVersion > 0)
             {
-                for (int i = (int)SourceVersion - 1; i > 0; i--)
+                for (int i = (int)SourceVersion - 1; i >= 0; i--)
                 {
                     var traceBackFilename = GetSongSourceFile((uint)i);
 
@@ -1851,6 +1848,8 @@ public class Song : EnhancedMonoBehavior
             
             return 0;
         }
+
+        set { if (HasRecord) this.songLink.record.DownloadPriorityWeight = value; }
     }
 
     //----------------------------------------------------------------------------------------------------------------------------

@@ -27,6 +27,17 @@ public class ValidateSongWebRequest : WebRequest
 		PendingToS = 22,
 		PendingEULA = 23,
 		PendingToSAndEULA = 24,
+		ChartUnavailable = 25,
+		ChartOutdated = 26,
+		BundleSongUnavailable = 27,
+		OfflineSongUnavailable = 28,
+		SongUnavailable = RestrcitedAccess,
+		InsufficientCoins = PurchaseRequired,
+		MustSubscribe = SubscriptionRequired,
+		NoLongerSubscribed = SubscriptionExpired,
+		NotLoggedIn = AccountRequired,
+		ErrorMustLogin = SessionInvalid,
+		ChargingDisabled = MissingOrCorruptContent,
 	};
 
 	private Chart m_chart = null;

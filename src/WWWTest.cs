@@ -18,7 +18,7 @@ public class WWWTest : MonoBehaviour {
 	protected virtual IEnumerator PostMethod(string url) {
 		Debug.Log (url);
 
-		var www = A.httpClient.www;
+		WWW www = null;
 		var isTimedOut = false;
 		const float TIME_OUT = 30f;
 		// realtimeSinceStartup ignores Time.timeScale, so pausing or slowing the game does not
@@ -49,7 +49,7 @@ public class WWWTest : MonoBehaviour {
 				Debug.Log("Connection Succeedued Process WWW Result");
 			}
 			else {
-				Debug.LogError("(www != null is " + (www != A.httpClient.www)
+				Debug.LogError("(www != null is " + (www != null)
 				    + " && www.error == null is" + (string.IsNullOrEmpty(www.error)) + ")");
 				if (www != null && !string.IsNullOrEmpty(www.error)) {
 					Debug.LogError("WWW error string: " + www.error);

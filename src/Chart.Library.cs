@@ -1,0 +1,37 @@
+using System.IO;
+
+/// <summary>
+/// What the library asks of a chart: whether it is valid and whether its file is on disk.
+/// </summary>
+public partial class Chart
+{
+	/// <summary>
+	/// The chart that stands for none: it has no record and is never valid.
+	/// </summary>
+	public static Chart kBlank
+	{
+		get
+		{
+			if (ReferenceEquals(_blank, null))
+			{
+				_blank = new Chart();
+			}
+			return _blank;
+		}
+	}
+
+	private static Chart _blank;
+
+	public bool IsValid
+	{
+		get { return HasRecord && ParentSong != null; }
+	}
+
+	/// <summary>
+	/// Whether the chart file of the current cache version is on disk.
+	/// </summary>
+	public bool IsSourceDownloaded
+	{
+		get { return HasRecord && File.Exists(GetCachePath(CacheVersion)); }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Game
+{
+	public static class ObjectRefHolder
+	{
+		public static readonly object Object = null;
+	}
+}

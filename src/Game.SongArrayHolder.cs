@@ -1,0 +1,7 @@
+namespace Game
+{
+	public static class SongArrayHolder
+	{
+		public static readonly Song[] Songs = null;
+	}
+}
