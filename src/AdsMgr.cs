@@ -80,7 +80,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 	/// </summary>
 	private bool adMobInterstitialReady;
 
-	protected override AdsMgr __n452ba1ddef80246c48be7690()
+	protected override AdsMgr GetInstance()
 	{
 		return this;
 	}

@@ -20,7 +20,7 @@ public class AwardNotification_Details : Common_Back<AwardNotification_Details>
         BtnBack.Enabled = false;
         // Back is disabled before leaving so a repeated press cannot start a second transition;
         // EnterState turns it on again.
-        StateMachine.GotoState(State<SongDetails_Base>.Instance);
+        StateMachine.GotoState(State<AwardNotification_Ready>.Instance);
     }
 
     public override void EnterState(StateBase priorState)

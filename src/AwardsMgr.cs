@@ -68,7 +68,8 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 	
 	public bool CheckAwards(AwardCheckTriggers triggerFlags)
 	{
-		return false; 
+		StartCoroutine(CheckAwardsRoutine(triggerFlags));
+		return true; 
 	}
 	
 	protected virtual IEnumerator CheckAwardsRoutine(AwardCheckTriggers triggerFlags)
@@ -99,7 +100,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				DbAward checkAward = thisAward.record;
 				// does the accomplishment has a DB record to represent that we've already given this to the player
 				// if not, we keep going, if it does, we don't need to try to give it to them again
-				if( checkAward != null && SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.DS_LOCALONLY, "Award_"+checkAward.Id, 0) == 0)
+				if( checkAward != null && SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.User, "Award_"+checkAward.Id, 0) == 0)
 				{
 					// are we even checking predicates ?
 					bool allPredicatesCheckOut = checkAward.Predicates.Count > 0;
@@ -150,7 +151,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 							break;
 						}
 					}
-					// The local-only flag is the only record of a grant: a non-zero "Award_<Id>"
+					// The per-user flag is the only record of a grant: a non-zero "Award_<Id>"
 					// value skips the award on every later check. It is written before queuing, so
 					// clearing the notification queue does not cause a re-grant.
 					if( allPredicatesCheckOut  )
@@ -169,7 +170,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 						);
 						
 						// flag a database record for this particular award
-						SubSystem<DataStoreMgr>.Instance.SetInt(DataStoreType.DS_LOCALONLY, "Award_"+checkAward.Id, 1);
+						SubSystem<DataStoreMgr>.Instance.SetInt(DataStoreType.User, "Award_"+checkAward.Id, 1);
 						
 						// enqueue this award to be shown to the user as a notification
 						NotificationQueue.Enqueue(thisAward);
@@ -201,48 +202,48 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 
 		if(tracker == AwardPredicate.ClientSideTracker.HourOfDay)
 		{
-			result.Val = Compare((float)DateTime.Now.Hour, requirement, method);
+			result.value = Compare((float)DateTime.Now.Hour, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.DayOfMonth)
 		{
-			result.Val = Compare((float)DateTime.Now.Day, requirement, method);
+			result.value = Compare((float)DateTime.Now.Day, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.MonthOfYear)
 		{
-			result.Val = Compare((float)DateTime.Now.Month, requirement, method);
+			result.value = Compare((float)DateTime.Now.Month, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.HoursPlayedInARow)
 		{
-			TimeSpan playedTime = SubSystem<UserAccountMgr>.Instance.Stats.LastPlayTime - SubSystem<UserAccountMgr>.Instance.Stats.SessionStartTime;
+			TimeSpan playedTime = SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionTime - SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionStart;
 			// TimeSpan.Hours is only the hours part of the span (0-23), not the total. For
 			// example, 26 hours gives Hours = 2 and Days = 1, so a requirement above 23 can never
 			// match here.
-			result.Val = Compare((float)playedTime.Hours, requirement, method);
+			result.value = Compare((float)playedTime.Hours, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.HoursSinceLastPlay)
 		{
-			TimeSpan timeSinceLastPlay = SubSystem<UserAccountMgr>.Instance.Stats.SessionStartTime - SubSystem<UserAccountMgr>.Instance.Stats.PreviousPlayTime;
-			result.Val = Compare((float)timeSinceLastPlay.Hours, requirement, method);
+			TimeSpan timeSinceLastPlay = SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionStart - SubSystem<UserAccountMgr>.Instance.Stats.LastSessionEnd;
+			result.value = Compare((float)timeSinceLastPlay.Hours, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.DaysPlayed)
 		{
-			TimeSpan playedTime = SubSystem<UserAccountMgr>.Instance.Stats.LastPlayTime - SubSystem<UserAccountMgr>.Instance.Stats.SessionStartTime;
+			TimeSpan playedTime = SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionTime - SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionStart;
 			// TimeSpan.Days is the whole-day part of the span between session start and last play,
 			// not a count of separate days played.
-			result.Val = Compare((float)playedTime.Days, requirement, method);
+			result.value = Compare((float)playedTime.Days, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.DaysPlayedInARow)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.DaysPlayedInARow, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.ConsecutiveDayPlays, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.DaysSinceLastPlay)
 		{
-			TimeSpan timeSinceLastPlay = SubSystem<UserAccountMgr>.Instance.Stats.SessionStartTime - SubSystem<UserAccountMgr>.Instance.Stats.PreviousPlayTime;
-			result.Val = Compare((float)timeSinceLastPlay.Days, requirement, method);
+			TimeSpan timeSinceLastPlay = SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionStart - SubSystem<UserAccountMgr>.Instance.Stats.LastSessionEnd;
+			result.value = Compare((float)timeSinceLastPlay.Days, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.HoursPlayingSongs)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.HoursPlayingSongs, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.HoursPlayingSongs, requirement, method);
 		}
 		
 		// user is logged in, and has played X songs
@@ -252,7 +253,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 			// waits for CalcScoreOverview to finish before comparing.
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.songsPlayed, requirement, method);
+			result.value = Compare((float)overviewData.songsPlayed, requirement, method);
 		}
 			
 		// user is logged in, and has played X total charts
@@ -260,7 +261,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.chartsPlayed, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.chartsPlayed, requirement, method);
 		}
 		
 		// user is logged in, and has played X EASY charts
@@ -268,90 +269,90 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.EasyCharts.chartsPlayed, requirement, method);
+			result.value = Compare((float)overviewData.EasyCharts.chartsPlayed, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.TotalHardChartPlays)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.HardCharts.chartsPlayed, requirement, method);
+			result.value = Compare((float)overviewData.HardCharts.chartsPlayed, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.TotalMasterChartPlays)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.MasterCharts.chartsPlayed, requirement, method);
+			result.value = Compare((float)overviewData.MasterCharts.chartsPlayed, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.TotalWildChartPlays)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.WildCharts.chartsPlayed, requirement, method);
+			result.value = Compare((float)overviewData.WildCharts.chartsPlayed, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.TotalCustomChartPlays)
 		{
 			// This tracker always fails, so any award that uses it is never granted on the client.
-			result.Val = false;
+			result.value = false;
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.SameSongPlaysInARow)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.SameSongPlaysInARow, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.ConsecutiveSongPlays, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.SameChartPlayedInARow)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.SameChartPlaysInARow, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.ConsecutiveChartPlays, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedSongId)
 		{
 			// Ids become floats for Compare. Integers above 16,777,216 (2^24) are not all exact as
 			// a float, so Equal on very large ids can match neighbouring values.
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedSongId, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedSongId, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedChartId)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedChartId, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedChartId, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedPoints)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedPoints, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedPoints, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedImprovedPoints)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedImprovedPoints, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedImprovedPoints, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedGrade)
 		{
 			// The enum is cast to its integer value first, so thresholds must use the enum's
 			// numeric values.
-			result.Val = Compare((float)(int)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedGrade, requirement, method);
+			result.value = Compare((float)(int)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedGrade, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedPlacement)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedPlacement, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedPlacement, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedEarlyTiming)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedEarlyTiming, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedEarlyTiming, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedLateTiming)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedLateTiming, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedLateTiming, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedMaxCombo)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedMaxCombo, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedMaxCombo, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedDifficuluty)
 		{
-			result.Val = Compare((float)(int)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedDifficulty, requirement, method);
+			result.value = Compare((float)(int)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedDifficulty, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedLevel)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedLevel, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedLevel, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.LastPlayedBpm)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedBpm, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.LastPlayedBpm, requirement, method);
 		}
 		
 		// user is logged in, and has played X FAILED charts
@@ -359,35 +360,35 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.FailedCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.FailedCount, requirement, method);
 		}
 		// user is logged in, and has played X D charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountD)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.DCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.DCount, requirement, method);
 		}
 		// user is logged in, and has played X C charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountC)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.CCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.CCount, requirement, method);
 		}
 		// user is logged in, and has played X B charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountB)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.BCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.BCount, requirement, method);
 		}
 		// user is logged in, and has played X A charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountA)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.ACount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.ACount, requirement, method);
 		}
 		
 		// user is logged in, and has played X UniStar charts
@@ -395,42 +396,42 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.UniStarCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.UniStarCount, requirement, method);
 		}
 		// user is logged in, and has played X DuStar charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountDuStar)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.DuStarCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.DuStarCount, requirement, method);
 		}
 		// user is logged in, and has played X TriStar charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountTriStar)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.TriStarCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.TriStarCount, requirement, method);
 		}
 		// user is logged in, and has played X QuadStar charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountQuadStar)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.QuadStarCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.QuadStarCount, requirement, method);
 		}
 		// user is logged in, and has played X QuintStar charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountQuintStar)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.QuintStarCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.QuintStarCount, requirement, method);
 		}
 		// user is logged in, and has played X HexStar charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountHexStar)
 		{
 			if( !overviewData.dataReady )
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
-			result.Val = Compare((float)overviewData.AllCharts.HexStarCount, requirement, method);
+			result.value = Compare((float)overviewData.AllCharts.HexStarCount, requirement, method);
 		}
 		
 		// user is logged in, and has played X FAILED or better charts
@@ -453,7 +454,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X D or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountDOrBetter)
@@ -471,7 +472,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X C or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountCOrBetter)
@@ -488,7 +489,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X B or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountBOrBetter)
@@ -504,7 +505,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X A or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountAOrBetter)
@@ -519,7 +520,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X UniStar or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountUniStarOrBetter)
@@ -533,7 +534,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X DuStar or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountDuStarOrBetter)
@@ -546,7 +547,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X TriStar or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountTriStarOrBetter)
@@ -558,7 +559,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X QuadStar or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountQuadStarOrBetter)
@@ -569,7 +570,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				+ overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X QuintStar or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountQuintStarOrBetter)
@@ -579,7 +580,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 			uint count = overviewData.AllCharts.QuintStarCount
 				+ overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		// user is logged in, and has played X HexStar or better charts
 		else if(tracker == AwardPredicate.ClientSideTracker.GradeCountHexStarOrBetter)
@@ -588,68 +589,68 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				yield return StartCoroutine( SubSystem<UserAccountMgr>.Instance.CalcScoreOverview((data)=>{ overviewData = data; }));
 			uint count = overviewData.AllCharts.HexStarCount;
 			
-			result.Val = Compare((float)count, requirement, method);
+			result.value = Compare((float)count, requirement, method);
 		}
 		
 		else if(tracker == AwardPredicate.ClientSideTracker.UserSignedIn)
 		{
 			// Signed-in gives 1 and guest gives 0. When reached from CheckAwardsRoutine, guests
 			// have already exited, so the value is 1 there.
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.IsGuest ? 0f : 1f, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.IsGuest ? 0f : 1f, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.UserXP)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Experience, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Experience, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.UserLevel)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Level, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Level, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.FacebookPosts)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.FacebookPosts, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.FacebookPosts, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.TwitterPosts)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.TwitterPosts, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.TwitterPosts, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.GameplaytRestartsInARow)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.RestartsInARow, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.ConsecutiveGameplayResets, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.GameplayExitsInARow)
 		{
-			result.Val = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.ExitsInARow, requirement, method);
+			result.value = Compare((float)SubSystem<UserAccountMgr>.Instance.Stats.ConsecutiveGameplayExists, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.SoundVolume)
 		{
-			result.Val = Compare(SubSystem<AudioMgr>.Instance.SfxVolumeSetting, requirement, method);
+			result.value = Compare(SubSystem<AudioMgr>.Instance.SfxVolumeSetting, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.MusicVolume)
 		{
-			result.Val = Compare(SubSystem<AudioMgr>.Instance.MusicVolumeSetting, requirement, method);
+			result.value = Compare(SubSystem<AudioMgr>.Instance.MusicVolumeSetting, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.AnnouncerVolume)
 		{
-			result.Val = Compare(SubSystem<AudioMgr>.Instance.AnnouncerVolumeSetting, requirement, method);
+			result.value = Compare(SubSystem<AudioMgr>.Instance.AnnouncerVolumeSetting, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.InputOffset)
 		{
 			// Compares the gameplay manager's InputResponseTime value directly against the
 			// threshold.
-			result.Val = Compare(SubSystem<GameplayMgr>.Instance.InputResponseTime, requirement, method);
+			result.value = Compare(SubSystem<GameplayMgr>.Instance.InputResponseTime, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.VisualOffset)
 		{
-			result.Val = Compare(SubSystem<GameplayMgr>.Instance.VisualOffset, requirement, method);
+			result.value = Compare(SubSystem<GameplayMgr>.Instance.VisualOffset, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.GameplayTimeRemaningOnEndOrRestart)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.TimeRemainingOnEndOrRestart, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.GameplayTimeRemainingOnEnd, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.GameplayRemaningLifebar)
 		{
-			result.Val = Compare(SubSystem<UserAccountMgr>.Instance.Stats.RemainingLifebar, requirement, method);
+			result.value = Compare(SubSystem<UserAccountMgr>.Instance.Stats.GameplayRemainingLifebar, requirement, method);
 		}
 	}
 	

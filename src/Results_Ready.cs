@@ -11,6 +11,7 @@ using System;
 public class Results_Ready : State<Results_Ready>
 {
    public StateMachine SubSM;
+   public StateMachine ParentSM;
 
    public Label2 LblWindowTitle;
 
@@ -897,12 +898,12 @@ public class Results_Ready : State<Results_Ready>
             // Last-run stats are written only for a song just played and are set before the award
             // check is triggered. (int)ResultScoreGain is always 0 or more, because
             // ResultScoreGain never underflows.
-            SubSystem< UserAccountMgr >.Instance.Stats.LastGradeReceived = ResultGrade;
-            SubSystem< UserAccountMgr >.Instance.Stats.LastKnownEarlyTimngPerformance = ResultEarlyTiming;
-            SubSystem< UserAccountMgr >.Instance.Stats.LastKnownLateTimingPerformance = ResultLateTiming;
-            SubSystem< UserAccountMgr >.Instance.Stats.LastGainedScore = (int)ResultScoreGain;
-            SubSystem< UserAccountMgr >.Instance.Stats.LastMaxCombo = (int)ResultMaxCombo;
-            SubSystem< UserAccountMgr >.Instance.Stats.LastKnownPlacementPerformance = ResultPlacement;
+            SubSystem< UserAccountMgr >.Instance.Stats.LastPlayedGrade = ResultGrade;
+            SubSystem< UserAccountMgr >.Instance.Stats.LastPlayedEarlyTiming = ResultEarlyTiming;
+            SubSystem< UserAccountMgr >.Instance.Stats.LastPlayedLateTiming = ResultLateTiming;
+            SubSystem< UserAccountMgr >.Instance.Stats.LastPlayedImprovedPoints = (int)ResultScoreGain;
+            SubSystem< UserAccountMgr >.Instance.Stats.LastPlayedMaxCombo = (int)ResultMaxCombo;
+            SubSystem< UserAccountMgr >.Instance.Stats.LastPlayedPlacement = ResultPlacement;
             SubSystem< AwardsMgr >.Instance.CheckAwards(AwardCheckTriggers.OnResults);
          }
 

@@ -27,11 +27,11 @@ public class Results_Ready_AutoPostDelay : State<Results_Ready_AutoPostDelay>
             state.AutoShareProcessed = true;
 
             /// Don't autopost if this is a replay from posting stats
-            if (!state.IsReplay && (state.ReceivedReferrerBonus || state.IsHighestScore))
+            if (!state.HasBestScoreChart && state.IsNewRecord)
             {
                 ///if the player has Facebook & will auto-share, wait for the results to be displayed, then post 
-                if ((SocialMgr.Instance.CurrentUserFacebookPublishPermissions && UserAccountMgr.Instance.CurrentUserFacebookAutoShareEnabled) ||
-                    (SocialMgr.Instance.CurrentUserTwitterPublishPermissions && UserAccountMgr.Instance.CurrentUserTwitterAutoShareEnabled))
+                if ((SocialMgr.Instance.CurrentUserFacebookPublishPermissions && UserAccountMgr.Instance.FacebookAutoFriends) ||
+                    (SocialMgr.Instance.CurrentUserTwitterPublishPermissions && UserAccountMgr.Instance.TwitterAutoPost))
                 {
                     // The delay lets the results appear before sharing starts; during it the
                     // coroutine holds no lock, so leaving the state early may still fire the

@@ -438,7 +438,7 @@ public class Results_Ready_SongFriendRankings : Common_ChartRankings<Results_Rea
 	// INPUT EVENTS
 	//----------------------------------------------------------------------------
 	// Back
-	protected override void ReturnToResults()
+	protected override void OnBackPressed()
 	{
 		StateMachine.GotoState(State<Results_Ready_Base>.Instance);	
 	}
@@ -447,14 +447,14 @@ public class Results_Ready_SongFriendRankings : Common_ChartRankings<Results_Rea
 	//----------------------------------------------------------------------------
 	// HELPERS
 	//----------------------------------------------------------------------------
-	protected override HighScoreLists GetHighScoreList()
+	protected override HighScoreLists TypeOfLeaderboards()
 	{
 		// The base rankings view reads this to pick the list. The global state returns the other
 		// list.
 		return HighScoreLists.Friends;
 	}
 	
-	protected override string GetSwapButtonText()
+	protected override string GetSwapLeaderboardLabel()
 	{
 		// The swap button names the list it switches to, not the one shown.
 		return Localize.GetText("GLOBAL_RANKINGS");
@@ -506,7 +506,7 @@ public class Results_Ready_SongGlobalRankings : Common_ChartRankings<Results_Rea
 	// INPUT EVENTS
 	//----------------------------------------------------------------------------
 	// Back
-	protected override void ReturnToResults()
+	protected override void OnBackPressed()
 	{
 		StateMachine.GotoState(State<Results_Ready_Base>.Instance);	
 	}
@@ -515,12 +515,12 @@ public class Results_Ready_SongGlobalRankings : Common_ChartRankings<Results_Rea
 	//----------------------------------------------------------------------------
 	// HELPERS
 	//----------------------------------------------------------------------------
-	protected override HighScoreLists GetHighScoreList()
+	protected override HighScoreLists TypeOfLeaderboards()
 	{
 		return HighScoreLists.Global;
 	}
 	
-	protected override string GetSwapButtonText()
+	protected override string GetSwapLeaderboardLabel()
 	{
 		return Localize.GetText("FRIEND_RANKINGS");
 	}

@@ -64,7 +64,7 @@ public class TransactionMgr : SubSystem<TransactionMgr>
         BuySubscriptionRequest.Init(this);
     }
 
-    protected override TransactionMgr Self()
+    protected override TransactionMgr GetInstance()
     {
         return this;
     }

@@ -39,7 +39,7 @@ public partial class UserAccountMgr
 			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "link_facebook" ) + 
 						 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
 						 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" ) +
-						 "&facebook_id=" + ( !String.IsNullOrEmpty( SubSystem<SocialMgr>.Instance.facebookUserIdString ) ? SubSystem<SocialMgr>.Instance.facebookUserIdString : "invalid" );
+						 "&facebook_id=" + ( !String.IsNullOrEmpty( SubSystem<SocialMgr>.Instance.originalId ) ? SubSystem<SocialMgr>.Instance.originalId : "invalid" );
 			
 			Start( useX, string.Empty ); 
 		}
@@ -48,7 +48,7 @@ public partial class UserAccountMgr
 		{
 			if ( accountManager.IsProfileLoaded ) 
 			{
-				accountManager.accountLink.record.FacebookUserId = SubSystem<SocialMgr>.Instance.facebookUserIdString;
+				accountManager.accountLink.record.FacebookUserId = SubSystem<SocialMgr>.Instance.originalId;
 			}
 			
 			base.SucceedTask(overrideSucceeded);

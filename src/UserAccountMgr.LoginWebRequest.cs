@@ -261,9 +261,9 @@ public partial class UserAccountMgr
 											DbSong nameSong = curSong.ParentSong.record;
 											if ( nameSong != null )
 											{
-												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "BestGrade_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version + "_" + user_id_value, (int)gradeValue_value );
+												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "BestGrade_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version, (int)gradeValue_value );
 												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "Played_" + nameSong.FileName, 1 );
-												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "Points_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version + "_" + user_id_value, (int)points_value );
+												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "BestPoints_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version, (int)points_value );
 												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "Version_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version + "_" + user_id_value, (int)cdtnVersion_value );
 											}
 										}

@@ -410,7 +410,7 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 		{
 			get 
 			{
-				return (Song.Difficulty)SubSystem<DataStoreMgr>.Instance.GetInt( DataStoreType.User, "last_played_difficulty", (int)Song.Difficulty.Normal, true );
+				return (Song.Difficulty)SubSystem<DataStoreMgr>.Instance.GetInt( DataStoreType.User, "last_played_difficulty", (int)Song.Difficulty.Easy, true );
 			}
 			set 
 			{ 
@@ -795,6 +795,23 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 		}
 	}
 	private bool _bRegistrationRequired = false;
+
+	/// <summary>
+	/// True while a new account is being made: from accepted new account credentials until the
+	/// registration ends or a login succeeds.
+	/// </summary>
+	public bool IsCreatingNewAccount
+	{
+		get
+		{
+			return _bCreatingNewAccount;
+		}
+		set
+		{
+			_bCreatingNewAccount = value;
+		}
+	}
+	private bool _bCreatingNewAccount = false;
 
 	/// <summary>
 	/// Returns true if the tutorial has ever been played by the user.
@@ -1478,10 +1495,13 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 		LoginRequest.OnRequestSucceeded += DoLoginRequestSucceeded;
 		LogoutRequest.OnRequestSucceeded += OnLogoutSucceeded;
 		RegisterRequest.OnRequestSucceeded += DoRegisterRequestSucceeded;
+		RegisterRequest.OnRequestFailed += delegate { IsCreatingNewAccount = false; };
+		CheckNewAccountCredentialsRequest.OnRequestSucceeded += delegate { IsCreatingNewAccount = true; };
 	}
 	
 	void DoRegisterRequestSucceeded(bool overrideWarnings)
 	{
+		IsCreatingNewAccount = false;
 		SubSystem<AwardsMgr>.Instance.CheckAwards( AwardCheckTriggers.OnAccountCreated );
 	}
 	
@@ -1504,6 +1524,7 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 	
 	void DoLoginRequestSucceeded(bool overrideWarning)
 	{
+		IsCreatingNewAccount = false;
 		AvatarImgRequest.Execute( false );
 		SubSystem<AnalyticsMgr>.Instance.SetUserID( UserId.ToString() );
 		

@@ -1,5 +1,5 @@
-// Stand-in for the TwitterSNS plug-in: nobody is signed in to Twitter on this device and nothing is
-// asked of the service, so none of the agent's events is ever raised.
+// Stand-in for the TwitterSNS plug-in: nobody is signed in to Twitter on this device, so the agent's
+// events raised are only the failures and log-outs that the calls in Core.C.cs answer with.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,7 +17,7 @@ public class TwitterTimelineStatus
 	public string text { get; set; }
 }
 
-public class TwitterSNS
+public partial class TwitterSNS
 {
 	static readonly TwitterSNS s_Instance = new TwitterSNS();
 
@@ -25,7 +25,7 @@ public class TwitterSNS
 
 }
 
-public static class TwitterSNSAgent
+public static partial class TwitterSNSAgent
 {
 	public static event Action OnUserLoggedIn;
 	public static event Action<string> OnUserFailedToLogIn;

@@ -198,7 +198,7 @@ namespace UnityEngine
 		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
 	}
 
-	public struct Mathf
+	public partial struct Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;

@@ -1,0 +1,7 @@
+namespace Game
+{
+	public static class MachineScoreItemArrayHolder
+	{
+		public static readonly MachineHighScoreItem[] MachineScoreItems = null;
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	public static class StringFormatter
+	{
+		public static string Concat(params object[] parts)
+		{
+			return string.Concat(parts);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Game
+{
+	public static class SubscriptionOfferHolder
+	{
+		public static readonly SubcriptionOffer SubscriptionOffer = null;
+	}
+}
