@@ -68,7 +68,7 @@ public class AcceptTermsDlgWidget : PanelWidget
 
 	protected override void ActiveUpdate()
 	{
-		if(State<Gameplay>.Instance != null && State<Gameplay>.Instance.Paused) return;
+		if(State<Gameplay>.Instance != null && State<Gameplay>.Instance.IsPaused) return;
 
 		base.ActiveUpdate();
 

@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<AccountSettings_ShowEndUserLicenceAgreement> {
 	
-	protected override void OnYes () { // accept
+	protected override void OnAccepted () { // accept
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
 		// Guests go on to account creation; other users go to the state that records the
 		// acceptance.
-		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+		if (SubSystem<UserAccountMgr>.Instance.IsGuest) {
 			StateMachine.GotoState<AccountSettings_CreatingAccount>();
 		}
 		else {
@@ -18,7 +18,7 @@ public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLic
 		}
 	}
 	
-	protected override void OnNo () {
+	protected override void OnDeclined () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
 		StateMachine.GotoState<AccountSettings_PromptDeclineEndUserLicenceAgreement>();
 	}
@@ -29,38 +29,37 @@ public class AccountSettings_ShowEndUserLicenceAgreement : Common_ShowEndUserLic
 /// instead of moving to an account step.
 /// </summary>
 public class AccountSettings_ShowGuestEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<AccountSettings_ShowGuestEndUserLicenceAgreement> {
-	protected override string OnGetText() {
-		return SubSystem<UserAccountMgr>.Instance.guestEndUserLicenceAgreementText;
+	protected override string GetAgreementFullText() {
+		return SubSystem<UserAccountMgr>.Instance.LatestGuestEulaText;
 	}
 	
-	protected override void OnYes () { // accept
+	protected override void OnAccepted () { // accept
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestEndUserLicenceAgreement").SetEventAction("Accept"));
 		// Stores the version ID shown right now as the accepted one, then leaves the settings
 		// flow.
-		SubSystem<UserAccountMgr>.Instance.chosenGuestEndUserLicenceAgreementVersionID = SubSystem<UserAccountMgr>.Instance.currentGuestEndUserLicenceAgreementVersionID;
+		SubSystem<UserAccountMgr>.Instance.AcceptedGuestEulaVersion = SubSystem<UserAccountMgr>.Instance.LatestGuestEulaVersion;
 		StateMachine.GotoState<AccountSettings_Inactive>();
 	}
 	
-	protected override void OnNo () {
+	protected override void OnDeclined () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestEndUserLicenceAgreement").SetEventAction("Decline"));
 		StateMachine.GotoState<AccountSettings_PromptDeclineGuestEndUserLicenceAgreement>();
 	}
 }
 
 public class AccountSettings_ShowGuestTermsOfService : Common_ShowTermsOfService<AccountSettings_ShowGuestTermsOfService> {
-	protected override string OnGetText() {
-		return SubSystem<UserAccountMgr>.Instance.guestTermsOfServiceText;
+	protected override string GetAgreementFullText() {
+		return SubSystem<UserAccountMgr>.Instance.LatestGuestTosText;
 	}
 	
-	protected override void OnYes () {
+	protected override void OnAccepted () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestTermsOfService").SetEventAction("Accept"));
-		// Records the hash of the terms just accepted. The next state is the SetupAccount EULA
-		// check, not an AccountSettings state.
-		SubSystem<UserAccountMgr>.Instance.chosenGuestTermsOfServiceHash = SubSystem<UserAccountMgr>.Instance.currentGuestTermsOfServiceHash;
-		StateMachine.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
+		// Records the version of the terms just accepted, then checks the guest EULA.
+		SubSystem<UserAccountMgr>.Instance.AcceptedGuestTosVersion = SubSystem<UserAccountMgr>.Instance.LatestGuestTosVersion;
+		StateMachine.GotoState<AccountSettings_CheckGuestEndUserLicenceAgreement>();
 	}
 	
-	protected override void OnNo () {
+	protected override void OnDeclined () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowGuestTermsOfService").SetEventAction("Decline"));
 		StateMachine.GotoState<AccountSettings_PromptDeclineGuestTermsOfService>();
 	}
@@ -68,10 +67,10 @@ public class AccountSettings_ShowGuestTermsOfService : Common_ShowTermsOfService
 
 public class AccountSettings_ShowTermsOfService : Common_ShowTermsOfService<AccountSettings_ShowTermsOfService> {
 	
-	protected override void OnYes () { // accept
+	protected override void OnAccepted () { // accept
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowTermsOfService").SetEventAction("Accept"));
 		// Guests must still pass the EULA check. Other users record the terms acceptance first.
-		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+		if (SubSystem<UserAccountMgr>.Instance.IsGuest) {
 			StateMachine.GotoState<AccountSettings_CheckEndUserLicenceAgreement>();
 		}
 		else {
@@ -79,7 +78,7 @@ public class AccountSettings_ShowTermsOfService : Common_ShowTermsOfService<Acco
 		}
 	}
 	
-	protected override void OnNo () {
+	protected override void OnDeclined () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("AccountSettings_ShowTermsOfService").SetEventAction("Decline"));
 		StateMachine.GotoState<AccountSettings_PromptDeclineTermsOfService>();
 	}

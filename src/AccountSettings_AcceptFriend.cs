@@ -45,7 +45,7 @@ public class AccountSettings_AcceptFriend : Common_ConfirmDialogBase<AccountSett
 	{
 		// Needs m_Friend to be set. The "{66}" token in the localized message is replaced with the
 		// friend's name.
-		return Localize.GetText("PROMPT_ACCEPT_FRIEND_MSG").Replace("{66}", m_Friend.Name);
+		return Localize.GetText("PROMPT_ACCEPT_FRIEND_MSG").Replace("{66}", m_Friend.Username);
 	}
 
 	#endregion // Help Box

@@ -1,8 +1,8 @@
 public class AccountSettings_AcceptTermsOfServiceFailed : Common_AcceptTermsOfServiceFailed<AccountSettings_AcceptTermsOfServiceFailed>
 {
-	protected override void OnEnter()
+	protected override void ProcessOkPress()
 	{
-		base.OnEnter();
+		base.ProcessOkPress();
 		// The player is signed out first, then the choice is logged and play continues in the
 		// guest state.
 		SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
@@ -10,7 +10,7 @@ public class AccountSettings_AcceptTermsOfServiceFailed : Common_AcceptTermsOfSe
 		StateMachine.GotoState(State<AccountSettings_Guest>.Instance);
 	}
 
-	protected override void OnRetryClicked(Btn btn)
+	protected override void OnRetryPressed(Btn btn)
 	{
 		SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AccountSettings_AcceptTermsOfServiceFailed").SetEventAction("Retry"));
 		// Retry restarts from the terms check rather than repeating the acceptance step directly.

@@ -18,9 +18,9 @@ public class AccountSettings_AddFriendFailed : Common_ErrorBase<AccountSettings_
         Configure("ADD_FRIEND_FAILED_TITLE", reasonKey);
     }
 
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }

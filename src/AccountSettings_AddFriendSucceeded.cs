@@ -9,7 +9,7 @@ public class AccountSettings_AddFriendSucceeded : Common_ErrorBase<AccountSettin
     {
     }
 
-    protected override string GetSucceededTitle()
+    protected override string GetTitleText()
     {
         return Localize.GetText("ADD_FRIEND_SUCCEEDED_TITLE");
     }
@@ -19,10 +19,10 @@ public class AccountSettings_AddFriendSucceeded : Common_ErrorBase<AccountSettin
         return Localize.GetText("ADD_FRIEND_SUCCEEDED_MSG");
     }
 
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
         // Base handling runs first, then the flow always returns to the inactive state.
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }

@@ -55,7 +55,7 @@ public class AccountSettings_BlockFriend : Common_ConfirmDialogBase<AccountSetti
 	{
 		string	localString	= Localize.GetText( "PROMPT_BLOCK_FRIEND_MSG" );
 		// Substitute the "{66}" token in the string with the Username of the Friend specified.
-		localString	= localString.Replace( "{66}", this.m_Friend.FriendUsername );
+		localString	= localString.Replace( "{66}", this.m_Friend.Username );
 		return	localString;
 	}
 

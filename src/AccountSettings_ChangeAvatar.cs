@@ -14,12 +14,12 @@ public class AccountSettings_ChangeAvatar : Common_ConfirmDialogBase<AccountSett
         return Localize.GetText("PROMPT_CHANGE_AVATAR_TITLE");
     }
     
-    protected override string GetBodyText()
+    protected override string GetMessageText()
     {
         return Localize.GetText("PROMPT_CHANGE_AVATAR_MSG");
     }
     
-    protected override string GetConfirmButtonText()
+    protected override string GetOkButtonText()
     {
         return Localize.GetText("OPEN_BTN");
     }
@@ -29,7 +29,7 @@ public class AccountSettings_ChangeAvatar : Common_ConfirmDialogBase<AccountSett
         return Localize.GetText("BACK_BTN");
     }
     
-    protected override void OnConfirmed()
+    protected override void OnOkConfirmed()
     {
         // Opening the page does not wait for the user to come back. The flow goes inactive right
         // away, as it does on cancel.
@@ -38,7 +38,7 @@ public class AccountSettings_ChangeAvatar : Common_ConfirmDialogBase<AccountSett
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
     
-    protected override void OnCancelled()
+    protected override void OnCancelConfirmed()
     {
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }

@@ -17,7 +17,7 @@ public class AccountSettings_CheckEndUserLicenceAgreement : Common_CheckEndUserL
     /// </summary>
     protected override void OnAlreadyAccepted()
     {
-        if (SubSystem<UserAccountMgr>.Instance.isCreateDelayed)
+        if (SubSystem<UserAccountMgr>.Instance.IsCreatingNewAccount)
         {
             StateMachine.GotoState(State<AccountSettings_CreatingAccount>.Instance);
         }

@@ -6,9 +6,9 @@ public class AccountSettings_CheckEndUserLicenceAgreementFailed : Common_CheckEn
     {
     }
 
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         // Logs out before going inactive, so the session does not outlive the failed check.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();

@@ -6,9 +6,9 @@ public class AccountSettings_CheckNewAccountCredentialsFailed : Common_ErrorBase
     {
     }
 
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         // Returns to the new-account form so the user can correct the entries.
         StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);

@@ -37,13 +37,13 @@ public class AccountSettings_CheckTermsOfServiceFailed : Common_CheckTermsOfServ
     /// Always logs out first. A delayed create returns to the new-account form, otherwise the flow
     /// goes to the guest screen.
     /// </summary>
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
 
-        if (SubSystem<UserAccountMgr>.Instance.isCreateDelayed)
+        if (SubSystem<UserAccountMgr>.Instance.IsCreatingNewAccount)
         {
             StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);
         }

@@ -6,9 +6,9 @@ public class AccountSettings_CreateAccountFailed : Common_ErrorBase<AccountSetti
     {
     }
     
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         // Logs out before returning to the form, so a retry starts without a session.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();

@@ -9,7 +9,7 @@ public class AccountSettings_CreateAccountSucceeded : Common_CreateAccountSuccee
     /// <summary>
     /// Any button continues to logging in with the new account.
     /// </summary>
-    protected override void OnAcknowledgedByButton(Btn btn)
+    protected override void OnOkClicked(Btn btn)
     {
         StateMachine.GotoState(State<AccountSettings_LoggingIn>.Instance);
     }

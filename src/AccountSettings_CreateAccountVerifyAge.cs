@@ -27,8 +27,8 @@ public class AccountSettings_CreateAccountVerifyAge : Common_VerifyAgeBase<Accou
 
 		public override void EnterState(StateBase priorState)
 		{
-			// Records the state held by Game.StateHolder before the base entry runs.
-			this.m_PreviousState	= Game.StateHolder.State;
+			// Records the prior state before the base entry runs.
+			this.m_PreviousState	= priorState;
 			base.EnterState( priorState );
 		}
 
@@ -36,7 +36,7 @@ public class AccountSettings_CreateAccountVerifyAge : Common_VerifyAgeBase<Accou
 	// Protected
 	//------------------------------------------------------------------------
 
-		protected override void OnBtnYes(Btn btn)
+		protected override void OnBtnPress_UnderAge(Btn btn)
 		{
 			SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 			// The Yes answer leads to the account age-check failure state, not onward to account

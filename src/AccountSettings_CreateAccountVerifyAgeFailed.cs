@@ -9,9 +9,9 @@ public class AccountSettings_CreateAccountVerifyAgeFailed : Common_CreateAccount
     /// <summary>
     /// Returns to the new-account form instead of the inactive state.
     /// </summary>
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         StateMachine.GotoState(State<AccountSettings_NewAccount>.Instance);
     }

@@ -6,17 +6,17 @@ public class AccountSettings_CreatingAccount : Common_CreatingAccountBase<Accoun
     {
     }
 
-    protected override void OnAccountCreated(bool isGuest)
+    protected override void OnRegisterSucceeded(bool isGuest)
     {
         // Base handling runs first in both outcomes, then the flow moves on.
-        base.OnAccountCreated(isGuest);
+        base.OnRegisterSucceeded(isGuest);
 
         StateMachine.GotoState(State<AccountSettings_CreateAccountSucceeded>.Instance);
     }
 
-    protected override void OnAccountCreateFailed(int webErrorCode, string errorCode, bool isGuest)
+    protected override void OnRegisterFailed(int webErrorCode, string errorCode, bool isGuest)
     {
-        base.OnAccountCreateFailed(webErrorCode, errorCode, isGuest);
+        base.OnRegisterFailed(webErrorCode, errorCode, isGuest);
 
         // The failed state is configured with the error code before it is entered.
         State<AccountSettings_CreateAccountFailed>.Instance.Configure(errorCode);

@@ -16,13 +16,13 @@ public class AccountSettings_DeviceUnassociatedPrompt : Common_ConfirmDialogBase
         return Localize.GetText("DEVICE_UNASSOCIATED_TITLE");
     }
     
-    protected override string GetBodyText()
+    protected override string GetMessageText()
     {
         // {66} is replaced with the current username each time the body is built.
         return Localize.GetText("DEVICE_UNASSOCIATED_MSG").Replace("{66}", SubSystem<UserAccountMgr>.Instance.Username);
     }
     
-    protected override string GetConfirmButtonText()
+    protected override string GetOkButtonText()
     {
         return Localize.GetText("YES_BTN");
     }
@@ -36,14 +36,14 @@ public class AccountSettings_DeviceUnassociatedPrompt : Common_ConfirmDialogBase
     /// The game-wide state machine switches to AutoUpdate first. This settings machine is then
     /// parked in the inactive state.
     /// </summary>
-    protected override void OnConfirmed()
+    protected override void OnOkConfirmed()
     {
         GameState.Instance.GotoState(State<AutoUpdate>.Instance);
         
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
     }
     
-    protected override void OnCancelled()
+    protected override void OnCancelConfirmed()
     {
         // Declining leaves the game state alone and only closes the prompt.
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);

@@ -20,9 +20,9 @@ public class AccountSettings_GuestAccountVerifyAgeFailed : Common_CreateAccountV
         base.Configure(titleKey, "GUEST_AGE_FAILED_MSG");
     }
 
-    protected override void OnAcknowledged()
+    protected override void ProcessOkPress()
     {
-        base.OnAcknowledged();
+        base.ProcessOkPress();
 
         // Unlike the create-account age failure, this one goes inactive, not back to the form.
         StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);

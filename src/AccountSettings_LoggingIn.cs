@@ -6,9 +6,9 @@ public class AccountSettings_LoggingIn : Common_LoggingInBase<AccountSettings_Lo
     {
     }
 
-    protected override void OnLoginSucceeded(bool isGuest)
+    protected override void OnRequestSucceeded(bool isGuest)
     {
-        base.OnLoginSucceeded(isGuest);
+        base.OnRequestSucceeded(isGuest);
 
         // A successful login still has to pass the terms of service and licence checks.
         StateMachine.GotoState(State<AccountSettings_CheckTermsOfService>.Instance);

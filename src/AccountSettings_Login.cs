@@ -17,7 +17,7 @@ public class AccountSettings_Login : Common_LoginBase<AccountSettings_Login>
         base.EnterState(priorState);
 
         // Play the announcer
-        if (!AutoUpdate.Instance.notUpdatable) SubSystem<AudioMgr>.Instance.Announcer.LoginDialogOpened.Play();
+        if (!AutoUpdate.Instance.IsActive) SubSystem<AudioMgr>.Instance.Announcer.LoginDialogOpened.Play();
 
         // Determine the state we will return to when exiting this state
         if ((priorState == AccountSettings_Options.Instance) ||

@@ -51,7 +51,7 @@ public class AccountSettings_LoginSucceeded : State<AccountSettings_LoginSucceed
         base.EnterState(priorState);
 
         // Play announcer
-        if (!AutoUpdate.Instance.notUpdatable) SubSystem<AudioMgr>.Instance.Announcer.LoginSucceeded.Play();
+        if (!AutoUpdate.Instance.IsActive) SubSystem<AudioMgr>.Instance.Announcer.LoginSucceeded.Play();
 
         // Go to the ''Account Settings - Inactive'' panel
         StateMachine.GotoState(AccountSettings_Inactive.Instance);

@@ -95,9 +95,9 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
     /// <summary>
     /// A validity change enables Recover on a valid email alone.
     /// </summary>
-    protected override void OnValidityChanged ()
+    protected override void UpdateValidity ()
     {
-        base.OnValidityChanged();
+        base.UpdateValidity();
 
         // Set the button enabled if the email is valid
         this.BtnRecover.Enabled = this.IsEmailValid;
@@ -131,7 +131,7 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
         AccountSettings_RecoverPasswordSucceeded.Instance.Configure(this.Email);
 
         // Transition to recover succeeded state
-        _sm.GotoState(AccountSettings_RecoverPasswordSucceeded.Instance);
+        StateMachine.GotoState(AccountSettings_RecoverPasswordSucceeded.Instance);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
         AccountSettings_RecoverPasswordFailed.Instance.Configure(reason, this.Email);
 
         // Transition to recover failed state
-        _sm.GotoState(AccountSettings_RecoverPasswordFailed.Instance);
+        StateMachine.GotoState(AccountSettings_RecoverPasswordFailed.Instance);
     }
 
     /// <summary>
@@ -157,6 +157,6 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
     protected override void OnBackPressed()
     {
         // Transition to login state
-        _sm.GotoState(AccountSettings_Login.Instance);
+        StateMachine.GotoState(AccountSettings_Login.Instance);
     }
 }

@@ -33,9 +33,9 @@ public class AccountSettings_RemoveFriend : Common_ConfirmDialogBase<AccountSett
 
     protected override string GetTitleText ()
     {
-        // The title follows the friend's status: ignored is checked first, then requested, else
-        // remove. With no friend configured, the remove title is used.
-        return this.removeFriend != null ? this.removeFriend.IsIgnored ? Localize.GetText("PROMPT_IGNORE_FRIEND_TITLE") : this.removeFriend.IsRequested ? Localize.GetText("PROMPT_CANCEL_FRIEND_TITLE") : Localize.GetText("PROMPT_REMOVE_FRIEND_TITLE")
+        // The title follows the friend's status: incoming (ignore) is checked first, then outgoing
+        // (cancel), else remove. With no friend configured, the remove title is used.
+        return this.removeFriend != null ? this.removeFriend.IsIncoming ? Localize.GetText("PROMPT_IGNORE_FRIEND_TITLE") : this.removeFriend.IsOutgoing ? Localize.GetText("PROMPT_CANCEL_FRIEND_TITLE") : Localize.GetText("PROMPT_REMOVE_FRIEND_TITLE")
             : Localize.GetText("PROMPT_REMOVE_FRIEND_TITLE");
     }
 
@@ -43,7 +43,7 @@ public class AccountSettings_RemoveFriend : Common_ConfirmDialogBase<AccountSett
     {
         // The checks run in the same order as the title and the handle fills the placeholder. With
         // no friend, the remove message is returned without substitution.
-        return this.removeFriend != null ? this.removeFriend.IsIgnored ? Localize.GetText("PROMPT_IGNORE_FRIEND_MSG").Replace("{66}", this.removeFriend.NamedHandle) : this.removeFriend.IsRequested ? Localize.GetText("PROMPT_CANCEL_FRIEND_MSG").Replace("{66}", this.removeFriend.NamedHandle) : Localize.GetText("PROMPT_REMOVE_FRIEND_MSG").Replace("{66}", this.removeFriend.NamedHandle)
+        return this.removeFriend != null ? this.removeFriend.IsIncoming ? Localize.GetText("PROMPT_IGNORE_FRIEND_MSG").Replace("{66}", this.removeFriend.Username) : this.removeFriend.IsOutgoing ? Localize.GetText("PROMPT_CANCEL_FRIEND_MSG").Replace("{66}", this.removeFriend.Username) : Localize.GetText("PROMPT_REMOVE_FRIEND_MSG").Replace("{66}", this.removeFriend.Username)
             : Localize.GetText("PROMPT_REMOVE_FRIEND_MSG");
     }
 

@@ -30,9 +30,9 @@ public class AccountSettings_SubmitFlag : Common_SyncProfile<AccountSettings_Sub
 		countryCode = code;
 	}
 	
-	protected override void OnRequestSucceeded(bool clearSavedFriendRequests)
+	protected override void OnSyncProfileRequestSucceeded(bool clearSavedFriendRequests)
 	{
-		base.OnRequestSucceeded(clearSavedFriendRequests);
+		base.OnSyncProfileRequestSucceeded(clearSavedFriendRequests);
 		
 		StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
 	}

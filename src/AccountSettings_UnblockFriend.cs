@@ -31,8 +31,8 @@ public class AccountSettings_UnblockFriend : Common_ConfirmDialogBase<AccountSet
 	
 	protected override string GetMessageText ()
 	{
-		// "{66}" is the placeholder in the localized text that receives the nickname.
-		return Localize.GetText("PROMPT_UNBLOCK_FRIEND_MSG").Replace("{66}", friend.Nickname);
+		// "{66}" is the placeholder in the localized text that receives the user name.
+		return Localize.GetText("PROMPT_UNBLOCK_FRIEND_MSG").Replace("{66}", friend.Username);
 	}
 	
 	protected override string GetOkButtonText ()

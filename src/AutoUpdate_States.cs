@@ -13,9 +13,9 @@ public class AccountSettings_UnableToProcessRequest : Common_ErrorBase<AccountSe
 		base.EnterState(priorState);
 	}
 
-	protected override void OnErrorAcknowledged()
+	protected override void ProcessOkPress()
 	{
-		base.OnErrorAcknowledged();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<AccountSettings_Inactive>.Instance);
 	}
 }
@@ -30,9 +30,9 @@ public class AutoUpdate_Aborted : Common_ErrorBase<AutoUpdate_Aborted>
 		base.EnterState(priorState);
 	}
 		
-	protected override void OnErrorAcknowledged() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorAcknowledged();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<AutoUpdate_Finished>.Instance);
 	}
 }
@@ -46,9 +46,9 @@ public class AutoUpdate_CacheSongsFailed : Common_ErrorBase<AutoUpdate_CacheSong
 	/// <summary>
 	/// Acknowledging returns the flow to login.
 	/// </summary>
-	protected override void OnErrorAcknowledged() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorAcknowledged();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<AutoUpdate_Login>.Instance);
 	}
 
@@ -60,22 +60,17 @@ public class AutoUpdate_CacheSongsFailed : Common_ErrorBase<AutoUpdate_CacheSong
 
 public class AutoUpdate_Finished : State<AutoUpdate_Finished> { }
 public class AutoUpdate_Inactive : State<AutoUpdate_Inactive> { }
-/// <summary>
-/// Declared over State&lt;AutoUpdate_Login&gt;, not its own type, so
-/// State&lt;AutoUpdate_LoggingIn&gt;.Instance is never this class; the same holds for the two lines
-/// below.
-/// </summary>
-public class AutoUpdate_LoggingIn : State<AutoUpdate_Login> { }
+public class AutoUpdate_LoggingIn : State<AutoUpdate_LoggingIn> { }
 public class AutoUpdate_Login : State<AutoUpdate_Login> { }
-public class AutoUpdate_LoginFailed : State<AutoUpdate_Login> { }
-public class AutoUpdate_LoginSucceeded : State<AutoUpdate_Login> { }
+public class AutoUpdate_LoginFailed : State<AutoUpdate_LoginFailed> { }
+public class AutoUpdate_LoginSucceeded : State<AutoUpdate_LoginSucceeded> { }
 
 public class AutoUpdate_RequestDeviceAssociationFailed: Common_ErrorBase<AutoUpdate_RequestDeviceAssociationFailed>
 {
 
-	protected override void OnErrorAcknowledged() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorAcknowledged();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<AutoUpdate_DeviceAssociationRequired>.Instance);
 	}
 	
@@ -86,11 +81,11 @@ public class AutoUpdate_RequestDeviceAssociationFailed: Common_ErrorBase<AutoUpd
 		base.Configure("DEVICE_ASSOCIATION_FAILED_MSG", msgKey);
 	}
 
-	protected override string GetMessage()
+	protected override string GetMessageText()
 	{
 		// Replaces every "{66}" in the localized message with the device identifier; a message
 		// without that token passes through unchanged.
-		return base.GetMessage().Replace("{66}", SubSystem<UserAccountMgr>.Instance.DeviceIdentifier);
+		return base.GetMessageText().Replace("{66}", UnityEngine.SystemInfo.deviceUniqueIdentifier);
 
 	}	
 	

@@ -5,9 +5,9 @@ public class AutoUpdate_SyncInfoFailed : Common_ErrorBase<AutoUpdate_SyncInfoFai
 		/// <summary>
 		/// Closing this error screen retries the info sync step.
 		/// </summary>
-		protected override void OnFailureContinued ()
+		protected override void ProcessOkPress ()
 		{
-		base.OnFailureContinued();
+		base.ProcessOkPress();
 		 // Reconfigure the sync state before entering it, so it starts with this flag set.
 		 State<AutoUpdate_SyncInfo>.Instance.Configure (true);
 		StateMachine.GotoState (State<AutoUpdate_SyncInfo>.Instance);

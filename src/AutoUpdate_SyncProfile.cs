@@ -2,9 +2,9 @@ public class AutoUpdate_SyncProfile : Common_SyncProfile<AutoUpdate_SyncProfile>
 {
 	#region implemented abstract members of Common_SyncProfile
 
-	protected override void MapSuccess (bool updated)
+	protected override void OnSyncProfileRequestSucceeded (bool updated)
 	{		
-		base.MapSuccess (updated);
+		base.OnSyncProfileRequestSucceeded (updated);
 
 		StateMachine.GotoState (State<AutoUpdate_SyncInfo>.Instance);
 	}

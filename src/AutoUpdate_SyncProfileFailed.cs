@@ -5,9 +5,9 @@ public class AutoUpdate_SyncProfileFailed : Common_ErrorBase<AutoUpdate_SyncProf
 		/// <summary>
 		/// After a profile sync error the flow returns to login rather than retrying.
 		/// </summary>
-		protected override void OnFailureContinued ()
+		protected override void ProcessOkPress ()
 		{
-		base.OnFailureContinued();		
+		base.ProcessOkPress();		
 			StateMachine.GotoState (State<AutoUpdate_Login>.Instance);
 		}
 		#endregion

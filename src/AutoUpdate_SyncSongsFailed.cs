@@ -5,9 +5,9 @@ public class AutoUpdate_SyncSongsFailed : Common_ErrorBase<AutoUpdate_SyncSongsF
 		/// <summary>
 		/// A songs sync error is not retried; closing it ends the update.
 		/// </summary>
-		protected override void OnFailureContinued ()
+		protected override void ProcessOkPress ()
 		{
-		base.OnFailureContinued();
+		base.ProcessOkPress();
 			StateMachine.GotoState (State<AutoUpdate_Finished>.Instance);
 		}
 		#endregion

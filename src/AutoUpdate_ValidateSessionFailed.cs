@@ -5,9 +5,9 @@ public class AutoUpdate_ValidateSessionFailed : Common_ErrorBase<AutoUpdate_Vali
 		/// <summary>
 		/// An invalid session can only be recovered by logging in again.
 		/// </summary>
-		protected override void OnFailureContinued ()
+		protected override void ProcessOkPress ()
 		{
-		base.OnFailureContinued();
+		base.ProcessOkPress();
 		StateMachine.GotoState (State<AutoUpdate_Login>.Instance);
 		}
 		#endregion

@@ -30,7 +30,7 @@ public class BootScreenWidget : PanelWidget
         // While the gameplay state is on the stack, even the base update is skipped.
         if(State<Gameplay>.Instance.IsValid())
         {
-            if(State<Gameplay>.Instance.mIsOnStack)
+            if(State<Gameplay>.Instance.IsActive)
                 return;
         }
 

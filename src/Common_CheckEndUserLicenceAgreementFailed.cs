@@ -19,7 +19,7 @@ public abstract class Common_CheckEndUserLicenceAgreementFailed<T> : Common_Agre
 
 		// Account creation gets its own message key, chosen when the message is built rather than
 		// when configured.
-		string locKey = SubSystem<UserAccountMgr>.Instance.IsForCreateAccount ? "CHECK_EULA_FAILED_ON_CREATE_MSG" : "CHECK_EULA_FAILED_MSG";
+		string locKey = SubSystem<UserAccountMgr>.Instance.IsCreatingNewAccount ? "CHECK_EULA_FAILED_ON_CREATE_MSG" : "CHECK_EULA_FAILED_MSG";
 		// Base failure text fills "{1}"; a translation lacking that token loses it.
 		return Localize.GetText(locKey).Replace("{1}", baseText);
 	}

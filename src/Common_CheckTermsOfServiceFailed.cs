@@ -18,7 +18,7 @@ public abstract class Common_CheckTermsOfServiceFailed<T> : Common_AgreementFail
 		string baseText = base.GetFailureMessage();
 
 		// Account creation picks a separate message key, read when the message is built.
-		string locKey = SubSystem<UserAccountMgr>.Instance.IsForCreateAccount ? "CHECK_TERMS_OF_SERVICE_FAILED_ON_CREATE_MSG" : "CHECK_TERMS_OF_SERVICE_FAILED_MSG";
+		string locKey = SubSystem<UserAccountMgr>.Instance.IsCreatingNewAccount ? "CHECK_TERMS_OF_SERVICE_FAILED_ON_CREATE_MSG" : "CHECK_TERMS_OF_SERVICE_FAILED_MSG";
 		// Base failure text fills "{1}" in whichever message was chosen.
 		return Localize.GetText(locKey).Replace("{1}", baseText);
 	}

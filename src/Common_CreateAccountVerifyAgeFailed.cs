@@ -18,7 +18,6 @@ public abstract class Common_CreateAccountVerifyAgeFailed<T> : Common_ErrorBase<
     {
         StateBase v0;
         base.ProcessOkPress();
-        v0 = StateMachine.GotoState(State<AutoUpdate_Finished>.Instance);
         return;
     }
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Supplies the licence agreement's localized title, subtitle and link to the shared agreement
+/// Supplies the licence agreement's localized title, subtitle and text to the shared agreement
 /// screen; T is the concrete subclass.
 /// </summary>
 public abstract class Common_ShowEndUserLicenceAgreement<T> : Common_ShowAgreement<T> where T : Common_ShowEndUserLicenceAgreement<T>
@@ -14,8 +14,8 @@ public abstract class Common_ShowEndUserLicenceAgreement<T> : Common_ShowAgreeme
 		return Localize.GetText("END_USER_LICENCE_AGREEMENT_SUBTITLE");
 	}
 
-	protected override string GetAgreementUrl()
+	protected override string GetAgreementFullText()
 	{
-		return SubSystem<UserAccountMgr>.Instance.EndUserLicenceAgreementUrl;
+		return SubSystem<UserAccountMgr>.Instance.EulaText;
 	}
 }

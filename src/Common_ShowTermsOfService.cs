@@ -1,5 +1,5 @@
 /// <summary>
-/// Same as the licence screen, with the terms of service text keys and link.
+/// Same as the licence screen, with the terms of service text keys and text.
 /// </summary>
 public abstract class Common_ShowTermsOfService<T> : Common_ShowAgreement<T> where T : Common_ShowTermsOfService<T>
 {
@@ -13,8 +13,8 @@ public abstract class Common_ShowTermsOfService<T> : Common_ShowAgreement<T> whe
 		return Localize.GetText("TERMS_OF_SERVICE_SUBTITLE");
 	}
 
-	protected override string GetAgreementUrl()
+	protected override string GetAgreementFullText()
 	{
-		return SubSystem<UserAccountMgr>.Instance.TermsOfServiceUrl;
+		return SubSystem<UserAccountMgr>.Instance.TosText;
 	}
 }

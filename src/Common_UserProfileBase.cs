@@ -10,7 +10,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.Instance.IsLoggedIn;
+			return !SubSystem<UserAccountMgr>.Instance.IsGuest;
 		}
 	}
 
@@ -18,7 +18,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.Instance.UserName;
+			return SubSystem<UserAccountMgr>.Instance.Username;
 		}
 	}
 
@@ -26,7 +26,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.Instance.UserAvatar;
+			return SubSystem<UserAccountMgr>.Instance.Avatar;
 		}
 	}
 
@@ -34,7 +34,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.Instance.UserLevel;
+			return SubSystem<UserAccountMgr>.Instance.Level;
 		}
 	}
 
@@ -42,7 +42,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.Instance.UserCurrentXp;
+			return (uint)SubSystem<UserAccountMgr>.Instance.Experience;
 		}
 	}
 
@@ -50,7 +50,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return SubSystem<UserAccountMgr>.Instance.UserMaxXp;
+			return (uint)SubSystem<UserAccountMgr>.Instance.NextLevelFactor;
 		}
 	}
 }

@@ -117,7 +117,7 @@ public class ConnectWidget : PanelWidget
 	protected override void ActiveUpdate()
 	{
 		// A null Gameplay instance counts as not paused.
-		if (State<Gameplay>.Instance != null && State<Gameplay>.Instance.Paused)
+		if (State<Gameplay>.Instance != null && State<Gameplay>.Instance.IsPaused)
         {
 			return;
         }

@@ -120,7 +120,7 @@ public class ContinueWidget : PanelWidget
 
 	protected override void ActiveUpdate()
 	{
-		if (State<Gameplay>.Instance != null && State<Gameplay>.Instance.Paused)
+		if (State<Gameplay>.Instance != null && State<Gameplay>.Instance.IsPaused)
         {
 			return;
         }

@@ -29,6 +29,10 @@ public abstract class CredentialsBase<T> : Common_Back<T> where T : CredentialsB
         return;
     }
 
+    protected virtual void UpdateValidity()
+    {
+    }
+
     public void SaveCredientials()
     {
         SubSystem<DataStoreMgr>.Instance.SetString(DataStoreType.System, "account_email", this.Email, true);
@@ -69,6 +73,8 @@ public abstract class CredentialsBase<T> : Common_Back<T> where T : CredentialsB
                 {
                     this.OnEmailChanged(this.email);
                 }
+
+                this.UpdateValidity();
             }
 
             return;
@@ -106,6 +112,8 @@ public abstract class CredentialsBase<T> : Common_Back<T> where T : CredentialsB
                 {
                     this.OnUsernameChanged(this.username);
                 }
+
+                this.UpdateValidity();
             }
 
             return;
@@ -135,6 +143,8 @@ public abstract class CredentialsBase<T> : Common_Back<T> where T : CredentialsB
                 {
                     this.OnPasswordChanged(this.password);
                 }
+
+                this.UpdateValidity();
             }
 
             return;
@@ -164,6 +174,8 @@ public abstract class CredentialsBase<T> : Common_Back<T> where T : CredentialsB
                 {
                     this.OnPinChanged(this.pin);
                 }
+
+                this.UpdateValidity();
             }
 
             return;

@@ -45,11 +45,11 @@ public class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
   /// </summary>
   private string GetTextOnlineStatus_( Friend iniData )
   {
-    if( iniData.Blocked )
+    if( iniData.IsBlocked )
     {
       return Localize.GetText( "ONLINE_STATUS_BLOCKED" );
     }
-    else if( iniData.Incoming || iniData.Outgoing || iniData.Pending )
+    else if( iniData.IsIncoming || iniData.IsOutgoing || iniData.IsPending )
     {
       return Localize.GetText( "ONLINE_STATUS_PENDING" );
     }
@@ -57,7 +57,7 @@ public class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
     {
       // Every presence except Offline reads as online here; the activity detail comes from the
       // rich presence text.
-      switch( iniData.Presence )
+      switch( iniData.Status )
       {
         case RichPresenceStatus.Online:
           return Localize.GetText( "ONLINE_STATUS_ONLINE" );
@@ -89,17 +89,17 @@ public class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
   /// </summary>
   private string GetTextRichPresenceStatus_( Friend iniData )
   {
-    if( iniData.Blocked )
+    if( iniData.IsBlocked )
     {
       return string.Empty;
     }
-    else if( iniData.Incoming || iniData.Outgoing || iniData.Pending )
+    else if( iniData.IsIncoming || iniData.IsOutgoing || iniData.IsPending )
     {
       return string.Empty;
     }
     else
     {
-      switch( iniData.Presence )
+      switch( iniData.Status )
       {
         case RichPresenceStatus.Online:
           return Localize.GetText( "ONLINE_RICH_PRESENCE_ONLINE" );

@@ -14,11 +14,11 @@ public class MainMenu_AddFriend : State<MainMenu_AddFriend> {
 		// The code is handed over before the state change, so AddingFriend receives it before it
 		// is entered.
 		State<MainMenu_AddingFriend>.Instance.Configure(this.FriendName);
-		kmHookRef.GotoState(State<MainMenu_AddingFriend>.Instance);
+		StateMachine.GotoState(State<MainMenu_AddingFriend>.Instance);
 	}
 	
 	public void ChooseCancel() {
-		kmHookRef.GotoState(State<MainMenu_AddFriendInactive>.Instance);
+		StateMachine.GotoState(State<MainMenu_AddFriendInactive>.Instance);
 	}
 	
 	public string FriendName {

@@ -2,10 +2,10 @@ using Monkey;
 
 public class MainMenu_AddFriendFailed : Common_ErrorBase<MainMenu_AddFriendFailed>
 {
-	protected override void OnDismissed()
+	protected override void ProcessOkPress()
 	{
 		// Base dismissal runs before leaving, so the inactive state is entered afterwards.
-		base.OnDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState((StateBase)State<MainMenu_AddFriendInactive>.Instance);
 	}
 

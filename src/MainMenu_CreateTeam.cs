@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /*************************************************************************************************************/
-public class MainMenu_CreateTeam : State<MainMenu_AddFriend>
+public class MainMenu_CreateTeam : State<MainMenu_CreateTeam>
 {
     /*========================================================================================================*/
     private string teamName = string.Empty;

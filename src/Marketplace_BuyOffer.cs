@@ -107,7 +107,7 @@ public class Marketplace_BuyOffer : State<Marketplace_BuyOffer>
 		// Unless the receipt was rejected, keep the ticket for a later redemption.
 		//
 
-		bool receiptRejected = (responseCode == (int)ErrorCode.ReceiptIsInvalid);
+		bool receiptRejected = (responseCode == (int)ValidateCoinOfferReceiptWebRequest.ValidateBuyCoinOfferFailedReason.InvalidReceipt);
 
 		if (pendingTicket != null)
 		{

@@ -1,9 +1,9 @@
 public class Marketplace_CreateAccountFailed : 
  global::Common_ErrorBase<global::Marketplace_CreateAccountFailed>
 {
- protected override void ReturnToLogin()
+ protected override void ProcessOkPress()
  {
-   base.ReturnToLogin();
+   base.ProcessOkPress();
    StateMachine.GotoState(global::State<global::Marketplace_RequireLogin>.Instance);
  }
 
@@ -19,6 +19,6 @@ public class Marketplace_CreateAccountFailed :
  {
    // Fills the "{1}" slot with the e-mail stored under "account_email"; if none is stored, the
    // slot becomes empty text.
-   return base.GetFormattedMessage().Replace("{1}", global::SubSystem<global::DataStoreMgr>.Instance.GetString(global::DataStoreType.System, "account_email", global::System.String.Empty, true));
+   return base.GetMessageText().Replace("{1}", global::SubSystem<global::DataStoreMgr>.Instance.GetString(global::DataStoreType.System, "account_email", global::System.String.Empty, true));
  }
 }

@@ -4,7 +4,7 @@ public class Marketplace_CreateAccountSucceeded :
  /// <summary>
  /// Skips returning to login and goes straight to logging in with the new account.
  /// </summary>
- protected override void ContinueToLogin(global::Btn button)
+ protected override void OnOkClicked(global::Btn button)
  {
    StateMachine.GotoState(global::State<global::Marketplace_LoggingIn>.Instance);
  }

@@ -1,9 +1,9 @@
 public class Marketplace_LoginFailed : 
  global::Common_ErrorBase<global::Marketplace_LoginFailed>
 {
- protected override void ReturnToLogin()
+ protected override void ProcessOkPress()
  {
-   base.ReturnToLogin();
+   base.ProcessOkPress();
    StateMachine.GotoState(global::State<global::Marketplace_RequireLogin>.Instance);
  }
 

@@ -233,7 +233,7 @@ public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers>
 	{
 		base.EnterState(priorState);
 
-		SFXCue awarded_coins = SubSystem<AudioMgr>.Instance.SFX.PopupOpen;
+		SoundCue awarded_coins = SubSystem<AudioMgr>.Instance.SFX.PopupOpen;
 		awarded_coins.Play();
 		
 		if(coinsNeeded > 0)
@@ -267,7 +267,7 @@ public class Marketplace_ShowOffers : Common_Back<Marketplace_ShowOffers>
 	{
 		// Reset so the next opening announces ShopOpened unless Configure is called again.
 		this.coinsNeeded = 0;
-		SFXCue popupClose = SubSystem<AudioMgr>.Instance.SFX.PopupClose;
+		SoundCue popupClose = SubSystem<AudioMgr>.Instance.SFX.PopupClose;
 		popupClose.Play();
 		base.ExitState(nextState);
 	}

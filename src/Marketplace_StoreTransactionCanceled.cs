@@ -7,12 +7,12 @@ public class Marketplace_StoreTransactionCanceled : Common_ErrorBase<Marketplace
     /// <summary>
     /// Title and message come from localization keys, so the notice follows the player's language.
     /// </summary>
-    protected override string GetTitle()
+    protected override string GetTitleText()
     {
         return Localize.GetText("STORE_TRANSACTION_CANCELED_TITLE");
     }
 
-    protected override string GetMessage()
+    protected override string GetMessageText()
     {
         return Localize.GetText("STORE_TRANSACTION_CANCELED_MSG");
     }
@@ -21,9 +21,9 @@ public class Marketplace_StoreTransactionCanceled : Common_ErrorBase<Marketplace
     /// The base call comes first so its work is done before the switch to the offer list; GotoState
     /// is the last step.
     /// </summary>
-    protected override void ReturnToOffers()
+    protected override void ProcessOkPress()
     {
-        base.ReturnToOffers();
+        base.ProcessOkPress();
 
         StateMachine.GotoState(State<Marketplace_ShowOffers>.Instance);
     }

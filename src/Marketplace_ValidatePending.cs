@@ -40,7 +40,7 @@ public class Marketplace_ValidatePending : State<Marketplace_ValidatePending>
 	{
 		// Already-validated receipts are only counted and dropped; other failures are kept to be
 		// saved back as pending.
-		if(error != (int)ErrorCode.OfferRedemptionReceiptAlreadyValidated)
+		if(error != (int)ValidateCoinOfferReceiptWebRequest.ValidateBuyCoinOfferFailedReason.InvalidReceipt)
 			rejected.Add(ticket);
 		else
 			rejectedCount ++;
@@ -63,7 +63,7 @@ public class Marketplace_ValidatePending : State<Marketplace_ValidatePending>
 				// Taken from the front, so tickets are tried in stored order.
 				ticket = pending[0];
 				pending.RemoveAt(0);
-				if(ticket.Type == TransactionType.Coin)
+				if(ticket.Type == OfferRedemptionTicket.OfferType.CoinOffer)
 				{
 					SubSystem<TransactionMgr>.Instance.ValidateCoinOfferReceiptRequest.Execute(ticket.ProductId, ticket.Receipt);
 				}

@@ -4,7 +4,7 @@ public class Marketplace_VerifyAdWatchedSucceeded : Common_ErrorBase<Marketplace
 	{
 		// Texts and sound are set before base.EnterState runs.
 		this.Configure("AD_WATCHED_REWARD_TITLE", "AD_WATCHED_REWARD_MSG");
-		SFXCue awarded_coins = SubSystem<AudioMgr>.Instance.SFX.CoinsGet;
+		SoundCue awarded_coins = SubSystem<AudioMgr>.Instance.SFX.CoinsGet;
 		awarded_coins.Play();
 		base.EnterState(priorState);
 	}

@@ -6,9 +6,9 @@ public class Marketplace_WatchAdFailed : Common_ErrorBase<Marketplace_WatchAdFai
 		base.Configure("WATCH_AD_FAILED_TITLE", reasonKey);
 	}
 	
-	protected override void OnErrorDismissed ()
+	protected override void ProcessOkPress ()
 	{
-		base.OnErrorDismissed ();
+		base.ProcessOkPress ();
 		
 		// Returns to the offers list only if offers were already requested; otherwise goes back to
 		// inactive.

@@ -11,9 +11,9 @@ public class PlaySong_BuySinglePlayFailed : Common_ErrorBase<PlaySong_BuySingleP
 		Configure("BUY_SINGLEPLAY_FAILED_TITLE", "BUY_SINGLEPLAY_FAILED_MSG");
 	}
 	
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	

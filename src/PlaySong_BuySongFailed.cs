@@ -7,9 +7,9 @@ public class PlaySong_BuySongFailed : Common_ErrorBase<PlaySong_BuySongFailed>
 	/// Dismissing a failed song purchase goes back to the premium requirement rather than to
 	/// inactive.
 	/// </summary>
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_RequirePremium>.Instance);
 	}
 	

@@ -19,9 +19,9 @@ public class PlaySong_CacheAborted : Common_ErrorBase<PlaySong_CacheAborted>
 		Configure("CACHE_ABORTED_TITLE", "CACHE_ABORTED_MSG");
 	}
 	
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 }

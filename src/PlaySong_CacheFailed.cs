@@ -22,9 +22,9 @@ public class PlaySong_CacheFailed : Common_ErrorBase<PlaySong_CacheFailed>
 		Configure("CACHE_ERROR_TITLE", reason);
 	}
 	
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	

@@ -9,9 +9,9 @@ public class PlaySong_ConnectionError : Common_ErrorBase<PlaySong_ConnectionErro
 		Configure("CONNECTION_ERROR_TITLE", "CONNECTION_ERROR_MSG");
 	}	
 	
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	

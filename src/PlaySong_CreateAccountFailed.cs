@@ -3,9 +3,9 @@ using System;
 [HasSubStates]
 public class PlaySong_CreateAccountFailed : Common_ErrorBase<PlaySong_CreateAccountFailed>
 {
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
 	}
 	
@@ -17,9 +17,9 @@ public class PlaySong_CreateAccountFailed : Common_ErrorBase<PlaySong_CreateAcco
 		base.Configure("ACCOUNT_REGISTER_FAILED_TITLE", reasonKey);
 	}
 	
-	protected override string FormatMessage ()
+	protected override string GetMessageText ()
 	{
-		string msg = base.FormatMessage ();
+		string msg = base.GetMessageText ();
 		
 		// Only one placeholder is filled: if the message has "{33}", the email is inserted and any
 		// "{66}" is left as written.

@@ -4,7 +4,7 @@ public class PlaySong_CreateAccountSucceeded : Common_CreateAccountSucceededBase
 	/// <summary>
 	/// The account was just created, so acknowledging goes to login without asking for credentials.
 	/// </summary>
-	protected override void OnAcknowledged (Btn b)
+	protected override void OnOkClicked (Btn b)
 	{
 		// Go straight to logging in
 		StateMachine.GotoState(State<PlaySong_LoggingIn>.Instance);

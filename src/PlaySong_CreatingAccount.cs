@@ -1,16 +1,16 @@
 [HasSubStates]
 public class PlaySong_CreatingAccount : Common_CreatingAccountBase<PlaySong_CreatingAccount>
 {
-	protected override void OnAccountCreated(bool isFacebook)
+	protected override void OnRegisterSucceeded(bool isFacebook)
 	{
-		base.OnAccountCreated(isFacebook);
+		base.OnRegisterSucceeded(isFacebook);
 		
 		StateMachine.GotoState(State<PlaySong_CreateAccountSucceeded>.Instance);
 	}
 	
-	protected override void OnAccountCreateFailed(int status, string reason, bool isFacebook)
+	protected override void OnRegisterFailed(int status, string reason, bool isFacebook)
 	{
-		base.OnAccountCreateFailed(status, reason, isFacebook);
+		base.OnRegisterFailed(status, reason, isFacebook);
 		
 		// The reason has to be set on the failure state before the switch, or the dialog shows an
 		// earlier reason.

@@ -3,9 +3,9 @@ using UnityEngine;
 [HasSubStates]
 public class PlaySong_LoadFailed : Common_ErrorBase<PlaySong_LoadFailed>
 {
-	protected override void OnErrorDismissed() 
+	protected override void ProcessOkPress() 
 	{
-		base.OnErrorDismissed();
+		base.ProcessOkPress();
 		StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
 	}
 	

@@ -1,9 +1,9 @@
 public class PlaySong_LoggingIn : Common_LoggingInBase<PlaySong_LoggingIn>
 {
-    protected override void LoginSucceeded(bool dataMigrationOccured)
+    protected override void OnRequestSucceeded(bool dataMigrationOccured)
     {
         // Base handling runs before leaving this state.
-        base.LoginSucceeded(dataMigrationOccured);
+        base.OnRequestSucceeded(dataMigrationOccured);
         StateMachine.GotoState(State<PlaySong_LoginSucceeded>.Instance);
     }
 

@@ -5,7 +5,7 @@ public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
         base.Init(sm);
         // The numeric arguments go to the mash-button setup as they stand; mashing opens account
         // creation.
-        m_SubMenu.RegisterMashButton(OnCreateAccount, 0f, 5, 0.5f, 2f);
+        MashButtonRegistry.RegisterMashButton(HandleNewAccount, 0f, 5, 0.5f, 2f);
     }
 
     public override void EnterState(StateBase priorState)
@@ -13,18 +13,18 @@ public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
         base.EnterState(priorState);
         // Prefills the stored account email each time the screen opens, falling back to empty when
         // none is saved.
-        m_Email = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true);
+        Email = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true);
     }
 
-    protected override void OnLoggingIn()
+    protected override void HandleLogin()
     {
-        base.OnLoggingIn();
+        base.HandleLogin();
         StateMachine.GotoState(State<PlaySong_LoggingIn>.Instance);
     }
 
-    protected override void OnRecoverPassword()
+    protected override void HandleRecoverPassword()
     {
-        base.OnRecoverPassword();
+        base.HandleRecoverPassword();
         StateMachine.GotoState(State<PlaySong_RecoverPassword>.Instance);
     }
 
@@ -36,9 +36,9 @@ public class PlaySong_Login : Common_LoginBase<PlaySong_Login>
         StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
     }
 
-    protected override void OnCreateAccount()
+    protected override void HandleNewAccount()
     {
-        base.OnCreateAccount();
+        base.HandleNewAccount();
         StateMachine.GotoState(State<PlaySong_NewAccount>.Instance);
     }
 }

@@ -1,8 +1,8 @@
 public class PlaySong_LoginFailed : Common_ErrorBase<PlaySong_LoginFailed>
 {
-    protected override void OnRetryLogin()
+    protected override void ProcessOkPress()
     {
-        base.OnRetryLogin();
+        base.ProcessOkPress();
         // Retrying returns to the sign-in prompt rather than resubmitting the same credentials.
         StateMachine.GotoState(State<PlaySong_RequireLogin>.Instance);
     }

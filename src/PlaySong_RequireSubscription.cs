@@ -25,23 +25,23 @@ public class PlaySong_RequireSubscription : Common_ConfirmDialogBase<PlaySong_Re
         return Localize.GetText("REQUIRE_SUBSCRIPTION_REQUIRED_MSG");
     }
 
-    protected override string GetMarketplaceButtonText()
+    protected override string GetOkButtonText()
     {
         return Localize.GetText("MARKETPLACE_BTN");
     }
 
-    protected override string GetBackButtonText()
+    protected override string GetCancelButtonText()
     {
         return Localize.GetText("BACK_BTN");
     }
 
-    protected override void OnMarketplaceSelected()
+    protected override void OnOkConfirmed()
     {
         // Choosing the store waits for a purchase rather than returning to play.
         StateMachine.GotoState(State<PlaySong_WaitForSubscription>.Instance);
     }
 
-    protected override void OnBackSelected()
+    protected override void OnCancelConfirmed()
     {
         // Backing out ends the song-play flow instead of retrying.
         StateMachine.GotoState(State<PlaySong_Inactive>.Instance);

@@ -43,7 +43,7 @@ public class PlaySong_ShowMarketplace : State<PlaySong_ShowMarketplace>
 		// Request open Marketplace
 		Marketplace.Instance.OnMarketplaceClosed += HandleMarketplaceClosed;
 
-		bool result = Marketplace.Instance.RequestOpenMarketplace( Localize.SongModels[0] );
+		bool result = Marketplace.Instance.RequestOpenMarketplace( Game.StringHolder.Text );
 
 		base.EnterState( priorState );
 	}

@@ -5,9 +5,9 @@ public class PlaySong_ValidateFailed : Common_ErrorBase<PlaySong_ValidateFailed>
     /// <summary>
     /// Runs the base error teardown first, then lands the play flow in its inactive state.
     /// </summary>
-    protected override void ReturnToInactive()
+    protected override void ProcessOkPress()
     {
-        base.ReturnToInactive();
+        base.ProcessOkPress();
         StateMachine.GotoState(State<PlaySong_Inactive>.Instance);
     }
 

@@ -13,14 +13,14 @@ public class PlaySong_WaitForAccountSettings : State<PlaySong_WaitForAccountSett
 
         // Subscribed on enter and removed on exit, so a close event only drives the flow while
         // this state is active.
-        AccountSettings.instance.OnAccountSettingsClosed += OnSettingsClosedHandler;
+        AccountSettings.Instance.OnAccountSettingsClosed += OnSettingsClosedHandler;
     }
 
     public override void ExitState(StateBase nextState)
     {
         // Unsubscribe before the base exit so a late close event cannot trigger a transition from
         // a state already left.
-        AccountSettings.instance.OnAccountSettingsClosed -= OnSettingsClosedHandler;
+        AccountSettings.Instance.OnAccountSettingsClosed -= OnSettingsClosedHandler;
 
         base.ExitState(nextState);
     }

@@ -157,11 +157,11 @@ public class Settings : Common_Back< Settings >
         // Chooses the Back target from the flag set during this visit.
         if( somethingEnabled )
         {
-            sm.GotoState( "AutoUpdate" );
+            StateMachine.GotoState( "AutoUpdate" );
         }
         else
         {
-            sm.GotoState( "MainMenu" );
+            StateMachine.GotoState( "MainMenu" );
         }
     }
 

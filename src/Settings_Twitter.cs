@@ -59,10 +59,10 @@ public class Settings_Twitter : State<Settings_Twitter>
         // The same ToggleOff sound plays for both connecting and disconnecting.
         SubSystem<AudioMgr>.Instance.SFX.ToggleOff.Play();
 
-        // knv chooses the action: logout when true, login otherwise.
-        if (SubSystem<SocialMgr>.Instance.knv)
+        // IsTwitterLoggedIn chooses the action: logout when true, login otherwise.
+        if (SubSystem<SocialMgr>.Instance.IsTwitterLoggedIn)
         { SubSystem<SocialMgr>.Instance.TwitterLogout(); }
-        else if (!SubSystem<SocialMgr>.Instance.knv)
+        else if (!SubSystem<SocialMgr>.Instance.IsTwitterLoggedIn)
         { SubSystem<SocialMgr>.Instance.TwitterLogin(); }
     }
 
@@ -82,16 +82,16 @@ public class Settings_Twitter : State<Settings_Twitter>
 
     static string GetConnectionStatusText()
     {
-        // The status string comes straight from SocialMgr.kob, without going through Localize.
-        string returnValue = SubSystem<SocialMgr>.Instance.kob;
+        // The status string comes straight from SocialMgr.TwitterStatusText, without going through Localize.
+        string returnValue = SubSystem<SocialMgr>.Instance.TwitterStatusText;
         return returnValue;
     }
 
     static string GetConnectionBtnText()
     {
-        // The label follows knv, so it reads DISCONNECT_BTN when knv is true and CONNECT_BTN
-        // otherwise.
-        if (SubSystem<SocialMgr>.Instance.knv) { return Localize.GetText("DISCONNECT_BTN"); }
+        // The label follows IsTwitterLoggedIn, so it reads DISCONNECT_BTN when that is true and
+        // CONNECT_BTN otherwise.
+        if (SubSystem<SocialMgr>.Instance.IsTwitterLoggedIn) { return Localize.GetText("DISCONNECT_BTN"); }
         else
         { return Localize.GetText("CONNECT_BTN"); }
     }

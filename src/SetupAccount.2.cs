@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenceAgreement<SetupAccount_ShowEndUserLicenceAgreement> {
 
-	protected override void OnYes () {
+	protected override void OnAccepted () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Accept"));
-		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+		if (SubSystem<UserAccountMgr>.Instance.IsGuest) {
 			StateMachine.GotoState<SetupAccount_CreatingAccount>();
 		}
 		else {
@@ -16,7 +16,7 @@ public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenc
 		}
 	}
 	
-	protected override void OnNo () {
+	protected override void OnDeclined () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowEndUserLicenceAgreement").SetEventAction("Decline"));
 		StateMachine.GotoState<SetupAccount_PromptDeclineEndUserLicenceAgreement>();
 	}
@@ -24,11 +24,11 @@ public class SetupAccount_ShowEndUserLicenceAgreement : Common_ShowEndUserLicenc
 
 public class SetupAccount_ShowTermsOfService : Common_ShowTermsOfService<SetupAccount_ShowTermsOfService> {
 	
-	protected override void OnYes () { // accept
+	protected override void OnAccepted () { // accept
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Accept"));
 		// After accepting the terms, guests go on to the EULA check and other users go to the
 		// acceptance state.
-		if (SubSystem<UserAccountMgr>.Instance.isGuest) {
+		if (SubSystem<UserAccountMgr>.Instance.IsGuest) {
 			StateMachine.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
 		}
 		else {
@@ -36,7 +36,7 @@ public class SetupAccount_ShowTermsOfService : Common_ShowTermsOfService<SetupAc
 		}
 	}
 	
-	protected override void OnNo () {
+	protected override void OnDeclined () {
 		SubSystem<AnalyticsMgr>.Instance.LogEvent (new EventHitBuilder().SetEventCategory ("SetupAccount_ShowTermsOfService").SetEventAction("Decline"));
 		StateMachine.GotoState<SetupAccount_PromptDeclineTermsOfService>();
 	}

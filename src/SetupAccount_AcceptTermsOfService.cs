@@ -19,7 +19,7 @@ public class SetupAccount_AcceptTermsOfService : Common_AcceptTermsOfService<Set
                 .SetEventAction("Request"));
     }
 
-    protected override void OnRequestSucceeded()
+    protected override void OnTermsRequestSucceeded()
     {
         AnalyticsMgr.Instance.LogEvent(
             new EventHitBuilder()
@@ -28,7 +28,7 @@ public class SetupAccount_AcceptTermsOfService : Common_AcceptTermsOfService<Set
         StateMachine.GotoState<SetupAccount_CheckEndUserLicenceAgreement>();
     }
     
-    protected override void OnRequestFailed(string errorString)
+    protected override void OnTermsRequestFailed(string errorString)
     {
         AnalyticsMgr.Instance.LogEvent(
             new EventHitBuilder()

@@ -10,14 +10,14 @@ public class SetupAccount_CreateAccountVerifyAge : Common_VerifyAgeBase<SetupAcc
 
     public override void EnterState(StateBase priorState)
     {
-        previousState = Game.StateHolder.State;
+        previousState = priorState;
         base.EnterState(priorState);
     }
 
     /// <summary>
     /// Underage players go to the failure screen. Others continue to the terms-of-service check.
     /// </summary>
-    protected override void OnNotOldEnoughPressed(Btn button)
+    protected override void OnBtnPress_UnderAge(Btn button)
     {
         AudioMgr.Instance.SFX.Yes.Play();
         StateMachine.GotoState<SetupAccount_CreateAccountVerifyAgeFailed>();

@@ -277,7 +277,7 @@ public class SongDetails_Options : Common_Back<SongDetails_Options>
             delegate(bool _isSelected)
             {
                 // CanBeSelected gates only the click sound. The setting is stored either way.
-                if (CanBeSelected)
+                if (IsActive)
                 {
                     if (_isSelected)
                     {

@@ -21,7 +21,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreement : Common_AcceptEndUserLi
     /// <summary>
     /// Event, handled by state machine
     /// </summary>
-	protected override void OnContinue()
+	protected override void OnAccepted()
     {
         StateMachine.GotoState(State<SetupAccount_LoginSucceeded>.Instance);
     }
@@ -30,7 +30,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreement : Common_AcceptEndUserLi
     /// Event, handled by state machine
     /// </summary>
     /// <param name="errorMessage"></param>
-	protected override void OnFailed(string errorMessage)
+	protected override void OnAcceptFailed(string errorMessage)
     {
         // This routes into the terms-of-service failed state, not the licence-agreement one. So
         // that screen's guest and retry choices apply here, and it needs the message passed in
@@ -57,11 +57,11 @@ public class SetupAccount_AcceptEndUserLicenceAgreementFailed : Common_AcceptEnd
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
         // The base runs first, then this state logs out and moves on at once. Anything the base
         // sets up for display lasts only until the next GotoState.
-        base.OnEnter();
+        base.ProcessOkPress();
 
         // The logout comes before leaving, so that Options opens with no half-accepted account
         // still signed in.
@@ -73,7 +73,7 @@ public class SetupAccount_AcceptEndUserLicenceAgreementFailed : Common_AcceptEnd
     /// Event, handled by state machine
     /// </summary>
     /// <param name="clicked"></param>
-	protected override void OnButtonClicked(Btn clicked)
+	protected override void OnRetryPressed(Btn clicked)
     {
         // The click goes to the check-licence failed state, not straight back to the licence
         // check. That state's own enter step then logs out again.
@@ -97,11 +97,11 @@ public class SetupAccount_AcceptTermsOfServiceFailed : Common_AcceptTermsOfServi
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
         // The steps run in a fixed order: base enter, logout, analytics, then move to Guest. The
         // "PlayAsGuest" event is always logged on entry, whether or not the user chose it.
-        base.OnEnter();
+        base.ProcessOkPress();
 
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
 
@@ -116,7 +116,7 @@ public class SetupAccount_AcceptTermsOfServiceFailed : Common_AcceptTermsOfServi
     /// Event, handled by state machine
     /// </summary>
     /// <param name="clicked"></param>
-	protected override void OnButtonClicked(Btn clicked)
+	protected override void OnRetryPressed(Btn clicked)
     {
         // The category string must stay the same as the one in OnEnter, so that retry and guest
         // counts group together in analytics.
@@ -146,7 +146,7 @@ public class SetupAccount_CheckEndUserLicenceAgreement : Common_CheckEndUserLice
     /// <summary>
     /// Event, handled by state machine
     /// </summary>
-	protected override void OnViewDetails()
+	protected override void OnDocumentRequired()
     {
         StateMachine.GotoState(State<SetupAccount_ShowEndUserLicenceAgreement>.Instance);
     }
@@ -154,7 +154,7 @@ public class SetupAccount_CheckEndUserLicenceAgreement : Common_CheckEndUserLice
     /// <summary>
     /// Event, handled by state machine
     /// </summary>
-	protected override void OnAccepted()
+	protected override void OnAlreadyAccepted()
     {
         // The same acceptance leads two ways. A new account is created only after both agreements
         // are accepted. An existing login goes straight to success.
@@ -172,7 +172,7 @@ public class SetupAccount_CheckEndUserLicenceAgreement : Common_CheckEndUserLice
     /// Event, handled by state machine
     /// </summary>
     /// <param name="errorMessage"></param>
-	protected override void OnFailed(string errorMessage)
+	protected override void OnCheckFailed(string errorMessage)
     {
         // The error message is dropped here, so the failed screen shows only what its base class
         // gives it.
@@ -197,9 +197,9 @@ public class SetupAccount_CheckEndUserLicenceAgreementFailed : Common_CheckEndUs
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
-        base.OnEnter();
+        base.ProcessOkPress();
 
         // Logging out on entry means a retry starts from Options with no session left over.
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
@@ -211,7 +211,7 @@ public class SetupAccount_CheckEndUserLicenceAgreementFailed : Common_CheckEndUs
     /// Event, handled by state machine
     /// </summary>
     /// <param name="clicked"></param>
-	protected override void OnButtonClicked(Btn clicked)
+	protected override void OnRetryPressed(Btn clicked)
     {
         StateMachine.GotoState(State<SetupAccount_CheckEndUserLicenceAgreement>.Instance);
     }
@@ -233,7 +233,7 @@ public class SetupAccount_CheckNewAccountCredentials : Common_CheckNewAccountCre
     /// <summary>
     /// Event, handled by state machine
     /// </summary>
-	protected override void OnContinue()
+	protected override void OnCredentialsValid()
     {
         StateMachine.GotoState(State<SetupAccount_CreateAccountVerifyAge>.Instance);
     }
@@ -242,7 +242,7 @@ public class SetupAccount_CheckNewAccountCredentials : Common_CheckNewAccountCre
     /// Event, handled by state machine
     /// </summary>
     /// <param name="reasonKey"></param>
-	protected override void OnFailed(string reasonKey)
+	protected override void OnCheckFailed(string reasonKey)
     {
         // Configure must come before GotoState, so the failed screen has its reason key when it is
         // entered.
@@ -269,9 +269,9 @@ public class SetupAccount_CheckNewAccountCredentialsFailed : Common_ErrorBase<Se
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
-        base.OnEnter();
+        base.ProcessOkPress();
         // There is no logout here, unlike the other failed states. No account exists yet while the
         // credentials are still being checked.
         StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
@@ -294,9 +294,9 @@ public class SetupAccount_CheckNewAccountCredentialsFailed : Common_ErrorBase<Se
     /// once, so a "{66}" in the same message is left as is. A missing stored value gives an empty
     /// string, not a null.
     /// </summary>
-    protected override string FormatMessage()
+    protected override string GetMessageText()
     {
-        string message = base.FormatMessage();
+        string message = base.GetMessageText();
 
         if (message.Contains("{33}"))
         {
@@ -332,7 +332,7 @@ public class SetupAccount_CheckTermsOfService : Common_CheckTermsOfService<Setup
     /// <summary>
     /// Event, handled by state machine
     /// </summary>
-	protected override void OnViewDetails()
+	protected override void OnDocumentRequired()
     {
         StateMachine.GotoState(State<SetupAccount_ShowTermsOfService>.Instance);
     }
@@ -340,7 +340,7 @@ public class SetupAccount_CheckTermsOfService : Common_CheckTermsOfService<Setup
     /// <summary>
     /// Event, handled by state machine
     /// </summary>
-	protected override void OnAccepted()
+	protected override void OnAlreadyAccepted()
     {
         // Terms of service always come before the licence agreement. The licence check is the one
         // that splits new and existing accounts.
@@ -351,7 +351,7 @@ public class SetupAccount_CheckTermsOfService : Common_CheckTermsOfService<Setup
     /// Event, handled by state machine
     /// </summary>
     /// <param name="errorMessage"></param>
-	protected override void OnFailed(string errorMessage)
+	protected override void OnCheckFailed(string errorMessage)
     {
         StateMachine.GotoState(State<SetupAccount_CheckTermsOfServiceFailed>.Instance);
     }
@@ -374,9 +374,9 @@ public class SetupAccount_CheckTermsOfServiceFailed : Common_CheckTermsOfService
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
-        base.OnEnter();
+        base.ProcessOkPress();
 
         // The session is dropped before the state branches. A new-account user goes back to the
         // form, and anyone else falls back to guest play.
@@ -396,7 +396,7 @@ public class SetupAccount_CheckTermsOfServiceFailed : Common_CheckTermsOfService
     /// Event, handled by state machine
     /// </summary>
     /// <param name="clicked"></param>
-	protected override void OnButtonClicked(Btn clicked)
+	protected override void OnRetryPressed(Btn clicked)
     {
         StateMachine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
     }
@@ -420,11 +420,11 @@ public class SetupAccount_CreateAccountFailed : Common_ErrorBase<SetupAccount_Cr
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
         // The logout runs before going back to the new-account form, so the next create attempt
         // does not start inside a session.
-        base.OnEnter();
+        base.ProcessOkPress();
         SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
         StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
@@ -443,9 +443,9 @@ public class SetupAccount_CreateAccountFailed : Common_ErrorBase<SetupAccount_Cr
     /// Same as the credentials-failed message. If "{33}" is present, "{66}" is never replaced. A
     /// message holding both would show the literal "{66}".
     /// </summary>
-    protected override string FormatMessage()
+    protected override string GetMessageText()
     {
-        string message = base.FormatMessage();
+        string message = base.GetMessageText();
 
         if (message.Contains("{33}"))
         {
@@ -481,7 +481,7 @@ public class SetupAccount_CreateAccountSucceeded : Common_CreateAccountSucceeded
     /// Button clicked
     /// </summary>
     /// <param name="clicked"></param>
-    protected override void OnContinueClicked(Btn clicked)
+    protected override void OnOkClicked(Btn clicked)
     {
         // After an account is created, the flow logs in with it through the normal login path.
         // That means terms of service and the licence agreement are checked again.
@@ -508,9 +508,9 @@ public class SetupAccount_CreateAccountVerifyAgeFailed : Common_CreateAccountVer
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
-        base.OnEnter();
+        base.ProcessOkPress();
         StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
 }
@@ -533,15 +533,15 @@ public class SetupAccount_CreatingAccount : Common_CreatingAccountBase<SetupAcco
     /// The base handler runs before the transition, so any work it does on completion happens while
     /// this state is still current.
     /// </summary>
-    protected override void OnCreationCompleted(bool isPasswordRecovery)
+    protected override void OnRegisterSucceeded(bool isPasswordRecovery)
     {
-        base.OnCreationCompleted(isPasswordRecovery);
+        base.OnRegisterSucceeded(isPasswordRecovery);
         StateMachine.GotoState(State<SetupAccount_CreateAccountSucceeded>.Instance);
     }
 
-    protected override void OnCreationError(int errorCode, string errorMessage, bool isPasswordRecovery)
+    protected override void OnRegisterFailed(int errorCode, string errorMessage, bool isPasswordRecovery)
     {
-        base.OnCreationError(errorCode, errorMessage, isPasswordRecovery);
+        base.OnRegisterFailed(errorCode, errorMessage, isPasswordRecovery);
         // The server error message is passed on as the reason key. FormatMessage then fills in the
         // stored email or username.
         State<SetupAccount_CreateAccountFailed>.Instance.Configure(errorMessage);
@@ -591,17 +591,17 @@ public class SetupAccount_LoggingIn : Common_LoggingInBase<SetupAccount_LoggingI
     {
     }
 
-    protected override void Raw_Succeeded(bool isPasswordRecovery)
+    protected override void OnRequestSucceeded(bool isPasswordRecovery)
     {
-        base.Raw_Succeeded(isPasswordRecovery);
+        base.OnRequestSucceeded(isPasswordRecovery);
         // A successful login does not finish setup yet. It leads into the terms-of-service check
         // first.
         StateMachine.GotoState(State<SetupAccount_CheckTermsOfService>.Instance);
     }
 
-    protected override void OnLoginError(int errorCode, string errorMessage, bool isPasswordRecovery)
+    protected override void OnLoginFailed(int errorCode, string errorMessage, bool isPasswordRecovery)
     {
-        base.OnLoginError(errorCode, errorMessage, isPasswordRecovery);
+        base.OnLoginFailed(errorCode, errorMessage, isPasswordRecovery);
         // The message is set before the transition, so LoginFailed builds its text from this error
         // when it is entered.
         State<SetupAccount_LoginFailed>.Instance.Configure(errorMessage);
@@ -625,21 +625,21 @@ public class SetupAccount_Login : Common_LoginBase<SetupAccount_Login>
     {
     }
 
-    protected override void OnLogin()
+    protected override void HandleLogin()
     {
-        base.OnLogin();
+        base.HandleLogin();
         StateMachine.GotoState(State<SetupAccount_LoggingIn>.Instance);
     }
 
-    protected override void OnCreateAccount()
+    protected override void HandleNewAccount()
     {
-        base.OnCreateAccount();
+        base.HandleNewAccount();
         StateMachine.GotoState(State<SetupAccount_NewAccount>.Instance);
     }
 
-    protected override void OnForgotPassword()
+    protected override void HandleRecoverPassword()
     {
-        base.OnForgotPassword();
+        base.HandleRecoverPassword();
         StateMachine.GotoState(State<SetupAccount_RecoverPassword>.Instance);
     }
 
@@ -671,9 +671,9 @@ public class SetupAccount_LoginFailed : Common_ErrorBase<SetupAccount_LoginFaile
     /// <summary>
     /// Back buttn pressed method
     /// </summary>
-    protected override void OnEnter()
+    protected override void ProcessOkPress()
     {
-        base.OnEnter();
+        base.ProcessOkPress();
 
         // The announcer sound plays on entry, before the state returns to Login. The sound is not
         // tied to showing the error.

@@ -23,7 +23,7 @@ public class UIXAlbumCover : UIXBehavior {
     m_Song = song;
     SetDifficulty(difficulty);
     bool isOwned = m_Song.IsAccessible;
-    LoadingTexture.mainTexture = Library.Instance.LoadingCoverResource;
+    LoadingTexture.mainTexture = SubSystem<LibraryMgr>.Instance.LoadingCoverResource;
 
     if (LblType.NotNull()) LblType.text = song.NotNull() ? ContentTypeToString(song.ContentType2) : string.Empty;
 
@@ -92,7 +92,7 @@ public class UIXAlbumCover : UIXBehavior {
   public void Refresh() {
     if (m_Song.NotNull()) {
       if (m_Song.IsCoverLoading || !m_Song.HasCover) {
-        SetCover(Library.Instance.LoadingCoverResource);
+        SetCover(SubSystem<LibraryMgr>.Instance.LoadingCoverResource);
         m_Song.LoadCover();
       } else if (m_Song.HasCover) {
         // The texture is assigned only when it differs from the current one.

@@ -39,9 +39,9 @@ public class Settings_Facebook : State<Settings_Facebook> {
         // can follow SocialMgr as connection changes.
         this.LblConnectionTitle = new Label2(() => Localize.GetText("FACEBOOK_CONNECT_TITLE"));
         this.LblConnectionDesc = new Label2(() => Localize.GetText("FACEBOOK_CONNECT_DESC"));
-        this.LblConnectionStatus = new Label2(() => SubSystem<SocialMgr>.Instance.FacebookStatus);
+        this.LblConnectionStatus = new Label2(() => SubSystem<SocialMgr>.Instance.FacebookStatusText);
         this.BtnConnection = new Btn(
-            new Label2(() => SubSystem<SocialMgr>.Instance.IsFacebookConnected ? Localize.GetText("DISCONNECT_BTN") : Localize.GetText("CONNECT_BTN")),
+            new Label2(() => SubSystem<SocialMgr>.Instance.IsFacebookLoggedIn ? Localize.GetText("DISCONNECT_BTN") : Localize.GetText("CONNECT_BTN")),
             this.BtnConnection_Pressed);
         this.LblInviteFriendsTitle = new Label2(() => Localize.GetText("FACEBOOK_INVITE_FRIENDS_TITLE"));
         this.LblInviteFriendsDesc = new Label2(() => Localize.GetText("FACEBOOK_INVITE_FRIENDS_DESC"));
@@ -95,9 +95,9 @@ public class Settings_Facebook : State<Settings_Facebook> {
 
         // Connected: the button logs out. Not connected: it logs in, unless a login is already
         // running, so repeated presses do not start a second one.
-        if (SubSystem<SocialMgr>.Instance.IsFacebookConnected) {
+        if (SubSystem<SocialMgr>.Instance.IsFacebookLoggedIn) {
             SubSystem<SocialMgr>.Instance.FacebookLogout();
-        } else if (!SubSystem<SocialMgr>.Instance.IsFacebookConnected) {
+        } else if (!SubSystem<SocialMgr>.Instance.IsFacebookLoggedIn) {
             // Not authorized yet.
             if (!SubSystem<SocialMgr>.Instance.IsFacebookLoginInProgress) {
                 SubSystem<SocialMgr>.Instance.FacebookLogin();

@@ -185,7 +185,7 @@ public class Settings_Game : State<Settings_Game> {
             // Set before the state change so PlaySong starts with the test-play flag already on.
             SubSystem<GameplayMgr>.Instance.TestPlay = true;            
             // The change goes through the Settings machine, not this sub-state's own.
-            State<Settings>.Instance.GotoState(State<PlaySong>.Instance); 
+            State<Settings>.Instance.StateMachine.GotoState(State<PlaySong>.Instance); 
         } else {
             // No usable chart: error sound, and the screen stays as it is.
             SubSystem<AudioMgr>.Instance.SFX.Error.Play();

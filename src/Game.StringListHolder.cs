@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Game
+{
+	public static class StringListHolder
+	{
+		public static readonly List<string> Strings = null;
+	}
+}
