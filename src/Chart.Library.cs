@@ -6,7 +6,8 @@ using System.IO;
 public partial class Chart
 {
 	/// <summary>
-	/// The chart that stands for none: it has no record and is never valid.
+	/// The chart that stands for none: it has no record, is never valid, and compares equal to null, as a
+	/// component that belongs to no object does.
 	/// </summary>
 	public static Chart kBlank
 	{
@@ -15,6 +16,7 @@ public partial class Chart
 			if (ReferenceEquals(_blank, null))
 			{
 				_blank = new Chart();
+				DestroyImmediate(_blank);
 			}
 			return _blank;
 		}

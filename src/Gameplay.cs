@@ -67,7 +67,7 @@ public class Gameplay : State<Gameplay> {
 	/// Starts true so Pause, Unpause, Restart and ManualEnd act as if paused until EnterState
 	/// clears it.
 	/// </summary>
-	protected bool IsPaused = true;
+	public bool IsPaused = true;
 	#endregion
 
 	#region Delegate instances

@@ -17,6 +17,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 	
 	public ValidateSongWebRequest ValidateSongRequest = new ValidateSongWebRequest();
     public Shader coverShader;
+    public Texture2D LoadingCoverResource;
 	
 	public SyncSucceededEvent OnSyncSucceeded;
 	public SyncFailedEvent OnSyncFailed;
@@ -1068,6 +1069,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 		                                        var song = obj.AddComponent<Song>();
 		                                        song = obj.GetComponent<Song>();
 		                                        song.Init(link);
+		                                        song.ValidateSongContent();
 		                                        songs.Add(song);
 		                                        
 											}

@@ -25,7 +25,8 @@ public partial class Song
 	public const uint relationToMegaPlaysIdStart = 3000000u;
 
 	/// <summary>
-	/// The song that stands for none: it has no record and is never valid.
+	/// The song that stands for none: it has no record, is never valid, and compares equal to null, as a
+	/// component that belongs to no object does.
 	/// </summary>
 	public static Song kBlank
 	{
@@ -34,6 +35,7 @@ public partial class Song
 			if (ReferenceEquals(_blank, null))
 			{
 				_blank = new Song();
+				DestroyImmediate(_blank);
 			}
 			return _blank;
 		}
