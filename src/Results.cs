@@ -24,7 +24,7 @@ public class Results : State<Results>
 	// Fields
 	// ***********************************************************************************
 	StateBase mOriginalState;
-	Chart mBestScoreChart;
+	Chart mBestScoreChart = Chart.kBlank;
 	bool mDisplayAds;
 
 	// ***********************************************************************************

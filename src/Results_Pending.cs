@@ -27,7 +27,7 @@ public class Results_Pending : State<Results_Pending>
 	float mBeforeXp;
 	int mBeforeRank;
 
-	Chart mBestScoreChart;
+	Chart mBestScoreChart = Chart.kBlank;
 
 	// ***********************************************************************************
 	// Public Functions

@@ -908,6 +908,28 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 		}
 	}
 	private System.Nullable<bool> _bValidSubscription;
+
+	/// <summary>
+	/// True if the user had a subscription and it has run out.
+	/// </summary>
+	public bool IsMonkeyPlusExpired
+	{
+		get
+		{
+			return HasSubscriptionReceipt && SubscriptionDaysRemaining < 0;
+		}
+	}
+
+	/// <summary>
+	/// Whole days since the subscription ran out, as text.
+	/// </summary>
+	public string DaysSincePlusExpired
+	{
+		get
+		{
+			return Mathf.Max( 0, -SubscriptionDaysRemaining ).ToString();
+		}
+	}
 	
 	/// <summary>
 	/// This is the difference in days between the last known server time and the
