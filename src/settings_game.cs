@@ -155,8 +155,8 @@ public class Settings_Game : State<Settings_Game> {
         SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
         // Visual offset is assigned without a clamp; input offset goes through the 0..0.4 s clamp.
-        this.VisualOffset = SubSystem<GameplayMgr>.Instance.VisualOffsetDefault;
-        this.InputOffset = SubSystem<GameplayMgr>.Instance.InputOffsetDefaultEGO;
+        this.VisualOffset = SubSystem<GameplayMgr>.Instance.DefaultVisualOffset;
+        this.InputOffset = SubSystem<GameplayMgr>.Instance.DefaultInputResponseTime;
         SubSystem<GameplayMgr>.Instance.ResetBackgroundGraphicsLevel();
         
         // Resetting the level goes straight to GameplayMgr and not through a toggle, so the group
