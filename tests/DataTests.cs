@@ -101,7 +101,6 @@ namespace Tests
 		}
 
 		// DbSong and DbChart join the build with Song.cs; then this test joins too (drop the #if).
-#if DB_SONG
 		[Fact]
 		public void ASongListBuildsTheSongWithItsChartsAndVisualOffsets()
 		{
@@ -148,7 +147,6 @@ namespace Tests
 				Assert.Equal("Demo 2", record.Title);
 			}
 		}
-#endif
 
 		[Fact]
 		public void ARecordFoundAgainByIdIsUpdatedNotDuplicated()
