@@ -189,11 +189,13 @@ public class LibraryMgr : SubSystem<LibraryMgr>
      */
 	public bool CacheAllContnet(Song[] customList = null)
 	{
-		// Returns false while either this job or CachePreviews is running. skipDownloads is
-		// cleared so that an earlier SkipDownloads() call does not stop this new run.
+		// Returns false while either this job or CachePreviews is running. skipDownloads and the
+		// abort flag are cleared so that an earlier SkipDownloads() or AbortCacheAllContent() call
+		// does not stop this new run.
 		if (!isCachingAll)
 		{
 			skipDownloads = false;
+			cancledCacheAllContent = false;
 			isCachingAll = true;
 			
 			cacheAllContentProgress = 0f;

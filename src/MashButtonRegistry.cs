@@ -21,7 +21,7 @@ public static class MashButtonRegistry
 
 	public static void RegisterMashButton(Btn btn, float a, float b, float c, float d)
 	{
-		RegisterMashButton(new Monkey.MashEvent(btn.Press), a, b, c, d);
+		RegisterMashButton(() => btn.Press(), a, b, c, d);
 	}
 
 	public static void RegisterMashButton(Monkey.MashEvent mash, float a, float b, float c, float d)

@@ -66,6 +66,15 @@ namespace Run
 			return Add(Obj(typeof(T).Name, parent), set);
 		}
 
+		/// <summary>States of one machine, each on its own child object, in the given order (the first is the initial one).</summary>
+		internal static void AddStates(Transform parent, params Type[] states)
+		{
+			foreach (Type type in states)
+			{
+				Obj(type.Name, parent).AddComponent(type);
+			}
+		}
+
 		/// <summary>A sub-machine on a child object of the state that polls it.</summary>
 		internal static StateMachine SubMachine(Component owner, string name)
 		{
