@@ -1,5 +1,6 @@
 // The typed commands of the start, one a line (see README.md): show, press, type, slide, select, wait,
-// until, quit. A widget is named by its field name in a current state (or, for press, by its label).
+// until, touch X Y, release, quit. A widget is named by its field name in a current state (or, for press,
+// by its label), or as STATE.NAME.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,6 +61,12 @@ namespace Run
 					case "select":
 						Select(args[0], int.Parse(args[1], CultureInfo.InvariantCulture));
 						break;
+					case "touch":
+						TouchScript.TouchManager.Touch(new Vector2(Number(args[0]), Number(args[1])));
+						break;
+					case "release":
+						TouchScript.TouchManager.Release();
+						break;
 					default:
 						Console.WriteLine("unknown command: " + words[0]);
 						break;
@@ -82,16 +89,26 @@ namespace Run
 			return UnityEngine.Object.FindObjectsOfType<StateMachine>().Select(m => m.GetCurrentState()).Where(s => s != null).ToArray();
 		}
 
-		/// <summary>The widgets of the current states, as (field name, widget).</summary>
-		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets()
+		/// <summary>The widgets of the current states (of the one named, if given), as (field name, widget).</summary>
+		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets(string state)
 		{
-			return Current().SelectMany(Display.Widgets);
+			return Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets);
 		}
 
-		/// <summary>A widget of a current state by field name, or else by the text of its label.</summary>
+		/// <summary>
+		/// A widget of a current state by field name, or else by the text of its label; a name given as
+		/// STATE.NAME looks only at that state (when two current states have a widget of that name).
+		/// </summary>
 		static T Find<T>(string name, Func<T, Label2> label) where T : class
 		{
-			List<KeyValuePair<string, T>> widgets = CurrentWidgets().Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
+			string state = null;
+			int dot = name.IndexOf('.');
+			if (dot > 0 && Current().Any(s => s.GetStateName() == name.Substring(0, dot)))
+			{
+				state = name.Substring(0, dot);
+				name = name.Substring(dot + 1);
+			}
+			List<KeyValuePair<string, T>> widgets = CurrentWidgets(state).Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
 			T found = widgets.FirstOrDefault(w => string.Equals(w.Key, name, StringComparison.OrdinalIgnoreCase)).Value
 				?? widgets.FirstOrDefault(w => string.Equals(Display.Text(label(w.Value))?.Trim(), name, StringComparison.OrdinalIgnoreCase)).Value;
 			if (found == null)
