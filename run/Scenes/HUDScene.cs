@@ -1,9 +1,10 @@
 // Scene "HUD": the gameplay presentation. A camera tagged MainCamera on the touch layer, the gameplay
-// camera, the playspace with its combo label, the background effects with their cameras, and the
-// prefab assets the game instantiates (the note skins with their tap, path node, position indicator
-// and effect prefabs). A prefab asset is an object outside the scene: here it sits under an inactive
-// holder, so it never runs, and its clones come out as active as the prefab itself is. GameplayMgr and
-// BackgroundEffectMgr (scene SubSystems) hold references into this scene: they are set as it loads.
+// camera, the playspace with its combo label (hidden in the tutorial), the background effects with their
+// cameras, and the prefab assets the game instantiates (the note skins with their tap, path node,
+// position indicator and effect prefabs). A prefab asset is an object outside the scene: here it sits
+// under an inactive holder, so it never runs, and its clones come out as active as the prefab itself is.
+// GameplayMgr and BackgroundEffectMgr (scene SubSystems) hold references into this scene: they are set
+// as it loads.
 using BackgroundEffect;
 using TouchScript.Layers;
 using UnityEngine;
@@ -53,6 +54,7 @@ namespace Run
 				c.BottomBounds = -playspace.HalfHeight;
 				c.SideBounds = playspace.HalfWidth;
 			});
+			Add<DisableIfTutorial>(comboObject);
 
 			Camera[] backgroundCameras = BuildBackgroundEffects(root);
 			Add<VideoTexture>(Obj("VideoTexture", root));
