@@ -20,12 +20,23 @@ namespace Run
 			m_Display = display;
 		}
 
-		public void Run(string line)
+		/// <summary>Why the last command failed (null when it did not).</summary>
+		public static string LastError { get; private set; }
+
+		static void Fail(string message)
 		{
+			LastError = message;
+			Console.WriteLine(message);
+		}
+
+		/// <summary>Runs one command line; false when it failed (the reason is printed and kept in LastError).</summary>
+		public bool Run(string line)
+		{
+			LastError = null;
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#"))
 			{
-				return;
+				return true;
 			}
 			string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			string rest = words.Length > 1 ? words[1].Trim() : "";
@@ -43,7 +54,7 @@ namespace Run
 					case "until":
 						if (!EngineHost.RunUntil(() => Current().Any(s => s.GetStateName() == args[0]), Number(args[1])))
 						{
-							Console.WriteLine("timed out waiting for " + args[0]);
+							Fail("timed out waiting for " + args[0]);
 						}
 						break;
 					case "show":
@@ -68,14 +79,15 @@ namespace Run
 						TouchScript.TouchManager.Release();
 						break;
 					default:
-						Console.WriteLine("unknown command: " + words[0]);
+						Fail("unknown command: " + words[0]);
 						break;
 				}
 			}
 			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
 			{
-				Console.WriteLine("bad arguments: " + line);
+				Fail("bad arguments: " + line);
 			}
+			return LastError == null;
 		}
 
 		static float Number(string text)
@@ -113,7 +125,7 @@ namespace Run
 				?? widgets.FirstOrDefault(w => string.Equals(Display.Text(label(w.Value))?.Trim(), name, StringComparison.OrdinalIgnoreCase)).Value;
 			if (found == null)
 			{
-				Console.WriteLine("no " + typeof(T).Name + " named " + name + " on screen");
+				Fail("no " + typeof(T).Name + " named " + name + " on screen");
 			}
 			return found;
 		}
@@ -127,7 +139,7 @@ namespace Run
 			}
 			if (!button.Enabled || button.Hidden)
 			{
-				Console.WriteLine(name + " is " + (button.Hidden ? "hidden" : "disabled"));
+				Fail(name + " is " + (button.Hidden ? "hidden" : "disabled"));
 				return;
 			}
 			button.Press();
@@ -152,7 +164,7 @@ namespace Run
 			}
 			if (index < 0 || index >= list.Count)
 			{
-				Console.WriteLine(name + " has no item " + index);
+				Fail(name + " has no item " + index);
 				return;
 			}
 			list.Select(index);
