@@ -211,6 +211,17 @@ public class Gameplay : State<Gameplay> {
 			delegate(Btn b) {
 				ManualEnd();
 			});
+
+		TglDebugAutoPlay = new Toggle(new Label2(
+			delegate() {
+				return Localize.GetText("AUTO_PLAY_TGL");
+			}),
+			delegate() {
+				return SubSystem<GameplayMgr>.Instance.GamePlayspace.AutoPlay;
+			},
+			delegate(bool selected) {
+				return SubSystem<GameplayMgr>.Instance.GamePlayspace.AutoPlay = selected;
+			});
 	}
 
 	public override void EnterState(StateBase priorState) {

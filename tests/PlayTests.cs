@@ -1,0 +1,227 @@
+// Playing a song (issue 9): from the start as a guest through song selection into PlaySong and
+// Gameplay against the server stand-in, by autoplay and by typed touches; pause, restart and end;
+// the load and access failures; then the scoring rules the plays rest on.
+using System.IO;
+using System.Linq;
+using Run;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class PlayTests
+	{
+		/// <summary>The short free song of the server stand-in: 150 BPM, taps at beats 4, 5, 6 and a hold from 7 to 9.</summary>
+		const int Pulse = 2;
+		/// <summary>The subscription song of the server stand-in.</summary>
+		const int Encore = 3;
+
+		/// <summary>Steps frames until the state is current, then runs the typed commands (a button takes presses 0.25 s after it is shown).</summary>
+		static void At(Program program, string state, params string[] commands)
+		{
+			program.Until(state, 20f);
+			program.Do("wait 0.3");
+			program.Do(commands);
+		}
+
+		/// <summary>A fresh start to the main menu as a guest.</summary>
+		static void AsGuest(Program program)
+		{
+			At(program, "SelectLanguage", "press BtnOK");
+			At(program, "SetupAccount_Options", "press BtnPlayAsGuest");
+			At(program, "AccountSettings_Guest", "press BtnYes");
+			At(program, "AccountSettings_GuestAccountVerifyAge", "press BtnOldEnough");
+			At(program, "AccountSettings_ShowGuestTermsOfService", "press TglVerify", "press BtnAccept");
+			At(program, "AccountSettings_ShowGuestEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
+			program.Until("MainMenu", 30f);
+		}
+
+		/// <summary>From the main menu to the song's details (songs sorted by BPM: Metronome, Offbeat, Pulse, Encore).</summary>
+		static void ChooseSong(Program program, int index)
+		{
+			At(program, "MainMenu", "press BtnStart");
+			At(program, "SongSelect", "select LstCovers " + index, "press BtnSelectSong");
+			program.Until("SongDetails");
+		}
+
+		/// <summary>From the song's details into Gameplay.</summary>
+		static void Play(Program program)
+		{
+			At(program, "SongDetails", "press BtnPlay");
+			program.Until("Gameplay", 20f);
+		}
+
+		static GameplayMgr Gameplay
+		{
+			get { return SubSystem<GameplayMgr>.Instance; }
+		}
+
+		/// <summary>The screen pixel of a chart position, as the playspace places a note and the gameplay camera shows it.</summary>
+		static string ScreenPoint(NoteData note)
+		{
+			Playspace playspace = Gameplay.GamePlayspace;
+			Vector3 world = playspace.transform.TransformPoint(new Vector3(playspace.CalcXPos(note.X), playspace.CalcYPos(note.Y), 0f));
+			Vector3 screen = GameplayCamera.ActiveCamera.WorldToScreenPoint(world);
+			return screen.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + screen.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// Steps frames until a touch given now is judged the given seconds after the beat: the music's
+		/// visual time (which carries the visual offset) at the beat, plus the input response time the
+		/// judgement takes off a real touch.
+		/// </summary>
+		static void UntilBeat(Program program, float beat, float secondsLate = 0f)
+		{
+			float bpm = Gameplay.CurrentSong.Bpm;
+			float at = beat * 60f / bpm + Gameplay.CalcBPMScaledInputResponeTime(bpm) + secondsLate;
+			Assert.True(program.RunUntil(() => SubSystem<AudioMgr>.Instance.PlaybackElapsed >= at, 10f));
+		}
+
+		#region Jobs
+
+		[Fact]
+		public void WithAutoplayOnEveryTapAndHoldTickIsHitAndTheScaleGivesTheTopGrade()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				ChooseSong(program, Pulse);
+				Play(program);
+				program.Do("press TglDebugAutoPlay");
+				program.Until("Results", 15f);
+
+				ScoreInfo score = Gameplay.CurrentScore;
+				Assert.Equal(4u, score.tapsHitPerfect);
+				Assert.Equal(0u, score.tapMissed);
+				Assert.Equal(7u, score.holdTicksHit);
+				Assert.Equal(4 * 200u + 7 * 10u, score.points);
+				Assert.Equal(1f, score.pct);
+				Assert.Equal(ChartGrade.HexStar, score.grade);
+				Assert.False(Gameplay.GamePlayspace.AutoPlay);
+			}
+		}
+
+		[Fact]
+		public void TypedTouchesAreJudgedByWhenTheyComeAndAHeldTouchScoresTheHoldTicks()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				ChooseSong(program, Pulse);
+				Play(program);
+				NoteData[] notes = Gameplay.CurrentChart.ChartDataContent.Notes.ToArray();
+
+				UntilBeat(program, notes[0].Beat);
+				program.Do("touch " + ScreenPoint(notes[0]), "wait 0.05", "release");
+				Assert.Equal(1u, Gameplay.CurrentScore.tapsHitPerfect);
+				Assert.Equal(200u, Gameplay.CurrentScore.points);
+
+				UntilBeat(program, notes[1].Beat, 0.14f);
+				program.Do("touch " + ScreenPoint(notes[1]), "wait 0.05", "release");
+				Assert.Equal(1u, Gameplay.CurrentScore.tapMissed);
+				Assert.Equal(200u + 10u + 100u, Gameplay.CurrentScore.points);
+
+				UntilBeat(program, notes[3].Beat);
+				Assert.Equal(2u, Gameplay.CurrentScore.tapMissed);
+				program.Do("touch " + ScreenPoint(notes[3]));
+				UntilBeat(program, notes[3].Beat + 2.1f);
+				program.Do("release");
+				program.Until("Results", 10f);
+
+				ScoreInfo score = Gameplay.CurrentScore;
+				Assert.Equal(2u, score.tapsHitPerfect);
+				Assert.Equal(2u, score.tapMissed);
+				Assert.Equal(7u, score.holdTicksHit);
+				Assert.Equal(0u, score.holdTicksMissed);
+				Assert.Equal(200u + 110u + 200u + 70u, score.points);
+				Assert.Equal(ChartGrade.B, score.grade);
+			}
+		}
+
+		[Fact]
+		public void PauseHoldsTheSongUnpauseGoesOnRestartPlaysItAgainAndEndGivesResultsAsFailed()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				ChooseSong(program, Pulse);
+				Play(program);
+				AudioMgr audio = SubSystem<AudioMgr>.Instance;
+				Assert.True(program.RunUntil(() => audio.PlaybackElapsed > 0.5f));
+
+				program.Do("press BtnPause");
+				float held = audio.PlaybackElapsed;
+				program.Do("wait 0.5");
+				Assert.False(audio.IsMusicPlaying);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal(held, audio.PlaybackElapsed);
+
+				program.Do("press BtnUnpause", "wait 0.5");
+				Assert.True(audio.IsMusicPlaying);
+				Assert.True(audio.PlaybackElapsed > held + 0.3f);
+
+				program.Do("press BtnPause", "wait 0.3", "press BtnRestart");
+				program.Until("PlaySong_Validate");
+				Assert.Equal(1f, Time.timeScale);
+				program.Until("Gameplay", 20f);
+				Assert.True(program.RunUntil(() => audio.PlaybackElapsed > 0.5f && audio.PlaybackElapsed < 1f));
+
+				program.Do("press BtnPause", "wait 0.3", "press BtnEnd");
+				program.Until("Results");
+				Assert.Equal(ChartGrade.Failed, Gameplay.CurrentScore.grade);
+				Assert.False(audio.IsMusicPlaying);
+			}
+		}
+
+		[Fact]
+		public void AnUnreadableChartFailsToLoadWithItsMessageAndAMissingOneIsFetchedAgain()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				string chartFile = Directory.GetFiles(program.DataPath, "C31.*.chart").Single();
+				File.WriteAllText(chartFile, "<NoteChart><Notes></Notes></NoteChart>");
+				ChooseSong(program, Pulse);
+				At(program, "SongDetails", "press BtnPlay");
+				program.Until("PlaySong_LoadFailed");
+				Assert.Equal("The chart could not be loaded.", Display.Text(State<PlaySong_LoadFailed>.Instance.LblMessage));
+				At(program, "PlaySong_LoadFailed", "press BtnOK");
+				program.Until("SongDetails");
+				Assert.True(State<PlaySong_Inactive>.Instance.IsActive);
+
+				File.Delete(chartFile);
+				At(program, "SongDetails", "press BtnPlay");
+				program.Until("PlaySong_Cache");
+				program.Until("Gameplay", 20f);
+				Assert.True(File.Exists(chartFile));
+				Assert.Equal(4, Gameplay.CurrentChart.ChartDataContent.Notes.Count);
+			}
+		}
+
+		[Fact]
+		public void ASubscriptionSongForAPlayerWithoutASubscriptionAsksForOne()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				At(program, "SelectLanguage", "press BtnOK");
+				At(program, "SetupAccount_Options", "press BtnNewAccount");
+				At(program, "AccountSettings_NewAccount", "type InptUsername ann_1", "type InptEmailAddress ann@example.com",
+					"type InptChoosePassword secret12", "type InptConfirmPassword secret12", "press BtnRegister");
+				At(program, "AccountSettings_CreateAccountVerifyAge", "press BtnOldEnough");
+				At(program, "AccountSettings_ShowTermsOfService", "press TglVerify", "press BtnAccept");
+				At(program, "AccountSettings_ShowEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
+				At(program, "AccountSettings_CreateAccountSucceeded", "press BtnOK");
+				program.Until("MainMenu", 30f);
+				ChooseSong(program, Encore);
+				At(program, "SongDetails", "press BtnPlay");
+				program.Until("PlaySong_RequireSubscription");
+				Assert.Equal("This song needs a subscription.", Display.Text(State<PlaySong_RequireSubscription>.Instance.LblMessage));
+
+				At(program, "PlaySong_RequireSubscription", "press BtnCancel");
+				program.Until("SongDetails");
+			}
+		}
+
+		#endregion
+	}
+}
