@@ -94,9 +94,9 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 		SubSystem<LibraryMgr>.Instance.ValidateSongRequest.OnRequestFailed -= HandleValidateSongFailed;
 
 		// Missing or outdated content is checked against local access before any error is shown.
-		if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.OfflineValidationFailed ||
-			reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.OnlineValidationRequired ||
-			reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.RestrcitedAccess )
+		if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.SongUnavailable ||
+			reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.ChartUnavailable ||
+			reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.ChartOutdated )
 		{
 			// If song is accessible....
 			if( currentSong.IsAccessible )
@@ -123,11 +123,11 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 				{
 					// Exclusive songs get the bundle message and all others the offline message.
 					// The key comes from this reason code, not from the reasonKey the server sent.
-					type = ValidateSongWebRequest.ValidateSongFailedReason.RestrcitedAccess;
+					type = ValidateSongWebRequest.ValidateSongFailedReason.BundleSongUnavailable;
 				}
 				else
 				{
-					type = ValidateSongWebRequest.ValidateSongFailedReason.OfflineValidationFailed;
+					type = ValidateSongWebRequest.ValidateSongFailedReason.OfflineSongUnavailable;
 				}
 
 				State<PlaySong_ValidateFailed>.Instance.Configure( "OFFLINE_CONTENT_ERROR_TITLE", SubSystem<LibraryMgr>.Instance.ValidateSongRequest.ErrorCodeToKey( (int)type ) );
@@ -135,31 +135,31 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 			}
 		}
 		// Requires premium
-		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.PurchaseRequired )
+		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.InsufficientCoins )
 		{
-			// PurchaseRequired leads to the premium prompt, not the marketplace.
+			// InsufficientCoins leads to the premium prompt, not the marketplace.
 			StateMachine.GotoState( State<PlaySong_RequirePremium>.Instance );
 		}
 		// Requires a subscription to gain access
-		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.SubscriptionRequired|| reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.SubscriptionExpired )
+		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.MustSubscribe|| reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.NoLongerSubscribed )
 		{
 			// Both a missing and a lapsed subscription go to the subscription prompt.
 			StateMachine.GotoState( State<PlaySong_RequireSubscription>.Instance );
 		}
 		// Must Login
-		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.AccountRequired || reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.SessionInvalid )
+		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.NotLoggedIn || reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.ErrorMustLogin )
 		{
 			StateMachine.GotoState( State<PlaySong_RequireLogin>.Instance );
 		}
 		// The song's content is missing or must be downloaded again
-		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.MissingOrCorruptContent )
+		else if( reasonCode == (int)ValidateSongWebRequest.ValidateSongFailedReason.ChargingDisabled )
 		{
 			// Validate failed cached
 			if( m_CacheErrors )
 			{
 				// Result: "Validate Failed"
 				State<PlaySong_ValidateFailed>.Instance.Configure( reasonKey ); 
-				// The first MissingOrCorruptContent reply goes to the cache state, which validates again.
+				// The first ChargingDisabled reply goes to the cache state, which validates again.
 				// The same reply after caching shows the error, so the two states cannot loop.
 				StateMachine.GotoState( State<PlaySong_ValidateFailed>.Instance );
 			}

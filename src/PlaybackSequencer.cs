@@ -501,7 +501,7 @@ public partial class PlaybackSequencer {
 		int count = this.spawnedNotes.Count;
 		for (int i = 0; i < count; i++) {
 			Note note6 = this.spawnedNotes[i];
-			note6.Tick((float)num6, num5);
+			note6.Tick((float)num6, this.currentBpm / 60f);
 			if (note6.IsDead) {
 				list.Add(note6);
 			}

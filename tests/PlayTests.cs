@@ -199,7 +199,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ASubscriptionSongForAPlayerWithoutASubscriptionAsksForOne()
+		public void ASubscriptionSongAsksAPlayerWithoutOneToSubscribeAndAPremiumSongNotBoughtAsksToBuyIt()
 		{
 			using (Program program = new Program(offline: false))
 			{
@@ -218,7 +218,115 @@ namespace Tests
 				Assert.Equal("This song needs a subscription.", Display.Text(State<PlaySong_RequireSubscription>.Instance.LblMessage));
 
 				At(program, "PlaySong_RequireSubscription", "press BtnCancel");
+				At(program, "SongDetails", "press BtnBack");
+				At(program, "SongSelect", "select LstCovers 1", "press BtnSelectSong");
+				At(program, "SongDetails", "press BtnPlay");
+				program.Until("PlaySong_RequirePremium");
+				Assert.Equal("This song costs 50 coins. You have 100 coins.", Display.Text(State<PlaySong_RequirePremium>.Instance.LblMessage));
+			}
+		}
+
+		[Fact]
+		public void AGuestIsAskedToLogInForASubscriptionSongAndBackLeavesForTheSongsDetails()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				ChooseSong(program, Encore);
+				At(program, "SongDetails", "press BtnPlay");
+				program.Until("PlaySong_RequireLogin");
+				At(program, "PlaySong_RequireLogin", "press BtnBack");
 				program.Until("SongDetails");
+				Assert.True(State<PlaySong_Inactive>.Instance.IsActive);
+				Assert.True(SubSystem<UserAccountMgr>.Instance.IsGuest);
+			}
+		}
+
+		#endregion
+
+		#region Scoring
+
+		/// <summary>The playspace of the HUD scene with a fresh score.</summary>
+		static Playspace Started(Program program)
+		{
+			Assert.True(program.RunUntil(() => SubSystem<GameplayMgr>.Instance != null && Gameplay.GamePlayspace != null));
+			Gameplay.ResetScore();
+			return Gameplay.GamePlayspace;
+		}
+
+		[Fact]
+		public void ATapScoresTimingAndPlacementPointsAndOnlyPerfectAndGoodHitsKeepTheCombo()
+		{
+			using (Program program = new Program())
+			{
+				Playspace playspace = Started(program);
+				playspace.ScoreTapPerfectHit(0.03f, 0.2f);
+				playspace.ScoreTapGoodHit(-0.08f, 0.7f);
+				playspace.ScoreTapPerfectHit(-0.01f, 0f);
+				Assert.Equal(3u, Gameplay.RunningCombo);
+				Assert.Equal(200u + 100u + 200u, Gameplay.CurrentScore.points);
+
+				playspace.ScoreTapTooSoonHit(0.3f, 0f);
+				Assert.Equal(3u, Gameplay.RunningCombo);
+				playspace.ScoreTapLateHit(-0.15f, 0.3f);
+				Assert.Equal(0u, Gameplay.RunningCombo);
+				playspace.ScoreTapEarlyHit(0.25f, 0.3f);
+				playspace.ScoreTapMissed();
+
+				ScoreInfo score = Gameplay.CurrentScore;
+				Assert.Equal(500u + 110u + 100u, score.points);
+				Assert.Equal(2u, score.tapsHitPerfect);
+				Assert.Equal(1u, score.tapsHitGood);
+				Assert.Equal(3u, score.tapMissed);
+				Assert.Equal(3u, score.maxCombo);
+				Assert.Equal(1u, score.tapHitEarly);
+				Assert.Equal(2u, score.tapHitLate);
+				Assert.Equal(6 * 100u, score.pointsPossibleFromTapTiming);
+				Assert.Equal(100u + 50u + 100u + 10u, score.pointsFromTapTiming);
+			}
+		}
+
+		[Fact]
+		public void HoldTicksScoreByDistanceAddComboWhileHeldAndAMissedTickBreaksIt()
+		{
+			using (Program program = new Program())
+			{
+				Playspace playspace = Started(program);
+				playspace.ScoreHoldTickHit(0.3f, 1u);
+				playspace.ScoreHoldTickHit(0.8f, 1u);
+				playspace.ScoreHoldTickCombo(1u);
+				playspace.ScoreHoldTickCombo(1u);
+				playspace.ScoreHoldTickCombo(1u);
+				Assert.Equal(3u, Gameplay.RunningCombo);
+
+				playspace.ScoreHoldTickMiss(1u);
+				ScoreInfo score = Gameplay.CurrentScore;
+				Assert.Equal(0u, Gameplay.RunningCombo);
+				Assert.Equal(3u, score.maxCombo);
+				Assert.Equal(2u, score.holdTicksHit);
+				Assert.Equal(1u, score.holdTicksMissed);
+				Assert.Equal(10u + 5u, score.points);
+				Assert.Equal(2 * 10u, score.pointsPossibleFromHoldTickPosition);
+			}
+		}
+
+		[Fact]
+		public void AfterATempoChangeATouchIsJudgedInSecondsOfTheNewTempo()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				File.WriteAllText(Directory.GetFiles(program.DataPath, "C31.*.chart").Single(),
+					"<NoteChart><Notes><TapNote><Beat>8</Beat><X>0</X><Y>0</Y></TapNote></Notes><Events>" +
+					"<BeatMarker><Beat>0</Beat><BPM>150</BPM></BeatMarker><BeatMarker><Beat>2</Beat><BPM>450</BPM></BeatMarker></Events></NoteChart>");
+				ChooseSong(program, Pulse);
+				Play(program);
+				NoteData note = Gameplay.CurrentChart.ChartDataContent.Notes.Single();
+
+				float at = 2f / 2.5f + 6f / 7.5f + Gameplay.CalcBPMScaledInputResponeTime(450f) + 0.01f;
+				Assert.True(program.RunUntil(() => SubSystem<AudioMgr>.Instance.PlaybackElapsed >= at, 10f));
+				program.Do("touch " + ScreenPoint(note), "wait 0.05", "release");
+				Assert.Equal(1u, Gameplay.CurrentScore.tapsHitPerfect);
 			}
 		}
 
