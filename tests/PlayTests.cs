@@ -116,7 +116,7 @@ namespace Tests
 				Assert.Equal(1u, Gameplay.CurrentScore.tapsHitPerfect);
 				Assert.Equal(200u, Gameplay.CurrentScore.points);
 
-				UntilBeat(program, notes[1].Beat, 0.14f);
+				UntilBeat(program, notes[1].Beat, 0.11f);
 				program.Do("touch " + ScreenPoint(notes[1]), "wait 0.05", "release");
 				Assert.Equal(1u, Gameplay.CurrentScore.tapMissed);
 				Assert.Equal(200u + 10u + 100u, Gameplay.CurrentScore.points);
@@ -226,6 +226,10 @@ namespace Tests
 			}
 		}
 
+		#endregion
+
+		#region Validation
+
 		[Fact]
 		public void AGuestIsAskedToLogInForASubscriptionSongAndBackLeavesForTheSongsDetails()
 		{
@@ -274,7 +278,7 @@ namespace Tests
 				playspace.ScoreTapMissed();
 
 				ScoreInfo score = Gameplay.CurrentScore;
-				Assert.Equal(500u + 110u + 100u, score.points);
+				Assert.Equal(500u + 110u + 110u, score.points);
 				Assert.Equal(2u, score.tapsHitPerfect);
 				Assert.Equal(1u, score.tapsHitGood);
 				Assert.Equal(3u, score.tapMissed);
@@ -282,7 +286,7 @@ namespace Tests
 				Assert.Equal(1u, score.tapHitEarly);
 				Assert.Equal(2u, score.tapHitLate);
 				Assert.Equal(6 * 100u, score.pointsPossibleFromTapTiming);
-				Assert.Equal(100u + 50u + 100u + 10u, score.pointsFromTapTiming);
+				Assert.Equal(100u + 50u + 100u + 10u + 10u, score.pointsFromTapTiming);
 			}
 		}
 
@@ -307,6 +311,25 @@ namespace Tests
 				Assert.Equal(1u, score.holdTicksMissed);
 				Assert.Equal(10u + 5u, score.points);
 				Assert.Equal(2 * 10u, score.pointsPossibleFromHoldTickPosition);
+			}
+		}
+
+		[Fact]
+		public void TheVisualOffsetMovesTheBeatsAgainstTheMusicAndTheInputResponseTimeIsTakenOffATouch()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				AsGuest(program);
+				Gameplay.VisualOffset = 0.3f;
+				Gameplay.InputResponseTime = 0.2f;
+				ChooseSong(program, Pulse);
+				Play(program);
+				NoteData note = Gameplay.CurrentChart.ChartDataContent.Notes[0];
+
+				float at = note.Beat / 2.5f - 0.3f + 0.2f;
+				Assert.True(program.RunUntil(() => SubSystem<AudioMgr>.Instance.PlaybackAccumulated >= at, 10f));
+				program.Do("touch " + ScreenPoint(note), "wait 0.05", "release");
+				Assert.Equal(1u, Gameplay.CurrentScore.tapsHitPerfect);
 			}
 		}
 

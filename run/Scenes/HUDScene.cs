@@ -39,7 +39,7 @@ namespace Run
 				p.TutorialPlay = false;
 				p.PerfectWindowTime = 0.1f;
 				p.GoodHitWindowTime = 0.2f;
-				p.EarlyLateHitWindowTime = 0.4f;
+				p.EarlyLateHitWindowTime = 0.6f;
 				p.HoldGraceWindowTime = 0.15f;
 				p.HalfWidth = 8f;
 				p.HalfHeight = 4.5f;

@@ -79,7 +79,7 @@ namespace Run
 		/// </summary>
 		static void GameplayTables(GameplayMgr g)
 		{
-			g.TapTimingPoints = Points(0.05f, 100, 0.1f, 50, 0.2f, 10);
+			g.TapTimingPoints = Points(0.05f, 100, 0.1f, 50, 0.3f, 10);
 			g.TapPositionPoints = Points(0.5f, 100, 1f, 50);
 			g.HoldTickPositionPoints = Points(0.5f, 10, 1f, 5);
 			g.HoldReleaseTimingPoints = Points(0.05f, 100, 0.1f, 50, 0.15f, 10);
