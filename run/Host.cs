@@ -13,8 +13,9 @@ namespace Run
 		/// <summary>"127.0.0.1:PORT" of the game-server stand-in, for ConnectionMgr's `host` (null when offline).</summary>
 		public static string ServerHost { get { return Server?.Host; } }
 
-		/// <summary>Starts the program with its data folder (null keeps the current one); offline starts no server.</summary>
-		public static void Start(string dataPath = null, bool offline = false)
+		/// <summary>Starts the program with its data folder (null keeps the current one); offline starts no server;
+		/// serverData is the server's data folder (null: GameServer/Data beside the program).</summary>
+		public static void Start(string dataPath = null, bool offline = false, string serverData = null)
 		{
 			if (dataPath != null)
 			{
@@ -22,7 +23,7 @@ namespace Run
 			}
 			if (!offline)
 			{
-				Server = GameServer.Server.Start();
+				Server = GameServer.Server.Start(serverData);
 				EngineHost.TrustedCertificate = Server.Certificate;
 			}
 			Scenes.Register();

@@ -334,8 +334,8 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 			var downloadList = new List<Song>();
 			var incompleteDownloadLists = new List<List<Song>>();
 
-            // With no previously downloaded songs, the run ends in its first phase. It clears
-            // isCachingAll and raises neither the finished event nor the aborted event.
+            // With no previously downloaded songs, the run ends in its first phase and reports
+            // itself finished (or aborted) as a full run does.
             if (orderedSongs.Count == 0)
             {
                 if (phase == CacheAllContentPhase.CacheSource && OnFinishCacheSource != null )
@@ -344,7 +344,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                 }
 
                 isCachingAll = false;
-                yield break;
+                break;
             }
             
 			foreach (Song song in orderedSongs)

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Song selection. The enabled songs are shown as covers, sorted by the user's sort method and
-/// filtered by content type; the difficulty toggles set the preferred difficulty. The selected
-/// song plays its preview, and choosing it configures its chart and opens SongDetails.
+/// filtered by content type and by the preferred difficulty, which the difficulty toggles set. The
+/// selected song plays its preview, and choosing it configures its chart and opens SongDetails.
 /// </summary>
 public class SongSelect : Common_Back<SongSelect>
 {
@@ -172,6 +172,11 @@ public class SongSelect : Common_Back<SongSelect>
 
 	bool IsShown(Song song)
 	{
+		if (!song.GetChart(SubSystem<UserAccountMgr>.Instance.PreferredDifficulty).HasRecord)
+		{
+			return false;
+		}
+
 		switch (song.ContentType2)
 		{
 			case Song.ContentType.Free:
@@ -211,7 +216,7 @@ public class SongSelect : Common_Back<SongSelect>
 
 	/// <summary>
 	/// Builds the covers again and keeps the selected song selected when it is still listed,
-	/// otherwise the song being played, otherwise the first cover.
+	/// otherwise the song being played, otherwise the first cover (none when the list is empty).
 	/// </summary>
 	void RebuildCovers()
 	{
@@ -221,6 +226,7 @@ public class SongSelect : Common_Back<SongSelect>
 
 		int index = LstCovers.FindIndex((ItemList.ItmBase item) => ItemList.CastItem<LstSongCoverItm>(item).Data == keep);
 		LstCovers.Select(index >= 0 ? index : 0);
+		OnSelectionChanged(null, ItemList.CastItem<LstSongCoverItm>(LstCovers.GetItem(LstCovers.SelectedIndex)));
 	}
 
 	void OnSelectionChanged(ItemList<Song, LstSongCoverItm>.Item prior, ItemList<Song, LstSongCoverItm>.Item selected)
@@ -272,7 +278,7 @@ public class SongSelect : Common_Back<SongSelect>
 				{
 					SubSystem<AudioMgr>.Instance.SFX.ToggleOn.Play();
 					SubSystem<UserAccountMgr>.Instance.PreferredDifficulty = difficulty;
-					LstCovers.Refresh();
+					RebuildCovers();
 				}
 				return SubSystem<UserAccountMgr>.Instance.PreferredDifficulty == difficulty;
 			});
@@ -334,7 +340,7 @@ public class SongSelect : Common_Back<SongSelect>
 	void OnSelectSongPressed(Btn btn)
 	{
 		Chart chart = selectedSong != null ? selectedSong.GetChart(SubSystem<UserAccountMgr>.Instance.PreferredDifficulty) : null;
-		if (chart == null)
+		if (chart == null || !chart.HasRecord)
 		{
 			SubSystem<AudioMgr>.Instance.SFX.Error.Play();
 			return;

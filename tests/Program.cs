@@ -14,10 +14,10 @@ namespace Tests
 		readonly Display m_Display = new Display(TextWriter.Null);
 		readonly Commands m_Commands;
 
-		public Program(string dataPath = null, bool offline = true)
+		public Program(string dataPath = null, bool offline = true, string serverData = null)
 		{
 			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-			Host.Start(DataPath, offline);
+			Host.Start(DataPath, offline, serverData);
 			m_Commands = new Commands(m_Display);
 		}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +77,44 @@ namespace Tests
 			finally
 			{
 				Localize.LoadLanguageFile(Languages.English);
+			}
+		}
+
+		[Fact]
+		public void TheSongSelectionBindsAfterItsDelayedShowFillsItsCoversTapsPressTheStatesButtonsAndLeavingHidesIt()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				MenuTests.GuestToMainMenu(program);
+				UIXSongSelect panel = Object.FindObjectOfType<UIXSongSelect>();
+				panel.DelayShow = 0.3f;
+				program.Do("press BtnStart");
+				SongSelect select = State<SongSelect>.Instance;
+				Assert.True(select.IsActive);
+				Assert.False(panel.IsVisible);
+				Assert.Equal("", panel.WindowTitleLbl.Label.text);
+
+				Assert.True(program.RunUntil(() => panel.IsVisible, 1));
+				Assert.Equal("Select a Song", panel.WindowTitleLbl.Label.text);
+				Assert.Equal(select.LblSongTitle.text, panel.SongTitleLbl.Label.text);
+				Assert.Equal("Start", panel.SelectBtn.Label.Label.text);
+
+				UIXSongSelectListItem[] covers = panel.LstCovers.Container.GetComponentsInChildren<UIXSongSelectListItem>();
+				Assert.True(program.RunUntil(() => covers.All(c => c.GetSong() != null), 1));
+				Assert.Equal(new[] { "Metronome", "Nightfall", "Offbeat" }, covers.Select(c => c.GetSong().Title2).Distinct().OrderBy(t => t));
+
+				int first = select.LstCovers.SelectedIndex;
+				Assert.True(UICamera.Click(panel.RightBtn.Button.gameObject));
+				Assert.Equal(first + 1, select.LstCovers.SelectedIndex);
+				program.Do("wait 0.1");
+				Assert.Equal(select.LblSongTitle.text, panel.SongTitleLbl.Label.text);
+				program.Do("wait 0.2");
+				Assert.True(UICamera.Click(panel.LeftBtn.Button.gameObject));
+				Assert.Equal(first, select.LstCovers.SelectedIndex);
+
+				Assert.True(UICamera.Click(panel.SelectBtn.Button.Button.gameObject));
+				Assert.True(State<SongDetails>.Instance.IsActive);
+				Assert.False(panel.IsVisible);
 			}
 		}
 

@@ -26,7 +26,7 @@ namespace Run
 			UIXUserAccountBar bar = Panel<UIXUserAccountBar>(root);
 			UIXUserAccountMenu menu = Panel<UIXUserAccountMenu>(root);
 			Panel<UIXUserAccountSigninPopup>(root);
-			Panel<UIXSongSelect>(root, s => WrappedList<UIXWrappedSongSelectList, UIXSongSelectListItem>(s, "LstCovers", UIScrollView.Movement.Horizontal));
+			Panel<UIXSongSelect>(root, s => WrappedList<UIXWrappedSongSelectList, UIXSongSelectListItem>(s, "LstCovers", UIScrollView.Movement.Horizontal, 5));
 			Panel<UIXSongResults>(root);
 			Panel<UIXResults>(root);
 			Panel<UIXRankingDialog>(root, d => WrappedList<UIXWrappedRankList, UIXWrappedListItem>(d, "LstRankings", UIScrollView.Movement.Vertical));
@@ -71,9 +71,10 @@ namespace Run
 
 		/// <summary>
 		/// A wrapped list: a scroll view (a clipping panel) holding the container of the items, which
-		/// wraps its content, lays it out and centres the chosen item; the item prefab of the list's kind.
+		/// wraps its content, lays it out and centres the chosen item; the item prefab of the list's kind,
+		/// and the fixed set of items (copies of the prefab) the wrap content reuses.
 		/// </summary>
-		static TList WrappedList<TList, TItem>(Component owner, string field, UIScrollView.Movement movement) where TList : UIXWrappedList where TItem : UIXWrappedListItem
+		static TList WrappedList<TList, TItem>(Component owner, string field, UIScrollView.Movement movement, int items = 0) where TList : UIXWrappedList where TItem : UIXWrappedListItem
 		{
 			return Part<TList>(owner, field, list =>
 			{
@@ -93,6 +94,13 @@ namespace Run
 				if (item is UIXSongSelectListItem cover)
 				{
 					Add<UIPlaySFX>(cover.CoverButton.gameObject, p => p.cue = SystemSFX.Cue.GenericButtonPressCue);
+				}
+				for (int i = 0; i < items; i++)
+				{
+					GameObject slot = (GameObject)UnityEngine.Object.Instantiate(prefab);
+					slot.name = "Item" + i;
+					slot.transform.parent = container.transform;
+					slot.SetActive(true);
 				}
 			});
 		}

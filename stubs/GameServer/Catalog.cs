@@ -34,7 +34,7 @@ namespace GameServer
 		public int Id;
 		public SongEntry Song;
 		public int Difficulty;
-		public uint ScoringVersion, CacheVersion, MinClientVersion;
+		public uint ScoringVersion, CacheVersion, MinClientVersion, ClearCount;
 		public bool SubscriptionRequired;
 		public byte[] Data;
 		public string Checksum;
@@ -155,6 +155,7 @@ namespace GameServer
 					ScoringVersion = UInt(ce, "ScoringVersion"),
 					CacheVersion = UInt(ce, "CacheVersion"),
 					MinClientVersion = UInt(ce, "MinClientVersion"),
+					ClearCount = UInt(ce, "ClearCount"),
 					SubscriptionRequired = Attr(ce, "SubscriptionRequired") == "1",
 					Data = data,
 					Checksum = Hashes.Crc32(data).ToString("X8")

@@ -139,7 +139,7 @@ namespace GameServer
 			El("Id", c.Id).Open("ParentSong").El("Id", c.Song.Id).Close("ParentSong");
 			El("Difficulty", c.Difficulty).El("Version", c.ScoringVersion).El("ScoringVersion", c.ScoringVersion);
 			El("CacheVersion", c.CacheVersion).El("Checksum", c.Checksum).El("MinClientVersion", c.MinClientVersion);
-			El("Available", true).El("SubscriptionRequired", c.SubscriptionRequired);
+			El("Available", true).El("SubscriptionRequired", c.SubscriptionRequired).El("ClearCount", c.ClearCount);
 			return Close("Chart");
 		}
 
