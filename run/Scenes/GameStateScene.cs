@@ -29,8 +29,12 @@ namespace Run
 				typeof(ScoreOverview), typeof(ScoreOverview_OverallRankings), typeof(ScoreCard));
 			BuildSettings(AddState<Settings>(states));
 			AddState<Credits>(states, c => c.credits = new ProductionCredit[0]);
+			// HowToPlay's slides (plain components) on objects under it.
+			AddStates(AddState<HowToPlay>(states).transform,
+				typeof(HowToPlay_Welcome), typeof(HowToPlay_Overview), typeof(HowToPlay_Taps), typeof(HowToPlay_Holds),
+				typeof(HowToPlay_Follows), typeof(HowToPlay_OmniTaps), typeof(HowToPlay_TryIt), typeof(HowToPlay_Finished));
 			AddStates(states,
-				typeof(HowToPlay), typeof(Profile), typeof(AwardOverview), typeof(Startup_Arcade_Ready), typeof(HowToPlay_Arcade));
+				typeof(Profile), typeof(AwardOverview), typeof(Startup_Arcade_Ready), typeof(HowToPlay_Arcade));
 
 			BuildAccountSettings(Add<AccountSettings>(Obj("AccountSettings")));
 			BuildMarketplace(Add<Marketplace>(Obj("Marketplace")));
