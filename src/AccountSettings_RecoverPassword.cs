@@ -89,7 +89,7 @@ public class AccountSettings_RecoverPassword : CredentialsBase<AccountSettings_R
     // Private Member Fields
     private bool IsRecoverPasswordAvailable
     {
-        get { return (this.IsEmailValid && (this.Password.Length > this.PasswordMinLength)); }
+        get { return this.IsEmailValid; }
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ public abstract class Common_LoginBase<T> : CredentialsBase<T> where T : Common_
       false
     );
 
-    InptPassword = new InptFld( new Btn( new Label2( () => Localize.GetText("CONFIRM_PASSWORD_LBL") ),
+    InptPassword = new InptFld( new Btn( new Label2( () => Localize.GetText("PASSWORD_LBL") ),
       OnInptPasswordCharSelect ),
       new InptFld.FieldValue( OnInptPasswordValue ),
       new InptFld.FieldChanged( OnInptPasswordChanged ),
@@ -140,9 +140,7 @@ public abstract class Common_LoginBase<T> : CredentialsBase<T> where T : Common_
   void OnInptPasswordChanged( string value ) {
     Password = value;
 
-    // The password must be longer than PasswordMinLength: with a minimum of 6, seven characters
-    // are needed.
-    InptPassword.ValidEntry  = Password.Length > PasswordMinLength;
+    InptPassword.ValidEntry  = Password.Length >= PasswordMinLength;
     BtnLogin.Enabled      =  ValidEntryInfo;
   }
 
@@ -163,7 +161,7 @@ public abstract class Common_LoginBase<T> : CredentialsBase<T> where T : Common_
   }
 
   bool ValidEntryInfo {
-    get { return IsEmailValid && Password.Length > PasswordMinLength; }
+    get { return IsEmailValid && Password.Length >= PasswordMinLength; }
   }
 
   #endregion Utility

@@ -165,6 +165,7 @@ namespace GameServer
 				Password = password,
 				Newsletter = q.Flag("newsletter"),
 				Level = m_Catalog.NewAccountLevel,
+				Xp = m_Catalog.NewAccountLevel * m_Catalog.NewAccountLevel,
 				Flag = m_Catalog.NewAccountFlag,
 				Coins = m_Catalog.NewAccountCoins,
 				AcceptedTerms = (int)q.UInt("terms_id"),
@@ -175,7 +176,7 @@ namespace GameServer
 			return Ok(string.Empty);
 		}
 
-		/// <summary>The client's limits: username 4-16 letters, digits or '_'; a plain e-mail address; password 6-127 characters.</summary>
+		/// <summary>The client's limits: username 4-16 letters, digits or '_'; an e-mail address (IsEmail); password 6-127 characters.</summary>
 		void CheckCredentials(string username, string email, string password)
 		{
 			if (username.Length < 4 || username.Length > 16 || !username.All(c => char.IsLetterOrDigit(c) || c == '_'))
@@ -204,12 +205,17 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>A plain address whose domain is a host name: labels of letters, digits and inner '-', a top level of two letters or more.</summary>
 		static bool IsEmail(string email)
 		{
 			int at = email.IndexOf('@');
-			int dot = email.LastIndexOf('.');
-			return email.Length <= 254 && at > 0 && at == email.LastIndexOf('@') && dot > at + 1 && dot < email.Length - 1
-				&& !email.Any(char.IsWhiteSpace);
+			if (email.Length > 254 || at <= 0 || at != email.LastIndexOf('@') || email.Any(char.IsWhiteSpace))
+			{
+				return false;
+			}
+			string[] labels = email.Substring(at + 1).Split('.');
+			return labels.Length > 1 && labels[labels.Length - 1].Length > 1 && labels[labels.Length - 1].All(char.IsLetter)
+				&& labels.All(l => l.Length > 0 && l[0] != '-' && l[l.Length - 1] != '-' && l.All(c => char.IsLetterOrDigit(c) || c == '-'));
 		}
 
 		/// <summary>recover_account: [&amp;email=]; a known e-mail succeeds (no mail is sent).</summary>
