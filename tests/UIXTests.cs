@@ -91,5 +91,68 @@ namespace Tests
 				Assert.False(panel.IsVisible);
 			}
 		}
+
+		static T View<T>() where T : Component
+		{
+			return GameObject.Find(typeof(T).Name).GetComponent<T>();
+		}
+
+		/// <summary>A fresh start with the server, to the account options.</summary>
+		static Program AtAccountOptions()
+		{
+			Program program = new Program(offline: false);
+			program.Until("SelectLanguage");
+			program.Do("press BtnOK");
+			program.Until("SetupAccount_Options");
+			return program;
+		}
+
+		[Fact]
+		public void TheAccountFormsBindTheirPanelsOnEntryAClickPressesTheStatesButtonAndExitHidesThem()
+		{
+			using (Program program = AtAccountOptions())
+			{
+				UIXRegisterDialog register = View<UIXRegisterDialog>();
+				Assert.False(register.IsVisible);
+				program.Do("press BtnNewAccount", "type InptUsername ann_1");
+				AccountSettings_NewAccount form = State<AccountSettings_NewAccount>.Instance;
+				EngineHost.Step();
+				Assert.True(register.IsVisible);
+				Assert.Equal(form.LblTitle.text, register.LblTitle.Label.text);
+				Assert.Equal(form.BtnRegister.Label.text, register.BtnRegister.Label.Label.text);
+				Assert.Equal("ann_1", register.InptUsername.LblText.text);
+				Assert.True(UICamera.Click(register.BtnBack.Button.gameObject));
+				Assert.True(State<SetupAccount_Options>.Instance.IsActive);
+				Assert.False(register.IsVisible);
+
+				UIXRecoverDialog recover = View<UIXRecoverDialog>();
+				program.Do("wait 0.3", "press BtnExistingAccount", "press BtnRecoverPassword");
+				EngineHost.Step();
+				Assert.True(recover.IsVisible);
+				Assert.Equal(State<AccountSettings_RecoverPassword>.Instance.LblTitle.text, recover.TitleLbl.Label.text);
+				Assert.Equal(State<AccountSettings_RecoverPassword>.Instance.BtnRecover.Label.text, recover.BtnRecover.Label.Label.text);
+				Assert.True(UICamera.Click(recover.BackBtn.Button.gameObject));
+				Assert.True(State<AccountSettings_Login>.Instance.IsActive);
+				Assert.False(recover.IsVisible);
+			}
+		}
+
+		[Fact]
+		public void AFailedLoginShowsTheErrorDialogWhoseOkReturnsToTheFormAndHidesIt()
+		{
+			using (Program program = AtAccountOptions())
+			{
+				UIXErrorDialog dialog = View<UIXErrorDialog>();
+				program.Do("press BtnExistingAccount", "type InptEmailAddress nobody@example.com", "type InptPassword secret12", "press BtnLogin");
+				program.Until("AccountSettings_LoginFailed");
+				EngineHost.Step();
+				Assert.True(dialog.IsVisible);
+				Assert.Equal(Localize.GetText("ACCOUNT_LOGIN_FAILED_TITLE"), dialog.LblTitle.Label.text);
+				Assert.Equal(Localize.GetText("LOGIN_FAILED_INVALID_LOGIN_OR_PASSWORD"), dialog.LblMessage.Label.text);
+				Assert.True(UICamera.Click(dialog.BtnOK.Button.Button.gameObject));
+				Assert.True(State<AccountSettings_Login>.Instance.IsActive);
+				Assert.False(dialog.IsVisible);
+			}
+		}
 	}
 }
