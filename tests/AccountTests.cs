@@ -17,10 +17,10 @@ namespace Tests
 		}
 
 		/// <summary>An account on the server, registered as the client registers one (agreements accepted).</summary>
-		static void Registered(Program program, string username, string email, string password)
+		static void Registered(Program program, string username, string email, string password, int agreements = 1)
 		{
 			WWW www = new WWW(Host.Server.BaseUrl + "?action=register&username=" + username + "&email=" + email
-				+ "&password=" + password + "&newsletter=0&terms_id=1&eula_id=1");
+				+ "&password=" + password + "&newsletter=0&terms_id=" + agreements + "&eula_id=" + agreements);
 			Assert.True(program.RunUntil(() => www.isDone));
 			Assert.Contains("<Succeeded>", www.text);
 		}
@@ -104,6 +104,22 @@ namespace Tests
 				program.Until("MainMenu", 20f);
 				Assert.False(SubSystem<UserAccountMgr>.Instance.IsGuest);
 				Assert.Equal("ann_1", SubSystem<UserAccountMgr>.Instance.Username);
+			}
+		}
+
+		[Fact]
+		public void AnAccountWithAgreementsNotYetAcceptedAcceptsThemAtLogin()
+		{
+			using (Program program = Started())
+			{
+				Registered(program, "ann_1", "ann@example.com", "secret12", 0);
+				program.Do("press BtnExistingAccount", "type InptEmailAddress ann@example.com", "type InptPassword secret12", "press BtnLogin");
+				program.Until("AccountSettings_ShowTermsOfService");
+				program.Do("press TglVerify", "press BtnAccept");
+				program.Until("AccountSettings_ShowEndUserLicenceAgreement");
+				program.Do("press TglVerify", "press BtnAccept");
+				program.Until("MainMenu", 20f);
+				Assert.False(SubSystem<UserAccountMgr>.Instance.IsGuest);
 			}
 		}
 
