@@ -104,7 +104,23 @@ namespace Run
 		/// <summary>The widgets of the current states (of the one named, if given), as (field name, widget).</summary>
 		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets(string state)
 		{
-			return Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets);
+			return Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets).SelectMany(WithItems);
+		}
+
+		/// <summary>A widget, and when it is a list, the widgets of its items as LIST[i].NAME.</summary>
+		static IEnumerable<KeyValuePair<string, object>> WithItems(KeyValuePair<string, object> widget)
+		{
+			yield return widget;
+			if (widget.Value is ItemList list)
+			{
+				for (int i = 0; i < list.Count; i++)
+				{
+					foreach (KeyValuePair<string, object> item in Display.Widgets(list.GetItem(i)))
+					{
+						yield return new KeyValuePair<string, object>(widget.Key + "[" + i + "]." + item.Key, item.Value);
+					}
+				}
+			}
 		}
 
 		/// <summary>

@@ -11,6 +11,19 @@ public class LstCoinOfferItm : ItemList<CoinOffer, LstCoinOfferItm>.Item
 	public Label2 LblDealTag;
 	public Btn BtnBuy;
 
+	public LstCoinOfferItm()
+	{
+		LblTitle = new Label2(() => Data.OfferTitle);
+		LblCoinPayout = new Label2(() => Localize.GetText("COINS_COUNT").Replace("{1}", Data.OfferAmount.ToString()));
+		LblPrice = new Label2(() => SubSystem<TransactionMgr>.Instance.GetProductDisplayPrice(Data.OfferDescription));
+		BtnBuy = new Btn(new Label2(GetBuyText), OnBuyPressed);
+	}
+
+	void OnBuyPressed(Btn btn)
+	{
+		State<Marketplace_ShowOffers>.Instance.ChooseBuyOffer(Data);
+	}
+
 	static string GetBuyText()
 	{
 		return Localize.GetText("BUY_BTN");

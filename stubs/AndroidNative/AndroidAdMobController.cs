@@ -4,6 +4,7 @@
 // shown, hidden and destroyed by id and report nothing unless someone taps them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class GoogleMobileAdBanner
@@ -59,6 +60,9 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 	}
 
 	public void DestroyBanner(int id) { m_Banners.Remove(id); }
+
+	/// <summary>The banners the device shows now (what a test sees on the screen).</summary>
+	public int BannersOnScreen { get { return m_Banners.Values.Count(b => b.IsOnScreen); } }
 
 	public void LoadInterstitialAd()
 	{

@@ -70,6 +70,8 @@ namespace GameServer
 		public string SubscriptionProductId;
 		public uint SubscriptionDays, SubscriptionCoinCost;
 		public uint AdBountyCoins, AdDailyQuota;
+		/// <summary>The ad placements sent in sync_info: each one's settings by the element name the client reads.</summary>
+		public readonly List<KeyValuePair<string, string>[]> AdPlacements = new List<KeyValuePair<string, string>[]>();
 
 		public IEnumerable<ChartEntry> Charts { get { return Songs.SelectMany(s => s.Charts); } }
 
@@ -111,6 +113,10 @@ namespace GameServer
 			XElement bounty = root.Element("Offers").Element("AdBounty");
 			c.AdBountyCoins = UInt(bounty, "Coins");
 			c.AdDailyQuota = UInt(bounty, "DailyQuota");
+			foreach (XElement p in root.Element("Ads").Elements("AdPlacement"))
+			{
+				c.AdPlacements.Add(p.Attributes().Select(a => new KeyValuePair<string, string>(a.Name.LocalName, a.Value)).ToArray());
+			}
 			return c;
 		}
 

@@ -329,11 +329,11 @@ namespace GameServer
 
 		#region Info, awards
 
-		/// <summary>sync_info: &amp;user_id=; whether a newer client exists, no ad placements, the guest agreements.</summary>
+		/// <summary>sync_info: &amp;user_id=; whether a newer client exists, the ad placements, the guest agreements.</summary>
 		Response SyncInfo(Query q)
 		{
 			Version client = ClientVersion(q);
-			Xml x = new Xml().Open("Info").El("UpdateAvailable", client != null && client < m_Catalog.LatestVersion).Open("Ads").Close("Ads");
+			Xml x = Ads(new Xml().Open("Info").El("UpdateAvailable", client != null && client < m_Catalog.LatestVersion));
 			x.Open("GuestEula").El("Id", m_Catalog.Eula.Id).El("LegalText", m_Catalog.Eula.LegalText).Close("GuestEula");
 			x.Open("GuestTerms").El("Id", m_Catalog.Terms.Id).El("LegalText", m_Catalog.Terms.LegalText).Close("GuestTerms");
 			return Ok(x.Close("Info"));

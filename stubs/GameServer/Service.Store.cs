@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the marketplace (offers, buying songs and subscriptions with coins,
-// crediting store receipts, the ad bounty).
+// crediting store receipts, the ad bounty, the ad placements).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace GameServer
@@ -18,6 +19,22 @@ namespace GameServer
 			x.El("SubscriptionOffer", m_Catalog.SubscriptionProductId).El("SubscriptionOfferDays", m_Catalog.SubscriptionDays);
 			x.El("SubscriptionOfferCoinCost", m_Catalog.SubscriptionCoinCost).El("AdBountyOffer", m_Catalog.AdBountyCoins);
 			return Ok(x.Close("MarketplaceOffers"));
+		}
+
+		/// <summary>The &lt;Ads&gt; element of sync_info: the catalog's ad placements.</summary>
+		Xml Ads(Xml x)
+		{
+			x.Open("Ads");
+			foreach (KeyValuePair<string, string>[] placement in m_Catalog.AdPlacements)
+			{
+				x.Open("AdPlacement");
+				foreach (KeyValuePair<string, string> setting in placement)
+				{
+					x.El(setting.Key, setting.Value);
+				}
+				x.Close("AdPlacement");
+			}
+			return x.Close("Ads");
 		}
 
 		/// <summary>buy_song: &amp;song=FileName UA; pays the song's cost in coins and answers its receipt, md5(FileName + UserId).</summary>
