@@ -101,10 +101,12 @@ namespace Run
 			return UnityEngine.Object.FindObjectsOfType<StateMachine>().Select(m => m.GetCurrentState()).Where(s => s != null).ToArray();
 		}
 
-		/// <summary>The widgets of the current states (of the one named, if given), as (field name, widget).</summary>
-		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets(string state)
+		/// <summary>The widgets of the current states (of the one named, if given), as (field name, widget); with their
+		/// lists' items' widgets when a name of the form LIST[i].NAME is looked for.</summary>
+		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets(string state, bool items)
 		{
-			return Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets).SelectMany(WithItems);
+			IEnumerable<KeyValuePair<string, object>> widgets = Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets);
+			return items ? widgets.SelectMany(WithItems) : widgets;
 		}
 
 		/// <summary>A widget, and when it is a list, the widgets of its items as LIST[i].NAME.</summary>
@@ -136,7 +138,7 @@ namespace Run
 				state = name.Substring(0, dot);
 				name = name.Substring(dot + 1);
 			}
-			List<KeyValuePair<string, T>> widgets = CurrentWidgets(state).Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
+			List<KeyValuePair<string, T>> widgets = CurrentWidgets(state, name.Contains('[')).Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
 			T found = widgets.FirstOrDefault(w => string.Equals(w.Key, name, StringComparison.OrdinalIgnoreCase)).Value
 				?? widgets.FirstOrDefault(w => string.Equals(Display.Text(label(w.Value))?.Trim(), name, StringComparison.OrdinalIgnoreCase)).Value;
 			if (found == null)
