@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Run
 {
-	public class Commands
+	public partial class Commands
 	{
 		readonly Display m_Display;
 
@@ -68,6 +68,9 @@ namespace Run
 						break;
 					case "slide":
 						Find<SliderWidget>(args[0], s => s.Label)?.Slide(Number(args[1]));
+						break;
+					case "click":
+						Click(rest);
 						break;
 					case "select":
 						Select(args[0], int.Parse(args[1], CultureInfo.InvariantCulture));
@@ -132,7 +135,7 @@ namespace Run
 
 		static void Press(string name)
 		{
-			Btn button = Find<Btn>(name, b => b.Label);
+			Btn button = name.Contains('[') ? ItemWidget<Btn>(name) : Find<Btn>(name, b => b.Label);
 			if (button == null)
 			{
 				return;

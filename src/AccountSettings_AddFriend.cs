@@ -103,6 +103,7 @@ public class AccountSettings_AddFriend : Common_Back<AccountSettings_AddFriend>
 										   },
 										   delegate() { return this.MaxUsernameLength; }, 
 										   true );
+		this.InptUsername.ValidEntry	= this.HasValidUsername;
 		this.BtnAdd			= new Btn( new Label2( delegate() { return Localize.GetText( "SUBMIT_BTN" ); } ), OnSubmitPress );
 	}
 

@@ -12,6 +12,11 @@ public class DbFriendRelation : DbRecord<DbFriendRelation>
 
 	protected DbInt FriendUserIdColumn = new DbInt(-1, "FriendUserId", "friend_user_id", true, true, false, false, false);
 
+	/// <summary>
+	/// The friend's own account record, when the server nests it, so the friends list can show the name.
+	/// </summary>
+	protected DbRecordLink<DbUserAccount> FriendUserAccountLink = new DbRecordLink<DbUserAccount>("FriendUserAccount", "friend_user_id");
+
 	public DbBool _requestPending = new DbBool(false, "RequestPending", "request_pending", true, true, false);
 
 	public DbBool _acceptPending = new DbBool(false, "AcceptPending", "accept_pending", true, true, false);
@@ -22,6 +27,7 @@ public class DbFriendRelation : DbRecord<DbFriendRelation>
 	{
 		AddValue(OwnerUserIdColumn);
 		AddValue(FriendUserIdColumn);
+		AddValue(FriendUserAccountLink);
 		AddValue(_blocked);
 		AddValue(_acceptPending);
 		AddValue(_requestPending);

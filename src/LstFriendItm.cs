@@ -4,7 +4,7 @@ using Game;
 /// <summary>
 /// Buttons are grouped by entry kind: friend, incoming request, outgoing request or blocked user.
 /// </summary>
-public class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
+public partial class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
 {
   public Label2 LblUsername;
 

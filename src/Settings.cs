@@ -135,7 +135,7 @@ public class Settings : Common_Back< Settings >
         SubSystem< AnalyticsMgr >.Instance.LogEvent( new EventHitBuilder().SetEventCategory( "Settings" )
                                                                           .SetEventAction( "Volume" )
                                                                           .SetEventAction( "Announcer" )
-                                                                          .SetEventValue( Mathf.FloorToInt( SubSystem< AudioMgr >.Instance.AnnouncerSFXLevelMapping * 100 ) ) );
+                                                                          .SetEventValue( Mathf.FloorToInt( SubSystem< AudioMgr >.Instance.AnnouncerVolumeSetting * 100 ) ) );
 
         Languages lang = (Languages) SubSystem<DataStoreMgr>.Instance.GetInt( DataStoreType.Prefs, "language" );
         // The language is sent both as its enum name and as its integer value.

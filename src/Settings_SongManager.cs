@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// One song row in the library list: title, artist and an enable toggle.
 /// </summary>
-public class LstSongItm : ItemList<Song, LstSongItm>.Item
+public partial class LstSongItm : ItemList<Song, LstSongItm>.Item
 {
 	public Label2 LblTitle;
     public Label2 LblArtist;

@@ -23,6 +23,7 @@ namespace Run
 			Panel<UIXRecoverDialog>(root);
 			Panel<UIXRequireLogin>(root);
 			Panel<UIXAddFriend>(root);
+			Panel<UIXSelectFlag>(root);
 			UIXUserAccountBar bar = Panel<UIXUserAccountBar>(root);
 			UIXUserAccountMenu menu = Panel<UIXUserAccountMenu>(root);
 			Panel<UIXUserAccountSigninPopup>(root);

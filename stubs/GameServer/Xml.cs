@@ -93,12 +93,22 @@ namespace GameServer
 				{
 					Open("Friend").El("Id", r.Id).Open("Record").Open("FriendRelation");
 					El("Id", r.Id).El("OwnerUserId", r.Owner).El("FriendUserId", r.Friend);
+					FriendUserAccount(records.FindAccount(r.Friend));
 					El("Blocked", false).El("AcceptPending", r.AcceptPending).El("RequestPending", r.RequestPending);
 					Close("FriendRelation").Close("Record").Close("Friend");
 				}
 				Close("Friends");
 			}
 			return Close("UserAccount");
+		}
+
+		/// <summary>The public part of a friend's account (no session, no friends), nested in the relation for the friends list.</summary>
+		Xml FriendUserAccount(Account a)
+		{
+			Open("FriendUserAccount").El("Id", a.Id).Open("Record").Open("UserAccount");
+			El("Id", a.Id).El("Username", a.Username).El("Status", 0).El("Xp", a.Xp).El("Level", a.Level);
+			El("Flag", a.Flag).El("FacebookUserId", a.FacebookUserId).El("RichPresencePrivacy", 1);
+			return Close("UserAccount").Close("Record").Close("FriendUserAccount");
 		}
 
 		public Xml UserPlatformStats(Account a)
