@@ -186,34 +186,39 @@ namespace Tests
 			using (Program p = Guest())
 			{
 				p.Do("press BtnStart");
-				p.Until("SongSelect");
-				Assert.Equal(2, State<SongSelect>.Instance.LstCovers.Count);
+				At(p, "SongSelect");
+				string[] shown = CoverTitles();
+				Assert.Contains("Offbeat", shown);
 				p.Do("press BtnBack");
 				p.Until("MainMenu");
 
 				OpenSettings(p, "TglSongManager");
 				p.Until("Settings_SongManager");
 				ItemList songs = State<Settings_SongManager>.Instance.LstAvaliableSongs;
-				Assert.Equal("Offbeat", ((LstSongItm)songs.GetItem(1)).LblTitle.text);
-				p.Do("press LstAvaliableSongs[1].TglEnabled");
-				Assert.False(((LstSongItm)songs.GetItem(1)).TglEnabled.val);
+				int offbeat = Enumerable.Range(0, songs.Count).Single(i => ((LstSongItm)songs.GetItem(i)).LblTitle.text == "Offbeat");
+				string toggle = "press LstAvaliableSongs[" + offbeat + "].TglEnabled";
+				p.Do(toggle);
+				Assert.False(((LstSongItm)songs.GetItem(offbeat)).TglEnabled.val);
 				p.Do("press BtnBack");
 				At(p, "MainMenu", "press BtnStart");
-				p.Until("SongSelect");
-				ItemList covers = State<SongSelect>.Instance.LstCovers;
-				Assert.Equal(1, covers.Count);
-				Assert.Equal("Metronome", ((SongSelect.LstSongCoverItm)covers.GetItem(0)).Data.Title2);
+				At(p, "SongSelect");
+				Assert.Equal(shown.Where(t => t != "Offbeat"), CoverTitles());
 				p.Do("press BtnBack");
 				p.Until("MainMenu");
 
 				p.Do("press BtnSettings");
-				At(p, "Settings_SongManager", "press LstAvaliableSongs[1].TglEnabled", "press BtnBack");
+				At(p, "Settings_SongManager", toggle, "press BtnBack");
 				p.Until("AutoUpdate");
-				p.Until("MainMenu", 20);
-				p.Do("press BtnStart");
+				At(p, "MainMenu", "press BtnStart");
 				p.Until("SongSelect");
-				Assert.Equal(2, State<SongSelect>.Instance.LstCovers.Count);
+				Assert.Equal(shown, CoverTitles());
 			}
+		}
+
+		static string[] CoverTitles()
+		{
+			ItemList covers = State<SongSelect>.Instance.LstCovers;
+			return Enumerable.Range(0, covers.Count).Select(i => ((SongSelect.LstSongCoverItm)covers.GetItem(i)).Data.Title2).ToArray();
 		}
 
 		[Fact]
@@ -307,8 +312,10 @@ namespace Tests
 				Assert.Equal("Pending", item.LblOnlineStatus.text);
 
 				p.Do("press UserAccount_Ready.LstOutgoing[0].BtnOutgoingCancel");
-				p.Until("AccountSettings_RemoveFriend");
+				At(p, "AccountSettings_RemoveFriend");
 				Assert.Contains("bob_2", State<AccountSettings_RemoveFriend>.Instance.LblMessage.text);
+				p.Do("press AccountSettings_RemoveFriend.BtnOK");
+				p.Until("AccountSettings_UnableToProcessRequest");
 			}
 		}
 
