@@ -101,28 +101,28 @@ namespace Tests
 				program.Do("press BtnStart");
 				program.Until("SongSelect", 1);
 				SongSelect select = State<SongSelect>.Instance;
-				Assert.Equal(new[] { "Nightfall", "Metronome", "Offbeat" }, Covers());
+				Assert.Equal(new[] { "Nightfall", "Metronome", "Offbeat", "Pulse", "Solstice" }, Covers());
 				Assert.Equal("BPM", select.LblSortMethod.text);
 				Assert.Equal("Nightfall", select.LblSongTitle.text);
 				Assert.Equal("96", select.LblSongBPM.text);
 
 				program.Do("press TglSortTitle");
-				Assert.Equal(new[] { "Metronome", "Nightfall", "Offbeat" }, Covers());
+				Assert.Equal(new[] { "Metronome", "Nightfall", "Offbeat", "Pulse", "Solstice" }, Covers());
 				Assert.Equal("Title", select.LblSortMethod.text);
 				Assert.Equal("Nightfall", select.LblSongTitle.text);
 				program.Do("press TglSortArtist");
 				Assert.Equal(new[] { "Stand-in", "Stand-in", "Vesper" }, Enumerable.Range(0, 3).Select(i => ItemList.CastItem<SongSelect.LstSongCoverItm>(select.LstCovers.GetItem(i)).Data.Artist2));
 				Assert.Equal("Nightfall", Covers()[2]);
 				program.Do("press TglSortDifficulty");
-				Assert.Equal(new[] { "Offbeat", "Nightfall", "Metronome" }, Covers());
+				Assert.Equal(new[] { "Offbeat", "Nightfall", "Metronome", "Pulse", "Solstice" }, Covers());
 				program.Do("press TglSortBPM");
-				Assert.Equal(new[] { "Nightfall", "Metronome", "Offbeat" }, Covers());
+				Assert.Equal(new[] { "Nightfall", "Metronome", "Offbeat", "Pulse", "Solstice" }, Covers());
 
 				program.Do("press TglFilterFree");
-				Assert.Equal(new[] { "Offbeat" }, Covers());
+				Assert.Equal(new[] { "Offbeat", "Solstice" }, Covers());
 				Assert.Equal("Offbeat", select.LblSongTitle.text);
 				program.Do("wait 0.3", "press TglFilterFree");
-				Assert.Equal(3, Covers().Length);
+				Assert.Equal(5, Covers().Length);
 
 				program.Do("press TglHard");
 				Assert.Equal(new[] { "Metronome" }, Covers());

@@ -11,10 +11,12 @@ namespace Tests
 {
 	public class PlayTests
 	{
+		/// <summary>The premium song of the server stand-in (the songs sorted by BPM: Nightfall, Metronome, Offbeat, Pulse, Solstice).</summary>
+		const int Offbeat = 2;
 		/// <summary>The short free song of the server stand-in: 150 BPM, taps at beats 4, 5, 6 and a hold from 7 to 9.</summary>
-		const int Pulse = 2;
+		const int Pulse = 3;
 		/// <summary>The subscription song of the server stand-in.</summary>
-		const int Encore = 3;
+		const int Solstice = 4;
 
 		/// <summary>Steps frames until the state is current, then runs the typed commands (a button takes presses 0.25 s after it is shown).</summary>
 		static void At(Program program, string state, params string[] commands)
@@ -36,7 +38,7 @@ namespace Tests
 			program.Until("MainMenu", 30f);
 		}
 
-		/// <summary>From the main menu to the song's details (songs sorted by BPM: Metronome, Offbeat, Pulse, Encore).</summary>
+		/// <summary>From the main menu to the song's details.</summary>
 		static void ChooseSong(Program program, int index)
 		{
 			At(program, "MainMenu", "press BtnStart");
@@ -179,7 +181,7 @@ namespace Tests
 			using (Program program = new Program(offline: false))
 			{
 				AsGuest(program);
-				string chartFile = Directory.GetFiles(program.DataPath, "C31.*.chart").Single();
+				string chartFile = Directory.GetFiles(program.DataPath, "C41.*.chart").Single();
 				File.WriteAllText(chartFile, "<NoteChart><Notes></Notes></NoteChart>");
 				ChooseSong(program, Pulse);
 				At(program, "SongDetails", "press BtnPlay");
@@ -212,14 +214,14 @@ namespace Tests
 				At(program, "AccountSettings_ShowEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
 				At(program, "AccountSettings_CreateAccountSucceeded", "press BtnOK");
 				program.Until("MainMenu", 30f);
-				ChooseSong(program, Encore);
+				ChooseSong(program, Solstice);
 				At(program, "SongDetails", "press BtnPlay");
 				program.Until("PlaySong_RequireSubscription");
 				Assert.Equal("This song needs a subscription.", Display.Text(State<PlaySong_RequireSubscription>.Instance.LblMessage));
 
 				At(program, "PlaySong_RequireSubscription", "press BtnCancel");
 				At(program, "SongDetails", "press BtnBack");
-				At(program, "SongSelect", "select LstCovers 1", "press BtnSelectSong");
+				At(program, "SongSelect", "select LstCovers " + Offbeat, "press BtnSelectSong");
 				At(program, "SongDetails", "press BtnPlay");
 				program.Until("PlaySong_RequirePremium");
 				Assert.Equal("This song costs 50 coins. You have 100 coins.", Display.Text(State<PlaySong_RequirePremium>.Instance.LblMessage));
@@ -236,7 +238,7 @@ namespace Tests
 			using (Program program = new Program(offline: false))
 			{
 				AsGuest(program);
-				ChooseSong(program, Encore);
+				ChooseSong(program, Solstice);
 				At(program, "SongDetails", "press BtnPlay");
 				program.Until("PlaySong_RequireLogin");
 				At(program, "PlaySong_RequireLogin", "press BtnBack");
@@ -339,7 +341,7 @@ namespace Tests
 			using (Program program = new Program(offline: false))
 			{
 				AsGuest(program);
-				File.WriteAllText(Directory.GetFiles(program.DataPath, "C31.*.chart").Single(),
+				File.WriteAllText(Directory.GetFiles(program.DataPath, "C41.*.chart").Single(),
 					"<NoteChart><Notes><TapNote><Beat>8</Beat><X>0</X><Y>0</Y></TapNote></Notes><Events>" +
 					"<BeatMarker><Beat>0</Beat><BPM>150</BPM></BeatMarker><BeatMarker><Beat>2</Beat><BPM>450</BPM></BeatMarker></Events></NoteChart>");
 				ChooseSong(program, Pulse);

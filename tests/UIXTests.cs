@@ -101,7 +101,7 @@ namespace Tests
 
 				UIXSongSelectListItem[] covers = panel.LstCovers.Container.GetComponentsInChildren<UIXSongSelectListItem>();
 				Assert.True(program.RunUntil(() => covers.All(c => c.GetSong() != null), 1));
-				Assert.Equal(new[] { "Metronome", "Nightfall", "Offbeat" }, covers.Select(c => c.GetSong().Title2).Distinct().OrderBy(t => t));
+				Assert.Equal(new[] { "Metronome", "Nightfall", "Offbeat", "Pulse", "Solstice" }, covers.Select(c => c.GetSong().Title2).Distinct().OrderBy(t => t));
 
 				int first = select.LstCovers.SelectedIndex;
 				Assert.True(UICamera.Click(panel.RightBtn.Button.gameObject));
