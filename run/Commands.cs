@@ -1,6 +1,6 @@
-// The typed commands of the start, one a line (see README.md): show, press, type, slide, select, wait,
-// until, touch X Y, release, quit. A widget is named by its field name in a current state (or, for press,
-// by its label), or as STATE.NAME.
+// The typed commands of the start, one a line (see README.md): show, press, type, slide, select, click,
+// wait, until, touch X Y, release, quit. A widget is named by its field name in a current state (or, for
+// press, by its label), as STATE.NAME, or as LIST[i].NAME for a widget of a list item.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Run
 {
-	public partial class Commands
+	public class Commands
 	{
 		readonly Display m_Display;
 
@@ -151,9 +151,17 @@ namespace Run
 			return found;
 		}
 
+		static void Click(string name)
+		{
+			if (!UICamera.Click(GameObject.Find(name)))
+			{
+				Fail("no shown object named " + name + " takes a tap");
+			}
+		}
+
 		static void Press(string name)
 		{
-			Btn button = name.Contains('[') ? ItemWidget<Btn>(name) : Find<Btn>(name, b => b.Label);
+			Btn button = Find<Btn>(name, b => b.Label);
 			if (button == null)
 			{
 				return;
