@@ -665,6 +665,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 	{
 		if (!isCachingAll)
 		{
+			cancledCacheAllPreviews = false;
 			isCachingAll = true;
 			StartCoroutine(DoCacheAllPreviews());
 			return true;

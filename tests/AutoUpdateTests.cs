@@ -1,0 +1,297 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class AutoUpdateTests
+	{
+		/// <summary>The names of the states entered from the program's start on, in order.</summary>
+		sealed class Visits
+		{
+			public readonly List<string> Names = new List<string>();
+
+			public Visits(Program p)
+			{
+				Assert.True(p.RunUntil(() => State<AutoUpdate_Inactive>.Instance != null));
+				foreach (StateBase state in Object.FindObjectsOfType<StateBase>())
+				{
+					state.OnEnterState += (s, prior) => Names.Add(s.GetStateName());
+				}
+			}
+
+			public List<string> AutoUpdate
+			{
+				get { return Names.Where(n => n.StartsWith("AutoUpdate_") && n != "AutoUpdate_Inactive").ToList(); }
+			}
+		}
+
+		/// <summary>Runs until the state is current and its buttons are past their cooldown.</summary>
+		static void At(Program p, string state, float seconds = 10f)
+		{
+			p.Until(state, seconds);
+			p.Do("wait 0.3");
+		}
+
+		static void PlayAsGuest(Program p)
+		{
+			At(p, "SelectLanguage");
+			p.Do("press OK");
+			At(p, "SetupAccount_Options");
+			p.Do("press BtnPlayAsGuest");
+			At(p, "AccountSettings_Guest");
+			p.Do("press BtnYes");
+			At(p, "AccountSettings_GuestAccountVerifyAge", 20);
+			p.Do("press BtnOldEnough");
+			At(p, "AccountSettings_ShowGuestTermsOfService");
+			p.Do("press TglVerify", "press BtnAccept");
+			At(p, "AccountSettings_ShowGuestEndUserLicenceAgreement");
+			p.Do("press TglVerify", "press BtnAccept");
+		}
+
+		static void Register(Program p, string username)
+		{
+			At(p, "SelectLanguage");
+			p.Do("press OK");
+			At(p, "SetupAccount_Options");
+			p.Do("press BtnNewAccount", "type InptUsername " + username, "type InptEmailAddress " + username + "@example.com",
+				"type InptChoosePassword secret12", "type InptConfirmPassword secret12", "press BtnRegister");
+			At(p, "AccountSettings_CreateAccountVerifyAge");
+			p.Do("press BtnOldEnough");
+			At(p, "AccountSettings_ShowTermsOfService");
+			p.Do("press TglVerify", "press BtnAccept");
+			At(p, "AccountSettings_ShowEndUserLicenceAgreement");
+			p.Do("press TglVerify", "press BtnAccept");
+			At(p, "AccountSettings_CreateAccountSucceeded");
+			p.Do("press BtnOK");
+		}
+
+		static Song Song(string fileName)
+		{
+			return LibraryMgr.Instance.VisibleSongs.Single(s => s.FileName == fileName);
+		}
+
+		/// <summary>The free song's header, source and both charts are on disk; of the unpaid premium song only the header.</summary>
+		static void AssertContentCached()
+		{
+			Assert.Equal(new[] { "Metronome", "Offbeat" }, LibraryMgr.Instance.VisibleSongs.Select(s => s.FileName).OrderBy(n => n));
+			Song metronome = Song("Metronome");
+			Assert.True(File.Exists(metronome.GetSongHeaderFile(metronome.HeaderVersion)));
+			Assert.True(File.Exists(metronome.GetSongSourceFile(metronome.SourceVersion)));
+			Assert.True(metronome.EasyChart.IsSourceDownloaded);
+			Assert.True(metronome.HardChart.IsSourceDownloaded);
+			Song offbeat = Song("Offbeat");
+			Assert.True(File.Exists(offbeat.GetSongHeaderFile(offbeat.HeaderVersion)));
+			Assert.False(File.Exists(offbeat.GetSongSourceFile(offbeat.SourceVersion)));
+			Assert.False(offbeat.EasyChart.IsSourceDownloaded);
+		}
+
+		#region Jobs
+
+		[Fact]
+		public void AfterRegisteringTheUpdateReachesTheMainMenuWithTheSongsAndTheirFilesCached()
+		{
+			using (Program p = new Program(offline: false))
+			{
+				Visits visits = new Visits(p);
+				Register(p, "ann_1");
+				p.Until("MainMenu", 30);
+				Assert.Equal(new[] { "AutoUpdate_ValidateSession", "AutoUpdate_CheckAgreements", "AutoUpdate_SyncProfile", "AutoUpdate_SyncInfo",
+					"AutoUpdate_SyncAwards", "AutoUpdate_SyncSongs", "AutoUpdate_CacheSongs", "AutoUpdate_Finished" }, visits.AutoUpdate);
+				AssertContentCached();
+			}
+		}
+
+		[Fact]
+		public void AGuestsUpdateSkipsTheProfileAndCachesOnlyWhatTheServerLetsAGuestHave()
+		{
+			using (Program p = new Program(offline: false))
+			{
+				Visits visits = new Visits(p);
+				PlayAsGuest(p);
+				p.Until("MainMenu", 30);
+				Assert.Equal(new[] { "AutoUpdate_ValidateSession", "AutoUpdate_SyncInfo", "AutoUpdate_SyncAwards", "AutoUpdate_SyncSongs",
+					"AutoUpdate_CacheSongs", "AutoUpdate_Finished" }, visits.AutoUpdate);
+				AssertContentCached();
+			}
+		}
+
+		[Fact]
+		public void WithNoServerTheUpdateSwitchesToOfflineModeAndBuildsTheLibraryFromTheCachedSongList()
+		{
+			string dataPath;
+			using (Program online = new Program(offline: false))
+			{
+				dataPath = online.DataPath;
+				PlayAsGuest(online);
+				online.Until("MainMenu", 30);
+			}
+
+			using (Program p = new Program(dataPath, offline: true))
+			{
+				Visits visits = new Visits(p);
+				At(p, "AutoUpdate_SyncInfoFailed", 20);
+				Assert.True(ConnectionMgr.Instance.SimulateOfflineMode);
+				Assert.Equal(Localize.GetText("NO_SERVER"), State<AutoUpdate_SyncInfoFailed>.Instance.LblMessage.text);
+				p.Do("press BtnOK");
+				At(p, "AutoUpdate_Aborted");
+				p.Do("press BtnOK");
+				p.Until("MainMenu");
+				Assert.Equal(new[] { "AutoUpdate_ValidateSession", "AutoUpdate_SyncInfo", "AutoUpdate_SyncInfoFailed", "AutoUpdate_SyncInfo",
+					"AutoUpdate_SyncAwards", "AutoUpdate_SyncSongs", "AutoUpdate_CacheSongs", "AutoUpdate_Aborted", "AutoUpdate_Finished" }, visits.AutoUpdate);
+				AssertContentCached();
+			}
+		}
+
+		[Fact]
+		public void AnExpiredSessionGoesFromTheUpdateToTheLoginForm()
+		{
+			string dataPath;
+			using (Program first = new Program(offline: false))
+			{
+				dataPath = first.DataPath;
+				Register(first, "ann_2");
+				first.Until("MainMenu", 30);
+			}
+
+			using (Program p = new Program(dataPath, offline: false))
+			{
+				Visits visits = new Visits(p);
+				p.Until("AccountSettings_Login", 20);
+				Assert.True(State<SetupAccount>.Instance.IsActive);
+				Assert.Equal(new[] { "AutoUpdate_ValidateSession", "AutoUpdate_Login" }, visits.AutoUpdate);
+			}
+		}
+
+		#endregion
+
+		#region Rules
+
+		[Fact]
+		public void AnUnassociatedDeviceContinuesWithoutTheLinkOnNoAndIsAssociatedOnYes()
+		{
+			using (Program p = new Program(offline: false))
+			{
+				Visits visits = new Visits(p);
+				Register(p, "ann_3");
+				At(p, "MainMenu", 30);
+				string device = SystemInfo.deviceUniqueIdentifier;
+				SystemInfo.deviceUniqueIdentifier = "second-device";
+				try
+				{
+					visits.Names.Clear();
+					p.Do("press BtnUpdate");
+					At(p, "AutoUpdate_DeviceAssociationRequired", 20);
+					p.Do("press BtnBack");
+					At(p, "MainMenu", 30);
+					Assert.False(UserAccountMgr.Instance.ValidDeviceAssociation);
+					Assert.Equal(new[] { "AutoUpdate_ValidateSession", "AutoUpdate_DeviceAssociationRequired", "AutoUpdate_SyncProfile" }, visits.AutoUpdate.Take(3));
+
+					visits.Names.Clear();
+					p.Do("press BtnUpdate");
+					At(p, "AutoUpdate_DeviceAssociationRequired", 20);
+					p.Do("press BtnYes");
+					At(p, "MainMenu", 30);
+					Assert.True(UserAccountMgr.Instance.ValidDeviceAssociation);
+					Assert.Equal(new[] { "AutoUpdate_ValidateSession", "AutoUpdate_DeviceAssociationRequired", "AutoUpdate_RequestDeviceAssociation",
+						"AutoUpdate_ValidateSession", "AutoUpdate_CheckAgreements", "AutoUpdate_SyncProfile" }, visits.AutoUpdate.Take(6));
+				}
+				finally
+				{
+					SystemInfo.deviceUniqueIdentifier = device;
+				}
+			}
+		}
+
+		[Fact]
+		public void WithoutANetworkTheUpdateReadsItsCachesAndStopsAtThePreviewsAndTheNextUpdateOnlineFinishes()
+		{
+			using (Program p = new Program(offline: false))
+			{
+				Visits visits = new Visits(p);
+				PlayAsGuest(p);
+				At(p, "MainMenu", 30);
+				Application.internetReachability = NetworkReachability.NotReachable;
+				try
+				{
+					visits.Names.Clear();
+					p.Do("press BtnUpdate");
+					At(p, "AutoUpdate_Aborted", 20);
+					Assert.False(ConnectionMgr.Instance.SimulateOfflineMode);
+					Assert.DoesNotContain("AutoUpdate_SyncInfoFailed", visits.Names);
+					Assert.Equal(2, LibraryMgr.Instance.VisibleSongs.Count);
+					p.Do("press BtnOK");
+					At(p, "MainMenu");
+				}
+				finally
+				{
+					Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				}
+
+				visits.Names.Clear();
+				p.Do("press BtnUpdate");
+				p.Until("MainMenu", 30);
+				Assert.Equal("AutoUpdate_Finished", visits.AutoUpdate.Last());
+				Assert.DoesNotContain("AutoUpdate_Aborted", visits.Names);
+			}
+		}
+
+		[Fact]
+		public void EachChartDownloadIsReportedOnceAsItEndedAndAFileFailingItsChecksumFails()
+		{
+			using (Program p = new Program(offline: false))
+			{
+				List<string> reports = new List<string>();
+				Assert.True(p.RunUntil(() => LibraryMgr.Instance != null));
+				LibraryMgr.SyncSucceededEvent watch = null;
+				watch = () =>
+				{
+					LibraryMgr.Instance.OnSyncSucceeded -= watch;
+					Song metronome = Song("Metronome");
+					metronome.EasyChart.OnCacheChartDataFinished += (chart, succeeded) => reports.Add("Easy " + succeeded);
+					metronome.HardChart.OnCacheChartDataFinished += (chart, succeeded) => reports.Add("Hard " + succeeded);
+					DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum = "00000000";
+				};
+				LibraryMgr.Instance.OnSyncSucceeded += watch;
+
+				PlayAsGuest(p);
+				p.Until("MainMenu", 30);
+				Assert.Equal(new[] { "Easy True", "Hard False" }, reports);
+			}
+		}
+
+		[Fact]
+		public void ACachedVersion0IsFoundWhenTheSongIsAtVersion1()
+		{
+			string dataPath;
+			using (Program online = new Program(offline: false))
+			{
+				dataPath = online.DataPath;
+				PlayAsGuest(online);
+				online.Until("MainMenu", 30);
+				Song metronome = Song("Metronome");
+				Assert.Equal(1u, metronome.HeaderVersion);
+				File.Move(metronome.GetSongHeaderFile(1), metronome.GetSongHeaderFile(0));
+				File.Move(metronome.GetSongSourceFile(1), metronome.GetSongSourceFile(0));
+			}
+
+			using (Program p = new Program(dataPath, offline: true))
+			{
+				At(p, "AutoUpdate_SyncInfoFailed", 20);
+				p.Do("press BtnOK");
+				At(p, "AutoUpdate_Aborted");
+				p.Do("press BtnOK");
+				p.Until("MainMenu");
+				Song metronome = Song("Metronome");
+				Assert.True(metronome.IsHeaderDownloaded);
+				Assert.True(metronome.IsSourceDownloaded);
+				Assert.Equal(0u, metronome.CachedHeaderVersion);
+				Assert.Contains(metronome, LibraryMgr.Instance.EnabledSongs);
+			}
+		}
+
+		#endregion
+	}
+}
