@@ -168,6 +168,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
     public void SkipDownloads()
 	{
 		skipDownloads = true;
+		cancledCacheAllContent = true;
 	}
 
     public void DeleteAllDisableCachedContent()
@@ -334,8 +335,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 			var downloadList = new List<Song>();
 			var incompleteDownloadLists = new List<List<Song>>();
 
-            // With no previously downloaded songs, the run ends in its first phase. It clears
-            // isCachingAll and raises neither the finished event nor the aborted event.
+            // With no previously downloaded songs, the run ends in its first phase as finished.
             if (orderedSongs.Count == 0)
             {
                 if (phase == CacheAllContentPhase.CacheSource && OnFinishCacheSource != null )
@@ -344,6 +344,10 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                 }
 
                 isCachingAll = false;
+                if (OnFinishedCacheAllSongsAllContent != null)
+                {
+                    OnFinishedCacheAllSongsAllContent.Invoke();
+                }
                 yield break;
             }
             
@@ -482,11 +486,14 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                         continue;
                     }
 				    
-				    // Losing the network ends the whole run. isCachingAll is cleared and no
-				    // finished or aborted event is raised.
+				    // Losing the network ends the whole run as aborted.
 				    if (!SubSystem<ConnectionMgr>.Instance.IsNetworkAvailable)
 				    {
 				        isCachingAll = false;
+				        if (OnFullyAbortedCacheAllContent != null)
+				        {
+				            OnFullyAbortedCacheAllContent.Invoke();
+				        }
 				        yield break;
 				    }
 
@@ -547,11 +554,15 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                             break;
                     }
 				    
-				    // A download that returns without its file on disk ends the whole run in the
-				    // same silent way, so later songs and phases are not attempted.
+				    // A download that returns without its file on disk ends the whole run the same
+				    // way, so later songs and phases are not attempted.
 				    if (!succeded)
 				    {
 				        isCachingAll = false;
+				        if (OnFullyAbortedCacheAllContent != null)
+				        {
+				            OnFullyAbortedCacheAllContent.Invoke();
+				        }
 				        yield break;
 				    }
                 }
@@ -565,7 +576,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 		    }
 		}
 		
-		// A skip ends quietly here. Only an abort raises OnFullyAbortedCacheAllContent.
+		// A skip also sets the abort flag, so both raise OnFullyAbortedCacheAllContent.
 		if (skipDownloads || cancledCacheAllContent)
 		{
 			isCachingAll = false;

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +19,7 @@ namespace Tests
 			public Visits(Program p)
 			{
 				Assert.True(p.RunUntil(() => State<AutoUpdate_Inactive>.Instance != null));
-				foreach (StateBase state in Object.FindObjectsOfType<StateBase>())
+				foreach (StateBase state in UnityEngine.Object.FindObjectsOfType<StateBase>())
 				{
 					state.OnEnterState += (s, prior) => Names.Add(s.GetStateName());
 				}
@@ -289,6 +292,70 @@ namespace Tests
 				Assert.True(metronome.IsSourceDownloaded);
 				Assert.Equal(0u, metronome.CachedHeaderVersion);
 				Assert.Contains(metronome, LibraryMgr.Instance.EnabledSongs);
+			}
+		}
+
+		/// <summary>Presses the main menu's Update, runs the action once the songs are being cached, and expects the update to stop and go on to the main menu.</summary>
+		static void UpdateStopsWhileCaching(Program p, Visits visits, Action whileCaching)
+		{
+			visits.Names.Clear();
+			p.Do("press BtnUpdate");
+			p.Until("AutoUpdate_CacheSongs", 20);
+			whileCaching();
+			At(p, "AutoUpdate_Aborted");
+			p.Do("press BtnOK");
+			At(p, "MainMenu");
+			Assert.Equal(new[] { "AutoUpdate_CacheSongs", "AutoUpdate_Aborted", "AutoUpdate_Finished" }, visits.AutoUpdate.Skip(visits.AutoUpdate.Count - 3));
+		}
+
+		[Fact]
+		public void ACachingRunEndedBySkippingALostNetworkOrARefusedDownloadStopsTheUpdateAndGoesOnToTheMainMenu()
+		{
+			using (Program p = new Program(offline: false))
+			{
+				Visits visits = new Visits(p);
+				PlayAsGuest(p);
+				p.Until("AutoUpdate_CacheSongs", 20);
+				p.Do("press BtnAbort");
+				At(p, "AutoUpdate_Aborted");
+				p.Do("press BtnOK");
+				At(p, "MainMenu");
+				Song metronome = Song("Metronome");
+				Assert.False(File.Exists(metronome.GetSongSourceFile(1)));
+
+				try
+				{
+					UpdateStopsWhileCaching(p, visits, () => Application.internetReachability = NetworkReachability.NotReachable);
+				}
+				finally
+				{
+					Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				}
+				Assert.False(metronome.HardChart.IsSourceDownloaded);
+
+				Song offbeat = Song("Offbeat");
+				offbeat.ReceiptCode = string.Concat(MD5.HashData(Encoding.ASCII.GetBytes("Offbeat" + UserAccountMgr.Instance.UserId)).Select(b => b.ToString("x2")));
+				Assert.True(offbeat.IsAccessible);
+				UpdateStopsWhileCaching(p, visits, () => { });
+				Assert.False(File.Exists(offbeat.GetSongSourceFile(1)));
+			}
+		}
+
+		[Fact]
+		public void AFirstStartWithNoServerAndNothingCachedFinishesTheUpdateWithAnEmptyLibrary()
+		{
+			using (Program p = new Program(offline: true))
+			{
+				At(p, "SelectLanguage");
+				p.Do("press OK");
+				At(p, "SetupAccount_Options");
+				p.Do("press BtnPlayAsGuest");
+				At(p, "AccountSettings_Guest");
+				p.Do("press BtnYes");
+				At(p, "AutoUpdate_SyncInfoFailed", 20);
+				p.Do("press BtnOK");
+				p.Until("MainMenu");
+				Assert.Empty(LibraryMgr.Instance.VisibleSongs);
 			}
 		}
 
