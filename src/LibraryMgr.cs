@@ -335,7 +335,8 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 			var downloadList = new List<Song>();
 			var incompleteDownloadLists = new List<List<Song>>();
 
-            // With no previously downloaded songs, the run ends in its first phase as finished.
+            // With no previously downloaded songs, the run ends in its first phase and reports
+            // itself finished (or aborted) as a full run does.
             if (orderedSongs.Count == 0)
             {
                 if (phase == CacheAllContentPhase.CacheSource && OnFinishCacheSource != null )
@@ -344,11 +345,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                 }
 
                 isCachingAll = false;
-                if (OnFinishedCacheAllSongsAllContent != null)
-                {
-                    OnFinishedCacheAllSongsAllContent.Invoke();
-                }
-                yield break;
+                break;
             }
             
 			foreach (Song song in orderedSongs)

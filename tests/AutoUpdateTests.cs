@@ -76,20 +76,24 @@ namespace Tests
 			return LibraryMgr.Instance.VisibleSongs.Single(s => s.FileName == fileName);
 		}
 
-		/// <summary>The free song's header, source and both charts are on disk; of the unpaid premium song only the header.</summary>
+		/// <summary>Every song of the server is in the library with its header on disk; a free song also has its source and
+		/// available charts, the unpaid premium song none of them.</summary>
 		static void AssertContentCached()
 		{
-			Assert.Equal(new[] { "Metronome", "Offbeat" }, LibraryMgr.Instance.VisibleSongs.Select(s => s.FileName).OrderBy(n => n));
-			Song metronome = Song("Metronome");
-			Assert.True(File.Exists(metronome.GetSongHeaderFile(metronome.HeaderVersion)));
-			Assert.True(File.Exists(metronome.GetSongSourceFile(metronome.SourceVersion)));
-			Assert.True(metronome.EasyChart.IsSourceDownloaded);
-			Assert.True(metronome.HardChart.IsSourceDownloaded);
-			Song offbeat = Song("Offbeat");
-			Assert.True(File.Exists(offbeat.GetSongHeaderFile(offbeat.HeaderVersion)));
-			Assert.False(File.Exists(offbeat.GetSongSourceFile(offbeat.SourceVersion)));
-			Assert.False(offbeat.EasyChart.IsSourceDownloaded);
+			Assert.Contains(LibraryMgr.Instance.VisibleSongs, s => s.FileName == "Metronome" && s.ContentType2 == global::Song.ContentType.Free);
+			Assert.Contains(LibraryMgr.Instance.VisibleSongs, s => s.FileName == "Offbeat" && s.ContentType2 == global::Song.ContentType.Premium);
+			foreach (Song song in LibraryMgr.Instance.VisibleSongs)
+			{
+				bool free = song.ContentType2 == global::Song.ContentType.Free;
+				Assert.True(File.Exists(song.GetSongHeaderFile(song.HeaderVersion)), song.FileName);
+				Assert.Equal(free, File.Exists(song.GetSongSourceFile(song.SourceVersion)));
+				Chart[] charts = Difficulties.Select(d => song.GetChartForDiffifulty(d, true)).Where(c => c != null).ToArray();
+				Assert.NotEmpty(charts);
+				Assert.All(charts, c => Assert.Equal(free, c.IsSourceDownloaded));
+			}
 		}
+
+		static readonly global::Song.Difficulty[] Difficulties = { global::Song.Difficulty.Easy, global::Song.Difficulty.Hard, global::Song.Difficulty.Master, global::Song.Difficulty.Wild };
 
 		#region Jobs
 
@@ -216,6 +220,7 @@ namespace Tests
 				Visits visits = new Visits(p);
 				PlayAsGuest(p);
 				At(p, "MainMenu", 30);
+				int songs = LibraryMgr.Instance.VisibleSongs.Count;
 				Application.internetReachability = NetworkReachability.NotReachable;
 				try
 				{
@@ -224,7 +229,7 @@ namespace Tests
 					At(p, "AutoUpdate_Aborted", 20);
 					Assert.False(ConnectionMgr.Instance.SimulateOfflineMode);
 					Assert.DoesNotContain("AutoUpdate_SyncInfoFailed", visits.Names);
-					Assert.Equal(2, LibraryMgr.Instance.VisibleSongs.Count);
+					Assert.Equal(songs, LibraryMgr.Instance.VisibleSongs.Count);
 					p.Do("press BtnOK");
 					At(p, "MainMenu");
 				}

@@ -34,7 +34,7 @@ namespace GameServer
 		public int Id;
 		public SongEntry Song;
 		public int Difficulty;
-		public uint ScoringVersion, CacheVersion, MinClientVersion;
+		public uint ScoringVersion, CacheVersion, MinClientVersion, ClearCount;
 		public bool SubscriptionRequired;
 		public byte[] Data;
 		public string Checksum;
@@ -70,6 +70,8 @@ namespace GameServer
 		public string SubscriptionProductId;
 		public uint SubscriptionDays, SubscriptionCoinCost;
 		public uint AdBountyCoins, AdDailyQuota;
+		/// <summary>The ad placements sent in sync_info: each one's settings by the element name the client reads.</summary>
+		public readonly List<KeyValuePair<string, string>[]> AdPlacements = new List<KeyValuePair<string, string>[]>();
 
 		public IEnumerable<ChartEntry> Charts { get { return Songs.SelectMany(s => s.Charts); } }
 
@@ -111,6 +113,10 @@ namespace GameServer
 			XElement bounty = root.Element("Offers").Element("AdBounty");
 			c.AdBountyCoins = UInt(bounty, "Coins");
 			c.AdDailyQuota = UInt(bounty, "DailyQuota");
+			foreach (XElement p in root.Element("Ads").Elements("AdPlacement"))
+			{
+				c.AdPlacements.Add(p.Attributes().Select(a => new KeyValuePair<string, string>(a.Name.LocalName, a.Value)).ToArray());
+			}
 			return c;
 		}
 
@@ -155,6 +161,7 @@ namespace GameServer
 					ScoringVersion = UInt(ce, "ScoringVersion"),
 					CacheVersion = UInt(ce, "CacheVersion"),
 					MinClientVersion = UInt(ce, "MinClientVersion"),
+					ClearCount = UInt(ce, "ClearCount"),
 					SubscriptionRequired = Attr(ce, "SubscriptionRequired") == "1",
 					Data = data,
 					Checksum = Hashes.Crc32(data).ToString("X8")
