@@ -136,6 +136,7 @@ namespace Tests
 				Assert.Equal(7u, score.holdTicksHit);
 				Assert.Equal(0u, score.holdTicksMissed);
 				Assert.Equal(200u + 110u + 200u + 70u, score.points);
+				Assert.Equal(0.5f, score.tapHitPercentage);
 				Assert.Equal(ChartGrade.B, score.grade);
 			}
 		}
