@@ -10,6 +10,9 @@ namespace Tests
 {
 	public sealed class Program : IDisposable
 	{
+		/// <summary>The device's clock runs this many times faster than the real one in the tests.</summary>
+		public const float ClockRate = 8f;
+
 		public readonly string DataPath;
 		readonly Display m_Display = new Display(TextWriter.Null);
 		readonly Commands m_Commands;
@@ -17,6 +20,7 @@ namespace Tests
 		public Program(string dataPath = null, bool offline = true, string serverData = null)
 		{
 			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			EngineHost.ClockRate = ClockRate;
 			Host.Start(DataPath, offline, serverData);
 			m_Commands = new Commands(m_Display);
 		}

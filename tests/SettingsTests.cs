@@ -303,7 +303,8 @@ namespace Tests
 				At(p, "AccountSettings_AddFriendSucceeded", "press BtnOK");
 
 				UserAccount_Ready bar = State<UserAccount_Ready>.Instance;
-				Assert.True(p.RunUntil(() => bar.LblOutgoingGroup.text == "Outgoing (1)", 15f));
+				// The account bar syncs its friends on the wall clock (DateTime), not the device's clock.
+				Assert.True(p.RunUntil(() => bar.LblOutgoingGroup.text == "Outgoing (1)", 25f * Program.ClockRate));
 				Assert.Equal("Friends (0/0)", bar.LblFriendsGroup.text);
 				p.Do("press BtnAccount", "wait 0.1");
 				Assert.Equal(1, bar.LstOutgoing.Count);

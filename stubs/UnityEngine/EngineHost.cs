@@ -43,6 +43,12 @@ namespace UnityEngine
 
 		/// <summary>Frames a second the loop is paced at; 0 runs frames back to back.</summary>
 		public static float FrameRate = 60f;
+		/// <summary>
+		/// How many seconds the device's clock runs in a real second. At 1 (the program) the clock is the real
+		/// one; above 1 (the tests) each frame is 1/FrameRate of device time, paced that many times faster.
+		/// </summary>
+		public static float ClockRate = 1f;
+		static double s_Device;
 		/// <summary>Names of the scenes loaded so far, in order.</summary>
 		public static readonly List<string> LoadedScenes = new List<string>();
 		/// <summary>Raised after each frame.</summary>
@@ -50,7 +56,10 @@ namespace UnityEngine
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested;
 
-		internal static float RealTime { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
+		internal static float RealTime { get { return (float)Now; } }
+
+		/// <summary>The device's clock, in seconds.</summary>
+		static double Now { get { return ClockRate > 1f ? s_Device : s_Clock.Elapsed.TotalSeconds; } }
 
 		#region Scenes
 
@@ -113,8 +122,9 @@ namespace UnityEngine
 			Application.isPlaying = true;
 			Pace();
 			double now = s_Clock.Elapsed.TotalSeconds;
-			float delta = s_LastFrame == 0 ? 1f / 60f : (float)(now - s_LastFrame);
+			float delta = s_LastFrame == 0 || ClockRate > 1f ? 1f / (FrameRate > 0 ? FrameRate : 60f) : (float)(now - s_LastFrame);
 			s_LastFrame = now;
+			s_Device += delta;
 			Time.Advance(Mathf.Min(delta, Time.maximumDeltaTime));
 
 			foreach (Component c in Live())
@@ -159,31 +169,31 @@ namespace UnityEngine
 			{
 				return;
 			}
-			double wait = s_LastFrame + 1.0 / FrameRate - s_Clock.Elapsed.TotalSeconds;
+			double wait = s_LastFrame + 1.0 / (FrameRate * Math.Max(ClockRate, 1f)) - s_Clock.Elapsed.TotalSeconds;
 			if (wait > 0)
 			{
 				Thread.Sleep(TimeSpan.FromSeconds(wait));
 			}
 		}
 
-		/// <summary>Steps frames for the given seconds of real time.</summary>
+		/// <summary>Steps frames for the given seconds of the device's clock.</summary>
 		public static void RunFor(float seconds)
 		{
-			double end = s_Clock.Elapsed.TotalSeconds + seconds;
+			double end = Now + seconds;
 			do
 			{
 				Step();
 			}
-			while (s_Clock.Elapsed.TotalSeconds < end);
+			while (Now < end);
 		}
 
 		/// <summary>Steps frames until the condition holds or the seconds run out; returns the condition.</summary>
 		public static bool RunUntil(Func<bool> condition, float seconds)
 		{
-			double end = s_Clock.Elapsed.TotalSeconds + seconds;
+			double end = Now + seconds;
 			while (!condition())
 			{
-				if (s_Clock.Elapsed.TotalSeconds >= end)
+				if (Now >= end)
 				{
 					return false;
 				}
