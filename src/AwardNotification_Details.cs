@@ -14,6 +14,13 @@ public class AwardNotification_Details : Common_Back<AwardNotification_Details>
 
     #region Overrides
 
+    public override void Init(StateMachine sm)
+    {
+        base.Init(sm);
+        LblTitle = new Label2(delegate { DbAward award = awardLink != null ? awardLink.record : null; return award.NotNull() ? Localize.GetText(award.Title) : string.Empty; });
+        LblDesc = new Label2(delegate { DbAward award = awardLink != null ? awardLink.record : null; return award.NotNull() ? Localize.GetText(award.Description) : string.Empty; });
+    }
+
     protected override void OnBackPressed()
     {
         //This window doesn't remove the currently notified award. It expects the user to hit back when they are ready.

@@ -62,9 +62,9 @@ public class Results_LevelUp : State<Results_LevelUp>
 		int previousRank = (int)SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
 		int newRank = (int)SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
 
-		// Rank-up needs a non-guest, a tier other than -1 and a tier above the last displayed one.
-		// Tier 3 over 2 goes to rank-up; 2 over 3 goes to ready.
-		if( !SubSystem<UserAccountMgr>.Instance.IsGuest && previousRank != -1 && ( previousRank > newRank ) )
+		// Rank-up needs a non-guest, a tier other than -1 and a tier other than the last displayed one,
+		// as in Results_Pending; Results_RankUp tells a rise from a fall.
+		if( !SubSystem<UserAccountMgr>.Instance.IsGuest && previousRank != -1 && ( previousRank != newRank ) )
 		{
 			StateMachine.GotoState( State<Results_RankUp>.Instance );
 		}

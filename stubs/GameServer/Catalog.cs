@@ -54,7 +54,7 @@ namespace GameServer
 		public string LegalText;
 	}
 
-	sealed class Catalog
+	sealed partial class Catalog
 	{
 		/// <summary>The names DbSong gives its four chart links, by Song.Difficulty (Easy, Hard, Master, Wild).</summary>
 		public static readonly string[] ChartLinks = { "EasyChart", "HardChart", "MasterChart", "BossChart" };
@@ -111,6 +111,7 @@ namespace GameServer
 			XElement bounty = root.Element("Offers").Element("AdBounty");
 			c.AdBountyCoins = UInt(bounty, "Coins");
 			c.AdDailyQuota = UInt(bounty, "DailyQuota");
+			ReadAwards(root.Element("Awards"), c);
 			return c;
 		}
 

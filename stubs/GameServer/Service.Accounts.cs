@@ -339,11 +339,16 @@ namespace GameServer
 			return Ok(x.Close("Info"));
 		}
 
-		/// <summary>sync_awards: UA; the catalog has no award collections, so an empty list.</summary>
+		/// <summary>sync_awards: UA; the catalog's award collections, and no receipts (no collection is sold).</summary>
 		Response SyncAwards(Query q)
 		{
 			SessionOrGuest(q);
-			return Ok(new Xml().Open("Awards").Open("Receipts").Close("Receipts").Close("Awards"));
+			Xml x = new Xml().Open("Awards");
+			foreach (AwardCollectionEntry c in m_Catalog.AwardCollections)
+			{
+				Catalog.Write(x, c);
+			}
+			return Ok(x.Open("Receipts").Close("Receipts").Close("Awards"));
 		}
 
 		#endregion

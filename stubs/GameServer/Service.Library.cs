@@ -164,9 +164,11 @@ namespace GameServer
 
 		/// <summary>
 		/// sync_score: UA &amp;chart_id=&amp;version=&amp;scoring_version=&amp;grade=&amp;best_grade=&amp;points=... and the get_* flags.
-		/// Keeps the user's best (points is the client's best; its grade is best_grade), counts the play, gives one
-		/// Xp a play (Level is the root of Xp, as the client's level bar has level L begin at L*L), and answers the
-		/// best record, Xp, Level, and on request the rank, leader and rival (overall and among friends).
+		/// Keeps the user's best (points is the client's best; its grade is best_grade); counts play_count plays and
+		/// gives the Xp they earned, which the client sends as play_time (Results_Pending sends its earned coins and
+		/// Xp there; a chart's score refresh sends 0 and 0, so it counts nothing); Level is the root of Xp, as the
+		/// client's level bar has level L begin at L*L. Answers the best record, Xp, Level, and on request the rank,
+		/// leader and rival (overall and among friends).
 		/// </summary>
 		Response SyncScore(Query q)
 		{
@@ -198,14 +200,18 @@ namespace GameServer
 				best.Timing = q.Float("timing");
 				best.Placement = q.Float("placement");
 			}
-			if (!m_Records.Plays.TryGetValue(chart.Song.Id, out List<DateTime> plays))
+			uint playCount = q.UInt("play_count");
+			if (playCount > 0)
 			{
-				m_Records.Plays[chart.Song.Id] = plays = new List<DateTime>();
+				if (!m_Records.Plays.TryGetValue(chart.Song.Id, out List<DateTime> plays))
+				{
+					m_Records.Plays[chart.Song.Id] = plays = new List<DateTime>();
+				}
+				plays.AddRange(Enumerable.Repeat(DateTime.UtcNow, (int)playCount));
+				a.Xp += q.Float("play_time");
+				a.Level = Math.Max(a.Level, (uint)Math.Sqrt(a.Xp));
 			}
-			plays.Add(DateTime.UtcNow);
 			a.TotalRankedScore = RankedScore(a);
-			a.Xp += 1f;
-			a.Level = Math.Max(a.Level, (uint)Math.Sqrt(a.Xp));
 
 			Xml x = new Xml().ChartHighScore(best).El("Xp", a.Xp).El("Level", a.Level);
 			List<Score> board = m_Records.Board(chartId, scoringVersion);
