@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Run
 {
-	public class Commands
+	public partial class Commands
 	{
 		readonly Display m_Display;
 
@@ -69,6 +69,9 @@ namespace Run
 					case "slide":
 						Find<SliderWidget>(args[0], s => s.Label)?.Slide(Number(args[1]));
 						break;
+					case "click":
+						Click(rest);
+						break;
 					case "select":
 						Select(args[0], int.Parse(args[1], CultureInfo.InvariantCulture));
 						break;
@@ -101,10 +104,28 @@ namespace Run
 			return UnityEngine.Object.FindObjectsOfType<StateMachine>().Select(m => m.GetCurrentState()).Where(s => s != null).ToArray();
 		}
 
-		/// <summary>The widgets of the current states (of the one named, if given), as (field name, widget).</summary>
-		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets(string state)
+		/// <summary>The widgets of the current states (of the one named, if given), as (field name, widget); with their
+		/// lists' items' widgets when a name of the form LIST[i].NAME is looked for.</summary>
+		static IEnumerable<KeyValuePair<string, object>> CurrentWidgets(string state, bool items)
 		{
-			return Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets);
+			IEnumerable<KeyValuePair<string, object>> widgets = Current().Where(s => state == null || s.GetStateName() == state).SelectMany(Display.Widgets);
+			return items ? widgets.SelectMany(WithItems) : widgets;
+		}
+
+		/// <summary>A widget, and when it is a list, the widgets of its items as LIST[i].NAME.</summary>
+		static IEnumerable<KeyValuePair<string, object>> WithItems(KeyValuePair<string, object> widget)
+		{
+			yield return widget;
+			if (widget.Value is ItemList list)
+			{
+				for (int i = 0; i < list.Count; i++)
+				{
+					foreach (KeyValuePair<string, object> item in Display.Widgets(list.GetItem(i)))
+					{
+						yield return new KeyValuePair<string, object>(widget.Key + "[" + i + "]." + item.Key, item.Value);
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -120,7 +141,7 @@ namespace Run
 				state = name.Substring(0, dot);
 				name = name.Substring(dot + 1);
 			}
-			List<KeyValuePair<string, T>> widgets = CurrentWidgets(state).Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
+			List<KeyValuePair<string, T>> widgets = CurrentWidgets(state, name.Contains('[')).Where(w => w.Value is T).Select(w => new KeyValuePair<string, T>(w.Key, (T)w.Value)).ToList();
 			T found = widgets.FirstOrDefault(w => string.Equals(w.Key, name, StringComparison.OrdinalIgnoreCase)).Value
 				?? widgets.FirstOrDefault(w => string.Equals(Display.Text(label(w.Value))?.Trim(), name, StringComparison.OrdinalIgnoreCase)).Value;
 			if (found == null)
@@ -132,7 +153,7 @@ namespace Run
 
 		static void Press(string name)
 		{
-			Btn button = Find<Btn>(name, b => b.Label);
+			Btn button = name.Contains('[') ? ItemWidget<Btn>(name) : Find<Btn>(name, b => b.Label);
 			if (button == null)
 			{
 				return;
