@@ -50,7 +50,7 @@ namespace Tests
 			p.Do(commands);
 		}
 
-		/// <summary>From the main menu to the first song's details (Metronome, Easy).</summary>
+		/// <summary>From the main menu to the details of the song the song list shows first (its Easy chart).</summary>
 		static void ToSongDetails(Program p)
 		{
 			p.Do("wait 0.3", "press BtnStart");
@@ -109,9 +109,10 @@ namespace Tests
 			return "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId + "&auth=" + SubSystem<UserAccountMgr>.Instance.LoginAuth;
 		}
 
-		static void SyncScore(Program p, string session, uint points, ChartGrade grade)
+		static void SyncScore(Program p, string session, Chart chart, uint points, ChartGrade grade, uint plays = 1)
 		{
-			Ask(p, "sync_score", session + "&chart_id=11&version=1&scoring_version=1&points=" + points + "&best_grade=" + (int)grade + "&play_count=1&play_time=90");
+			Ask(p, "sync_score", session + "&chart_id=" + chart.ChartId + "&version=" + chart.Variant + "&scoring_version=" + chart.Variant
+				+ "&points=" + points + "&best_grade=" + (int)grade + "&play_count=" + plays + "&play_time=" + plays * 90);
 		}
 
 		static string[] Rows(ItemList<uint, LstChartRanksItm> ranks, int count)
@@ -133,17 +134,26 @@ namespace Tests
 			using (Program p = Registered("ann_1"))
 			{
 				UserAccountMgr account = SubSystem<UserAccountMgr>.Instance;
-				// The tier last shown was the third fifth; the first ranked play puts the player in the top fifth.
+				// A score from another device ranks the player in the top fifth; the tier last shown was the third.
+				Chart other = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Offbeat").EasyChart;
+				SyncScore(p, Session(), other, 1, ChartGrade.D, 0);
+				bool synced = false;
+				account.SyncProfileRequest.OnRequestSucceeded += fromCache => synced = true;
+				account.SyncProfileRequest.Execute();
+				Assert.True(p.RunUntil(() => synced));
+				Assert.Equal(0, account.GlobalRankTier);
 				account.GlobalRankTierLastDisplayed = 2;
 				List<string> entered = Entered(State<Results_Pending>.Instance, State<Results_LevelUp>.Instance, State<Results_RankUp>.Instance, State<Results_Ready>.Instance);
 				string levelShown = null;
 				State<Results_LevelUp>.Instance.OnEnterState += (s, prior) => levelShown = State<Results_LevelUp>.Instance.LblLevel.text;
 				ToSongDetails(p);
 				Chart chart = SubSystem<GameplayMgr>.Instance.CurrentChart;
+				float xp = account.Experience;
 				Play(p);
 
 				Assert.Equal(new[] { "Results_Pending", "Results_LevelUp", "Results_RankUp", "Results_Ready" }, entered);
-				Assert.Equal(90f, account.Experience);
+				// Results_Pending sends the 90 XP a play earns; the server's level is the root of the XP.
+				Assert.Equal(xp + 90f, account.Experience);
 				Assert.Equal(9u, account.Level);
 				Assert.Equal("9", levelShown);
 				Assert.False(State<Results_RankUp>.Instance.RankDown);
@@ -156,7 +166,7 @@ namespace Tests
 				Assert.Equal(ChartGrade.HexStar, chart.BestGrade);
 
 				Results_Ready ready = State<Results_Ready>.Instance;
-				Assert.Equal("Metronome", ready.LblSongTitle.text);
+				Assert.Equal(chart.LinkedSong.Title2, ready.LblSongTitle.text);
 				Assert.Equal("Easy", ready.LblDifficulty.text);
 				Assert.Equal(ChartGrade.HexStar, ready.ResultGrade);
 				Assert.Equal(string.Format("{0:#,###0}", score.points), ready.LblTotalScoreValue.text);
@@ -241,17 +251,18 @@ namespace Tests
 		{
 			using (Program p = Registered("ann_1"))
 			{
+				ToSongDetails(p);
+				Chart chart = SubSystem<GameplayMgr>.Instance.CurrentChart;
 				string bob = OtherPlayer(p, "bob_2");
 				string carol = OtherPlayer(p, "carol_3");
-				SyncScore(p, bob, 9000, ChartGrade.A);
-				SyncScore(p, carol, 7000, ChartGrade.B);
+				SyncScore(p, bob, chart, 9000, ChartGrade.A);
+				SyncScore(p, carol, chart, 7000, ChartGrade.B);
 				Ask(p, "add_friend", bob + "&friend=ann_1");
 				Ask(p, "add_friend", Session() + "&friend=bob_2");
-				ToSongDetails(p);
 				Play(p, 3f);
 				uint mine = State<Results_Ready>.Instance.ResultTotalScore;
 				Assert.True(mine < 7000);
-				Assert.True(p.RunUntil(() => !SubSystem<GameplayMgr>.Instance.CurrentChart.IsScoreRefreshing));
+				Assert.True(p.RunUntil(() => !chart.IsScoreRefreshing));
 				Assert.Equal("bob_2", State<Results_Ready>.Instance.LblOtherUserName.text);
 
 				p.Do("press BtnRankingPopup");
@@ -273,6 +284,23 @@ namespace Tests
 				p.Do("press BtnBack");
 				p.Until("Results_Ready_Base");
 				Assert.False(dialog.IsVisible);
+
+				p.Do("wait 0.3", "press BtnReplay");
+				Answer(p, "SongDetails", "press BtnRankings");
+				p.Until("SongDetails_SongGlobalRankings");
+				SongDetails_SongGlobalRankings details = State<SongDetails_SongGlobalRankings>.Instance;
+				Assert.True(p.RunUntil(() => Rows(details.LstRanks, 1)[0] != "1 Loading score... "));
+				Assert.Equal(new[] { "1 bob_2 9000", "2 carol_3 7000", "3 ann_1 " + mine, "end" }, Rows(details.LstRanks, 4));
+
+				p.Do("press SongDetails_SongGlobalRankings.BtnBack");
+				Answer(p, "SongDetails_Base", "press SongDetails.BtnBack");
+				Answer(p, "SongSelect", "press BtnBack");
+				Answer(p, "MainMenu", "press BtnScores");
+				Answer(p, "ScoreOverview", "press BtnRankings");
+				p.Until("ScoreOverview_OverallRankings");
+				ScoreOverview_OverallRankings overall = State<ScoreOverview_OverallRankings>.Instance;
+				Assert.True(p.RunUntil(() => Rows(overall.LstRanks, 1)[0] != "1 Loading score... "));
+				Assert.Equal(new[] { "1 bob_2 9000", "2 carol_3 7000", "3 ann_1 " + mine, "end" }, Rows(overall.LstRanks, 4));
 			}
 		}
 
@@ -316,7 +344,7 @@ namespace Tests
 			{
 				Chart chart = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Metronome").EasyChart;
 				Assert.Equal(0u, chart.BestPoints);
-				SyncScore(p, Session(), 4321, ChartGrade.A);
+				SyncScore(p, Session(), chart, 4321, ChartGrade.A);
 
 				UserAccountMgr.LoginWebRequest login = SubSystem<UserAccountMgr>.Instance.LoginRequest;
 				bool done = false;
