@@ -17,30 +17,45 @@ namespace Tests
 		/// <summary>Starts the program and registers through the start's screens; ends in the main menu, logged in.</summary>
 		static Program Registered(string username)
 		{
-			Program p = new Program(offline: false);
-			p.Until("SelectLanguage");
-			p.Do("press BtnOK", "wait 0.3", "press BtnNewAccount", "type InptUsername " + username, "type InptEmailAddress " + username + "@example.com",
-				"type InptChoosePassword secret12", "type InptConfirmPassword secret12", "press BtnRegister");
-			Answer(p, "AccountSettings_CreateAccountVerifyAge", "press BtnOldEnough");
-			Answer(p, "AccountSettings_ShowTermsOfService", "press TglVerify", "press BtnAccept");
-			Answer(p, "AccountSettings_ShowEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
-			Answer(p, "AccountSettings_CreateAccountSucceeded", "press BtnOK");
-			p.Until("MainMenu", 20);
-			return p;
+			return ToMainMenu(p =>
+			{
+				p.Do("press BtnOK", "wait 0.3", "press BtnNewAccount", "type InptUsername " + username, "type InptEmailAddress " + username + "@example.com",
+					"type InptChoosePassword secret12", "type InptConfirmPassword secret12", "press BtnRegister");
+				Answer(p, "AccountSettings_CreateAccountVerifyAge", "press BtnOldEnough");
+				Answer(p, "AccountSettings_ShowTermsOfService", "press TglVerify", "press BtnAccept");
+				Answer(p, "AccountSettings_ShowEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
+				Answer(p, "AccountSettings_CreateAccountSucceeded", "press BtnOK");
+			});
 		}
 
 		/// <summary>Starts the program and plays as a guest through the start's screens; ends in the main menu.</summary>
 		static Program Guest()
 		{
+			return ToMainMenu(p =>
+			{
+				p.Do("press BtnOK", "wait 0.3", "press BtnPlayAsGuest");
+				Answer(p, "AccountSettings_Guest", "press BtnYes");
+				Answer(p, "AccountSettings_GuestAccountVerifyAge", "press BtnOldEnough");
+				Answer(p, "AccountSettings_ShowGuestTermsOfService", "press TglVerify", "press BtnAccept");
+				Answer(p, "AccountSettings_ShowGuestEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
+			});
+		}
+
+		static Program ToMainMenu(System.Action<Program> fromLanguage)
+		{
 			Program p = new Program(offline: false);
-			p.Until("SelectLanguage");
-			p.Do("press BtnOK", "wait 0.3", "press BtnPlayAsGuest");
-			Answer(p, "AccountSettings_Guest", "press BtnYes");
-			Answer(p, "AccountSettings_GuestAccountVerifyAge", "press BtnOldEnough");
-			Answer(p, "AccountSettings_ShowGuestTermsOfService", "press TglVerify", "press BtnAccept");
-			Answer(p, "AccountSettings_ShowGuestEndUserLicenceAgreement", "press TglVerify", "press BtnAccept");
-			p.Until("MainMenu", 20);
-			return p;
+			try
+			{
+				p.Until("SelectLanguage");
+				fromLanguage(p);
+				p.Until("MainMenu", 20);
+				return p;
+			}
+			catch
+			{
+				p.Dispose();
+				throw;
+			}
 		}
 
 		static void Answer(Program p, string state, params string[] commands)
