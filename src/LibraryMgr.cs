@@ -168,6 +168,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
     public void SkipDownloads()
 	{
 		skipDownloads = true;
+		cancledCacheAllContent = true;
 	}
 
     public void DeleteAllDisableCachedContent()
@@ -482,11 +483,14 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                         continue;
                     }
 				    
-				    // Losing the network ends the whole run. isCachingAll is cleared and no
-				    // finished or aborted event is raised.
+				    // Losing the network ends the whole run as aborted.
 				    if (!SubSystem<ConnectionMgr>.Instance.IsNetworkAvailable)
 				    {
 				        isCachingAll = false;
+				        if (OnFullyAbortedCacheAllContent != null)
+				        {
+				            OnFullyAbortedCacheAllContent.Invoke();
+				        }
 				        yield break;
 				    }
 
@@ -547,11 +551,15 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                             break;
                     }
 				    
-				    // A download that returns without its file on disk ends the whole run in the
-				    // same silent way, so later songs and phases are not attempted.
+				    // A download that returns without its file on disk ends the whole run the same
+				    // way, so later songs and phases are not attempted.
 				    if (!succeded)
 				    {
 				        isCachingAll = false;
+				        if (OnFullyAbortedCacheAllContent != null)
+				        {
+				            OnFullyAbortedCacheAllContent.Invoke();
+				        }
 				        yield break;
 				    }
                 }
@@ -565,7 +573,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 		    }
 		}
 		
-		// A skip ends quietly here. Only an abort raises OnFullyAbortedCacheAllContent.
+		// A skip also sets the abort flag, so both raise OnFullyAbortedCacheAllContent.
 		if (skipDownloads || cancledCacheAllContent)
 		{
 			isCachingAll = false;
@@ -665,6 +673,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 	{
 		if (!isCachingAll)
 		{
+			cancledCacheAllPreviews = false;
 			isCachingAll = true;
 			StartCoroutine(DoCacheAllPreviews());
 			return true;
