@@ -54,7 +54,7 @@ namespace GameServer
 		public string LegalText;
 	}
 
-	sealed class Catalog
+	sealed partial class Catalog
 	{
 		/// <summary>The names DbSong gives its four chart links, by Song.Difficulty (Easy, Hard, Master, Wild).</summary>
 		public static readonly string[] ChartLinks = { "EasyChart", "HardChart", "MasterChart", "BossChart" };
@@ -117,6 +117,7 @@ namespace GameServer
 			{
 				c.AdPlacements.Add(p.Attributes().Select(a => new KeyValuePair<string, string>(a.Name.LocalName, a.Value)).ToArray());
 			}
+			ReadAwards(root.Element("Awards"), c);
 			return c;
 		}
 
