@@ -2,11 +2,12 @@ using UnityEngine;
 
 public class DisableIfTutorial : MonoBehaviour
 {
+    public GameObject Target;
     private GameObject cachedGameObject;
 
     void Start()
     {
-        cachedGameObject = gameObject;
+        cachedGameObject = Target != null ? Target : gameObject;
     }
 
     void Update()

@@ -84,7 +84,7 @@ namespace Tests
 			Assert.Contains(LibraryMgr.Instance.VisibleSongs, s => s.FileName == "Offbeat" && s.ContentType2 == global::Song.ContentType.Premium);
 			foreach (Song song in LibraryMgr.Instance.VisibleSongs)
 			{
-				bool free = song.ContentType2 == global::Song.ContentType.Free;
+				bool free = song.ContentType2 == global::Song.ContentType.Free || song.ContentType2 == global::Song.ContentType.Tutorial;
 				Assert.True(File.Exists(song.GetSongHeaderFile(song.HeaderVersion)), song.FileName);
 				Assert.Equal(free, File.Exists(song.GetSongSourceFile(song.SourceVersion)));
 				Chart[] charts = Difficulties.Select(d => song.GetChartForDiffifulty(d, true)).Where(c => c != null).ToArray();

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -170,39 +168,11 @@ namespace Tests
 			}
 		}
 
-		/// <summary>The server's data with a tutorial song added (a copy of the first song's easy chart).</summary>
-		static string ServerDataWithTutorial()
-		{
-			string from = Path.Combine(AppContext.BaseDirectory, "GameServer", "Data");
-			string to = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
-			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(to, Path.GetRelativePath(from, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
-			string catalogPath = Path.Combine(to, "catalog.xml");
-			XDocument catalog = XDocument.Load(catalogPath);
-			XElement songs = catalog.Root.Element("Songs");
-			XElement tutorial = new XElement(songs.Element("Song"));
-			tutorial.SetAttributeValue("Id", 9);
-			tutorial.SetAttributeValue("FileName", "Tutorial");
-			tutorial.SetAttributeValue("Title", "Tutorial");
-			tutorial.SetAttributeValue("ContentType", 5);
-			tutorial.Elements("Chart").Skip(1).Remove();
-			tutorial.Element("Chart").SetAttributeValue("Id", 91);
-			songs.Add(tutorial);
-			catalog.Save(catalogPath);
-			return to;
-		}
-
 		[Fact]
 		public void HowToPlayPlaysTheTutorialChart()
 		{
-			using (Program program = new Program(offline: false, serverData: ServerDataWithTutorial()))
+			using (Program program = new Program(offline: false))
 			{
-				Assert.True(program.RunUntil(() => UserAccountMgr.Instance != null));
-				UserAccountMgr.Instance.FirstTimeTutorialPlayed = true;
 				GuestToMainMenu(program);
 				Assert.False(GameplayMgr.Instance.TutorialSystem);
 

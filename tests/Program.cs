@@ -17,12 +17,20 @@ namespace Tests
 		readonly Display m_Display = new Display(TextWriter.Null);
 		readonly Commands m_Commands;
 
-		public Program(string dataPath = null, bool offline = true, string serverData = null)
+		/// <summary>
+		/// Starts the program. A first launch plays the tutorial after its first update; unless the test
+		/// asks for it (tutorial: true), the player counts as having played it.
+		/// </summary>
+		public Program(string dataPath = null, bool offline = true, string serverData = null, bool tutorial = false)
 		{
 			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 			EngineHost.ClockRate = ClockRate;
 			Host.Start(DataPath, offline, serverData);
 			m_Commands = new Commands(m_Display);
+			if (!tutorial && RunUntil(() => SubSystem<UserAccountMgr>.Instance != null))
+			{
+				SubSystem<UserAccountMgr>.Instance.FirstTimeTutorialPlayed = true;
+			}
 		}
 
 		public bool RunUntil(Func<bool> condition, float seconds = 10f)

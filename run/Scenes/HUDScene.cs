@@ -1,6 +1,6 @@
 // Scene "HUD": the gameplay presentation. A camera tagged MainCamera on the touch layer, the gameplay
 // camera, the playspace with its combo label (hidden in the tutorial), the background effects with their
-// cameras, and the prefab assets the game instantiates (the note skins with their tap, path node,
+// styles and cameras, and the prefab assets the game instantiates (the note skins with their tap, path node,
 // position indicator and effect prefabs). A prefab asset is an object outside the scene: here it sits
 // under an inactive holder, so it never runs, and its clones come out as active as the prefab itself is.
 // GameplayMgr and BackgroundEffectMgr (scene SubSystems) hold references into this scene: they are set
@@ -54,7 +54,7 @@ namespace Run
 				c.BottomBounds = -playspace.HalfHeight;
 				c.SideBounds = playspace.HalfWidth;
 			});
-			Add<DisableIfTutorial>(comboObject);
+			Add<DisableIfTutorial>(playspaceObject, d => d.Target = comboObject);
 
 			Camera[] backgroundCameras = BuildBackgroundEffects(root);
 			Add<VideoTexture>(Obj("VideoTexture", root));
@@ -69,6 +69,7 @@ namespace Run
 			gameplay.NotePrefab = note;
 			gameplay.NoteSkins = new[] { note, BuildNote(prefabs, "INVERTED_SKIN", parts), BuildNote(prefabs, "CELL_SKIN", parts) };
 			SubSystem<BackgroundEffectMgr>.Instance.FullScreenFXCameras = backgroundCameras;
+			SubSystem<BackgroundEffectMgr>.Instance.Styles = new[] { Style(Manager.Scene.RedCubes), Style(Manager.Scene.Hexagons) };
 		}
 
 		/// <summary>A camera at z -10 looking along z that sees the playspace's 16 by 9 units.</summary>
@@ -112,6 +113,20 @@ namespace Run
 				m.blurCamera = blurCamera;
 			});
 			return new[] { mainCamera, blurCamera };
+		}
+
+		/// <summary>A background style a chart names after its scene, at every level of detail, also picked at random.</summary>
+		static BackgroundEffectStyle Style(Manager.Scene scene)
+		{
+			return new BackgroundEffectStyle
+			{
+				Name = scene.ToString(),
+				Background = scene,
+				LowLOD = true,
+				MediumLOD = true,
+				HighLOD = true,
+				VeryHighLOD = true
+			};
 		}
 
 		static void Background(Camera camera, int layer, float depth)
