@@ -69,6 +69,11 @@ namespace Tests
 			get { return Gameplay.GamePlayspace.ComboIndicator; }
 		}
 
+		static Note[] Notes()
+		{
+			return UnityEngine.Object.FindObjectsOfType<Note>();
+		}
+
 		static bool HandShown()
 		{
 			return UnityEngine.Object.FindObjectsOfType<TutorialHandFX>().Any(h => h.gameObject.activeInHierarchy && h.transform.parent != null && h.transform.parent.GetComponent<Tap>() != null);
@@ -91,6 +96,8 @@ namespace Tests
 				Assert.True(camera.enabled);
 				Assert.Same(camera, GameplayCamera.ActiveCamera);
 				program.Do("press TglDebugAutoPlay");
+				Assert.True(program.RunUntil(() => Notes().Any(n => n.NoteType == Tap.EType.Hold), 5f));
+				Assert.All(Notes(), n => Assert.Equal(n.NoteType == Tap.EType.Hold, n.TypeIndicatorObj.Renderer.enabled));
 				Assert.True(program.RunUntil(() => Combo.label.enabled, 10f));
 				Assert.Equal(3u, Gameplay.RunningCombo);
 				Assert.Equal("3 COMBO", Combo.label.text);
@@ -165,8 +172,8 @@ namespace Tests
 				At(program, "SongDetails_Base", "press BtnPlay");
 				program.Until("Gameplay", 20f);
 				program.Do("press TglDebugAutoPlay");
-				Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Note>().Length > 0, 5f));
-				Assert.All(UnityEngine.Object.FindObjectsOfType<Note>(), n => Assert.Equal("CELL_SKIN", n.SkinPreview.GetComponent<NoteSkinPreview>().Title));
+				Assert.True(program.RunUntil(() => Notes().Length > 0, 5f));
+				Assert.All(Notes(), n => Assert.Equal("CELL_SKIN", n.SkinPreview.GetComponent<NoteSkinPreview>().Title));
 				program.Until("Results", 15f);
 				Assert.Empty(log.Entries);
 			}
@@ -208,6 +215,7 @@ namespace Tests
 				At(program, "MainMenu", "press BtnHowToPlay");
 				program.Until("Gameplay", 20f);
 				Assert.True(program.RunUntil(() => !Combo.gameObject.activeSelf, 1f));
+				Assert.True(program.RunUntil(() => Manager.Selection != Manager.Scene.None, 2f));
 				program.Until("MainMenu", 20f);
 
 				Play(program, Pulse);
