@@ -23,10 +23,10 @@ public class PlaySong_BuyingSong : State<PlaySong_BuyingSong>
             // Hooked before Execute so a result raised during that call is not missed.
             SubSystem<TransactionMgr>.Instance.BuySongRequest.OnRequestSucceeded += this.HandleBuySongSucceeded;
             SubSystem<TransactionMgr>.Instance.BuySongRequest.OnRequestFailed += this.HandleBuySongFailed;
-            SubSystem<TransactionMgr>.Instance.BuySongRequest.Execute(mCurrentSong);
 
             //-- Log an event for the song purchase request.
             SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("BuySong").SetEventAction("Request").SetEventLabel(mCurrentSong.FileName).SetEventValue((long)mCurrentSong.RecordSortKey).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
+            SubSystem<TransactionMgr>.Instance.BuySongRequest.Execute(mCurrentSong);
         }
         else
         {

@@ -6,21 +6,21 @@ namespace Tests
 	public class MarketplaceTests
 	{
 		/// <summary>Waits for the state, then presses its button.</summary>
-		static void Tap(Program program, string state, string button, float seconds = 10f)
+		internal static void Tap(Program program, string state, string button, float seconds = 10f)
 		{
 			program.Until(state, seconds);
 			program.Do("press " + state + "." + button);
 		}
 
 		/// <summary>As Tap, for a button that was pressed a moment ago or that cools down as its state is entered.</summary>
-		static void TapAgain(Program program, string state, string button)
+		internal static void TapAgain(Program program, string state, string button)
 		{
 			program.Until(state);
 			program.Do("wait 0.3", "press " + state + "." + button);
 		}
 
 		/// <summary>From the start: a new account through the register path, in the main menu with 100 coins.</summary>
-		static void Register(Program program, string name)
+		internal static void Register(Program program, string name)
 		{
 			Tap(program, "SelectLanguage", "BtnOK");
 			Tap(program, "SetupAccount_Options", "BtnNewAccount");
