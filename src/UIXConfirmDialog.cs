@@ -76,6 +76,7 @@ public class UIXConfirmDialog : UIXPanel
 			State<AccountSettings_DeviceUnassociatedPrompt>.Instance,
 			State<AccountSettings_ChangeAvatar>.Instance,
 			State<PlaySong_RequireSubscription>.Instance,
+			State<PlaySong_RequirePremium>.Instance,
 			State<Marketplace_BuyOfferSucceeded>.Instance,
 			State<Marketplace_BuySubscriptionSucceeded>.Instance
 		};

@@ -55,9 +55,12 @@ namespace Tests
 			{
 				Register(program, "ann_1");
 				PlayOffbeat(program);
-				Assert.Equal("This song costs 50 coins. You have 100 coins.", Message<PlaySong_RequirePremium>());
+				UIXConfirmDialog dialog = GameObject.Find("UIXConfirmDialog").GetComponent<UIXConfirmDialog>();
+				program.Do("wait 0.3");
+				Assert.True(dialog.IsVisible);
+				Assert.Equal("This song costs 50 coins. You have 100 coins.", dialog.MessageLabel.Label.text);
 
-				TapAgain(program, "PlaySong_RequirePremium", "BtnOK");
+				Assert.True(UICamera.Click(dialog.AcceptButton.Button.Button.gameObject));
 				program.Until("PlaySong_BuySongSucceeded");
 				Assert.Equal(50u, SubSystem<UserAccountMgr>.Instance.Coins);
 				Assert.NotEmpty(SubSystem<GameplayMgr>.Instance.CurrentSong.ReceiptCode);
