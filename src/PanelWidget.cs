@@ -46,26 +46,7 @@ public class PanelWidget : MonoBehaviour
 			return;
 		}
 		m_Showing = showing;
-		if (showing)
-		{
-			foreach (GameObject child in m_HiddenChildren)
-			{
-				if (child != null)
-				{
-					child.SetActive(true);
-				}
-			}
-			m_HiddenChildren.Clear();
-			return;
-		}
-		foreach (Transform child in transform)
-		{
-			if (child.gameObject.activeSelf)
-			{
-				m_HiddenChildren.Add(child.gameObject);
-				child.gameObject.SetActive(false);
-			}
-		}
+		UIXBehavior.ShowChildren(transform, m_HiddenChildren, showing);
 	}
 
 	#region Unity Lifecycle

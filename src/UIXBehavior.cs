@@ -123,23 +123,31 @@ public class UIXBehavior : MonoBehaviour
 			return;
 		}
 		m_IsVisible = visible;
-		if (visible)
+		ShowChildren(transform, m_HiddenChildren, visible);
+	}
+
+	/// <summary>
+	/// Hides a parent's active children, keeping them in hiddenChildren, or shows again those it hid.
+	/// </summary>
+	internal static void ShowChildren(Transform parent, List<GameObject> hiddenChildren, bool show)
+	{
+		if (show)
 		{
-			foreach (GameObject child in m_HiddenChildren)
+			foreach (GameObject child in hiddenChildren)
 			{
 				if (child != null)
 				{
 					child.SetActive(true);
 				}
 			}
-			m_HiddenChildren.Clear();
+			hiddenChildren.Clear();
 			return;
 		}
-		foreach (Transform child in transform)
+		foreach (Transform child in parent)
 		{
 			if (child.gameObject.activeSelf)
 			{
-				m_HiddenChildren.Add(child.gameObject);
+				hiddenChildren.Add(child.gameObject);
 				child.gameObject.SetActive(false);
 			}
 		}
