@@ -28,6 +28,7 @@ namespace UnityEngine
 
 		readonly Task<byte[]> m_Task;
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
+		readonly int m_StartFrame = Time.frameCount;
 		string m_Error;
 
 		public WWW(string url) : this(url, (byte[])null) { }
@@ -40,7 +41,8 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		/// <summary>As in the engine, a download is never done in the frame that started it.</summary>
+		public bool isDone { get { return m_Task.IsCompleted && Time.frameCount > m_StartFrame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 
