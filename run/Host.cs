@@ -1,6 +1,7 @@
 // The start: starts the game-server stand-in (unless offline), registers the scenes, creates the boot
 // object, and steps the engine's frames. The tests start the program through this class too.
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace Run
@@ -14,7 +15,8 @@ namespace Run
 		public static string ServerHost { get { return Server?.Host; } }
 
 		/// <summary>Starts the program with its data folder (null keeps the current one); offline starts no server;
-		/// serverData is the server's data folder (null: GameServer/Data beside the program).</summary>
+		/// serverData is the server's data folder (null: GameServer/Data beside the program). The server keeps its
+		/// records in GameServer/records.json inside the program's data folder.</summary>
 		public static void Start(string dataPath = null, bool offline = false, string serverData = null)
 		{
 			if (dataPath != null)
@@ -23,7 +25,7 @@ namespace Run
 			}
 			if (!offline)
 			{
-				Server = GameServer.Server.Start(serverData);
+				Server = GameServer.Server.Start(serverData, Path.Combine(Application.persistentDataPath, "GameServer", "records.json"));
 				EngineHost.TrustedCertificate = Server.Certificate;
 			}
 			Scenes.Register();

@@ -162,6 +162,7 @@ namespace Tests
 				Register(first, "ann_2");
 				first.Until("MainMenu", 30);
 			}
+			File.Delete(Path.Combine(dataPath, "GameServer", "records.json"));
 
 			using (Program p = new Program(dataPath, offline: false))
 			{

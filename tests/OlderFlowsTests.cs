@@ -1,6 +1,6 @@
 // The flows of the program's older versions that the live program still reaches (issue 15): a premium
 // song bought with coins on the way to playing it (PlaySong_RequirePremium and the pay-per-song states),
-// and the main menu's in-menu account panel (MainMenu.SubUserAccountSM), each driven from the start.
+// driven from the start.
 using System;
 using System.IO;
 using System.Linq;
@@ -117,36 +117,6 @@ namespace Tests
 			finally
 			{
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			}
-		}
-
-		[Fact]
-		public void TheMenusAccountPanelRegistersLogsInAndLogsOut()
-		{
-			using (Program program = new Program(offline: false))
-			{
-				MenuTests.GuestToMainMenu(program);
-				TapAgain(program, "MainMenu_Guest", "BtnNewAccount");
-				program.Until("MainMenu_NewAccount");
-				program.Do("type MainMenu_NewAccount.InptUsername ann_1", "type MainMenu_NewAccount.InptEmailAddress ann@example.com",
-					"type MainMenu_NewAccount.InptChoosePassword secret12", "type MainMenu_NewAccount.InptConfirmPassword secret12",
-					"press MainMenu_NewAccount.BtnRegister");
-				program.Until("MainMenu_Login");
-				Assert.Equal("ann@example.com", State<MainMenu_Login>.Instance.InptEmailAddress.Value);
-
-				program.Do("type MainMenu_Login.InptPassword secret12", "press MainMenu_Login.BtnLogin");
-				program.Until("MainMenu_LoggedIn");
-				Assert.False(SubSystem<UserAccountMgr>.Instance.IsGuest);
-				program.Until("AccountSettings_ShowTermsOfService", 20);
-				program.Do("press TglVerify", "wait 0.3", "press BtnAccept");
-				program.Until("AccountSettings_ShowEndUserLicenceAgreement");
-				program.Do("press TglVerify", "wait 0.3", "press BtnAccept");
-				program.Until("MainMenu", 20);
-
-				TapAgain(program, "MainMenu_LoggedIn", "BtnLogout");
-				Tap(program, "MainMenu_Logout", "BtnYes");
-				program.Until("MainMenu_Guest");
-				Assert.True(SubSystem<UserAccountMgr>.Instance.IsGuest);
 			}
 		}
 	}

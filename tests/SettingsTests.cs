@@ -361,6 +361,36 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void ASecondStartOnTheSameDataKeepsTheAccountItsSessionAndItsPassword()
+		{
+			string data;
+			uint level, coins;
+			using (Program first = Registered())
+			{
+				data = first.DataPath;
+				level = UserAccountMgr.Instance.Level;
+				coins = UserAccountMgr.Instance.Coins;
+			}
+			using (Program p = Start(p => At(p, "MainMenu"), data))
+			{
+				p.Until("UserAccount_Ready");
+				Assert.Equal("ann_1", State<UserAccount_Ready>.Instance.LblName.text);
+				Assert.Equal(level, UserAccountMgr.Instance.Level);
+				Assert.Equal(coins, UserAccountMgr.Instance.Coins);
+
+				p.Do("press BtnLogout");
+				At(p, "AccountSettings_Logout", "press BtnYes");
+				GuestAgreements(p);
+				p.Do("press BtnExistingAccount");
+				At(p, "AccountSettings_Login", "type InptEmailAddress ann@example.com", "type InptPassword secret12", "press BtnLogin");
+				At(p, "MainMenu");
+				p.Until("UserAccount_Ready");
+				Assert.False(UserAccountMgr.Instance.IsGuest);
+				Assert.Equal("ann_1", State<UserAccount_Ready>.Instance.LblName.text);
+			}
+		}
+
 		#endregion
 
 		#region Facebook

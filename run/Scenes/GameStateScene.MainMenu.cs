@@ -1,5 +1,5 @@
 // MainMenu's three sub-machines, which MainMenu itself never drives: the older in-menu account panel
-// (SubUserAccountSM, starting at MainMenu_InitAccount, which routes to the guest or logged-in panel), and
+// (SubUserAccountSM, which nothing enters: it starts with no current state, its states idle), and
 // the add-friend panel with the team panel (one machine in both SubAddFriendSM and SubCreateTeamSM: the
 // team states close into MainMenu_AddFriendInactive, its idle state).
 using UnityEngine;
@@ -20,6 +20,11 @@ namespace Run
 				typeof(MainMenu_Logout),
 				typeof(MainMenu_NewAccount),
 				typeof(MainMenu_CreatingAccount));
+			account.enabled = false;
+			foreach (StateBase state in account.GetComponentsInChildren<StateBase>())
+			{
+				state.enabled = false;
+			}
 
 			StateMachine friend = mainMenu.SubAddFriendSM = mainMenu.SubCreateTeamSM = SubMachine(mainMenu, "MainMenu.SubAddFriendSM");
 			AddStates(friend.transform,

@@ -1,8 +1,12 @@
 // Stand-in for the game's server: its in-memory records (accounts, sessions, devices, friend
-// relations, best scores, plays, used store receipts). Every start begins with none.
+// relations, best scores, plays, used store receipts). A start with a records file reads it, and the
+// service writes it back after each request that changed them; a start without one begins with none.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -61,7 +65,26 @@ namespace GameServer
 		/// <summary>Song id to the times a score for one of its charts was synced.</summary>
 		public readonly Dictionary<int, List<DateTime>> Plays = new Dictionary<int, List<DateTime>>();
 		public readonly HashSet<string> UsedReceipts = new HashSet<string>();
+		[JsonInclude]
 		int m_NextId = 1;
+
+		static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions
+		{
+			IncludeFields = true,
+			PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate
+		};
+
+		/// <summary>The records kept in the file, or none when there is no file.</summary>
+		public static Records Load(string file)
+		{
+			return file != null && File.Exists(file) ? JsonSerializer.Deserialize<Records>(File.ReadAllText(file), s_Json) : new Records();
+		}
+
+		/// <summary>The records as the file keeps them.</summary>
+		public string Text()
+		{
+			return JsonSerializer.Serialize(this, s_Json);
+		}
 
 		public int NextId()
 		{

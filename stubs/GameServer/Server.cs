@@ -1,6 +1,6 @@
 // Stand-in for the game's server: a small HTTPS server on loopback (127.0.0.1, a free port) with a
 // self-signed certificate made at start. It answers the client's GET requests
-// (/<live|test|dev>/<any path>?action=...) from its in-memory state and its data folder; see
+// (/<live|test|dev>/<any path>?action=...) from its records and its data folder; see
 // Service.cs for the actions. The engine's WWW trusts this certificate alone through
 // EngineHost.TrustedCertificate.
 using System;
@@ -47,11 +47,12 @@ namespace GameServer
 		/// <summary>Number of requests answered so far.</summary>
 		public int RequestCount { get { return m_Service.RequestCount; } }
 
-		/// <summary>Starts a server with empty accounts and the songs of the data folder (default: GameServer/Data beside the program).</summary>
-		public static Server Start(string dataFolder = null)
+		/// <summary>Starts a server with the songs of the data folder (default: GameServer/Data beside the program) and
+		/// the records of the records file (none when it is null or absent; kept there when not null).</summary>
+		public static Server Start(string dataFolder = null, string recordsFile = null)
 		{
 			Catalog catalog = Catalog.Load(dataFolder ?? Path.Combine(AppContext.BaseDirectory, "GameServer", "Data"));
-			return new Server(new Service(catalog), MakeCertificate());
+			return new Server(new Service(catalog, recordsFile), MakeCertificate());
 		}
 
 		public void Stop()

@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 
 namespace GameServer
 {
@@ -118,12 +119,18 @@ namespace GameServer
 	{
 		readonly object m_Lock = new object();
 		readonly Catalog m_Catalog;
-		readonly Records m_Records = new Records();
+		readonly Records m_Records;
 		readonly Dictionary<string, Func<Query, Response>> m_Actions;
+		/// <summary>Where the records are kept (null: in memory only), and their text as last written.</summary>
+		readonly string m_RecordsFile;
+		string m_Saved;
 
-		public Service(Catalog catalog)
+		public Service(Catalog catalog, string recordsFile = null)
 		{
 			m_Catalog = catalog;
+			m_RecordsFile = recordsFile;
+			m_Records = Records.Load(recordsFile);
+			m_Saved = m_Records.Text();
 			m_Actions = new Dictionary<string, Func<Query, Response>>
 			{
 				{ "login", Login },
@@ -190,6 +197,22 @@ namespace GameServer
 				{
 					return Response.Xml(Xml.Failed(f.Key));
 				}
+				finally
+				{
+					Save();
+				}
+			}
+		}
+
+		/// <summary>Writes the records to their file when a request changed them.</summary>
+		void Save()
+		{
+			string text = m_Records.Text();
+			if (m_RecordsFile != null && text != m_Saved)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(m_RecordsFile));
+				File.WriteAllText(m_RecordsFile, text);
+				m_Saved = text;
 			}
 		}
 
