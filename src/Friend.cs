@@ -26,6 +26,8 @@ public class Friend : MonoBehaviour
 	/// </summary>
 	public RichPresenceStatus Status { get; protected set; }
 
+	FriendRelationWebRequest m_ChangeRequest;
+
 	public void Init(int friendUserId)
 	{
 		FriendPlayerId = friendUserId;
@@ -33,14 +35,16 @@ public class Friend : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The relation from the logged-in user to this friend, or null if the account has none.
+	/// The relation from the logged-in user to this friend, among the account's friend links (a relation the
+	/// server no longer sends is not one), or null if the account has none.
 	/// </summary>
 	public DbFriendRelation Relation
 	{
 		get
 		{
-			int ownerId = SubSystem<UserAccountMgr>.Instance.UserId;
-			return DbTable<DbFriendRelationTable, DbFriendRelation>.CachedRecords.Find(delegate(DbFriendRelation relation) { return relation.OwnerUserId == ownerId && relation.FriendUserId == FriendPlayerId; });
+			DbUserAccount account = DbRecord<DbUserAccount>.Table != null ? DbRecord<DbUserAccount>.Table.FindRecord(SubSystem<UserAccountMgr>.Instance.UserId) : null;
+			DbRecordLink<DbFriendRelation> link = account != null ? account.Friends.Find(delegate(DbRecordLink<DbFriendRelation> l) { return l.record != null && l.record.FriendUserId == FriendPlayerId; }) : null;
+			return link != null ? link.record : null;
 		}
 	}
 
@@ -141,27 +145,52 @@ public class Friend : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The server has no action to block a friend, so this is refused.
+	/// Blocks the friend (block_friend), then syncs the profile. False when a request is already on its way.
 	/// </summary>
 	public bool Block()
 	{
-		return false;
+		return Change("block_friend");
 	}
 
 	/// <summary>
-	/// The server has no action to unblock a friend, so this is refused.
+	/// Unblocks the friend (unblock_friend), then syncs the profile. False when a request is already on its way.
 	/// </summary>
 	public bool Unblock()
 	{
-		return false;
+		return Change("unblock_friend");
 	}
 
 	/// <summary>
-	/// The server has no action to remove a friend, so this is refused.
+	/// Removes the friend, cancels the outgoing request or ignores the incoming one (remove_friend), then
+	/// syncs the profile. False when a request is already on its way.
 	/// </summary>
 	public bool Remove()
 	{
-		return false;
+		return Change("remove_friend");
+	}
+
+	bool Change(string action)
+	{
+		if (changeRequest || string.IsNullOrEmpty(Username))
+		{
+			return false;
+		}
+		changeRequest = true;
+		if (m_ChangeRequest == null)
+		{
+			m_ChangeRequest = new FriendRelationWebRequest();
+			m_ChangeRequest.Init(SubSystem<UserAccountMgr>.Instance);
+			m_ChangeRequest.OnRequestSucceeded += OnChangeSucceeded;
+			m_ChangeRequest.OnRequestFailed += delegate { changeRequest = false; };
+		}
+		m_ChangeRequest.Execute(action, Username);
+		return true;
+	}
+
+	void OnChangeSucceeded(bool fromCache)
+	{
+		changeRequest = false;
+		SubSystem<UserAccountMgr>.Instance.SyncProfileRequest.Execute();
 	}
 
 	void OnAcceptSucceeded(bool fromCache)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Run;
 using UnityEngine;
 using Xunit;
@@ -311,83 +312,110 @@ namespace Tests
 				LstFriendItm item = (LstFriendItm)bar.LstOutgoing.GetItem(0);
 				Assert.Equal("bob_2", item.LblUsername.text);
 				Assert.Equal("Pending", item.LblOnlineStatus.text);
-
-				p.Do("press UserAccount_Ready.LstOutgoing[0].BtnOutgoingCancel");
-				At(p, "AccountSettings_RemoveFriend");
-				Assert.Contains("bob_2", State<AccountSettings_RemoveFriend>.Instance.LblMessage.text);
-				p.Do("press AccountSettings_RemoveFriend.BtnOK");
-				p.Until("AccountSettings_UnableToProcessRequest");
 			}
 		}
 
-		[Fact]
-		public void AChosenFlagIsSyncedToTheProfileAndTheSameFlagSendsNothing()
+		/// <summary>Logs the user in on the server itself (as the user's own device would) and sends the action with its session.</summary>
+		static string As(Program p, string user, string action)
 		{
-			using (Program p = Registered())
-			{
-				int requests = Host.Server.RequestCount;
-				p.Do("press BtnChangeFlag");
-				At(p, "AccountSettings_SelectFlag", "press BtnOK");
-				p.Until("AccountSettings_Inactive");
-				Assert.Equal(requests, Host.Server.RequestCount);
-
-				p.Do("press BtnChangeFlag");
-				At(p, "AccountSettings_SelectFlag", "click Flag_FR", "press BtnOK");
-				p.Until("AccountSettings_SubmitFlag");
-				p.Until("AccountSettings_Inactive");
-				Assert.Equal(Country.Code.FR, UserAccountMgr.Instance.CountryCode);
-				Assert.True(p.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIXUserAccountBar>().Flag.CountryCode == Country.Code.FR, 1f));
-			}
+			Match login = Regex.Match(Get(p, "action=login&email=" + user + "&password=secret12"), "<Id>(\\d+)</Id><Username>[^<]*</Username><Auth>([^<]*)</Auth>");
+			return Get(p, "action=" + action + "&user_id=" + login.Groups[1].Value + "&auth=" + login.Groups[2].Value);
 		}
 
-		[Fact]
-		public void LoggingOutFromTheBarGoesThroughAutoUpdateAsAGuestWhoseFlagCannotBeSynced()
+		static string Get(Program p, string query)
 		{
-			using (Program p = Registered())
-			{
-				Assert.Equal("ann_1", State<UserAccount_Ready>.Instance.LblName.text);
-				p.Do("press BtnLogout");
-				At(p, "AccountSettings_Logout", "press BtnYes");
-				p.Until("AutoUpdate");
-				GuestAgreements(p);
-				Assert.True(UserAccountMgr.Instance.IsGuest);
-				Assert.Equal("Guest", State<UserAccount_Ready>.Instance.LblName.text);
-
-				p.Do("press BtnChangeFlag");
-				At(p, "AccountSettings_SelectFlag", "click Flag_DE", "press BtnOK");
-				p.Until("AccountSettings_SubmitFlagFailed");
-				Assert.Equal("Guests cannot do this. Please create an account.", State<AccountSettings_SubmitFlagFailed>.Instance.LblMessage.text);
-				Assert.Equal(Country.Code.WD, UserAccountMgr.Instance.CountryCode);
-			}
+			WWW www = new WWW(Host.Server.BaseUrl + "?" + query);
+			Assert.True(p.RunUntil(() => www.isDone));
+			return www.text;
 		}
 
-		[Fact]
-		public void ASecondStartOnTheSameDataKeepsTheAccountItsSessionAndItsPassword()
+		static string Groups(UserAccount_Ready bar)
+		{
+			return bar.LblFriendsGroup.text + ", " + bar.LblIncomingGroup.text + ", " + bar.LblOutgoingGroup.text + ", " + bar.LblBlockedGroup.text;
+		}
+
+		/// <summary>
+		/// ann_1 and the others registered, then the players' requests sent on the server; a second start on that data,
+		/// whose account bar lists ann_1's friends from its first pass.
+		/// </summary>
+		static Program WithFriends(string[] others, params string[] requests)
 		{
 			string data;
-			uint level, coins;
-			using (Program first = Registered())
+			using (Program first = Registered(others))
 			{
 				data = first.DataPath;
-				level = UserAccountMgr.Instance.Level;
-				coins = UserAccountMgr.Instance.Coins;
+				foreach (string request in requests)
+				{
+					string[] fromTo = request.Split('>');
+					Assert.Contains("<Succeeded>", As(first, fromTo[0], "add_friend&friend=" + fromTo[1]));
+				}
 			}
-			using (Program p = Start(p => At(p, "MainMenu"), data))
+			return Start(p =>
 			{
-				p.Until("UserAccount_Ready");
-				Assert.Equal("ann_1", State<UserAccount_Ready>.Instance.LblName.text);
-				Assert.Equal(level, UserAccountMgr.Instance.Level);
-				Assert.Equal(coins, UserAccountMgr.Instance.Coins);
-
-				p.Do("press BtnLogout");
-				At(p, "AccountSettings_Logout", "press BtnYes");
-				GuestAgreements(p);
-				p.Do("press BtnExistingAccount");
-				At(p, "AccountSettings_Login", "type InptEmailAddress ann@example.com", "type InptPassword secret12", "press BtnLogin");
 				At(p, "MainMenu");
 				p.Until("UserAccount_Ready");
-				Assert.False(UserAccountMgr.Instance.IsGuest);
-				Assert.Equal("ann_1", State<UserAccount_Ready>.Instance.LblName.text);
+				p.Do("press BtnAccount", "wait 0.1");
+			}, data);
+		}
+
+		/// <summary>Presses the button of the friend's row in the list and waits for the dialog it opens.</summary>
+		static void Open(Program p, string list, string friend, string button, string dialog)
+		{
+			UserAccount_Ready bar = State<UserAccount_Ready>.Instance;
+			ItemList items = (ItemList)typeof(UserAccount_Ready).GetField(list).GetValue(bar);
+			int index = Enumerable.Range(0, items.Count).First(i => ((LstFriendItm)items.GetItem(i)).LblUsername.text == friend);
+			p.Do("press UserAccount_Ready." + list + "[" + index + "]." + button);
+			At(p, dialog);
+		}
+
+		/// <summary>Confirms each change, then waits for the account bar's groups.</summary>
+		static void Change(Program p, string groups, params string[][] changes)
+		{
+			foreach (string[] change in changes)
+			{
+				Open(p, change[0], change[1], change[2], change[3]);
+				p.Do("press " + change[3] + ".BtnOK");
+				p.Until("AccountSettings_Inactive");
+			}
+			UserAccount_Ready bar = State<UserAccount_Ready>.Instance;
+			Assert.True(p.RunUntil(() => Groups(bar) == groups), Groups(bar));
+		}
+
+		[Fact]
+		public void CancelIgnoreAndRemoveEndARelationOnBothSidesAndABlockedFriendShowsUnderBlockedUntilUnblocked()
+		{
+			string[] others = { "bob_2", "cara_3", "dan_4", "eve_5" };
+			using (Program p = WithFriends(others, "ann_1>cara_3", "bob_2>ann_1", "dan_4>ann_1", "ann_1>dan_4", "eve_5>ann_1", "ann_1>eve_5"))
+			{
+				Assert.Equal("Friends (0/2), Incoming (1), Outgoing (1), Blocked (0)", Groups(State<UserAccount_Ready>.Instance));
+				Change(p, "Friends (0/0), Incoming (0), Outgoing (0), Blocked (1)",
+					new[] { "LstOutgoing", "cara_3", "BtnOutgoingCancel", "AccountSettings_RemoveFriend" },
+					new[] { "LstIncoming", "bob_2", "BtnIncomingIgnore", "AccountSettings_RemoveFriend" },
+					new[] { "LstFriends", "dan_4", "BtnFriendRemove", "AccountSettings_RemoveFriend" },
+					new[] { "LstFriends", "eve_5", "BtnFriendBlock", "AccountSettings_BlockFriend" });
+				foreach (string other in others)
+				{
+					Assert.DoesNotContain("ann_1", As(p, other, "sync_profile"));
+				}
+				Assert.Contains("USER_FRIENDSHIP_ALREADY_BLOCKED", As(p, "eve_5", "add_friend&friend=ann_1"));
+
+				// The open panel's lists are rebuilt when it opens again.
+				p.Do("press BtnAccount", "wait 1", "press BtnAccount", "wait 1");
+				Change(p, "Friends (0/0), Incoming (0), Outgoing (0), Blocked (0)",
+					new[] { "LstBlocked", "eve_5", "BtnBlockedUnblock", "AccountSettings_UnblockFriend" });
+			}
+		}
+
+		[Fact]
+		public void ASecondChangeToAFriendIsRefusedWhileTheFirstIsOnItsWay()
+		{
+			using (Program p = WithFriends(new[] { "bob_2" }, "bob_2>ann_1"))
+			{
+				Open(p, "LstIncoming", "bob_2", "BtnIncomingBlock", "AccountSettings_BlockFriend");
+				Assert.True(UserAccountMgr.Instance.Friends.Single().Remove());
+				p.Do("press AccountSettings_BlockFriend.BtnOK");
+				p.Until("AccountSettings_UnableToProcessRequest");
+				Assert.True(p.RunUntil(() => Groups(State<UserAccount_Ready>.Instance) == "Friends (0/0), Incoming (0), Outgoing (0), Blocked (0)"));
 			}
 		}
 

@@ -42,8 +42,10 @@ namespace GameServer
 		public bool AcceptPending;
 		/// <summary>Owner asked Friend; Friend has yet to accept.</summary>
 		public bool RequestPending;
+		/// <summary>Owner blocked Friend (Friend's side of the relation is gone).</summary>
+		public bool Blocked;
 
-		public bool Accepted { get { return !AcceptPending && !RequestPending; } }
+		public bool Accepted { get { return !AcceptPending && !RequestPending && !Blocked; } }
 	}
 
 	/// <summary>A user's best result on a chart (for one scoring version).</summary>

@@ -310,6 +310,10 @@ namespace GameServer
 			}
 			Relation mine = m_Records.FindRelation(a.Id, other.Id);
 			Relation theirs = m_Records.FindRelation(other.Id, a.Id);
+			if ((mine != null && mine.Blocked) || (theirs != null && theirs.Blocked))
+			{
+				throw new Failure("USER_FRIENDSHIP_ALREADY_BLOCKED");
+			}
 			if (mine != null && mine.RequestPending)
 			{
 				throw new Failure("USER_FRIENDSHIP_ALREADY_REQUESTED");
@@ -328,6 +332,37 @@ namespace GameServer
 				m_Records.Relations.Add(new Relation { Id = m_Records.NextId(), Owner = a.Id, Friend = other.Id, RequestPending = true });
 				m_Records.Relations.Add(new Relation { Id = m_Records.NextId(), Owner = other.Id, Friend = a.Id, AcceptPending = true });
 			}
+			return Ok(string.Empty);
+		}
+
+		/// <summary>The session's relation to &amp;friend=username; USER_NOT_FOUND when there is none.</summary>
+		Relation FriendRelation(Query q, out Account a)
+		{
+			a = Session(q);
+			Account other = m_Records.FindAccount(q.Text("friend"));
+			Relation mine = other == null ? null : m_Records.FindRelation(a.Id, other.Id);
+			if (mine == null)
+			{
+				throw new Failure("USER_NOT_FOUND");
+			}
+			return mine;
+		}
+
+		/// <summary>remove_friend / unblock_friend: UA &amp;friend=; ends the relation (a friendship, a request either way, a block) on both sides.</summary>
+		Response RemoveFriend(Query q)
+		{
+			Relation mine = FriendRelation(q, out Account a);
+			m_Records.Relations.RemoveAll(r => (r.Owner == a.Id && r.Friend == mine.Friend) || (r.Owner == mine.Friend && r.Friend == a.Id));
+			return Ok(string.Empty);
+		}
+
+		/// <summary>block_friend: UA &amp;friend=; the relation becomes a block, and the friend's side of it goes.</summary>
+		Response BlockFriend(Query q)
+		{
+			Relation mine = FriendRelation(q, out Account a);
+			mine.Blocked = true;
+			mine.AcceptPending = mine.RequestPending = false;
+			m_Records.Relations.RemoveAll(r => r.Owner == mine.Friend && r.Friend == a.Id);
 			return Ok(string.Empty);
 		}
 

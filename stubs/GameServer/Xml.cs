@@ -85,21 +85,16 @@ namespace GameServer
 			Open("UserAccount");
 			El("Id", a.Id).El("Username", a.Username).El("Auth", a.Auth).El("Status", 0).El("Xp", a.Xp).El("Level", a.Level);
 			El("Flag", a.Flag).El("FacebookUserId", a.FacebookUserId).El("RichPresencePrivacy", 1);
-			Relation[] friends = records.Relations.Where(r => r.Owner == a.Id).ToArray();
-			if (friends.Length > 0)
+			Open("Friends");
+			foreach (Relation r in records.Relations.Where(r => r.Owner == a.Id))
 			{
-				Open("Friends");
-				foreach (Relation r in friends)
-				{
-					Open("Friend").El("Id", r.Id).Open("Record").Open("FriendRelation");
-					El("Id", r.Id).El("OwnerUserId", r.Owner).El("FriendUserId", r.Friend);
-					FriendUserAccount(records.FindAccount(r.Friend));
-					El("Blocked", false).El("AcceptPending", r.AcceptPending).El("RequestPending", r.RequestPending);
-					Close("FriendRelation").Close("Record").Close("Friend");
-				}
-				Close("Friends");
+				Open("Friend").El("Id", r.Id).Open("Record").Open("FriendRelation");
+				El("Id", r.Id).El("OwnerUserId", r.Owner).El("FriendUserId", r.Friend);
+				FriendUserAccount(records.FindAccount(r.Friend));
+				El("Blocked", r.Blocked).El("AcceptPending", r.AcceptPending).El("RequestPending", r.RequestPending);
+				Close("FriendRelation").Close("Record").Close("Friend");
 			}
-			return Close("UserAccount");
+			return Close("Friends").Close("UserAccount");
 		}
 
 		/// <summary>The public part of a friend's account (no session, no friends), nested in the relation for the friends list.</summary>
