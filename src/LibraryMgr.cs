@@ -992,6 +992,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 							{
 								// cache the xml
 								SubSystem<DataStoreMgr>.Instance.SetString(DataStoreType.System, "SongList", lastSongRequest.www.text, true);
+								CalcAndCacheSongPopularity();
 								if (OnSyncSucceeded != null)
 								{
 									OnSyncSucceeded.Invoke();
@@ -1257,6 +1258,7 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 		}
 		else
 		{
+			CalcAndCacheSongPopularity();
 			if (OnSyncSucceeded != null)
 			{
 				OnSyncSucceeded();

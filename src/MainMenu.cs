@@ -88,6 +88,10 @@ public class MainMenu : State<MainMenu>
             // go play...
             State<Settings>.Instance.StateMachine.GotoState(State<PlaySong>.Instance);
         }
+        else
+        {
+            this.DeactivateAllButtons_Enable(true);
+        }
 	}
 	
 	/*--------------------------------------------------------------------------------------------------------*/

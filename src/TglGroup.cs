@@ -1,7 +1,7 @@
 /// <summary>
-/// A group of toggles of which one is selected. The selection starts as the default toggle, taken
-/// when first asked for; selecting another turns the prior one off and the new one on, through their
-/// set delegates.
+/// A group of toggles of which one is selected: the toggle whose own get delegate answers true (the
+/// saved value), else the one last selected, starting as the default toggle, taken when first asked
+/// for. Selecting another turns the prior one off and the new one on, through their set delegates.
 /// </summary>
 public class TglGroup
 {
@@ -31,6 +31,11 @@ public class TglGroup
 	{
 		get
 		{
+			Toggle on = System.Array.Find(m_Toggles, toggle => toggle.IsOnByItsGetter);
+			if (on != null)
+			{
+				return on;
+			}
 			if (!m_HasSelection)
 			{
 				m_Selected = m_GetDefault != null ? m_GetDefault() : null;

@@ -2,7 +2,7 @@
 /// Model of a toggle: a button whose press flips its value. The value is read from the get delegate
 /// and written through the set delegate, which answers the value that results; without a get
 /// delegate the toggle keeps the value itself. A toggle in a TglGroup is on while the group has it
-/// selected, and pressing it selects it.
+/// selected (the group asks the toggles' get delegates first), and pressing it selects it.
 /// </summary>
 public class Toggle : Btn
 {
@@ -20,6 +20,12 @@ public class Toggle : Btn
 	}
 
 	internal TglGroup Group { get; set; }
+
+	/// <summary>True when the toggle has a get delegate and it answers true.</summary>
+	internal bool IsOnByItsGetter
+	{
+		get { return m_Get != null && m_Get(); }
+	}
 
 	public bool val
 	{

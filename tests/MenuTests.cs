@@ -142,7 +142,36 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnOfflineStartWithNoCachedSongsShowsTheEmptySongList()
+		public void SongDetailsRankTheSongsPopularityByTheirPlays()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				GuestToMainMenu(program);
+				SettingsTests.Get(program, "action=register&username=bob_2&email=bob_2@example.com&password=secret12&terms_id=1&eula_id=1");
+				SettingsTests.As(program, "bob_2", "sync_score&chart_id=41&scoring_version=1&points=600&play_count=2");
+				SettingsTests.As(program, "bob_2", "sync_score&chart_id=11&scoring_version=1&points=600&play_count=1");
+				program.Do("wait 0.3", "press BtnUpdate");
+				program.Until("AutoUpdate_Finished", 20);
+				program.Until("MainMenu", 20);
+
+				foreach (var song in new[] { ("Pulse", "1st"), ("Metronome", "2nd") })
+				{
+					program.Do("wait 0.3", "press BtnStart");
+					program.Until("SongSelect", 1);
+					program.Do("wait 0.3", "select LstCovers " + Array.IndexOf(Covers(), song.Item1), "press BtnSelectSong");
+					program.Until("SongDetails_Base", 1);
+					program.Do("wait 0.3", "press BtnInfo");
+					program.Until("SongDetails_Info", 1);
+					Assert.Equal(song.Item1, State<SongDetails>.Instance.SelectedSong.Title2);
+					Assert.Equal(song.Item2, State<SongDetails_Info>.Instance.LblPopularity.text);
+					Back(program, "SongDetails_Base");
+					Back(program, "MainMenu");
+				}
+			}
+		}
+
+		[Fact]
+		public void AnOfflineStartWithNoCachedSongsShowsTheEmptySongListAndHowToPlayWithNoTutorialLeavesTheMenuUsable()
 		{
 			using (Program program = new Program(offline: true))
 			{
@@ -165,6 +194,11 @@ namespace Tests
 				program.Do("press BtnSelectSong", "press BtnSelectRight", "press BtnRandom");
 				Assert.True(State<SongSelect>.Instance.IsActive);
 				Back(program, "MainMenu");
+
+				program.Do("wait 0.3", "press BtnHowToPlay", "wait 0.3");
+				Assert.True(State<MainMenu>.Instance.IsActive);
+				program.Do("press BtnStart");
+				program.Until("SongSelect", 1);
 			}
 		}
 

@@ -216,6 +216,28 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void TheSongManagersContentTogglesShowTheSavedChoiceAfterARestartAndTheDefaultsAfterDefaults()
+		{
+			string data;
+			using (Program first = Guest())
+			{
+				data = first.DataPath;
+				OpenSettings(first, "TglSongManager");
+				At(first, "Settings_SongManager", "press TglInternationalContentOn", "press TglMatureContentOff", "press BtnBack");
+				first.Until("MainMenu");
+			}
+			using (Program p = Start(p => At(p, "MainMenu"), data))
+			{
+				OpenSettings(p, "TglSongManager");
+				At(p, "Settings_SongManager");
+				Settings_SongManager songs = State<Settings_SongManager>.Instance;
+				Assert.Equal(new[] { true, false, false, true }, new[] { songs.TglInternationalContentOn.val, songs.TglInternationalContentOff.val, songs.TglMatureContentOn.val, songs.TglMatureContentOff.val });
+				p.Do("press BtnDefaults");
+				Assert.Equal(new[] { false, true, true, false }, new[] { songs.TglInternationalContentOn.val, songs.TglInternationalContentOff.val, songs.TglMatureContentOn.val, songs.TglMatureContentOff.val });
+			}
+		}
+
 		static string[] CoverTitles()
 		{
 			ItemList covers = State<SongSelect>.Instance.LstCovers;
@@ -316,13 +338,13 @@ namespace Tests
 		}
 
 		/// <summary>Logs the user in on the server itself (as the user's own device would) and sends the action with its session.</summary>
-		static string As(Program p, string user, string action)
+		internal static string As(Program p, string user, string action)
 		{
 			Match login = Regex.Match(Get(p, "action=login&email=" + user + "&password=secret12"), "<Id>(\\d+)</Id><Username>[^<]*</Username><Auth>([^<]*)</Auth>");
 			return Get(p, "action=" + action + "&user_id=" + login.Groups[1].Value + "&auth=" + login.Groups[2].Value);
 		}
 
-		static string Get(Program p, string query)
+		internal static string Get(Program p, string query)
 		{
 			WWW www = new WWW(Host.Server.BaseUrl + "?" + query);
 			Assert.True(p.RunUntil(() => www.isDone));
