@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -162,6 +163,23 @@ namespace Tests
 			finally
 			{
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+		}
+
+		[Fact]
+		public void APendingReceiptNoPurchasePaidForIsRefusedAndCreditsNothing()
+		{
+			using (Program program = new Program(offline: false))
+			{
+				Register(program, "ann_1");
+				SubSystem<UserAccountMgr>.Instance.SetPendingRedemptions(new List<OfferRedemptionTicket>
+				{
+					new OfferRedemptionTicket(OfferRedemptionTicket.OfferType.CoinOffer, "coins_500", "made-up-receipt-42")
+				});
+				Tap(program, "MainMenu", "BtnMarketplace");
+				program.Until("Marketplace_ValidatePendingFailed");
+				Assert.Equal("100 Coins", Coins);
+				Assert.Empty(SubSystem<UserAccountMgr>.Instance.GetPendingRedemptions());
 			}
 		}
 

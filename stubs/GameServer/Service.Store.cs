@@ -75,7 +75,7 @@ namespace GameServer
 			return Subscribe(a);
 		}
 
-		/// <summary>buy_subscription_offer: UA &amp;offer_id=&amp;receipt=; a store receipt (not used before) extends the subscription.</summary>
+		/// <summary>buy_subscription_offer: UA &amp;offer_id=&amp;receipt=; a store receipt (issued for a paid purchase, not used before) extends the subscription.</summary>
 		Response BuySubscriptionOffer(Query q)
 		{
 			Account a = Session(q);
@@ -114,7 +114,7 @@ namespace GameServer
 		void UseReceipt(Query q)
 		{
 			string receipt = q["receipt"];
-			if (string.IsNullOrEmpty(receipt) || !m_Records.UsedReceipts.Add(receipt))
+			if (string.IsNullOrEmpty(receipt) || !Unibiller.Issued(receipt) || !m_Records.UsedReceipts.Add(receipt))
 			{
 				throw new Failure("INVALID_RECEIPT");
 			}

@@ -2,7 +2,7 @@
 // next frame; every product asked for is a consumable the store knows, without a price; a purchase
 // ends cancelled on the next frame, and nothing is paid. Only a test's own call can make one pay:
 // Unibiller.PayNextPurchaseForTest(receipt) makes the next purchase complete with that receipt.
-// Nothing in run/ or src/ calls it.
+// Nothing in run/ or src/ calls it. The game-server stand-in credits only the receipts issued so.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,6 +45,8 @@ public static class Unibiller
 {
 	static readonly Dictionary<string, PurchasableItem> s_Items = new Dictionary<string, PurchasableItem>();
 	static string s_PaidReceipt;
+	/// <summary>The receipts of the purchases that were paid; the server stand-in accepts no other (kept while the process runs).</summary>
+	static readonly HashSet<string> s_Issued = new HashSet<string>();
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<PurchasableItem> onPurchaseComplete;
@@ -102,9 +104,22 @@ public static class Unibiller
 				onPurchaseCancelled?.Invoke(item);
 				return;
 			}
+			lock (s_Issued)
+			{
+				s_Issued.Add(receipt);
+			}
 			item.receipt = receipt;
 			onPurchaseComplete?.Invoke(item);
 		});
+	}
+
+	/// <summary>Whether the store issued the receipt for a paid purchase.</summary>
+	internal static bool Issued(string receipt)
+	{
+		lock (s_Issued)
+		{
+			return s_Issued.Contains(receipt);
+		}
 	}
 
 	/// <summary>For tests only: the next purchase is paid and completes with this receipt.</summary>
