@@ -3,7 +3,7 @@ using UnityEngine;
 //================================================================================
 // LstChartScoresItm
 //================================================================================
-public class LstChartScoresItm : ItemList<Chart, LstChartScoresItm>.Item
+public partial class LstChartScoresItm : ItemList<Chart, LstChartScoresItm>.Item
 {
 	//----------------------------------------------------------------------------
 	// GENERAL

@@ -109,6 +109,12 @@ public class Results : State<Results>
 	// ***********************************************************************************
 	// Internal Functions
 	// ***********************************************************************************
+	/// <summary>The entry is done once the sub-machine has reached readyState (the score synced, level-up and rank-up shown).</summary>
+	public override bool TransitionComplete
+	{
+		get { return IsActive && SubSM.GetCurrentState() == readyState; }
+	}
+
 	protected bool CameFromSongInfo
 	{
 		get

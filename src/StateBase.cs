@@ -22,6 +22,12 @@ public abstract class StateBase : MonoBehaviour
 		get { return StateMachine != null && StateMachine.GetCurrentState() == this; }
 	}
 
+	/// <summary>True once the state is current and done entering; a state whose entry runs on (Results) says when.</summary>
+	public virtual bool TransitionComplete
+	{
+		get { return IsActive; }
+	}
+
 	#region StateBase
 
 	public virtual void Init(StateMachine sm)

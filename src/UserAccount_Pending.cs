@@ -31,13 +31,13 @@ public class UserAccount_Pending : State< UserAccount_Pending >
 
     // Any one listed state with a finished transition is enough.
     if(
-       ( State< MainMenu >.Instance.IsActive ) ||
-       ( State< SongDetails >.Instance.IsActive ) ||
-       ( State< SongSelect >.Instance.IsActive ) ||
-       ( State< Results >.Instance.IsActive ) ||
-       ( State< ScoreOverview >.Instance.IsActive ) ||
-       ( State< AwardOverview >.Instance.IsActive ) ||
-       ( State< Settings >.Instance.IsActive )
+       ( State< MainMenu >.Instance.TransitionComplete ) ||
+       ( State< SongDetails >.Instance.TransitionComplete ) ||
+       ( State< SongSelect >.Instance.TransitionComplete ) ||
+       ( State< Results >.Instance.TransitionComplete ) ||
+       ( State< ScoreOverview >.Instance.TransitionComplete ) ||
+       ( State< AwardOverview >.Instance.TransitionComplete ) ||
+       ( State< Settings >.Instance.TransitionComplete )
       )
     {
       // Go to my account ready

@@ -208,6 +208,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EachOfThreePlaysInARowThatRaisesTheLevelShowsTheLevelUp()
+		{
+			using (Program p = Registered("ann_1"))
+			{
+				List<string> entered = Entered(State<Results_LevelUp>.Instance, State<Results_Ready>.Instance);
+				ToSongDetails(p);
+				for (int play = 1; play <= 3; play++)
+				{
+					uint level = SubSystem<UserAccountMgr>.Instance.Level;
+					Play(p);
+					Assert.True(SubSystem<UserAccountMgr>.Instance.Level > level);
+					Assert.Equal(Enumerable.Repeat(new[] { "Results_LevelUp", "Results_Ready" }, play).SelectMany(e => e), entered);
+					p.Do("press BtnReplay");
+					p.Until("SongDetails", 5);
+					p.Do("wait 0.3");
+				}
+			}
+		}
+
+		[Fact]
 		public void AGuestsResultsShowANewRecordOnlyWhenTheBestRoseReplayLeadsToTheSongAndTheShareOptionsFailSignedOut()
 		{
 			using (Program p = Guest())
@@ -349,6 +369,40 @@ namespace Tests
 				p.Do("wait 3");
 				Assert.Single(notified);
 				Assert.Equal(0, SubSystem<AwardsMgr>.Instance.NotificationCount);
+			}
+		}
+
+		[Fact]
+		public void TheScoresScreenListsThePlayedChartsAndViewShowsABestInTheResultsThenReturns()
+		{
+			using (Program p = Registered("ann_1"))
+			{
+				Chart pulse = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Pulse").EasyChart;
+				Chart metronome = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Metronome").EasyChart;
+				SyncScore(p, Session(), pulse, 600, ChartGrade.B);
+				SyncScore(p, Session(), metronome, 800, ChartGrade.A);
+				UserAccountMgr.LoginWebRequest login = SubSystem<UserAccountMgr>.Instance.LoginRequest;
+				bool done = false;
+				login.OnRequestSucceeded += fromCache => done = true;
+				login.Execute();
+				Assert.True(p.RunUntil(() => done));
+				p.Until("MainMenu", 20);
+
+				p.Do("wait 0.3", "press BtnScores");
+				p.Until("ScoreOverview");
+				ItemList<Chart, LstChartScoresItm> scores = State<ScoreOverview>.Instance.LstChartScores;
+				Assert.True(p.RunUntil(() => scores.Count == 2));
+				string[] rows = Enumerable.Range(0, 2).Select(i => ItemList.CastItem<LstChartScoresItm>(scores.GetItem(i)))
+					.Select(r => r.LblTitle.text + " " + r.LblPoints.text + " " + r.LblLevel.text + " " + r.BtnView.Label.text).ToArray();
+				Assert.Equal(new[] { "Metronome 800 40 View", "Pulse 600 50 View" }, rows.OrderBy(r => r));
+
+				int index = System.Array.FindIndex(rows, r => r.StartsWith("Pulse"));
+				p.Do("wait 0.3", "press LstChartScores[" + index + "].BtnView");
+				p.Until("Results_Ready", 20);
+				Assert.Equal("Pulse", State<Results_Ready>.Instance.LblSongTitle.text);
+				Assert.Equal("600", State<Results_Ready>.Instance.LblTotalScoreValue.text);
+				p.Do("wait 0.3", "press BtnReplay");
+				p.Until("ScoreOverview", 20);
 			}
 		}
 
