@@ -27,7 +27,7 @@ public class Award
 
     public bool IsUnlocked
     {
-        get { return HasRecord ? 0 != SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.User, "Award_" + m_link.Id, 0, true) : false; }
+        get { return HasRecord ? 0 != SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.DS_LOCALONLY, "Award_" + m_link.Id, 0, true) : false; }
     }
 
     public bool IsAvailable

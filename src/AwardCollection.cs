@@ -63,7 +63,7 @@ public class AwardCollection
             {
                 foreach (var awardLink in m_link.record.Awards)
                 {
-                    var bIsAwarded = 0 != SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.User, "Award_" + awardLink.Id, 0, true);
+                    var bIsAwarded = 0 != SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.DS_LOCALONLY, "Award_" + awardLink.Id, 0, true);
                     if (bIsAwarded)
                     {
                         progress++;

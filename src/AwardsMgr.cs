@@ -100,7 +100,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 				DbAward checkAward = thisAward.record;
 				// does the accomplishment has a DB record to represent that we've already given this to the player
 				// if not, we keep going, if it does, we don't need to try to give it to them again
-				if( checkAward != null && SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.User, "Award_"+checkAward.Id, 0) == 0)
+				if( checkAward != null && SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.DS_LOCALONLY, "Award_"+checkAward.Id, 0) == 0)
 				{
 					// are we even checking predicates ?
 					bool allPredicatesCheckOut = checkAward.Predicates.Count > 0;
@@ -151,7 +151,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 							break;
 						}
 					}
-					// The per-user flag is the only record of a grant: a non-zero "Award_<Id>"
+					// The local-only flag is the only record of a grant: a non-zero "Award_<Id>"
 					// value skips the award on every later check. It is written before queuing, so
 					// clearing the notification queue does not cause a re-grant.
 					if( allPredicatesCheckOut  )
@@ -170,7 +170,7 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 						);
 						
 						// flag a database record for this particular award
-						SubSystem<DataStoreMgr>.Instance.SetInt(DataStoreType.User, "Award_"+checkAward.Id, 1);
+						SubSystem<DataStoreMgr>.Instance.SetInt(DataStoreType.DS_LOCALONLY, "Award_"+checkAward.Id, 1);
 						
 						// enqueue this award to be shown to the user as a notification
 						NotificationQueue.Enqueue(thisAward);

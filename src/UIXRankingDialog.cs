@@ -80,6 +80,9 @@ public class UIXRankingDialog : UIXPanel
         State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToTopRank
             += OnJumpToTopRank;
 
+        State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToTopRank
+            += OnJumpToTopRank;
+
 
         State<TContext_SongGlobalRankings>.Instance.OnJumpToMyRank
             += OnJumpToMyRank;
@@ -91,6 +94,9 @@ public class UIXRankingDialog : UIXPanel
             += OnJumpToMyRank;
 
         State<TContext_ResultsSongFriendRankings>.Instance.OnJumpToMyRank
+            += OnJumpToMyRank;
+
+        State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToMyRank
             += OnJumpToMyRank;
 
         State<TContext_ScoreOverviewOverallRankings>.Instance.OnJumpToMyRank

@@ -48,6 +48,7 @@ namespace Tests
 
 				select.BtnOK.Press();
 				Assert.False(select.IsActive);
+				Assert.True(State<SetupAccount_Options>.Instance.IsActive);
 				Assert.Equal(1, DataStoreMgr.Instance.GetInt(DataStoreType.System, "select_language_presented", 0));
 			}
 			Localize.LoadLanguageFile(Languages.English);

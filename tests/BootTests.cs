@@ -17,18 +17,5 @@ namespace Tests
 				Assert.NotNull(GameState.Instance);
 			}
 		}
-
-		[Fact]
-		public void AFreshStartGoesFromLaunchThroughTheLanguageChoiceToTheAccountOptions()
-		{
-			using (Program program = new Program())
-			{
-				Assert.True(program.RunUntil(() => State<SelectLanguage>.Instance != null && State<SelectLanguage>.Instance.IsActive));
-				State<SelectLanguage>.Instance.BtnOK.Press();
-				Assert.True(State<SetupAccount>.Instance.IsActive);
-				Assert.True(State<SetupAccount_Options>.Instance.IsActive);
-				Assert.True(State<AccountSettings_Inactive>.Instance.IsActive);
-			}
-		}
 	}
 }

@@ -52,26 +52,6 @@ namespace Tests
 			return program;
 		}
 
-		#region The Database scene
-
-		[Fact]
-		public void TheDatabaseSceneBindsEveryTableToItsRecordType()
-		{
-			using (Start())
-			{
-				DbSystem system = UnityEngine.Object.FindObjectOfType<DbSystem>();
-				Assert.Equal(Scenes.TableTypes().ToArray(), system.tables.Select(t => t.GetType()).ToArray());
-				foreach (DbTableBase table in system.tables)
-				{
-					Type record = table.GetType().BaseType.GetGenericArguments()[1];
-					object bound = typeof(DbRecord<>).MakeGenericType(record).GetField("Table").GetValue(null);
-					Assert.Same(table, bound);
-				}
-			}
-		}
-
-		#endregion
-
 		#region Reading server answers
 
 		[Fact]

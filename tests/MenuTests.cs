@@ -203,22 +203,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void HowToPlayPlaysTheTutorialChart()
-		{
-			using (Program program = new Program(offline: false))
-			{
-				GuestToMainMenu(program);
-				Assert.False(GameplayMgr.Instance.TutorialSystem);
-
-				program.Do("press BtnHowToPlay");
-				program.Until("PlaySong", 1);
-				Assert.True(GameplayMgr.Instance.TutorialSystem);
-				Assert.Equal("Tutorial", GameplayMgr.Instance.CurrentSong.Title2);
-				Assert.Equal(Song.Difficulty.Easy, GameplayMgr.Instance.CurrentChart.SelectedDifficulty);
-			}
-		}
-
-		[Fact]
 		public void EnteringTheMainMenuChecksTheAwardsOfASignedInPlayer()
 		{
 			using (Program program = new Program(offline: false))

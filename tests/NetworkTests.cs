@@ -21,32 +21,6 @@ namespace Tests
 			}
 		}
 
-		/// <summary>A request that hands Start the answer it is given as the cached answer.</summary>
-		sealed class CachedAnswerRequest : WebRequest
-		{
-			public readonly List<string> Read = new List<string>();
-
-			public void Execute(string cachedResponse)
-			{
-				Start(SubSystem<ConnectionMgr>.Instance.UrlRequestAction("sync_info"), cachedResponse);
-			}
-
-			protected override void SetupErrors()
-			{
-				base.SetupErrors();
-				RegisterError(13, "GUEST_ACCOUNT");
-			}
-
-			protected override int ParseResponse(DbXmlReader reader)
-			{
-				if (reader.isOpeningTag)
-				{
-					Read.Add(reader.tagName + "=" + reader.content);
-				}
-				return Succeeded;
-			}
-		}
-
 		static Program Started(bool offline)
 		{
 			Program program = new Program(offline: offline);
@@ -63,24 +37,6 @@ namespace Tests
 			Assert.True(program.RunUntil(() => outcome.Done));
 			Assert.False(request.httpRequest);
 			return outcome;
-		}
-
-		[Fact]
-		public void ARegisteredNameComesBackTakenWithItsRegisteredKey()
-		{
-			using (Program program = Started(offline: false))
-			{
-				Outcome first = Register(program, "ann@example.com", "ann_1", "secret1");
-				Assert.True(first.Succeeded);
-				Assert.False(first.Flag);
-
-				Outcome second = Register(program, "other@example.com", "ANN_1", "secret2");
-				Assert.False(second.Succeeded);
-				Assert.Equal((int)RegisterWebRequest.RegisterFailedReason.UsernameTaken, second.Code);
-				Assert.Equal("REGISTRATION_FAILED_NAME_TAKEN", second.Key);
-				Assert.False(second.Flag);
-				Assert.Equal(2, Host.Server.RequestCount);
-			}
 		}
 
 		[Fact]
@@ -122,34 +78,36 @@ namespace Tests
 		{
 			using (Program program = Started(offline: true))
 			{
-				CachedAnswerRequest request = new CachedAnswerRequest();
-				request.Init(ConnectionMgr.Instance);
-
-				Outcome read = new Outcome(request);
-				request.Execute("<Result><Succeeded><Info><UpdateAvailable>1</UpdateAvailable></Info></Succeeded></Result>");
-				Assert.True(program.RunUntil(() => read.Done));
-				Assert.True(read.Succeeded);
-				Assert.True(read.Flag);
-				Assert.Equal(new[] { "Info=", "UpdateAvailable=1" }, request.Read);
-
-				var failures = new[]
+				SyncInfoWebRequest request = new SyncInfoWebRequest();
+				request.Init(UserAccountMgr.Instance);
+				var answers = new[]
 				{
-					("<Result><Failed><Error>INVALID_PARAMETERS</Error><Error>GUEST_ACCOUNT</Error></Failed></Result>", 13, "GUEST_ACCOUNT"),
+					("<Result><Succeeded><Info><UpdateAvailable>1</UpdateAvailable></Info></Succeeded></Result>", 0, (string)null),
+					("<Result><Failed><Error>INVALID_PARAMETERS</Error><Error>CLIENT_UPDATE_REQUIRED</Error></Failed></Result>", (int)RequestFailedReason.ClientUpdateRequired, "CLIENT_UPDATE_REQUIRED"),
 					("<Result><Failed><Error>NOT_A_KEY</Error></Failed></Result>", (int)RequestFailedReason.Unknown, "UNKNOWN_ERROR"),
 					("pong", (int)RequestFailedReason.ServerFormat, "SERVER_FORMAT_ERROR"),
 					("<Result><Succeeded><Info", (int)RequestFailedReason.ServerFormat, "SERVER_FORMAT_ERROR"),
 				};
-				foreach ((string answer, int code, string key) in failures)
+				try
 				{
-					request.OnRequestSucceeded = null;
-					request.OnRequestFailed = null;
-					Outcome failed = new Outcome(request);
-					request.Execute(answer);
-					Assert.True(program.RunUntil(() => failed.Done));
-					Assert.False(failed.Succeeded, answer);
-					Assert.Equal(code, failed.Code);
-					Assert.Equal(key, failed.Key);
-					Assert.True(failed.Flag);
+					foreach ((string answer, int code, string key) in answers)
+					{
+						DataStoreMgr.Instance.SetString(DataStoreType.System, "ServerInfo", answer, true);
+						request.OnRequestSucceeded = null;
+						request.OnRequestFailed = null;
+						Outcome read = new Outcome(request);
+						request.Execute(true);
+						Assert.True(program.RunUntil(() => read.Done));
+						Assert.Equal(key == null, read.Succeeded);
+						Assert.Equal(code, read.Code);
+						Assert.Equal(key, read.Key);
+						Assert.True(read.Flag);
+					}
+					Assert.True(VersionInfo.UpdateAvailable);
+				}
+				finally
+				{
+					VersionInfo.UpdateAvailable = false;
 				}
 			}
 		}

@@ -133,7 +133,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WithTheBackgroundTurnedOffInSettingsTheNextStartLoadsNoEffectForTheChartsEvents()
+		public void TheOffsetsAndAnOffBackgroundAreSavedAndNeitherATestPlayNorThePlayOfTheNextStartLoadsAnEffect()
 		{
 			string dataPath;
 			using (Program program = new Program(offline: false))
@@ -142,7 +142,19 @@ namespace Tests
 				MenuTests.GuestToMainMenu(program);
 				At(program, "MainMenu", "press BtnSettings");
 				At(program, "Settings", "press TglGame");
-				At(program, "Settings_Game", "press TglBackgroundGraphicsDisabled");
+				At(program, "Settings_Game", "slide SldrVisualOffset 0.05", "slide SldrInputOffset 0.5", "press TglBackgroundGraphicsDisabled");
+
+				Assert.Equal(0.05f, Gameplay.VisualOffset, 2);
+				Assert.Equal(0.05f, DataStoreMgr.Instance.GetFloat(DataStoreType.Prefs, "visual_offset", 0f), 2);
+				Assert.Equal(Gameplay.VisualOffset, AudioMgr.Instance.VisualPlaybackTime, 3);
+				Assert.Equal(0.2f, Gameplay.InputResponseTime, 3);
+				Assert.Equal(BackgroundGraphicsLevel.Disabled, Gameplay.BackgroundQuality);
+				Assert.Equal((int)BackgroundGraphicsLevel.Disabled, DataStoreMgr.Instance.GetInt(DataStoreType.Prefs, "background_graphics_level", -1));
+
+				program.Do("press BtnTest");
+				program.Until("Gameplay", 10);
+				Assert.True(Gameplay.TestPlay);
+				Assert.False(BackgroundEffectMgr.Instance.IsLoaded);
 			}
 
 			using (Program program = new Program(dataPath, offline: false))
@@ -214,6 +226,8 @@ namespace Tests
 				using LogErrors log = new LogErrors();
 				At(program, "MainMenu", "press BtnHowToPlay");
 				program.Until("Gameplay", 20f);
+				Assert.True(Gameplay.TutorialSystem);
+				Assert.Equal(Song.ContentType.Tutorial, Gameplay.CurrentSong.ContentType2);
 				Assert.True(program.RunUntil(() => !Combo.gameObject.activeSelf, 1f));
 				Assert.True(program.RunUntil(() => Manager.Selection != Manager.Scene.None, 2f));
 				program.Until("MainMenu", 20f);

@@ -373,12 +373,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheScoresScreenListsThePlayedChartsAndViewShowsABestInTheResultsThenReturns()
+		public void TheBestsTheServerKeepsComeBackAtLoginTheScoresScreenListsThemAndViewShowsOneInTheResults()
 		{
 			using (Program p = Registered("ann_1"))
 			{
 				Chart pulse = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Pulse").EasyChart;
 				Chart metronome = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Metronome").EasyChart;
+				Assert.Equal(0u, metronome.BestPoints);
 				SyncScore(p, Session(), pulse, 600, ChartGrade.B);
 				SyncScore(p, Session(), metronome, 800, ChartGrade.A);
 				UserAccountMgr.LoginWebRequest login = SubSystem<UserAccountMgr>.Instance.LoginRequest;
@@ -386,6 +387,8 @@ namespace Tests
 				login.OnRequestSucceeded += fromCache => done = true;
 				login.Execute();
 				Assert.True(p.RunUntil(() => done));
+				Assert.Equal(800u, metronome.BestPoints);
+				Assert.Equal(ChartGrade.A, metronome.BestGrade);
 				p.Until("MainMenu", 20);
 
 				p.Do("wait 0.3", "press BtnScores");
@@ -403,26 +406,6 @@ namespace Tests
 				Assert.Equal("600", State<Results_Ready>.Instance.LblTotalScoreValue.text);
 				p.Do("wait 0.3", "press BtnReplay");
 				p.Until("ScoreOverview", 20);
-			}
-		}
-
-		[Fact]
-		public void TheBestsTheServerKeepsComeBackAtLogin()
-		{
-			using (Program p = Registered("ann_1"))
-			{
-				Chart chart = SubSystem<LibraryMgr>.Instance.VisibleSongs.Single(s => s.FileName == "Metronome").EasyChart;
-				Assert.Equal(0u, chart.BestPoints);
-				SyncScore(p, Session(), chart, 4321, ChartGrade.A);
-
-				UserAccountMgr.LoginWebRequest login = SubSystem<UserAccountMgr>.Instance.LoginRequest;
-				bool done = false;
-				login.OnRequestSucceeded += fromCache => done = true;
-				login.Execute();
-				Assert.True(p.RunUntil(() => done));
-
-				Assert.Equal(4321u, chart.BestPoints);
-				Assert.Equal(ChartGrade.A, chart.BestGrade);
 			}
 		}
 	}

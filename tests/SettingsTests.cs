@@ -142,29 +142,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheVisualOffsetAndAnOffBackgroundAreSavedAndATestPlayLoadsNoBackground()
-		{
-			using (Program p = Guest())
-			{
-				OpenSettings(p, "TglGame");
-				At(p, "Settings_Game", "slide SldrVisualOffset 0.05", "slide SldrInputOffset 0.5", "press TglBackgroundGraphicsDisabled");
-
-				GameplayMgr gameplay = GameplayMgr.Instance;
-				Assert.Equal(0.05f, gameplay.VisualOffset, 2);
-				Assert.Equal(0.05f, DataStoreMgr.Instance.GetFloat(DataStoreType.Prefs, "visual_offset", 0f), 2);
-				Assert.Equal(gameplay.VisualOffset, AudioMgr.Instance.VisualPlaybackTime, 3);
-				Assert.Equal(0.2f, gameplay.InputResponseTime, 3);
-				Assert.Equal(BackgroundGraphicsLevel.Disabled, gameplay.BackgroundQuality);
-				Assert.Equal((int)BackgroundGraphicsLevel.Disabled, DataStoreMgr.Instance.GetInt(DataStoreType.Prefs, "background_graphics_level", -1));
-
-				p.Do("press BtnTest");
-				p.Until("Gameplay", 10);
-				Assert.True(gameplay.TestPlay);
-				Assert.False(BackgroundEffectMgr.Instance.IsLoaded);
-			}
-		}
-
-		[Fact]
 		public void TheGameDefaultsRestoreTheOffsetsAndTheDevicesBackgroundLevel()
 		{
 			using (Program p = Guest())
