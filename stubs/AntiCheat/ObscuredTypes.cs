@@ -29,13 +29,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		ObscuredUInt(uint value) { m_Value = value; }
 
 		public static implicit operator ObscuredUInt(uint value) { return new ObscuredUInt(value); }
-		public static implicit operator uint(ObscuredUInt value) { return value.m_Value; }
 
 		public bool Equals(ObscuredUInt other) { return m_Value == other.m_Value; }
 		public override bool Equals(object obj) { return obj is ObscuredUInt o && Equals(o); }
 		public override int GetHashCode() { return m_Value.GetHashCode(); }
 		public override string ToString() { return m_Value.ToString(); }
-		public string ToString(string format) { return m_Value.ToString(format); }
 	}
 
 	[Serializable]
@@ -55,7 +53,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override bool Equals(object obj) { return obj is ObscuredFloat o && Equals(o); }
 		public override int GetHashCode() { return m_Value.GetHashCode(); }
 		public override string ToString() { return m_Value.ToString(); }
-		public string ToString(string format) { return m_Value.ToString(format); }
 	}
 
 	[Serializable]

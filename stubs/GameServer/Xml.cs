@@ -35,12 +35,6 @@ namespace GameServer
 			return Close(tag);
 		}
 
-		public Xml Raw(string xml)
-		{
-			m_Text.Append(xml);
-			return this;
-		}
-
 		public override string ToString()
 		{
 			return m_Text.ToString();

@@ -26,16 +26,7 @@ public enum InMobiAdSize
 
 public enum IMErrorCode
 {
-	INTERNAL_ERROR,
-	INVALID_REQUEST,
-	NETWORK_ERROR,
-	NO_FILL,
-	AD_REQUEST_IN_PROGRESS,
-	AD_DOWNLOAD_IN_PROGRESS,
-	AD_CLICK_IN_PROGRESS,
-	INVALID_APP_ID,
-	DO_MONETIZE,
-	DO_NOTHING
+	INTERNAL_ERROR
 }
 
 public static class InMobiAndroidManager
@@ -59,16 +50,9 @@ public static class InMobiAndroidManager
 		{
 			onShowInterstitialScreenEvent = null;
 			onDismissInterstitialScreenEvent = null;
-			onInterstitialFailedEvent = null;
 			onInterstitialLoadedEvent = null;
-			onInterstitialInteractionEvent = null;
 			onIncentCompletedEvent = null;
-			onLeaveApplicationEvent = null;
-			onBannerInteractionEvent = null;
-			onBannerRequestFailedEvent = null;
 			onBannerRequestSucceededEvent = null;
-			onDismissBannerScreenEvent = null;
-			onShowBannerScreenEvent = null;
 		};
 	}
 

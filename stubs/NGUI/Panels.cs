@@ -50,9 +50,7 @@ public class UIScrollView : MonoBehaviour
 	public enum Movement
 	{
 		Horizontal,
-		Vertical,
-		Unrestricted,
-		Custom
+		Vertical
 	}
 
 	public Movement movement = Movement.Horizontal;

@@ -9,7 +9,6 @@ public class UIWidget : MonoBehaviour
 	public Color color { get { return m_Color; } set { m_Color = value; } }
 	public float alpha { get { return m_Color.a; } set { m_Color.a = value; } }
 	public int width { get; set; } = 100;
-	public int height { get; set; } = 100;
 	public virtual int minWidth { get { return 2; } }
 
 	/// <summary>NGUI sizes the widget to its source image; the stand-in has no images, so the size stays.</summary>

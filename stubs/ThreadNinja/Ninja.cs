@@ -35,11 +35,6 @@ namespace CielaSpike
 			return behaviour.StartCoroutine(WithoutMarkers(routine));
 		}
 
-		public static Coroutine StartCoroutineAsync(this MonoBehaviour behaviour, IEnumerator routine)
-		{
-			return behaviour.StartCoroutineAsync(routine, out Task task);
-		}
-
 		static IEnumerator WithoutMarkers(IEnumerator routine)
 		{
 			Stack<IEnumerator> stack = new Stack<IEnumerator>();

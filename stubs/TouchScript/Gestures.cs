@@ -29,8 +29,6 @@ namespace TouchScript.Gestures
 			Began,
 			Changed,
 			Ended,
-			Cancelled,
-			Failed,
 			Recognized = Ended
 		}
 

@@ -9,9 +9,7 @@ using UnityEngine;
 
 public enum PurchaseType
 {
-	Consumable,
-	NonConsumable,
-	Subscription
+	Consumable
 }
 
 public enum UnibillState
@@ -62,7 +60,6 @@ public static class Unibiller
 			onBillerReady = null;
 			onPurchaseComplete = null;
 			onPurchaseCancelled = null;
-			onPurchaseFailed = null;
 			Initialised = false;
 			s_PaidReceipt = null;
 			s_Items.Clear();

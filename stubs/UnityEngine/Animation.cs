@@ -7,8 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Keyframe
 	{
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
@@ -36,8 +34,6 @@ namespace UnityEngine
 			get { return (Keyframe[])m_Keys.Clone(); }
 			set { m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
 		}
-
-		public int length { get { return m_Keys.Length; } }
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
@@ -77,6 +73,5 @@ namespace UnityEngine
 
 	public sealed class AnimationClip : Object
 	{
-		public float length { get; set; }
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
@@ -19,7 +18,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
@@ -36,7 +34,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string dataPath { get; set; } = AppContext.BaseDirectory;
-		public static string loadedLevelName { get { return EngineHost.LoadedScenes.Count > 0 ? EngineHost.LoadedScenes[EngineHost.LoadedScenes.Count - 1] : ""; } }
 		/// <summary>The last address handed to OpenURL (the stand-in opens nothing).</summary>
 		public static string LastOpenedURL { get; private set; }
 
@@ -55,7 +52,6 @@ namespace UnityEngine
 		}
 
 		public static void LoadLevelAdditive(string name) { EngineHost.LoadLevel(name); }
-		public static void LoadLevel(string name) { EngineHost.LoadLevel(name); }
 
 		public static void OpenURL(string url)
 		{

@@ -65,12 +65,6 @@ namespace UnityEngine
 			return s_Header.Concat(JsonSerializer.SerializeToUtf8Bytes(entries)).ToArray();
 		}
 
-		public Object mainAsset { get { return m_Entries.Count > 0 ? Make(m_Entries[0]) : null; } }
-
-		public bool Contains(string name) { return m_Entries.Any(e => e.name == name); }
-
-		public Object Load(string name) { return Load(name, typeof(Object)); }
-
 		public Object Load(string name, Type type)
 		{
 			Entry e = m_Entries.FirstOrDefault(x => x.name == name && (type == typeof(Object) || x.type == type.Name));

@@ -7,8 +7,6 @@ namespace UnityEngine
 		public float length { get; private set; }
 		public int frequency { get; private set; } = 44100;
 		public int channels { get; private set; } = 2;
-		public int samples { get { return (int)(length * frequency); } }
-		public bool isReadyToPlay { get { return true; } }
 
 		/// <summary>A silent clip of the given length.</summary>
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
@@ -25,9 +23,7 @@ namespace UnityEngine
 		float m_PausedAt = -1f;
 
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; }
 
 		public AudioClip clip
@@ -88,8 +84,5 @@ namespace UnityEngine
 			m_Playing = false;
 			m_PausedAt = -1f;
 		}
-
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

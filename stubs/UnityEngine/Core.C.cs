@@ -1,4 +1,5 @@
-// Stand-in for the engine's Mathf: the overloads that area C's code calls beyond MathTypes.cs.
+// Stand-in for the Unity 4 engine (UnityEngine.Mathf): Max over an int array (params int[]), the
+// overload that UserAccountMgr calls; the other Mathf members are in MathTypes.cs.
 namespace UnityEngine
 {
 	public partial struct Mathf

@@ -14,7 +14,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-		internal IEnumerator m_Routine;
 		internal MonoBehaviour m_Owner;
 		internal object m_Waiting;
 		internal float m_ResumeAt;
@@ -35,16 +34,9 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 
 		internal override bool KeepWaiting { get { return !isDone; } }
 	}

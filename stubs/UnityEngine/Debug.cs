@@ -19,19 +19,10 @@ namespace UnityEngine
 		/// <summary>Where entries are written (the stand-in's own setting); null writes nothing.</summary>
 		public static TextWriter Output = Console.Error;
 
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Write(message, LogType.Log, null); }
-		public static void Log(object message, Object context) { Write(message, LogType.Log, null); }
 		public static void LogWarning(object message) { Write(message, LogType.Warning, null); }
-		public static void LogWarning(object message, Object context) { Write(message, LogType.Warning, null); }
 		public static void LogError(object message) { Write(message, LogType.Error, null); }
-		public static void LogError(object message, Object context) { Write(message, LogType.Error, null); }
 		public static void LogException(Exception exception) { Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 
 		static void Write(object message, LogType type, string stackTrace)
 		{

@@ -538,16 +538,6 @@ namespace UnityEngine
 			s_Invokes.Add(new PendingInvoke { Target = target, Method = method, Due = Time.time + time, Repeat = repeat });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			s_Invokes.RemoveAll(i => i.Target == target && (method == null || i.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_Invokes.Any(i => ReferenceEquals(i.Target, target) && i.Method == method);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (PendingInvoke i in s_Invokes.ToArray())
@@ -583,7 +573,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
+			Coroutine co = new Coroutine { m_Owner = owner };
 			co.m_Stack.Push(routine);
 			owner.m_Coroutines.Add(co);
 			s_Coroutines.Add(co);

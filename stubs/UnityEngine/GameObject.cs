@@ -20,14 +20,6 @@ namespace UnityEngine
 			AddComponent<Transform>();
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
-		}
-
 		public Transform transform { get { return (Transform)m_Components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
@@ -38,8 +30,6 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public void SetActive(bool value)
 		{
@@ -72,19 +62,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal void AttachClone(Component c)
-		{
-			c.m_GameObject = this;
-			if (c is Transform && m_Components.Count > 0)
-			{
-				m_Components[0] = c;
-			}
-			else
-			{
-				m_Components.Add(c);
-			}
-		}
-
 		public T GetComponent<T>() where T : class
 		{
 			foreach (Component c in m_Components)
@@ -102,24 +79,9 @@ namespace UnityEngine
 			return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed);
-		}
-
 		public T[] GetComponents<T>() where T : class
 		{
 			return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
-		}
-
-		public T GetComponentInChildren<T>() where T : class
-		{
-			return GetComponentsInChildren<T>(false).FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
@@ -149,7 +111,6 @@ namespace UnityEngine
 		#region Messages
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -172,15 +133,6 @@ namespace UnityEngine
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.Children)
-			{
-				child.gameObject.BroadcastMessage(methodName, value, options);
 			}
 		}
 

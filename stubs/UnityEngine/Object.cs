@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name ?? GetType().Name; } set { m_Name = value; } }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_Id; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
@@ -62,11 +61,9 @@ namespace UnityEngine
 		#region Destroy
 
 		public static void Destroy(Object obj) { EngineHost.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { EngineHost.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { EngineHost.Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { EngineHost.Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target) { }
 
 		#endregion
@@ -98,9 +95,6 @@ namespace UnityEngine
 	{
 		None = 0,
 		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 4,
-		NotEditable = 8,
 		HideAndDontSave = 13
 	}
 }

@@ -4,12 +4,9 @@ namespace UnityEngine
 {
 	public class ParticleEmitter : Component
 	{
-		public bool emit { get; set; } = true;
 		public int particleCount { get; private set; }
 
 		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
 	}
 
 	public class ParticleSystem : Component
@@ -29,16 +26,6 @@ namespace UnityEngine
 		public float startSpeed { get; set; } = 5f;
 		public float gravityModifier { get; set; }
 		public int maxParticles { get; set; } = 1000;
-
-		public bool isPlaying { get { return m_Clock.Playing && (loop || Time.time - m_Clock.PlayedAt < duration); } }
-
-		public void Play()
-		{
-			m_Clock.PlayedAt = Time.time;
-			m_Clock.Playing = true;
-		}
-
-		public void Stop() { m_Clock.Playing = false; }
 
 		/// <summary>A system is alive while it plays and for the lifetime of its last particles.</summary>
 		public bool IsAlive()

@@ -5,28 +5,20 @@ namespace UnityEngine
 	public enum ScreenOrientation
 	{
 		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
 		LandscapeLeft = 3,
 		LandscapeRight = 4,
-		AutoRotation = 5,
-		Landscape = 3
+		AutoRotation = 5
 	}
 
 	public enum DeviceOrientation
 	{
 		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
 		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		FaceUp = 5,
-		FaceDown = 6
+		LandscapeRight = 4
 	}
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -38,23 +30,17 @@ namespace UnityEngine
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static bool showCursor { get; set; }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in Device"; } }
 		public static string deviceUniqueIdentifier { get; set; } = "stand-in-device-0001";
-		public static string deviceName { get { return "stand-in"; } }
 		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
 		public static string processorType { get { return "stand-in CPU"; } }
 		public static string graphicsDeviceName { get { return "stand-in GPU"; } }
 		public static int graphicsDeviceID { get { return 0; } }
 		public static int graphicsPixelFillrate { get { return 0; } }
-		public static int systemMemorySize { get { return 2048; } }
 	}
 
 	public enum KeyCode
@@ -62,7 +48,6 @@ namespace UnityEngine
 		None = 0,
 		Backspace = 8,
 		Return = 13,
-		Escape = 27,
 		Space = 32,
 		Plus = 43,
 		Minus = 45,
@@ -76,6 +61,5 @@ namespace UnityEngine
 		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 }

@@ -8,12 +8,7 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5,
-		DXT1 = 10,
 		DXT5 = 12
 	}
 
@@ -51,8 +46,6 @@ namespace UnityEngine
 			}
 			return png;
 		}
-
-		public void Apply() { }
 
 		public byte[] EncodeToPNG()
 		{
@@ -114,6 +107,5 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
 	}
 }

@@ -10,10 +10,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static int frameCount { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float realtimeSinceStartup { get { return EngineHost.RealTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 
 		internal static void Advance(float realDelta)
 		{

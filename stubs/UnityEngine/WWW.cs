@@ -16,7 +16,6 @@ namespace UnityEngine
 	public enum ThreadPriority
 	{
 		Low = 0,
-		BelowNormal = 1,
 		Normal = 2,
 		High = 4
 	}
@@ -29,7 +28,6 @@ namespace UnityEngine
 		readonly Task<byte[]> m_Task;
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		readonly int m_StartFrame = Time.frameCount;
-		string m_Error;
 
 		public WWW(string url) : this(url, (byte[])null) { }
 
@@ -44,7 +42,6 @@ namespace UnityEngine
 		/// <summary>As in the engine, a download is never done in the frame that started it.</summary>
 		public bool isDone { get { return m_Task.IsCompleted && Time.frameCount > m_StartFrame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 
 		public string error
 		{
@@ -127,9 +124,6 @@ namespace UnityEngine
 				return s_Client;
 			}
 		}
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 	}
 
 	public static partial class EngineHost
