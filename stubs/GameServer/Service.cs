@@ -210,8 +210,12 @@ namespace GameServer
 		/// <summary>Writes the records to their file when a request changed them.</summary>
 		void Save()
 		{
+			if (m_RecordsFile == null)
+			{
+				return;
+			}
 			string text = m_Records.Text();
-			if (m_RecordsFile != null && text != m_Saved)
+			if (text != m_Saved)
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(m_RecordsFile));
 				File.WriteAllText(m_RecordsFile, text);
