@@ -53,9 +53,9 @@ public partial class UserAccountMgr
 		public void Execute( string email, string username, string password )
 		{
 			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "check_register_credentials" ) + 
-						 "&username=" + username +
-			             "&email=" + email +	
-						 "&password=" + password;
+						 "&username=" + System.Uri.EscapeDataString( username ) +
+			             "&email=" + System.Uri.EscapeDataString( email ) +	
+						 "&password=" + System.Uri.EscapeDataString( password );
 			
 			Start( useX, string.Empty ); 
 		}

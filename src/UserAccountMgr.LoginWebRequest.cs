@@ -54,8 +54,8 @@ public partial class UserAccountMgr
 		{
 			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "login" );
 			
-			string eRx = accountManager.Email;
-			string pRx = accountManager.Password;
+			string eRx = System.Uri.EscapeDataString( accountManager.Email );
+			string pRx = System.Uri.EscapeDataString( accountManager.Password );
 			
 			string loginUrl = System.String.Concat( 
 				useX, "&email=", eRx, "&password=", pRx );

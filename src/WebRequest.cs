@@ -350,7 +350,12 @@ public class WebRequest
 	protected virtual void ErrorTask(int code, bool fromCache)
 	{
 		errorCode = code;
-		FailTask(fromCache);
+		httpRequest = false;
+
+		if (OnRequestFailed != null)
+		{
+			OnRequestFailed(errorCode, ErrorCodeToKey(errorCode), fromCache);
+		}
 	}
 
 	/// <summary>
@@ -358,12 +363,7 @@ public class WebRequest
 	/// </summary>
 	protected virtual void FailTask(bool fromCache)
 	{
-		httpRequest = false;
-
-		if (OnRequestFailed != null)
-		{
-			OnRequestFailed(errorCode, ErrorCodeToKey(errorCode), fromCache);
-		}
+		ErrorTask(errorCode, fromCache);
 	}
 
 	protected virtual void OnDestroy()

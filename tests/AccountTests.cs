@@ -28,7 +28,7 @@ namespace Tests
 		static void FillNewAccount(Program program, string username, string email)
 		{
 			program.Do("press BtnNewAccount", "type InptUsername " + username, "type InptEmailAddress " + email,
-				"type InptChoosePassword secret12", "type InptConfirmPassword secret12");
+				"type InptChoosePassword sec&ret%41", "type InptConfirmPassword sec&ret%41");
 		}
 
 		static bool Shown<T>() where T : State<T>
@@ -97,6 +97,7 @@ namespace Tests
 				program.Do( "type InptEmailAddress ann@example.com", "type InptPassword wrong1", "press BtnLogin");
 				program.Until("AccountSettings_LoginFailed");
 				Assert.Equal(Localize.GetText("LOGIN_FAILED_INVALID_LOGIN_OR_PASSWORD"), Message<AccountSettings_LoginFailed>());
+				Assert.False(SubSystem<UserAccountMgr>.Instance.StatusPending);
 				program.Do("press BtnOK");
 				program.Until("AccountSettings_Login");
 
