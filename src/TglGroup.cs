@@ -63,8 +63,11 @@ public class TglGroup
 		}
 	}
 
+	/// <summary>
+	/// Forgets the last selection, so that the group shows the saved value again, else its default.
+	/// </summary>
 	public void Reset()
 	{
-		SetSelected(m_GetDefault != null ? m_GetDefault() : null);
+		m_HasSelection = false;
 	}
 }

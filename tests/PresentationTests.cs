@@ -180,6 +180,8 @@ namespace Tests
 				At(program, "SongSelect", "select LstCovers " + Pulse, "press BtnSelectSong");
 				At(program, "SongDetails", "press BtnOptions");
 				At(program, "SongDetails_Options", "press TglCellSkin", "wait 0.3", "press SongDetails_Options.BtnBack");
+				At(program, "SongDetails_Base", "press BtnOptions");
+				At(program, "SongDetails_Options", "wait 0.3", "press SongDetails_Options.BtnBack");
 				using LogErrors log = new LogErrors();
 				At(program, "SongDetails_Base", "press BtnPlay");
 				program.Until("Gameplay", 20f);
