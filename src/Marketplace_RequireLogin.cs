@@ -36,8 +36,9 @@ public class Marketplace_RequireLogin : Common_Back<Marketplace_RequireLogin>
 	public override void EnterState(StateBase priorState)
 	{
 		// Records the state that asked for login; LoginSucceeded and WaitForAccountSettings go
-		// back to it once the player is signed in.
-		LoginSuccessTargetState = priorState;
+		// back to it once the player is signed in. Asked again after a closed form, it keeps it.
+		if (priorState != State<Marketplace_WaitForAccountSettings>.Instance)
+			LoginSuccessTargetState = priorState;
 		base.EnterState(priorState);
 	}
 	

@@ -76,6 +76,8 @@ namespace Tests
 
 				program.Do("press LstCoinOffers[0].BtnBuy");
 				Tap(program, "Marketplace_RequireLogin", "BtnNewAccount");
+				TapAgain(program, "AccountSettings_NewAccount", "BtnBack");
+				TapAgain(program, "Marketplace_RequireLogin", "BtnNewAccount");
 				program.Until("Marketplace_WaitForAccountSettings");
 				CreateAccount(program, "bob_1");
 				program.Until("Marketplace_StoreTransactionCanceled");
