@@ -14,11 +14,12 @@ public class DownloadMgr : SubSystem<DownloadMgr>
 	public const int SnippetVersion = 1;
 
 	/// <summary>
-	/// The songs of the library as last synced with the server, in a new list.
+	/// The songs of the library as last synced with the server, in a new list. Songs the player
+	/// disabled are left out, so no download takes their content again.
 	/// </summary>
 	public List<Song> FetchPreviouslyDownloadedSongs()
 	{
-		return SubSystem<LibraryMgr>.Instance.VisibleSongs;
+		return SubSystem<LibraryMgr>.Instance.VisibleSongs.FindAll(song => !song.IsDisabled);
 	}
 
 	/// <summary>

@@ -173,7 +173,8 @@ namespace Tests
 				OpenSettings(p, "TglSongManager");
 				p.Until("Settings_SongManager");
 				ItemList songs = State<Settings_SongManager>.Instance.LstAvaliableSongs;
-				int offbeat = Enumerable.Range(0, songs.Count).Single(i => ((LstSongItm)songs.GetItem(i)).LblTitle.text == "Offbeat");
+				Func<string, int> indexOf = title => Enumerable.Range(0, songs.Count).Single(i => ((LstSongItm)songs.GetItem(i)).LblTitle.text == title);
+				int offbeat = indexOf("Offbeat");
 				string toggle = "press LstAvaliableSongs[" + offbeat + "].TglEnabled";
 				p.Do(toggle);
 				Assert.False(((LstSongItm)songs.GetItem(offbeat)).TglEnabled.val);
@@ -185,11 +186,14 @@ namespace Tests
 				p.Until("MainMenu");
 
 				p.Do("press BtnSettings");
-				At(p, "Settings_SongManager", toggle, "press BtnBack");
+				// Offbeat enabled again sends Back through AutoUpdate, which takes no file of the disabled Pulse.
+				At(p, "Settings_SongManager", toggle, "press LstAvaliableSongs[" + indexOf("Pulse") + "].TglEnabled", "press BtnBack");
 				p.Until("AutoUpdate");
 				At(p, "MainMenu", "press BtnStart");
 				p.Until("SongSelect");
-				Assert.Equal(shown, CoverTitles());
+				Assert.Equal(shown.Where(t => t != "Pulse"), CoverTitles());
+				Assert.Empty(System.IO.Directory.GetFiles(p.DataPath, "Pulse-*"));
+				Assert.Equal(2, System.IO.Directory.GetFiles(p.DataPath, "Metronome-*.pack").Length);
 			}
 		}
 
