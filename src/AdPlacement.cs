@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Game;
@@ -303,9 +304,9 @@ public class AdPlacement
 					{
 						try
 						{
-							// Parsed with the current culture's number format. If parsing fails,
+							// Parsed with the invariant number format. If parsing fails,
 							// the earlier value is kept, which defaults to 1.
-							ChanceToShow = Convert.ToSingle( reader.content );
+							ChanceToShow = Convert.ToSingle( reader.content, CultureInfo.InvariantCulture );
 						}
 						catch
 						{
@@ -316,7 +317,7 @@ public class AdPlacement
 						try
 						{
 							// If parsing fails, ResetTime keeps whatever value it already had.
-							ResetTime = Convert.ToSingle( reader.content );
+							ResetTime = Convert.ToSingle( reader.content, CultureInfo.InvariantCulture );
 						}
 						catch
 						{
