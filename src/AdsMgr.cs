@@ -138,6 +138,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 				{
 					if (reader.tagName == "Ads" && !reader.isOpeningTag)
 					{
+						if (list.Count > 0)
+						{
+							AppLovin.DefaultPlugin.targetingData.setKeywords(list.ToArray());
+						}
 						return;
 					}
 					if (reader.tagName == "Keyword" && !reader.isOpeningTag)
@@ -974,6 +978,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 		}
 		else if (ev.Contains("USERCLOSEDEARLY"))
 		{
+			appLovinAdSkipped = true;
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdSkipped").SetEventAction(appLovinAdType.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
 		}
 		else if (ev.Contains("REWARDAPPROVEDINFO"))
@@ -1413,7 +1418,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdSkipped").SetEventAction(unityAdType.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
 		}
-		else
+		else if (result == ShowResult.Finished)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdCompleted").SetEventAction(unityAdType.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
 			if ((unityAdType == AdType.UnityRewardInterstisial || unityAdType == AdType.UnityPreLoadedRewardInterstisial) && State<Marketplace_Inactive>.Instance.IsActive)
