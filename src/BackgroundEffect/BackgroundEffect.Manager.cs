@@ -5,7 +5,7 @@ using System.Collections;
 
 namespace BackgroundEffect
 {
-	[ContextMenu("BackgroundEffect/Manager")]
+	[AddComponentMenu("BackgroundEffect/Manager")]
 	public class Manager : Singleton<Manager>
 	{		
 		public enum LevelOfDetail
@@ -227,7 +227,7 @@ namespace BackgroundEffect
 				// A mask of -1 (all layers) loses layers 30 and 31. Other masks lose both bits
 				// only when the main layer is set.
 				if (cameras[i].cullingMask == -1) cameras[i].cullingMask = ~((1 << MainLayer) | (1 << BlurLayer));
-				else if ((cameras[i].cullingMask & (1 << MainLayer)) != 0) cameras[i].cullingMask -= (1 << (MainLayer & 31)) | (1 << (BlurLayer & 31));
+				else if ((cameras[i].cullingMask & (1 << MainLayer)) != 0) cameras[i].cullingMask &= ~((1 << (MainLayer & 31)) | (1 << (BlurLayer & 31)));
 			}
 		}
 	}
