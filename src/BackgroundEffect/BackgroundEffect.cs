@@ -47,7 +47,7 @@ namespace BackgroundEffect
 						Color = defaultColor;
 					}
 
-					bool value_off = false;
+					bool value_off = !enable;
 
 					if (blur) PostEffects.Blur = value_off;
 					if (lightblur) PostEffects.LightBlur = value_off;
@@ -139,7 +139,7 @@ namespace BackgroundEffect
 			// budget.
 			budget += mesh.triangles.Length;
 
-			var gameObject = Utility.CreateEmpty(mesh.name, parent, parent.gameObject.layer);
+			var gameObject = Utility.CreateEmpty(mesh.name, parent, parent != null ? parent.gameObject.layer : this.gameObject.layer);
 			var r = gameObject.AddComponent<MeshController>();
 			r.Initialize(mesh, material);
 			meshControllers.Add(r);
