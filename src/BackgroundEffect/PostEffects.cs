@@ -6,7 +6,7 @@ namespace BackgroundEffect
 	/// Note : PostEffects must be added on your camera.
 	/// PostEffects singleton provide static methods to enable\disable the behaviours of built in post effects.
 	/// </summary>
-	[ContextMenu("BackgroundEffect/PostEffects")]
+	[AddComponentMenu("BackgroundEffect/PostEffects")]
 	public class PostEffects : Singleton<PostEffects>
 	{
 		/// <summary>
