@@ -17,7 +17,7 @@ public abstract class Common_CreateAccountFailedBase<T> : Common_ErrorBase<T> wh
 
     protected override string GetMessageText()
     {
-        return base.GetTitleText().Replace("{1}", SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true));
+        return base.GetMessageText().Replace("{1}", SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true));
     }
 
     public override void EnterState(StateBase priorState)
