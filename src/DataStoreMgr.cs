@@ -587,10 +587,16 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			// any other.
 			if (encrypted)
 			{
+					_obscuredIntCache.Remove(crc);
+					_obscuredFloatCache.Remove(crc);
+					_obscuredStringCache.Remove(crc);
 					EncryptedPlayerPrefs.DeleteKey(hashKey);
 			}
 			else
 			{
+					_intCache.Remove(crc);
+					_floatCache.Remove(crc);
+					_stringCache.Remove(crc);
 					PlayerPrefs.DeleteKey(hashKey);
 			}
 	}
@@ -600,6 +606,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	{
 			// asc is ignored. Every PlayerPrefs key is removed, whatever its type.
 			PlayerPrefs.DeleteAll();
+			_intCache.Clear();
+			_floatCache.Clear();
+			_stringCache.Clear();
+			_obscuredIntCache.Clear();
+			_obscuredFloatCache.Clear();
+			_obscuredStringCache.Clear();
 	}
 
 	/// <summary> Saves this instance. </summary>
