@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif
@@ -157,13 +158,13 @@ public class DbFloat : DbValue
     #region public and private methods
     public override bool ParseValue(string content)
     {
-        value = Convert.ToSingle(content);
+        value = Convert.ToSingle(content, CultureInfo.InvariantCulture);
         return true;
     }
     
     public override string Value()
     {
-    	return value.ToString();
+    	return value.ToString(CultureInfo.InvariantCulture);
     }    
 	#endregion
 }
