@@ -67,6 +67,11 @@ public class Marketplace_ValidatePending : State<Marketplace_ValidatePending>
 				{
 					SubSystem<TransactionMgr>.Instance.ValidateCoinOfferReceiptRequest.Execute(ticket.ProductId, ticket.Receipt);
 				}
+				else
+				{
+					rejected.Add(ticket);
+					ticket = null;
+				}
 			}
 			else
 			{
