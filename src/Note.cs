@@ -573,6 +573,11 @@ public class Note : MonoBehaviour
         _recortNeeded = true;
         _editRecortNeeded = true;
         _tapsInNote.Clear();
+        foreach (var node in _pathNodes)
+        {
+            node.gameObject.SetActive(false);
+            PlaybackSequencer.Instance.ReturnPathNodeToPool(node);
+        }
         _pathNodes.Clear();
         _fadeState = EFadeState.Hide;
         _beat = 0.0f;
