@@ -101,7 +101,7 @@ public class PlaySong_Validate : State<PlaySong_Validate>
 			// If song is accessible....
 			if( currentSong.IsAccessible )
 			{
-				if( currentSong.IsSourceReady )
+				if( !currentSong.IsSourceReady )
 				{
 					// Result: "Update Required"
 					State<PlaySong_ValidateFailed>.Instance.Configure( "OFFLINE_CONTENT_ERROR_TITLE", "OFFLINE_CONTENT_UPDATE_OR_DOWNLOAD_REQUIRED_MSG" );
