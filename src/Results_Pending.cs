@@ -65,6 +65,8 @@ public class Results_Pending : State<Results_Pending>
 
 		// Register for the OnFullScreenAdClosed Event
 		SubSystem<AdsMgr>.Instance.OnFullScreenAdClosed += HandleFullScreenAdClosed;
+		// Routing waits until HandleFullScreenAdClosed clears this.
+		mAwaitingFullscreenResponse = true;
 		// The listener is added before ads trigger, in case a close fires during TriggerAds. It is
 		// removed if no full-screen ad was chosen.
 		List<AdType> adsToShow = SubSystem<AdsMgr>.Instance.TriggerAds( "Results_Pending.EnterState", true );
@@ -72,12 +74,12 @@ public class Results_Pending : State<Results_Pending>
 		// If any ads are fullscreen
 		if( SubSystem<AdsMgr>.Instance.IsFullScreenAdType( adsToShow ) )
 		{
-			// Routing waits until HandleFullScreenAdClosed clears this.
-			mAwaitingFullscreenResponse = true;
+			// The wait flag was already set before TriggerAds; the handler may have cleared it.
 		}
 		// If no fullscreen ad unregisters listener
 		else
 		{
+			mAwaitingFullscreenResponse = false;
 			SubSystem<AdsMgr>.Instance.OnFullScreenAdClosed -= HandleFullScreenAdClosed;
 		}
 
