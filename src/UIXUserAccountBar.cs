@@ -144,7 +144,7 @@ public class UIXUserAccountBar : UIXPanel
 			// case tested below.
 			if (SubSystem<UserAccountMgr>.Instance.IsGuest || SubSystem<UserAccountMgr>.Instance.ValidDeviceAssociation)
 			{
-				if (false == DeviceUnassociated.activeSelf)
+				if (true == DeviceUnassociated.activeSelf)
 				{
 					DeviceUnassociated.transform.localScale = new Vector3(0.0f, 1.0f, 1.0f);
 				}
