@@ -220,6 +220,9 @@ public class UIXWrappedList : UIXBehavior
 
         Sync();
 
+        if(mWrapContent.Null())
+            return;
+
         // With wrapping off, only items strictly between minIndex and maxIndex stay active. With
         // wrapping on, both bounds are 0, which turns the culling below off and keeps every item
         // shown.
@@ -233,7 +236,7 @@ public class UIXWrappedList : UIXBehavior
             else
             {
                 mWrapContent.minIndex = -1;
-                mWrapContent.maxIndex = GetListSize()-1;
+                mWrapContent.maxIndex = GetListSize();
             }
         }
         else
