@@ -1845,8 +1845,8 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				totalGradeIfHardPlayed += (uint)currentChart;
 				totalGrade += (uint)currentChart;
 				
-				bGradeToL = currentChart != ChartGrade.NA;
-				if ( bGradeToL )
+				bGradeToL |= currentChart != ChartGrade.NA;
+				if ( currentChart != ChartGrade.NA )
 				{
 					result.playedCharts.Add( curSong.HardChart );
 				}
@@ -1892,8 +1892,8 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				totalGradeIfMasterPlayed += (uint)currentChart;
 				totalGrade += (uint)currentChart;
 				
-				bGradeToL = currentChart != ChartGrade.NA;
-				if ( bGradeToL )
+				bGradeToL |= currentChart != ChartGrade.NA;
+				if ( currentChart != ChartGrade.NA )
 				{
 					result.playedCharts.Add( curSong.MasterChart );
 				}
@@ -1939,8 +1939,8 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				totalGradeIfWildPlayed += (uint)currentChart;
 				totalGrade += (uint)currentChart;
 				
-				bGradeToL = currentChart != ChartGrade.NA;
-				if ( bGradeToL )
+				bGradeToL |= currentChart != ChartGrade.NA;
+				if ( currentChart != ChartGrade.NA )
 				{
 					result.playedCharts.Add( curSong.WildChart );
 				}
