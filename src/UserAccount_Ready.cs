@@ -139,9 +139,9 @@ public class UserAccount_Ready : State<UserAccount_Ready>
             if (this.guestAccount)
                 return string.Empty;
 
-			// Example: curXp 150, xpFloor 100, xpCeil 200 gives (50 / 200) * 100, shown as
-			// "25.00". An xpCeil of zero or less shows "100.00".
-			float progress = (this.xpCeil > 0.0f) ? (((this.curXp - this.xpFloor) / this.xpCeil) * 100.0f) : 100.0f;
+			// Example: curXp 150, xpFloor 100, xpCeil 200 gives (50 / 100) * 100, shown as
+			// "50.00". An xpCeil not above xpFloor shows "100.00".
+			float progress = (this.xpCeil > this.xpFloor) ? (((this.curXp - this.xpFloor) / (this.xpCeil - this.xpFloor)) * 100.0f) : 100.0f;
 			return Localize.GetText("XP_LBL").Replace("{1}", progress.ToString("0.00"));
 		});
 
