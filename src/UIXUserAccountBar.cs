@@ -129,8 +129,8 @@ public class UIXUserAccountBar : UIXPanel
 
 		LblName.Refresh();
 		// Fraction of the current level reached, clamped to 0..1. For example, Experience 1500,
-		// LevelFactor 1000 and NextLevelFactor 2000 give 0.25.
-		ProgreesXP.value = Mathf.Clamp01((SubSystem<UserAccountMgr>.Instance.Experience - SubSystem<UserAccountMgr>.Instance.LevelFactor) / SubSystem<UserAccountMgr>.Instance.NextLevelFactor);
+		// LevelFactor 1000 and NextLevelFactor 2000 give 0.5.
+		ProgreesXP.value = Mathf.Clamp01((SubSystem<UserAccountMgr>.Instance.Experience - SubSystem<UserAccountMgr>.Instance.LevelFactor) / (SubSystem<UserAccountMgr>.Instance.NextLevelFactor - SubSystem<UserAccountMgr>.Instance.LevelFactor));
 		LblXp.Refresh();
 		LblLevel.Refresh();
 		LblCoins.Refresh();

@@ -204,6 +204,11 @@ namespace Tests
 				p.Do("press BtnContinue");
 				p.Until("SongSelect", 5);
 				Assert.False(view.IsVisible);
+				// The account's 91 XP is 10 of the 19 between level 9 (81) and level 10 (100).
+				p.Until("UserAccount_Ready");
+				Assert.Equal(91f, account.Experience);
+				Assert.Equal("XP 52.63", State<UserAccount_Ready>.Instance.LblXp.text);
+				Assert.Equal(10f / 19f, Panel<UIXUserAccountBar>().ProgreesXP.value, 4);
 			}
 		}
 
