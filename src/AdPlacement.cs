@@ -412,7 +412,7 @@ public class AdPlacement
                 {
                     try
                     {
-                        Fallbacks[i].ChanceToUse = Convert.ToSingle( reader.content );
+                        Fallbacks[i].ChanceToUse = Convert.ToSingle( reader.content, CultureInfo.InvariantCulture );
                     }
                     catch
                     {

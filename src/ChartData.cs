@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Path control point; BeatOffset orders the nodes within a path.
@@ -31,31 +32,31 @@ public class NodeData
 		{
 			if (reader.tagName == "BeatOffset" && reader.isOpeningTag)
             {
-                BeatOffset = Convert.ToSingle(reader.content);
+                BeatOffset = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "X" && reader.isOpeningTag)
             {
-                X = Convert.ToSingle(reader.content);
+                X = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "Y" && reader.isOpeningTag)
             {
-                Y = Convert.ToSingle(reader.content);
+                Y = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "Size" && reader.isOpeningTag)
             {
-                Size = Convert.ToSingle(reader.content);
+                Size = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "LeftX" && reader.isOpeningTag)
             {
-                LeftX = Convert.ToSingle(reader.content);
+                LeftX = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
             else if (reader.tagName == "LeftY" && reader.isOpeningTag)
             {
-                LeftY = Convert.ToSingle(reader.content);
+                LeftY = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
             else if (reader.tagName == "RightX" && reader.isOpeningTag)
             {
-                RightX = Convert.ToSingle(reader.content);
+                RightX = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
             else if (reader.tagName == "RightY" && reader.isOpeningTag)
             {
-                RightY = Convert.ToSingle(reader.content);
+                RightY = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
             else if (reader.tagName == "Interpolation" && reader.isOpeningTag)
             {
@@ -118,7 +119,7 @@ public class PathData
             {
                 if (reader.isOpeningTag) 
                 {
-                    Delay = Convert.ToSingle(reader.content);
+                    Delay = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -149,13 +150,13 @@ public class NoteData
 	{
         if (reader.tagName == "Beat" && reader.isOpeningTag)
         {
-            Beat = Convert.ToSingle(reader.content);
+            Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
         } else if (reader.tagName == "X" && reader.isOpeningTag) {
-            X = Convert.ToSingle(reader.content);
+            X = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
 		} else if (reader.tagName == "Y" && reader.isOpeningTag) {
-            Y = Convert.ToSingle(reader.content);
+            Y = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
         } else if (reader.tagName == "Size" && reader.isOpeningTag) {
-            Size = Convert.ToSingle(reader.content);
+            Size = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
         } else if (reader.tagName == "Quantization" && reader.isOpeningTag) {
             Quant = ParseQuantization(reader.content);
         } else if (reader.tagName == "Interpolation" && reader.isOpeningTag) {
@@ -277,7 +278,7 @@ public class HoldNoteData : NoteData
 			ReadXml(reader);
             if (reader.tagName == "EndBeatOffset" && reader.isOpeningTag)
             {
-                BeatDuration = Convert.ToSingle(reader.content);
+                BeatDuration = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "ComboTickRate" ) {
                 if(reader.isOpeningTag) {
                     SampleQuant = ParseQuantization(reader.content);
@@ -363,7 +364,7 @@ public class MultiTapNoteData : NoteData
                         {
                             if (reader.tagName == "BeatOffset" && reader.isOpeningTag)
                             {
-                                beatOffset = Convert.ToSingle(reader.content);
+                                beatOffset = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
                             } else if (reader.tagName == "Quantization" && reader.isOpeningTag) {
                                 quant = ParseQuantization(reader.content);
                             }
@@ -429,10 +430,10 @@ public class BPMChangeData : EventData
         {
             if (reader.tagName == "Beat" && reader.isOpeningTag)
             {
-                Beat = Convert.ToSingle(reader.content);
+                Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "BPM") {
                 if (reader.isOpeningTag) {
-                    BPM = Convert.ToSingle(reader.content);
+                    BPM = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -452,9 +453,9 @@ public class FreezeEventData : EventData
         {
             if (reader.tagName == "Beat" && reader.isOpeningTag)
             {
-                Beat = Convert.ToSingle(reader.content);
+                Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "EndBeatOffset" && reader.isOpeningTag) {
-                BeatDuration = Convert.ToSingle(reader.content);
+                BeatDuration = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
         }
     }
@@ -470,9 +471,9 @@ public class QuantizationOffsetData : EventData
         {
             if (reader.tagName == "Beat" && reader.isOpeningTag)
             {
-                Beat = Convert.ToSingle(reader.content);
+                Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "Offset" && reader.isOpeningTag) {
-                Offset = Convert.ToSingle(reader.content);
+                Offset = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
         }
     }
@@ -491,9 +492,9 @@ public class TickRateData : EventData
         {
             if (reader.tagName == "Beat" && reader.isOpeningTag)
             {
-                Beat = Convert.ToSingle(reader.content);
+                Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "Rate" && reader.isOpeningTag) {
-                Rate = Convert.ToSingle(reader.content);
+                Rate = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             }
         }
     }
@@ -518,7 +519,7 @@ public class BackgroundEffectData : EventData
         {
             if (reader.tagName == "Beat" && reader.isOpeningTag)
             {
-                Beat = Convert.ToSingle(reader.content);
+                Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "Name" && reader.isOpeningTag) {
                 Name = new string(reader.content.ToCharArray());
             } else if (reader.tagName == "Text" && reader.isOpeningTag) {
@@ -541,7 +542,7 @@ public class UserLabelData : BackgroundEffectData
         {
             if (reader.tagName == "Beat" && reader.isOpeningTag)
             {
-                Beat = Convert.ToSingle(reader.content);
+                Beat = Convert.ToSingle(reader.content, CultureInfo.InvariantCulture);
             } else if (reader.tagName == "Text" && reader.isOpeningTag) {
                 Name = new string(reader.content.ToCharArray());
             }

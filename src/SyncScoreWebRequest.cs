@@ -148,7 +148,7 @@ public class SyncScoreWebRequest : WebRequest
 		{
 			if(m_xp != null)
 			{
-				try { m_xp.value = System.Convert.ToSingle(reader.content);	} catch(Exception) {}
+				try { m_xp.value = System.Convert.ToSingle(reader.content, System.Globalization.CultureInfo.InvariantCulture);	} catch(Exception) {}
 			}
 		}
 		else if(reader.tagName == "Level")

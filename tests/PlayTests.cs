@@ -1,6 +1,7 @@
 // Playing a song (issue 9): from the start as a guest through song selection into PlaySong and
 // Gameplay against the server stand-in, by autoplay and by typed touches; pause, restart and end;
 // the load and access failures; then the scoring rules the plays rest on.
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Run;
@@ -58,12 +59,14 @@ namespace Tests
 			get { return SubSystem<GameplayMgr>.Instance; }
 		}
 
-		/// <summary>The screen pixel of a chart position, as the playspace places a note and the gameplay camera shows it.</summary>
+		/// <summary>The screen pixel of a chart position, as the playspace places a note and the gameplay camera shows it; it lies on the screen.</summary>
 		static string ScreenPoint(NoteData note)
 		{
 			Playspace playspace = Gameplay.GamePlayspace;
 			Vector3 world = playspace.transform.TransformPoint(new Vector3(playspace.CalcXPos(note.X), playspace.CalcYPos(note.Y), 0f));
 			Vector3 screen = GameplayCamera.ActiveCamera.WorldToScreenPoint(world);
+			Assert.InRange(screen.x, 0f, Screen.width);
+			Assert.InRange(screen.y, 0f, Screen.height);
 			return screen.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + screen.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
@@ -106,38 +109,48 @@ namespace Tests
 		[Fact]
 		public void TypedTouchesAreJudgedByWhenTheyComeAndAHeldTouchScoresTheHoldTicks()
 		{
-			using (Program program = new Program(offline: false))
+			// The device's locale writes decimals with a comma; the chart's X and Y are read with a dot all the same.
+			CultureInfo before = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
 			{
-				AsGuest(program);
-				ChooseSong(program, Pulse);
-				Play(program);
-				NoteData[] notes = Gameplay.CurrentChart.ChartDataContent.Notes.ToArray();
+				using (Program program = new Program(offline: false))
+				{
+					AsGuest(program);
+					ChooseSong(program, Pulse);
+					Play(program);
+					NoteData[] notes = Gameplay.CurrentChart.ChartDataContent.Notes.ToArray();
 
-				UntilBeat(program, notes[0].Beat);
-				program.Do("touch " + ScreenPoint(notes[0]), "wait 0.05", "release");
-				Assert.Equal(1u, Gameplay.CurrentScore.tapsHitPerfect);
-				Assert.Equal(200u, Gameplay.CurrentScore.points);
+					UntilBeat(program, notes[0].Beat);
+					program.Do("touch " + ScreenPoint(notes[0]), "wait 0.05", "release");
+					Assert.Equal(1u, Gameplay.CurrentScore.tapsHitPerfect);
+					Assert.Equal(200u, Gameplay.CurrentScore.points);
 
-				UntilBeat(program, notes[1].Beat, 0.11f);
-				program.Do("touch " + ScreenPoint(notes[1]), "wait 0.05", "release");
-				Assert.Equal(1u, Gameplay.CurrentScore.tapMissed);
-				Assert.Equal(200u + 10u + 100u, Gameplay.CurrentScore.points);
+					UntilBeat(program, notes[1].Beat, 0.11f);
+					program.Do("touch " + ScreenPoint(notes[1]), "wait 0.05", "release");
+					Assert.Equal(1u, Gameplay.CurrentScore.tapMissed);
+					Assert.Equal(200u + 10u + 100u, Gameplay.CurrentScore.points);
 
-				UntilBeat(program, notes[3].Beat);
-				Assert.Equal(2u, Gameplay.CurrentScore.tapMissed);
-				program.Do("touch " + ScreenPoint(notes[3]));
-				UntilBeat(program, notes[3].Beat + 2.1f);
-				program.Do("release");
-				program.Until("Results", 10f);
+					UntilBeat(program, notes[3].Beat);
+					Assert.Equal(2u, Gameplay.CurrentScore.tapMissed);
+					program.Do("touch " + ScreenPoint(notes[3]));
+					UntilBeat(program, notes[3].Beat + 2.1f);
+					program.Do("release");
+					program.Until("Results", 10f);
 
-				ScoreInfo score = Gameplay.CurrentScore;
-				Assert.Equal(2u, score.tapsHitPerfect);
-				Assert.Equal(2u, score.tapMissed);
-				Assert.Equal(7u, score.holdTicksHit);
-				Assert.Equal(0u, score.holdTicksMissed);
-				Assert.Equal(200u + 110u + 200u + 70u, score.points);
-				Assert.Equal(0.5f, score.tapHitPercentage);
-				Assert.Equal(ChartGrade.B, score.grade);
+					ScoreInfo score = Gameplay.CurrentScore;
+					Assert.Equal(2u, score.tapsHitPerfect);
+					Assert.Equal(2u, score.tapMissed);
+					Assert.Equal(7u, score.holdTicksHit);
+					Assert.Equal(0u, score.holdTicksMissed);
+					Assert.Equal(200u + 110u + 200u + 70u, score.points);
+					Assert.Equal(0.5f, score.tapHitPercentage);
+					Assert.Equal(ChartGrade.B, score.grade);
+				}
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = before;
 			}
 		}
 
