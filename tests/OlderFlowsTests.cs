@@ -1,4 +1,4 @@
-// The flows of the program's older versions that the live program still reaches (issue 15): a premium
+// The flows of the program's older versions that the live program still reaches: a premium
 // song bought with coins on the way to playing it (PlaySong_RequirePremium and the pay-per-song states),
 // driven from the start.
 using System;

@@ -1,4 +1,4 @@
-// Playing a song (issue 9): from the start as a guest through song selection into PlaySong and
+// Playing a song: from the start as a guest through song selection into PlaySong and
 // Gameplay against the server stand-in, by autoplay and by typed touches; pause, restart and end;
 // the load and access failures; then the scoring rules the plays rest on.
 using System.Globalization;

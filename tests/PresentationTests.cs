@@ -1,4 +1,4 @@
-// The gameplay presentation (issue 10): the gameplay camera, the combo label, the chart's background
+// The gameplay presentation: the gameplay camera, the combo label, the chart's background
 // events and the background level, the tutorial with its hand and what it hides, and the note skin
 // chosen in the song options, each driven from the program's start against the server stand-in, with
 // no error or exception in the log while it plays.

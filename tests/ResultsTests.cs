@@ -1,4 +1,4 @@
-// After a played chart (issue 11): the best saved and the score synced with the server stand-in, level-up
+// After a played chart: the best saved and the score synced with the server stand-in, level-up
 // and rank-up, the results screen, continue and replay, the ranking pages, the awards and the share
 // options, each driven from the program's start with the start's typed commands. The chart is played by
 // autoplay (Playspace.AutoPlay), to its end or ended early from the pause menu.
