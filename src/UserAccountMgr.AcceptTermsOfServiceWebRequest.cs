@@ -44,12 +44,12 @@ public partial class UserAccountMgr
 		/// </param>
 		public void Execute(bool sendExtraInfo = false)
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "accept_terms_of_service" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "accept_terms_of_service" ) + 
 					 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
 					 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" ) +
 					 "&agreement_id=" + SubSystem<UserAccountMgr>.Instance.TosId;
 			
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 	}
 }

@@ -68,11 +68,11 @@ public partial class UserAccountMgr
 				return;
 			}
 
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "get_avatar" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "get_avatar" ) + 
 						 "&user_id=" + accountManager.UserId +
 						 "&auth=" + ( accountManager.LoginAuth.Length > 0 ? accountManager.LoginAuth : "invalid" );
 
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 
         protected override int PostResultProcessing(WWW www, string url)

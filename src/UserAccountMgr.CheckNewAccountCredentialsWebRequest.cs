@@ -52,12 +52,12 @@ public partial class UserAccountMgr
 		
 		public void Execute( string email, string username, string password )
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "check_register_credentials" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "check_register_credentials" ) + 
 						 "&username=" + System.Uri.EscapeDataString( username ) +
 			             "&email=" + System.Uri.EscapeDataString( email ) +	
 						 "&password=" + System.Uri.EscapeDataString( password );
 			
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 	}
 }

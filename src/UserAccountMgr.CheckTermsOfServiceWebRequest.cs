@@ -49,14 +49,14 @@ public partial class UserAccountMgr
 		/// </param>
 		public void Execute(bool sendExtraInfo = false)
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "check_terms_of_service" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "check_terms_of_service" ) + 
 					 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
 					 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" );
 			
 			accountManager.tosId = 0;
 			accountManager.tosText = string.Empty;
 			
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 		
 		protected override int ParseResponse(DbXmlReader curElem)

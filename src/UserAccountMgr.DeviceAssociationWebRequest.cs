@@ -42,14 +42,14 @@ public partial class UserAccountMgr
 		
 		public void Execute()
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "associate_device" ) +
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "associate_device" ) +
 				"&user_id=" + accountManager.UserId +
 				"&auth=" + ( accountManager.LoginAuth.Length > 0 ? accountManager.LoginAuth : "invalid" ) +
 				"&device_id=" + UnityEngine.SystemInfo.deviceUniqueIdentifier +
 				"&device_model=" + UnityEngine.SystemInfo.deviceModel +
 				"&device_os=" + UnityEngine.SystemInfo.operatingSystem;
 			
-			Start( useX, string.Empty );
+			Start( url, string.Empty );
 		}
 	}
 }

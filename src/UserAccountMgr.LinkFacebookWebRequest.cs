@@ -36,12 +36,12 @@ public partial class UserAccountMgr
 
 		public void Execute()
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "link_facebook" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "link_facebook" ) + 
 						 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
 						 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" ) +
 						 "&facebook_id=" + ( !String.IsNullOrEmpty( SubSystem<SocialMgr>.Instance.originalId ) ? SubSystem<SocialMgr>.Instance.originalId : "invalid" );
 			
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 		
 		protected override void SucceedTask(bool overrideSucceeded)

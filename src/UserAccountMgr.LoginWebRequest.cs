@@ -52,13 +52,13 @@ public partial class UserAccountMgr
 		
 		public void Execute()
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "login" );
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "login" );
 			
-			string eRx = System.Uri.EscapeDataString( accountManager.Email );
-			string pRx = System.Uri.EscapeDataString( accountManager.Password );
+			string escapedEmail = System.Uri.EscapeDataString( accountManager.Email );
+			string escapedPassword = System.Uri.EscapeDataString( accountManager.Password );
 			
 			string loginUrl = System.String.Concat( 
-				useX, "&email=", eRx, "&password=", pRx );
+				url, "&email=", escapedEmail, "&password=", escapedPassword );
 			
 			Start( loginUrl, string.Empty ); 
 		}

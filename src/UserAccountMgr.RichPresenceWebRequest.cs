@@ -39,7 +39,7 @@ public partial class UserAccountMgr
 
 		public void Execute( bool bPostLastEvent )
 		{
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "rich_presence" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "rich_presence" ) + 
 				 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
 				 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" ) +
 				 "&last_status=" + (int)accountManager.richPresenceStatus;
@@ -48,11 +48,11 @@ public partial class UserAccountMgr
    			{
 				if ( !string.IsNullOrEmpty( accountManager.lastEventNotice ) )
 				{
-					useX = useX + "&last_event=" + accountManager.lastEventNotice;
+					url = url + "&last_event=" + accountManager.lastEventNotice;
 				}
 			}
    			
-			Start( useX, string.Empty );
+			Start( url, string.Empty );
 		}
 	}
 }

@@ -63,16 +63,16 @@ public partial class UserAccountMgr
 				return;
 			}
 
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "sync_profile" ) +
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "sync_profile" ) +
 						 "&user_id=" + accountManager.UserId +
 						 "&auth=" + ( accountManager.LoginAuth.Length > 0 ? accountManager.LoginAuth : "invalid" );
 			
 			if ( SubSystem<UserAccountMgr>.Instance.CountryCode != code )
 			{
-				useX = useX + "&flag=" + code.ToString();
+				url = url + "&flag=" + code.ToString();
 			}
 			
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 
 		bool bProfileTimestampSuccess = false;

@@ -65,7 +65,7 @@ public partial class UserAccountMgr
 
 			this.bTrackAsLogin = bTrackAsLogin;
 
-			string useX = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "validate_session" ) + 
+			string url = SubSystem<ConnectionMgr>.Instance.UrlRequestAction( "validate_session" ) + 
 						 "&user_id=" + SubSystem<UserAccountMgr>.Instance.UserId +
 						 "&auth=" + ( SubSystem<UserAccountMgr>.Instance.LoginAuth.Length > 0 ? SubSystem<UserAccountMgr>.Instance.LoginAuth : "invalid" ) +
 						 "&device_id=" + UnityEngine.SystemInfo.deviceUniqueIdentifier +
@@ -73,7 +73,7 @@ public partial class UserAccountMgr
 						 "&device_os=" + UnityEngine.SystemInfo.operatingSystem +
 						 ( bTrackAsLogin ? "&track_as_login=1" : string.Empty );
 			
-			Start( useX, string.Empty ); 
+			Start( url, string.Empty ); 
 		}
 		
 		protected override int ParseResponse(DbXmlReader curElem)
