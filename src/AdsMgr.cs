@@ -129,7 +129,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 	{
 		// Cleared before reading, so a stream with no Ads element leaves no placements.
 		adPlacements.Clear();
-		List<string> list = new List<string>();
+		List<string> keywords = new List<string>();
 		do
 		{
 			if (reader.tagName == "Ads" && reader.isOpeningTag)
@@ -138,9 +138,9 @@ public class AdsMgr : SubSystem<AdsMgr>
 				{
 					if (reader.tagName == "Ads" && !reader.isOpeningTag)
 					{
-						if (list.Count > 0)
+						if (keywords.Count > 0)
 						{
-							AppLovin.DefaultPlugin.targetingData.setKeywords(list.ToArray());
+							AppLovin.DefaultPlugin.targetingData.setKeywords(keywords.ToArray());
 						}
 						return;
 					}
@@ -149,7 +149,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 						// Each keyword goes to AdMob immediately and is also collected for
 						// AppLovin.
 						SA_Singleton<AndroidAdMobController>.Instance.AddKeyword(reader.content);
-						list.Add(reader.content);
+						keywords.Add(reader.content);
 					}
 					else if (reader.tagName == "Gender" && !reader.isOpeningTag)
 					{
@@ -176,9 +176,9 @@ public class AdsMgr : SubSystem<AdsMgr>
 			}
 		}
 		while (reader.Read(false));
-		if (list.Count > 0)
+		if (keywords.Count > 0)
 		{
-			AppLovin.DefaultPlugin.targetingData.setKeywords(list.ToArray());
+			AppLovin.DefaultPlugin.targetingData.setKeywords(keywords.ToArray());
 		}
 	}
 
@@ -337,28 +337,28 @@ public class AdsMgr : SubSystem<AdsMgr>
 	/// </summary>
 	protected float GetScreenSizeInches()
 	{
-		AndroidJavaClass val = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaClass val2 = new AndroidJavaClass("android.util.DisplayMetrics");
-		AndroidJavaObject val3 = new AndroidJavaObject("android.util.DisplayMetrics", new object[0]);
-		AndroidJavaObject val4 = val.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject val5 = val4.Call<AndroidJavaObject>("getWindowManager", new object[0]);
-		AndroidJavaObject val6 = val5.Call<AndroidJavaObject>("getDefaultDisplay", new object[0]);
-		val6.Call("getMetrics", new object[1] { val3 });
-		float num = val3.Get<float>("density");
-		int num2 = val3.Get<int>("densityDpi");
-		int num3 = val3.Get<int>("heightPixels");
-		int num4 = val3.Get<int>("widthPixels");
-		float num5 = val3.Get<float>("scaledDensity");
-		float num6 = val3.Get<float>("xdpi");
-		float num7 = val3.Get<float>("ydpi");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaClass displayMetricsClass = new AndroidJavaClass("android.util.DisplayMetrics");
+		AndroidJavaObject displayMetrics = new AndroidJavaObject("android.util.DisplayMetrics", new object[0]);
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject windowManager = currentActivity.Call<AndroidJavaObject>("getWindowManager", new object[0]);
+		AndroidJavaObject defaultDisplay = windowManager.Call<AndroidJavaObject>("getDefaultDisplay", new object[0]);
+		defaultDisplay.Call("getMetrics", new object[1] { displayMetrics });
+		float density = displayMetrics.Get<float>("density");
+		int densityDpi = displayMetrics.Get<int>("densityDpi");
+		int heightPixels = displayMetrics.Get<int>("heightPixels");
+		int widthPixels = displayMetrics.Get<int>("widthPixels");
+		float scaledDensity = displayMetrics.Get<float>("scaledDensity");
+		float xdpi = displayMetrics.Get<float>("xdpi");
+		float ydpi = displayMetrics.Get<float>("ydpi");
 		// Width and height in inches each use their own axis dpi. Example: 1080x1920 px at 440 dpi
 		// gives 2.45 by 4.36 in, about a 5.0 in diagonal, so a phone. 1600x2560 at 320 dpi gives 5
 		// by 8 in, about 9.4 in, which TriggerAds treats as a tablet.
-		float num8 = (float)num4 / num6;
-		float num9 = (float)num3 / num7;
-		float num10 = num8 * num8 + num9 * num9;
-		num10 = Mathf.Sqrt(num10);
-		DebugScreenInfo = "Device Model: " + SystemInfo.deviceModel + "\nProcessor Type: " + SystemInfo.processorType + "\nGraphics Device Name: " + SystemInfo.graphicsDeviceName + "\nGraphicsDevice ID: " + SystemInfo.graphicsDeviceID + "\nGraphics Pixel Filtrate: " + SystemInfo.graphicsPixelFillrate + "\nPackageName: " + (string)VersionInfo.PackageName + "\nDensity: " + num + "\nDensityDPI: " + num2 + "\nHeightPixels: " + num3 + "\nWidthPixels: " + num4 + "\nScaledDensity: " + num5 + "\nXDPI: " + num6 + "\nYDPI: " + num7 + "\nSize: " + num10 + "\nD: " + (string)VersionInfo.DexHash + "\nLU: " + (string)VersionInfo.UnityLibHash + "\nM: " + (string)VersionInfo.MonoLibHash + "\nPS: " + VersionInfo.ErrorCountValue + "\nSS: " + VersionInfo.ErrorCodeValue + "\nS: ";
+		float widthInches = (float)widthPixels / xdpi;
+		float heightInches = (float)heightPixels / ydpi;
+		float diagonalInches = widthInches * widthInches + heightInches * heightInches;
+		diagonalInches = Mathf.Sqrt(diagonalInches);
+		DebugScreenInfo = "Device Model: " + SystemInfo.deviceModel + "\nProcessor Type: " + SystemInfo.processorType + "\nGraphics Device Name: " + SystemInfo.graphicsDeviceName + "\nGraphicsDevice ID: " + SystemInfo.graphicsDeviceID + "\nGraphics Pixel Filtrate: " + SystemInfo.graphicsPixelFillrate + "\nPackageName: " + (string)VersionInfo.PackageName + "\nDensity: " + density + "\nDensityDPI: " + densityDpi + "\nHeightPixels: " + heightPixels + "\nWidthPixels: " + widthPixels + "\nScaledDensity: " + scaledDensity + "\nXDPI: " + xdpi + "\nYDPI: " + ydpi + "\nSize: " + diagonalInches + "\nD: " + (string)VersionInfo.DexHash + "\nLU: " + (string)VersionInfo.UnityLibHash + "\nM: " + (string)VersionInfo.MonoLibHash + "\nPS: " + VersionInfo.ErrorCountValue + "\nSS: " + VersionInfo.ErrorCodeValue + "\nS: ";
 		// Signature hash codes are appended in hex after the trailing "S: ", separated by ", ".
 		bool flag = true;
 		foreach (ObscuredInt item in VersionInfo.SignatureHashCodes)
@@ -370,7 +370,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 			DebugScreenInfo = DebugScreenInfo + item.ToString("X");
 			flag = false;
 		}
-		return num10;
+		return diagonalInches;
 	}
 
 	private bool ContainsAdType(List<AdType> list, AdType type, bool canLog = false)
@@ -407,7 +407,7 @@ public class AdsMgr : SubSystem<AdsMgr>
 	/// </summary>
 	public List<AdType> TriggerAds(string trigger, bool bClearExistingIfNoneTrigger = true, bool bAlwaysAllow = false)
 	{
-		List<AdType> list = new List<AdType>();
+		List<AdType> shownAds = new List<AdType>();
 		if (AdsAllowed || bAlwaysAllow)
 		{
 			if (adPlacements != null)
@@ -457,10 +457,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 								{
                                     if (fallbackData.ChanceToUse >= 1f || (!(fallbackData.ChanceToUse <= 0f) && UnityEngine.Random.Range(0f, 100f) <= 100f * Mathf.Clamp01(fallbackData.ChanceToUse)))
                                     {
-                                        if (CanShowAd(list, fallbackData.Type, item, fallbackData.Zone))
+                                        if (CanShowAd(shownAds, fallbackData.Type, item, fallbackData.Zone))
 									{
 										ShowAd(fallbackData.Type, fallbackData.Zone, fallbackData.CustomX, fallbackData.CustomY, fallbackData.BannerSize);
-										list.Add(fallbackData.Type);
+										shownAds.Add(fallbackData.Type);
 										// Records the showing. The flag says whether it was one of
 										// the reward types.
 										item.MarkTriggeredNow(IsRewardAdType(fallbackData.Type));
@@ -477,10 +477,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 								}
 								// Second pass: the placement's own type, with no roll beyond
 								// ChanceToShow.
-								if (CanShowAd(list, item.Type, item, item.Zone))
+								if (CanShowAd(shownAds, item.Type, item, item.Zone))
 								{
 									ShowAd(item.Type, item.Zone, item.CustomX, item.CustomY, item.BannerSize);
-									list.Add(item.Type);
+									shownAds.Add(item.Type);
 									item.MarkTriggeredNow(IsRewardAdType(item.Type));
 									break;
 								}
@@ -491,10 +491,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 								AdPlacement.FallbackData[] fallbacks2 = item.Fallbacks;
 								foreach (AdPlacement.FallbackData fallbackData2 in fallbacks2)
 								{
-									if (CanShowAd(list, fallbackData2.Type, item, fallbackData2.Zone))
+									if (CanShowAd(shownAds, fallbackData2.Type, item, fallbackData2.Zone))
 									{
 										ShowAd(fallbackData2.Type, fallbackData2.Zone, fallbackData2.CustomX, fallbackData2.CustomY, fallbackData2.BannerSize);
-										list.Add(fallbackData2.Type);
+										shownAds.Add(fallbackData2.Type);
 										item.MarkTriggeredNow(IsRewardAdType(fallbackData2.Type));
 										flag2 = true;
 										break;
@@ -527,21 +527,21 @@ public class AdsMgr : SubSystem<AdsMgr>
 		// Returning here keeps whatever banners are already on screen.
 		if (!bClearExistingIfNoneTrigger)
 		{
-			return list;
+			return shownAds;
 		}
-		if (!list.Contains(AdType.AdMobSmartTop) && !list.Contains(AdType.AdMobSmartBottom))
+		if (!shownAds.Contains(AdType.AdMobSmartTop) && !shownAds.Contains(AdType.AdMobSmartBottom))
 		{
 			AdMobSmartBannerDestroy();
 		}
-		if (!list.Contains(AdType.AdMobBannerTopRight) && !list.Contains(AdType.AdMobBannerTopLeft) && !list.Contains(AdType.AdMobBannerTopCenter) && !list.Contains(AdType.AdMobBannerBottomRight) && !list.Contains(AdType.AdMobBannerBottomLeft) && !list.Contains(AdType.AdMobBannerBottomCenter) && !list.Contains(AdType.AdMobBannerCustomXY))
+		if (!shownAds.Contains(AdType.AdMobBannerTopRight) && !shownAds.Contains(AdType.AdMobBannerTopLeft) && !shownAds.Contains(AdType.AdMobBannerTopCenter) && !shownAds.Contains(AdType.AdMobBannerBottomRight) && !shownAds.Contains(AdType.AdMobBannerBottomLeft) && !shownAds.Contains(AdType.AdMobBannerBottomCenter) && !shownAds.Contains(AdType.AdMobBannerCustomXY))
 		{
 			BannerDestroy();
 		}
-		if (!list.Contains(AdType.InMobiBannerTopLeft) && !list.Contains(AdType.InMobiBannerTopCenter) && !list.Contains(AdType.InMobiBannerTopRight) && !list.Contains(AdType.InMobiBannerCentered) && !list.Contains(AdType.InMobiBannerBottomLeft) && !list.Contains(AdType.InMobiBannerBottomCenter) && !list.Contains(AdType.InMobiBannerBottomRight))
+		if (!shownAds.Contains(AdType.InMobiBannerTopLeft) && !shownAds.Contains(AdType.InMobiBannerTopCenter) && !shownAds.Contains(AdType.InMobiBannerTopRight) && !shownAds.Contains(AdType.InMobiBannerCentered) && !shownAds.Contains(AdType.InMobiBannerBottomLeft) && !shownAds.Contains(AdType.InMobiBannerBottomCenter) && !shownAds.Contains(AdType.InMobiBannerBottomRight))
 		{
 			BannerInMobiDestroy();
 		}
-		return list;
+		return shownAds;
 	}
 
 	private void BannerInMobiDestroy()
@@ -747,77 +747,77 @@ public class AdsMgr : SubSystem<AdsMgr>
 		{
 			return false;
 		}
-		bool num;
+		bool canShow;
 		switch (adType)
 		{
 		case AdType.UnityPreLoadedInterstisial:
             // PreLoaded types also need the network to report a ready ad. The plain Unity, AdMob
             // and AppLovin interstitial types only check that no other full-screen ad was shown.
-            num = !IsFullScreenAdType(shownAds, true) && IsUnityAdReady(zone);
+            canShow = !IsFullScreenAdType(shownAds, true) && IsUnityAdReady(zone);
 			break;
 		case AdType.UnityPreLoadedRewardInterstisial:
 			// Reward types additionally need IsRewardAllowed for the placement.
-			num = !IsFullScreenAdType(shownAds, true) && IsUnityAdReady(zone) && IsRewardAllowed(placement);
+			canShow = !IsFullScreenAdType(shownAds, true) && IsUnityAdReady(zone) && IsRewardAllowed(placement);
 			break;
 		case AdType.UnityInterstisial:
-			num = !IsFullScreenAdType(shownAds, true);
+			canShow = !IsFullScreenAdType(shownAds, true);
 			break;
 		case AdType.UnityRewardInterstisial:
-			num = !IsFullScreenAdType(shownAds, true) && IsRewardAllowed(placement);
+			canShow = !IsFullScreenAdType(shownAds, true) && IsRewardAllowed(placement);
 			break;
 		case AdType.AdMobPreLoadedInterstisial:
-			num = !IsFullScreenAdType(shownAds, true) && IsAdMobInterstisialsReady;
+			canShow = !IsFullScreenAdType(shownAds, true) && IsAdMobInterstisialsReady;
 			break;
 		case AdType.AdMobInterstisial:
-			num = !IsFullScreenAdType(shownAds, true);
+			canShow = !IsFullScreenAdType(shownAds, true);
 			break;
 		case AdType.AdMobSmartTop:
-			num = !ContainsAdType(shownAds, AdType.AdMobSmartTop, true) && !ContainsAdType(shownAds, AdType.AdMobSmartBottom, true);
+			canShow = !ContainsAdType(shownAds, AdType.AdMobSmartTop, true) && !ContainsAdType(shownAds, AdType.AdMobSmartBottom, true);
 			break;
 		case AdType.AdMobSmartBottom:
-			num = !ContainsAdType(shownAds, AdType.AdMobSmartTop, true) && !ContainsAdType(shownAds, AdType.AdMobSmartBottom, true);
+			canShow = !ContainsAdType(shownAds, AdType.AdMobSmartTop, true) && !ContainsAdType(shownAds, AdType.AdMobSmartBottom, true);
 			break;
 		case AdType.AdMobBannerTopRight:
-			num = !HasBannerAdType(shownAds);
+			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AdMobBannerTopLeft:
-			num = !HasBannerAdType(shownAds);
+			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AdMobBannerTopCenter:
-			num = !HasBannerAdType(shownAds);
+			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AdMobBannerBottomRight:
-			num = !HasBannerAdType(shownAds);
+			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AdMobBannerBottomLeft:
-			num = !HasBannerAdType(shownAds);
+			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AdMobBannerBottomCenter:
-			num = !HasBannerAdType(shownAds);
+			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AppLovinPreLoadedInterstisial:
-            num = !IsFullScreenAdType(shownAds, true) && HasAppLovinPreloaded;
+            canShow = !IsFullScreenAdType(shownAds, true) && HasAppLovinPreloaded;
             break;
 		case AdType.AppLovinInterstisial:
-			num = !IsFullScreenAdType(shownAds, true);
+			canShow = !IsFullScreenAdType(shownAds, true);
 			break;
 		case AdType.AppLovinPreLoadedVideoInterstisial:
-			num = !IsFullScreenAdType(shownAds, true) && IsAppLovinVideoReady;
+			canShow = !IsFullScreenAdType(shownAds, true) && IsAppLovinVideoReady;
 			break;
 		case AdType.AppLovinPreLoadedRewardInterstisial:
-			num = !IsFullScreenAdType(shownAds, true) && IsAppLovinRewardReady && IsRewardAllowed(placement);
+			canShow = !IsFullScreenAdType(shownAds, true) && IsAppLovinRewardReady && IsRewardAllowed(placement);
 			break;
 		case AdType.InMobiPreLoadedInterstisial:
-			num = !IsFullScreenAdType(shownAds, true) && IsInMobiInterstitialReady();
+			canShow = !IsFullScreenAdType(shownAds, true) && IsInMobiInterstitialReady();
 			break;
 		case AdType.InMobiPreLoadedRewardInterstisial:
-			num = !IsFullScreenAdType(shownAds, true) && IsInMobiInterstitialReady() && IsRewardAllowed(placement);
+			canShow = !IsFullScreenAdType(shownAds, true) && IsInMobiInterstitialReady() && IsRewardAllowed(placement);
 			break;
 		default:
-			num = false;
+			canShow = false;
 			break;
 		}
-		return num;
+		return canShow;
 	}
 
 	/// <summary>
@@ -987,9 +987,9 @@ public class AdsMgr : SubSystem<AdsMgr>
 			// exist, otherwise Parse or the index throws and the reward is not requested. For
 			// example "REWARDAPPROVEDINFO|10|coins" splits into three fields.
 			char[] separator = new char[1] { '|' };
-			string[] array = ev.Split(separator);
-			double.Parse(array[1]);
-			string text = array[2];
+			string[] fields = ev.Split(separator);
+			double.Parse(fields[1]);
+			string text = fields[2];
 			if (State<Marketplace_Inactive>.Instance.IsActive)
 			{
 				Marketplace.Instance.RequestRedeemVideoAward();
