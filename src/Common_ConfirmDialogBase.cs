@@ -38,10 +38,10 @@ public abstract class Common_ConfirmDialogBase<T> : State<T> where T : Common_Co
         return;
     }
 
-    protected void SetButtonsEnabled(bool a)
+    protected void SetButtonsEnabled(bool enabled)
     {
-        this.BtnOK.Enabled = a;
-        this.BtnCancel.Enabled = a;
+        this.BtnOK.Enabled = enabled;
+        this.BtnCancel.Enabled = enabled;
         return;
     }
 
@@ -110,7 +110,7 @@ public abstract class Common_ConfirmDialogBase<T> : State<T> where T : Common_Co
         return Localize.GetText("CANCEL_BTN");
     }
 
-    private void OnOkPressed(Btn a)
+    private void OnOkPressed(Btn button)
     {
         this.SetButtonsEnabled(false);
         this.PlayOkButtonSound();
@@ -118,7 +118,7 @@ public abstract class Common_ConfirmDialogBase<T> : State<T> where T : Common_Co
         return;
     }
 
-    private void OnCancelPressed(Btn a)
+    private void OnCancelPressed(Btn button)
     {
         this.SetButtonsEnabled(false);
         this.PlayCancelButtonSound();

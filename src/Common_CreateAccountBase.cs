@@ -140,11 +140,11 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
         return;
     }
 
-    private bool SetNewsletterSelected(bool a)
+    private bool SetNewsletterSelected(bool selected)
     {
         Nullable<float> v0;
         Nullable<float> v1;
-        base.IsNewsletterChecked = a;
+        base.IsNewsletterChecked = selected;
         if (base.IsNewsletterChecked)
         {
             v0 = new Nullable<float>();
@@ -212,39 +212,39 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
         return this.ConfirmPassword;
     }
 
-    private void SetUsername(string a)
+    private void SetUsername(string username)
     {
-        base.Username = a;
+        base.Username = username;
         this.InptUsername.ValidEntry = base.IsUsernameValid;
         this.BtnRegister.Enabled = this.CanRegister;
         return;
     }
 
-    private void SetEmail(string a)
+    private void SetEmail(string email)
     {
-        base.Email = a;
+        base.Email = email;
         this.InptEmailAddress.ValidEntry = base.IsEmailValid;
         this.BtnRegister.Enabled = this.CanRegister;
         return;
     }
 
-    private void SetPassword(string a)
+    private void SetPassword(string password)
     {
-        base.Password = a;
+        base.Password = password;
         this.InptChoosePassword.ValidEntry = base.IsPasswordValid;
         this.BtnRegister.Enabled = this.CanRegister;
         return;
     }
 
-    private void SetConfirmPassword(string a)
+    private void SetConfirmPassword(string confirmPassword)
     {
-        this.ConfirmPassword = a;
+        this.ConfirmPassword = confirmPassword;
         this.InptConfirmPassword.ValidEntry = base.IsPasswordValid && String.Compare(this.ConfirmPassword, base.Password) == 0;
         this.BtnRegister.Enabled = this.CanRegister;
         return;
     }
 
-    private void OnUsernameFieldSelected(Btn a)
+    private void OnUsernameFieldSelected(Btn button)
     {
         Nullable<float> v0;
         v0 = new Nullable<float>();
@@ -252,7 +252,7 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
         return;
     }
 
-    private void OnEmailFieldSelected(Btn a)
+    private void OnEmailFieldSelected(Btn button)
     {
         Nullable<float> v0;
         v0 = new Nullable<float>();
@@ -260,7 +260,7 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
         return;
     }
 
-    private void OnPasswordFieldSelected(Btn a)
+    private void OnPasswordFieldSelected(Btn button)
     {
         Nullable<float> v0;
         v0 = new Nullable<float>();
@@ -268,7 +268,7 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
         return;
     }
 
-    private void OnConfirmPasswordFieldSelected(Btn a)
+    private void OnConfirmPasswordFieldSelected(Btn button)
     {
         Nullable<float> v0;
         v0 = new Nullable<float>();

@@ -11,7 +11,7 @@ public abstract class Common_CreateAccountSucceededBase<T> : State<T> where T : 
     public Label2 LblMessage;
     public Btn BtnOK;
 
-    protected abstract void OnOkClicked(Btn p0);
+    protected abstract void OnOkClicked(Btn button);
 
     protected Common_CreateAccountSucceededBase()
     {

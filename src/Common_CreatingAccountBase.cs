@@ -39,29 +39,29 @@ public abstract class Common_CreatingAccountBase<T> : CredentialsBase<T> where T
 
     public override void EnterState(StateBase priorState)
     {
-        string v1;
-        string v3;
-        string v2;
-        bool v4;
+        string username;
+        string email;
+        string password;
+        bool newsletter;
         base.EnterState(priorState);
         SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestSucceeded += new WebRequest.RequestSucceededEvent(this.OnRegisterSucceeded);
         SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestFailed += new WebRequest.RequestFailedEvent(this.OnRegisterFailed);
-        v1 = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_username", string.Empty, true);
-        v3 = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true);
-        v2 = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_password", string.Empty, true);
-        v4 = SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "account_newsletter", 0, true) == 1 ? true : false;
-        SubSystem<UserAccountMgr>.Instance.RegisterRequest.Execute(v3, v1, v2, v4);
+        username = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_username", string.Empty, true);
+        email = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_email", string.Empty, true);
+        password = SubSystem<DataStoreMgr>.Instance.GetString(DataStoreType.System, "account_password", string.Empty, true);
+        newsletter = SubSystem<DataStoreMgr>.Instance.GetInt(DataStoreType.System, "account_newsletter", 0, true) == 1 ? true : false;
+        SubSystem<UserAccountMgr>.Instance.RegisterRequest.Execute(email, username, password, newsletter);
         return;
     }
 
-    protected virtual void OnRegisterSucceeded(bool a)
+    protected virtual void OnRegisterSucceeded(bool fromCache)
     {
         SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestSucceeded -= new WebRequest.RequestSucceededEvent(this.OnRegisterSucceeded);
         SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestFailed -= new WebRequest.RequestFailedEvent(this.OnRegisterFailed);
         return;
     }
 
-    protected virtual void OnRegisterFailed(int a, string b, bool c)
+    protected virtual void OnRegisterFailed(int errorCode, string reasonKey, bool fromCache)
     {
         SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestSucceeded -= new WebRequest.RequestSucceededEvent(this.OnRegisterSucceeded);
         SubSystem<UserAccountMgr>.Instance.RegisterRequest.OnRequestFailed -= new WebRequest.RequestFailedEvent(this.OnRegisterFailed);
