@@ -31,11 +31,11 @@ public class AddFriendWebRequest : WebRequest
 	{
 		base.SetupErrors();
 
-		RegisterError(13, "USER_NOT_FOUND");
-		RegisterError(14, "USER_FRIENDSHIP_ALREADY_BLOCKED");
-		RegisterError(15, "USER_FRIENDSHIP_ALREADY_REQUESTED");
-		RegisterError(16, "USER_FRIENDSHIP_ALREADY_EXISTS");
-		RegisterError(17, "USER_FRIENDSHIP_WITH_SELF_IS_INVALID");
+		RegisterError((int)AddFriendFailedReason.UserNotFound, "USER_NOT_FOUND");
+		RegisterError((int)AddFriendFailedReason.UserFriendshipAlreadyBlocked, "USER_FRIENDSHIP_ALREADY_BLOCKED");
+		RegisterError((int)AddFriendFailedReason.UserFriendshipAlreadyRequested, "USER_FRIENDSHIP_ALREADY_REQUESTED");
+		RegisterError((int)AddFriendFailedReason.UserFriendshipAlreadyExists, "USER_FRIENDSHIP_ALREADY_EXISTS");
+		RegisterError((int)AddFriendFailedReason.UserFriendshipWithSelfIsInvalid, "USER_FRIENDSHIP_WITH_SELF_IS_INVALID");
 	}
 
 	public void Execute(string usernameOrEmail)

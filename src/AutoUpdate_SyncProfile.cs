@@ -13,16 +13,16 @@ public class AutoUpdate_SyncProfile : Common_SyncProfile<AutoUpdate_SyncProfile>
 	{
 		base.OnSyncFailed(reasonId, reasonStr, internalError);
 
-		// Reason codes 2, 3, 4 and 13 skip the error screen and continue to info sync.
+		// No connection, no server, server closed and guest account skip the error screen and continue to info sync.
 		switch (reasonId) {
-		case 2:
-		case 3:
-		case 4:
-		case 13:
+		case (int)UserAccountMgr.SyncProfileWebRequest.SyncProfileFailedReason.NoConnection:
+		case (int)UserAccountMgr.SyncProfileWebRequest.SyncProfileFailedReason.NoServer:
+		case (int)UserAccountMgr.SyncProfileWebRequest.SyncProfileFailedReason.ServerClosed:
+		case (int)UserAccountMgr.SyncProfileWebRequest.SyncProfileFailedReason.GuestAccountNotAllowed:
 			StateMachine.GotoState (State<AutoUpdate_SyncInfo>.Instance);
 			break;
-		// Reason 8 sends the player straight back to login.
-		case 8:
+		// An invalid session sends the player straight back to login.
+		case (int)UserAccountMgr.SyncProfileWebRequest.SyncProfileFailedReason.SessionInvalid:
 			StateMachine.GotoState (State<AutoUpdate_Login>.Instance);
 			break;
 		// Any other code shows the profile error screen, passing the reason string as its text

@@ -45,11 +45,11 @@ public class AutoUpdate_ValidateSession : State<AutoUpdate_ValidateSession>
     {
         // These codes continue to info sync as though the session were valid. The device link is
         // marked valid and the avatar is requested with true.
-        if (errCode == 2 ||
-            errCode == 3 ||
-            errCode == 4 ||
-            errCode == 9 ||
-            errCode == 13)
+        if (errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.NoConnection ||
+            errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.NoServer ||
+            errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.ServerClosed ||
+            errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.ClientUpdateRequired ||
+            errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.GuestAccount)
         {
             // Device Association: Device association failure does not constitute a session error as validating a session may
             // have occured without association. Clearing flag since operation was successful.
@@ -58,15 +58,15 @@ public class AutoUpdate_ValidateSession : State<AutoUpdate_ValidateSession>
 
             StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_SyncInfo>.Instance);
         }
-        else if(errCode == 8)
+        else if(errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.SessionInvalid)
         {
             // Logs out before showing login.
             SubSystem<UserAccountMgr>.Instance.LogoutRequest.Execute();
             StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_Login>.Instance);
         }
-        else if(errCode == 14)
+        else if(errCode == (int)UserAccountMgr.ValidateSessionWebRequest.ValidateSessionFailedReason.DeviceNotAssociated)
         {
-            // Code 14 is the only result that marks the device link invalid; every other path here
+            // DeviceNotAssociated is the only result that marks the device link invalid; every other path here
             // sets it valid.
             SubSystem<UserAccountMgr>.Instance.ValidDeviceAssociation = false;
             StateBase unusedState = StateMachine.GotoState(State<AutoUpdate_DeviceAssociationRequired>.Instance);
