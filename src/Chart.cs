@@ -891,9 +891,8 @@ public partial class Chart : EnhancedMonoBehavior
         {
           if (www.error == null)
           {
-            // 12 is Unknown in CacheChartDataFailedReason. It is reported when writing or
-            // validating the downloaded file fails.
-            int resultCode = 12;
+            // Unknown is reported when writing or validating the downloaded file fails.
+            int resultCode = (int)CacheChartDataFailedReason.Unknown;
             try
             {
               // Only a body containing "<NoteChart>" counts as chart data. Any other body is read
@@ -931,8 +930,8 @@ public partial class Chart : EnhancedMonoBehavior
             }
             catch (Exception)
             {
-              // 6 is ServerFormat: the body could not be handled.
-              resultCode = 6;
+              // The body could not be handled.
+              resultCode = (int)CacheChartDataFailedReason.ServerFormat;
             }
             if (resultCode == WebRequest.Succeeded)
               this.SucceedTask(tag.NotNull());
@@ -940,13 +939,13 @@ public partial class Chart : EnhancedMonoBehavior
               this.ErrorTask(resultCode, tag.NotNull());
           }
           else
-            this.ErrorTask(3, tag.NotNull());
+            this.ErrorTask((int)CacheChartDataFailedReason.NoServer, tag.NotNull());
         }
         else
-          this.ErrorTask(1, tag.NotNull());
+          this.ErrorTask((int)CacheChartDataFailedReason.Aborted, tag.NotNull());
       }
       else
-        this.ErrorTask(2, tag.NotNull());
+        this.ErrorTask((int)CacheChartDataFailedReason.NoConnection, tag.NotNull());
       this.httpRequest = false;
     }
 

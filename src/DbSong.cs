@@ -82,7 +82,7 @@ public class DbSong : DbRecord<DbSong>
 
 	protected DbUint RegionLockFlagsColumn = new DbUint(uint.MaxValue, "RegionLockFalgs", "region_lock_flags", true, true, false, false, false);
 
-	protected DbUint HomeRegionColumn = new DbUint(1073741824u, "HomeRegion", "home_region", true, true, false, false, false);
+	protected DbUint HomeRegionColumn = new DbUint((uint)Location.Region.RestOfWorld, "HomeRegion", "home_region", true, true, false, false, false);
 
 	protected DbUint DownloadPriorityWeightColumn = new DbUint(0u, "DownloadPriorityWeight", "download_priority_weight", true, true, false, false, false);
 

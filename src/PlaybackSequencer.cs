@@ -530,7 +530,7 @@ public partial class PlaybackSequencer {
 		}
 		SubSystem<VisualizationMgr>.Instance.Tick((float)num6, num5);
 		// Zero on whole beats and 1 halfway between. Example: beat 2.5 gives 1.
-		this.beatPulse = Mathf.Abs(Mathf.Sin((float)num6 * 3.14159274f));
+		this.beatPulse = Mathf.Abs(Mathf.Sin((float)num6 * Mathf.PI));
 		// Tempo changes are applied last, so a new BPM only affects the next tick's delta; at most
 		// one applies per tick.
 		this.UpdateBpm((float)num6);
