@@ -350,89 +350,89 @@ public partial class PlaybackSequencer {
 	/// beats = 2 s.
 	/// </summary>
 	public double BeatsToTime(double beats) {
-		float num = this.initialBpm / 60f;
-		return beats / (double)num;
+		float beatsPerSecond = this.initialBpm / 60f;
+		return beats / (double)beatsPerSecond;
 	}
 
 	public double TimeToBeats(double time) {
-		float num = this.initialBpm / 60f;
-		return time * (double)num;
+		float beatsPerSecond = this.initialBpm / 60f;
+		return time * (double)beatsPerSecond;
 	}
 
 	public void Tick(float audioDeltaTime, float audioTotalTime) {
 		// Song time runs in initial-BPM seconds, so the audio delta is scaled by the tempo ratio.
 		// Example: initial 120, current 180, delta 0.1 gives 0.15.
-		double num = (double)audioDeltaTime * (double)(this.currentBpm / this.initialBpm);
+		double songTimeDelta = (double)audioDeltaTime * (double)(this.currentBpm / this.initialBpm);
 		// While frozen, the scaled delta is spent on the freeze; only the overshoot past zero
 		// moves song time. Example: 0.05 remaining, delta 0.15 gives -0.1, so song time advances
 		// 0.1.
 		if (this.freezeTimeRemaining > 0.0) {
-			this.freezeTimeRemaining -= num;
-			double num2;
+			this.freezeTimeRemaining -= songTimeDelta;
+			double freezeOvershoot;
 
 			if (this.freezeTimeRemaining <= 0.0) {
-				num2 = Math.Abs(this.freezeTimeRemaining);
+				freezeOvershoot = Math.Abs(this.freezeTimeRemaining);
 			}
 			else {
-				num2 = 0.0;
+				freezeOvershoot = 0.0;
 			}
-			num = num2;
+			songTimeDelta = freezeOvershoot;
 		}
-		this.songTime += num;
-		double num3 = this.TimeToBeats(this.songTime);
+		this.songTime += songTimeDelta;
+		double reachedBeat = this.TimeToBeats(this.songTime);
 		// Song time is rewound to the freeze beat and the overshoot is subtracted from the freeze
 		// length. Example: 120 BPM (2 beats/s), freeze at beat 8 lasting 2 beats, reached at 8.5:
 		// rewind 0.25 s, 0.75 s of freeze left.
-		FreezeEvent freezeEvent = this.TickStopEvents((float)num3);
+		FreezeEvent freezeEvent = this.TickStopEvents((float)reachedBeat);
 		if (freezeEvent != null) {
-			double num4 = num3 - freezeEvent.Beat;
-			this.songTime -= this.BeatsToTime(num4);
-			this.freezeTimeRemaining = this.BeatsToTime(freezeEvent.BeatDuration - num4);
+			double beatsPastFreeze = reachedBeat - freezeEvent.Beat;
+			this.songTime -= this.BeatsToTime(beatsPastFreeze);
+			this.freezeTimeRemaining = this.BeatsToTime(freezeEvent.BeatDuration - beatsPastFreeze);
 		}
-		float num5 = this.initialBpm / 60f;
-		double num6 = this.songTime * (double)num5;
+		float beatsPerSecond = this.initialBpm / 60f;
+		double currentBeat = this.songTime * (double)beatsPerSecond;
 		// Spawn horizon: notes due at or before the current beat plus playspace.kcg are spawned
 		// this tick.
-		double num7 = num6 + (double)this.playspace.kcg;
+		double spawnHorizonBeat = currentBeat + (double)this.playspace.kcg;
 		// At most one background event and one tick-rate event fire per tick; any others wait for
 		// later ticks.
 		if (this.backgroundEventQueue.Count > 0) {
 			BackgroundEvent backgroundEvent = this.backgroundEventQueue.Peek();
-			if (backgroundEvent.Beat <= num6) {
+			if (backgroundEvent.Beat <= currentBeat) {
 				SubSystem<VisualizationMgr>.Instance.PlayBackgroundEvent(this.backgroundEventQueue.Dequeue());
 			}
 		}
 		if (this.tickRateEventQueue.Count > 0) {
 			TickRateEvent tickRateEvent = this.tickRateEventQueue.Peek();
-			if (tickRateEvent.Beat <= num6) {
+			if (tickRateEvent.Beat <= currentBeat) {
 				this.tickRate = this.tickRateEventQueue.Dequeue().Rate;
 			}
 		}
 		// The active group advances unless its head note is still alive, untapped and ahead of the
 		// current beat.
-		bool flag = true;
+		bool advanceActiveGroup = true;
 		if (this.activeNotes.Count > 0) {
 			Note note = this.activeNotes[0];
 			if (note != null) {
 				if (!note.IsDead) {
 					if (!note.TappedOut) {
-						if (note.Beat > num6) {
-							flag = false;
+						if (note.Beat > currentBeat) {
+							advanceActiveGroup = false;
 						}
 					}
 				}
 			}
 		}
-		if (flag) {
+		if (advanceActiveGroup) {
 			// The next pending note is promoted along with every pending note at the same beat, so
 			// a chord becomes active together.
 			if (this.pendingNotes.Count > 0) {
-				Note note2 = this.pendingNotes.Dequeue();
-				this.AddToActiveNotes(note2);
+				Note nextNote = this.pendingNotes.Dequeue();
+				this.AddToActiveNotes(nextNote);
 				while (this.pendingNotes.Count > 0) {
-					Note note3 = this.pendingNotes.Peek();
+					Note pendingNote = this.pendingNotes.Peek();
 					if (this.activeNotes != null && this.activeNotes.Count > 0) {
-						if (Mathf.Approximately(this.activeNotes[0].Beat, note3.Beat)) {
+						if (Mathf.Approximately(this.activeNotes[0].Beat, pendingNote.Beat)) {
 							this.AddToActiveNotes(this.pendingNotes.Dequeue());
 							continue;
 						}
@@ -462,18 +462,17 @@ public partial class PlaybackSequencer {
 			else {
 				activateNow = true;
 			}
-			bool flag2 = activateNow;
-			if (noteEvent.Beat <= num7 || flag2) {
-				Note note4 = this.SpawnNote(noteEvent);
-				if (note4 != null) {
+			if (noteEvent.Beat <= spawnHorizonBeat || activateNow) {
+				Note newNote = this.SpawnNote(noteEvent);
+				if (newNote != null) {
 					// Every spawned note starts hidden by the limit; the pass below lifts it for
 					// the notes allowed on screen.
-					note4.Limit = true;
-					if (flag2) {
-						this.AddToActiveNotes(note4);
+					newNote.Limit = true;
+					if (activateNow) {
+						this.AddToActiveNotes(newNote);
 					}
 					else {
-						this.pendingNotes.Enqueue(note4);
+						this.pendingNotes.Enqueue(newNote);
 					}
 					this.noteEventQueue.Dequeue();
 					continue;
@@ -485,8 +484,8 @@ public partial class PlaybackSequencer {
 		if (this.activeNotes.Count > 0) {
 			if (this.activeNotes[0].TappedOut) {
 				if (this.pendingNotes.Count > 0) {
-					Note note5 = this.pendingNotes.Peek();
-					note5.SpawnPositionIndicator();
+					Note nextPendingNote = this.pendingNotes.Peek();
+					nextPendingNote.SpawnPositionIndicator();
 				}
 			}
 		}
@@ -494,46 +493,46 @@ public partial class PlaybackSequencer {
 		// last counted beat are free. Once the slots run out, every later note stays limited, even
 		// one at the same beat. Example, cap 2 with beats 1,1,2,3: both 1s and the 2 show, the 3
 		// does not.
-		int num8 = this.maxVisibleNotes;
-		float num9 = 0f;
-		bool flag3 = false;
-		List<Note> list = new List<Note>();
+		int visibleSlotsLeft = this.maxVisibleNotes;
+		float lastCountedBeat = 0f;
+		bool slotsExhausted = false;
+		List<Note> deadNotes = new List<Note>();
 		int count = this.spawnedNotes.Count;
 		for (int i = 0; i < count; i++) {
-			Note note6 = this.spawnedNotes[i];
-			note6.Tick((float)num6, this.currentBpm / 60f);
-			if (note6.IsDead) {
-				list.Add(note6);
+			Note spawnedNote = this.spawnedNotes[i];
+			spawnedNote.Tick((float)currentBeat, this.currentBpm / 60f);
+			if (spawnedNote.IsDead) {
+				deadNotes.Add(spawnedNote);
 			}
-			else if (!note6.TappedOut) {
-				if (!Mathf.Approximately(note6.Beat, num9) || flag3) {
-					if (num8 > 0) {
-						note6.Limit = false;
-						num9 = note6.Beat;
-						num8--;
+			else if (!spawnedNote.TappedOut) {
+				if (!Mathf.Approximately(spawnedNote.Beat, lastCountedBeat) || slotsExhausted) {
+					if (visibleSlotsLeft > 0) {
+						spawnedNote.Limit = false;
+						lastCountedBeat = spawnedNote.Beat;
+						visibleSlotsLeft--;
 					}
-					else if (num8 <= 0) {
-						flag3 = true;
+					else if (visibleSlotsLeft <= 0) {
+						slotsExhausted = true;
 					}
 				}
 				else {
-					note6.Limit = false;
+					spawnedNote.Limit = false;
 				}
 			}
 		}
 		// Dead notes are returned after the loop because returning one removes it from
 		// spawnedNotes, which would shift the indices being walked.
-		count = list.Count;
+		count = deadNotes.Count;
 		for (int l = 0; l < count; l++) {
-			Note note7 = list[l];
-			this.ReturnNoteToPool(note7);
+			Note deadNote = deadNotes[l];
+			this.ReturnNoteToPool(deadNote);
 		}
-		SubSystem<VisualizationMgr>.Instance.Tick((float)num6, num5);
+		SubSystem<VisualizationMgr>.Instance.Tick((float)currentBeat, beatsPerSecond);
 		// Zero on whole beats and 1 halfway between. Example: beat 2.5 gives 1.
-		this.beatPulse = Mathf.Abs(Mathf.Sin((float)num6 * Mathf.PI));
+		this.beatPulse = Mathf.Abs(Mathf.Sin((float)currentBeat * Mathf.PI));
 		// Tempo changes are applied last, so a new BPM only affects the next tick's delta; at most
 		// one applies per tick.
-		this.UpdateBpm((float)num6);
+		this.UpdateBpm((float)currentBeat);
 	}
 
 	public float PlaybackRate { get { return this.tickRate; } }
