@@ -82,13 +82,13 @@ public class ChartHighScoreList : EnhancedMonoBehavior
         // Each page gets its own child object. None is filled until a rank is requested.
         if (m_TotalPages > 0)
         {
-            GameObject[] array = new GameObject[m_TotalPages];
+            GameObject[] pageObjects = new GameObject[m_TotalPages];
             m_Pages = new ChartHighScorePage[m_TotalPages];
             for (int i = 0; i < m_TotalPages; i++)
             {
-                array[i] = new GameObject("Page" + i);
-                array[i].transform.parent = base.gameObject.transform;
-                m_Pages[i] = array[i].AddComponent<ChartHighScorePage>();
+                pageObjects[i] = new GameObject("Page" + i);
+                pageObjects[i].transform.parent = base.gameObject.transform;
+                m_Pages[i] = pageObjects[i].AddComponent<ChartHighScorePage>();
                 m_Pages[i].Init(localScores, localTemps, m_ListType);
             }
         }
@@ -96,10 +96,9 @@ public class ChartHighScoreList : EnhancedMonoBehavior
 
     public ChartHighScoreItem GetScoreForRank(uint rank)
     {
-        ChartHighScorePage[] pages = m_Pages;
-        foreach (ChartHighScorePage chartHighScorePage in pages)
+        foreach (ChartHighScorePage page in m_Pages)
         {
-            ChartHighScoreItem scoreForRank = chartHighScorePage.GetScoreForRank(rank);
+            ChartHighScoreItem scoreForRank = page.GetScoreForRank(rank);
             if (scoreForRank != null)
             {
                 return scoreForRank;
@@ -107,34 +106,32 @@ public class ChartHighScoreList : EnhancedMonoBehavior
         }
         // No page holds the rank, so the page whose cached range lies farthest from it is reused.
         // Nearer pages stay cached.
-        ChartHighScorePage chartHighScorePage2 = null;
-        int num = 0;
-        ChartHighScorePage[] pages2 = m_Pages;
-        foreach (ChartHighScorePage chartHighScorePage3 in pages2)
+        ChartHighScorePage farthestPage = null;
+        int farthestDistance = 0;
+        foreach (ChartHighScorePage page in m_Pages)
         {
-            uint cachedScoresFirstRank = chartHighScorePage3.FirstRank;
-            int hnum = Mathf.Abs((int)(cachedScoresFirstRank - rank));
-            uint cachedScoresLastRank = chartHighScorePage3.LastRank;
-            int num2 = Mathf.Abs((int)(cachedScoresLastRank - rank));
-            if (hnum > num || num2 > num)
+            uint cachedScoresFirstRank = page.FirstRank;
+            int firstRankDistance = Mathf.Abs((int)(cachedScoresFirstRank - rank));
+            uint cachedScoresLastRank = page.LastRank;
+            int lastRankDistance = Mathf.Abs((int)(cachedScoresLastRank - rank));
+            if (firstRankDistance > farthestDistance || lastRankDistance > farthestDistance)
             {
-                int num3 = Mathf.Max(hnum, num2);
-                num = num3;
-                chartHighScorePage2 = chartHighScorePage3;
+                farthestDistance = Mathf.Max(firstRankDistance, lastRankDistance);
+                farthestPage = page;
             }
         }
-        if (chartHighScorePage2 != null)
+        if (farthestPage != null)
         {
             // Ranks start at 1 and are aligned to page boundaries. With 25 per page, rank 60 gives
             // 1 + 50 = 51, covering ranks 51 to 75.
             uint firstRank = 1 + (rank - 1) / m_ScoresPerPage * m_ScoresPerPage;
-            chartHighScorePage2.Cache(m_Chart, firstRank, m_ScoresPerPage);
+            farthestPage.Cache(m_Chart, firstRank, m_ScoresPerPage);
             // For server lists this returns a placeholder still marked Loading. It is filled in
             // place when the response is parsed.
-            ChartHighScoreItem scoreForRank2 = chartHighScorePage2.GetScoreForRank(rank);
-            if (scoreForRank2 != null)
+            ChartHighScoreItem scoreForRank = farthestPage.GetScoreForRank(rank);
+            if (scoreForRank != null)
             {
-                return scoreForRank2;
+                return scoreForRank;
             }
         }
         return null;
