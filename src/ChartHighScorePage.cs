@@ -91,13 +91,13 @@ public class ChartHighScorePage : EnhancedMonoBehavior
         return null;
     }
 
-    protected void HandleRequestSucceeded(bool responseToRestKit)
+    protected void HandleRequestSucceeded(bool fromCache)
     {
         m_GetChartHighScoreWebRequest.OnRequestSucceeded -= HandleRequestSucceeded;
         m_GetChartHighScoreWebRequest.OnRequestFailed -= HandleRequestFailed;
     }
 
-    protected void HandleRequestFailed(int x, string s, bool responseToRestKit)
+    protected void HandleRequestFailed(int errorCode, string reasonKey, bool fromCache)
     {
         m_GetChartHighScoreWebRequest.OnRequestSucceeded -= HandleRequestSucceeded;
         m_GetChartHighScoreWebRequest.OnRequestFailed -= HandleRequestFailed;
@@ -105,26 +105,26 @@ public class ChartHighScorePage : EnhancedMonoBehavior
 
     protected string CensorName(string username)
     {
-        string text = username;
-        string text2 = username;
+        string censored = username;
+        string blockedPattern = username;
         // Repeats until the blocklist reports no match. Each hit is masked case-insensitively with
         // as many asterisks as it has characters.
-        while (text2 != null)
+        while (blockedPattern != null)
         {
-            text2 = SubSystem<UserAccountMgr>.Instance.CheckNameBlackList(text);
-            if (text2 != null)
+            blockedPattern = SubSystem<UserAccountMgr>.Instance.CheckNameBlackList(censored);
+            if (blockedPattern != null)
             {
-                string text3 = string.Empty;
-                for (int i = 0; i < text2.Length; i++)
+                string mask = string.Empty;
+                for (int i = 0; i < blockedPattern.Length; i++)
                 {
-                    text3 += "*";
+                    mask += "*";
                 }
                 // The blocklist entry is used as a regular-expression pattern, not as literal
                 // text.
-                text = Regex.Replace(text, text2, text3, RegexOptions.IgnoreCase);
+                censored = Regex.Replace(censored, blockedPattern, mask, RegexOptions.IgnoreCase);
             }
         }
-        return text;
+        return censored;
     }
 
     protected void ApplyLocalScores()
