@@ -1782,11 +1782,11 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 			
 			result.totalSongs += 1;
 			
-			bool bGradeToL = false;
+			bool anyChartPlayed = false;
 			
 			if ( easyValid )
 			{
-				ChartGrade currentChart = EasyGrade;
+				ChartGrade currentGrade = EasyGrade;
 				uint currentScore = EasyScore;
 	
 				result.EasyCharts.totalPoints += currentScore;
@@ -1795,45 +1795,45 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				result.EasyCharts.totalCharts += 1;
 				result.AllCharts.totalCharts += 1;
 				
-				totalGradeIfEasyPlayed += (uint)currentChart;
-				totalGrade += (uint)currentChart;
+				totalGradeIfEasyPlayed += (uint)currentGrade;
+				totalGrade += (uint)currentGrade;
 				
-				bGradeToL = currentChart != ChartGrade.NA;
-				if ( bGradeToL )
+				anyChartPlayed = currentGrade != ChartGrade.NA;
+				if ( anyChartPlayed )
 				{
 					result.playedCharts.Add( curSong.EasyChart );
 				}
 				
-				result.AllCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.AllCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.AllCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.AllCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.AllCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.AllCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.AllCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.AllCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.AllCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.AllCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.AllCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.AllCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.AllCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.AllCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.AllCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.AllCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.AllCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.AllCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.AllCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.AllCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.AllCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.AllCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.AllCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.AllCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 
-				result.EasyCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.EasyCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.EasyCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.EasyCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.EasyCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.EasyCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.EasyCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.EasyCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.EasyCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.EasyCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.EasyCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.EasyCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.EasyCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.EasyCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.EasyCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.EasyCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.EasyCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.EasyCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.EasyCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.EasyCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.EasyCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.EasyCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.EasyCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.EasyCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 			}
 			
 			if ( hardValid )
 			{
-				ChartGrade currentChart = HardGrade;
+				ChartGrade currentGrade = HardGrade;
 				uint currentScore = HardScore;
 
 				result.HardCharts.totalPoints += currentScore;
@@ -1842,45 +1842,45 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				result.HardCharts.totalCharts += 1;
 				result.AllCharts.totalCharts += 1;
 				
-				totalGradeIfHardPlayed += (uint)currentChart;
-				totalGrade += (uint)currentChart;
+				totalGradeIfHardPlayed += (uint)currentGrade;
+				totalGrade += (uint)currentGrade;
 				
-				bGradeToL |= currentChart != ChartGrade.NA;
-				if ( currentChart != ChartGrade.NA )
+				anyChartPlayed |= currentGrade != ChartGrade.NA;
+				if ( currentGrade != ChartGrade.NA )
 				{
 					result.playedCharts.Add( curSong.HardChart );
 				}
 	
-				result.AllCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.AllCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.AllCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.AllCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.AllCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.AllCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.AllCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.AllCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.AllCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.AllCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.AllCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.AllCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.AllCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.AllCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.AllCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.AllCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.AllCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.AllCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.AllCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.AllCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.AllCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.AllCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.AllCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.AllCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 
-				result.HardCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.HardCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.HardCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.HardCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.HardCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.HardCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.HardCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.HardCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.HardCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.HardCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.HardCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.HardCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.HardCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.HardCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.HardCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.HardCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.HardCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.HardCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.HardCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.HardCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.HardCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.HardCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.HardCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.HardCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 			}
 
 			if ( masterValid )
 			{
-				ChartGrade currentChart = MasterGrade;
+				ChartGrade currentGrade = MasterGrade;
 				uint currentScore = MasterScore;
 
 				result.MasterCharts.totalPoints += currentScore;
@@ -1889,45 +1889,45 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				result.MasterCharts.totalCharts += 1;
 				result.AllCharts.totalCharts += 1;
 				
-				totalGradeIfMasterPlayed += (uint)currentChart;
-				totalGrade += (uint)currentChart;
+				totalGradeIfMasterPlayed += (uint)currentGrade;
+				totalGrade += (uint)currentGrade;
 				
-				bGradeToL |= currentChart != ChartGrade.NA;
-				if ( currentChart != ChartGrade.NA )
+				anyChartPlayed |= currentGrade != ChartGrade.NA;
+				if ( currentGrade != ChartGrade.NA )
 				{
 					result.playedCharts.Add( curSong.MasterChart );
 				}
 	
-				result.AllCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.AllCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.AllCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.AllCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.AllCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.AllCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.AllCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.AllCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.AllCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.AllCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.AllCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.AllCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.AllCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.AllCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.AllCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.AllCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.AllCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.AllCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.AllCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.AllCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.AllCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.AllCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.AllCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.AllCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 
-				result.MasterCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.MasterCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.MasterCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.MasterCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.MasterCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.MasterCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.MasterCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.MasterCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.MasterCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.MasterCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.MasterCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.MasterCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.MasterCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.MasterCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.MasterCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.MasterCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.MasterCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.MasterCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.MasterCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.MasterCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.MasterCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.MasterCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.MasterCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.MasterCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 			}
 			
 			if ( wildValid )
 			{
-				ChartGrade currentChart = WildGrade;
+				ChartGrade currentGrade = WildGrade;
 				uint currentScore = WildScore;
 
 				result.WildCharts.totalPoints += currentScore;
@@ -1936,43 +1936,43 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 				result.WildCharts.totalCharts += 1;
 				result.AllCharts.totalCharts += 1;
 
-				totalGradeIfWildPlayed += (uint)currentChart;
-				totalGrade += (uint)currentChart;
+				totalGradeIfWildPlayed += (uint)currentGrade;
+				totalGrade += (uint)currentGrade;
 				
-				bGradeToL |= currentChart != ChartGrade.NA;
-				if ( currentChart != ChartGrade.NA )
+				anyChartPlayed |= currentGrade != ChartGrade.NA;
+				if ( currentGrade != ChartGrade.NA )
 				{
 					result.playedCharts.Add( curSong.WildChart );
 				}
 	
-				result.AllCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.AllCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.AllCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.AllCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.AllCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.AllCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.AllCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.AllCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.AllCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.AllCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.AllCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.AllCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.AllCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.AllCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.AllCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.AllCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.AllCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.AllCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.AllCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.AllCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.AllCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.AllCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.AllCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.AllCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 
-				result.WildCharts.chartsPlayed += currentChart != ChartGrade.NA ? (uint)1 : 0;
-				result.WildCharts.FailedCount += currentChart == ChartGrade.Failed ? (uint)1 : 0;
-				result.WildCharts.DCount += currentChart == ChartGrade.D ? (uint)1 : 0;
-				result.WildCharts.CCount += currentChart == ChartGrade.C ? (uint)1 : 0;
-				result.WildCharts.BCount += currentChart == ChartGrade.B ? (uint)1 : 0;
-				result.WildCharts.ACount += currentChart == ChartGrade.A ? (uint)1 : 0;
-				result.WildCharts.UniStarCount += currentChart == ChartGrade.UniStar ? (uint)1 : 0;
-				result.WildCharts.DuStarCount += currentChart == ChartGrade.DuStar ? (uint)1 : 0;
-				result.WildCharts.TriStarCount += currentChart == ChartGrade.TriStar ? (uint)1 : 0;
-				result.WildCharts.QuadStarCount += currentChart == ChartGrade.QuadStar ? (uint)1 : 0;
-				result.WildCharts.QuintStarCount += currentChart == ChartGrade.QuintStar ? (uint)1 : 0;
-				result.WildCharts.HexStarCount += ( currentChart >= ChartGrade.HexStar ) ? (uint)1 : 0;
+				result.WildCharts.chartsPlayed += currentGrade != ChartGrade.NA ? (uint)1 : 0;
+				result.WildCharts.FailedCount += currentGrade == ChartGrade.Failed ? (uint)1 : 0;
+				result.WildCharts.DCount += currentGrade == ChartGrade.D ? (uint)1 : 0;
+				result.WildCharts.CCount += currentGrade == ChartGrade.C ? (uint)1 : 0;
+				result.WildCharts.BCount += currentGrade == ChartGrade.B ? (uint)1 : 0;
+				result.WildCharts.ACount += currentGrade == ChartGrade.A ? (uint)1 : 0;
+				result.WildCharts.UniStarCount += currentGrade == ChartGrade.UniStar ? (uint)1 : 0;
+				result.WildCharts.DuStarCount += currentGrade == ChartGrade.DuStar ? (uint)1 : 0;
+				result.WildCharts.TriStarCount += currentGrade == ChartGrade.TriStar ? (uint)1 : 0;
+				result.WildCharts.QuadStarCount += currentGrade == ChartGrade.QuadStar ? (uint)1 : 0;
+				result.WildCharts.QuintStarCount += currentGrade == ChartGrade.QuintStar ? (uint)1 : 0;
+				result.WildCharts.HexStarCount += ( currentGrade >= ChartGrade.HexStar ) ? (uint)1 : 0;
 			}
 				
-			if ( bGradeToL )
+			if ( anyChartPlayed )
 			{
 				result.songsPlayed += 1;
 			}
