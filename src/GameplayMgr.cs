@@ -149,7 +149,7 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
     private uint _maxScore;
     private uint _maxTaps;
     private bool _hasMadeInitialTap = true;
-    private int _randomDelay;
+    private int _nextComboContinuingCombo;
     private float _clampRecoverDeduction = 0f;
     private double _clampRecoverTime = 0f;
     private Song.Difficulty _difficulty;
@@ -808,23 +808,23 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
 
         // This is the first ComboContinuing threshold, 128 to 254 by default. The listed
         // difficulties override it, while Custom keeps the default.
-        _randomDelay = UnityEngine.Random.Range(128, 255);
+        _nextComboContinuingCombo = UnityEngine.Random.Range(128, 255);
         switch(_difficulty)
         {
             case Song.Difficulty.Easy:
-                _randomDelay = UnityEngine.Random.Range(25, 45);
+                _nextComboContinuingCombo = UnityEngine.Random.Range(25, 45);
                 break;
 
             case Song.Difficulty.Hard:
-                _randomDelay = UnityEngine.Random.Range(75, 164);
+                _nextComboContinuingCombo = UnityEngine.Random.Range(75, 164);
                 break;
 
             case Song.Difficulty.Master:
-                _randomDelay = UnityEngine.Random.Range(100, 200);
+                _nextComboContinuingCombo = UnityEngine.Random.Range(100, 200);
                 break;
 
             case Song.Difficulty.Wild:
-                _randomDelay = UnityEngine.Random.Range(100, 200);
+                _nextComboContinuingCombo = UnityEngine.Random.Range(100, 200);
                 break;
         }
 
@@ -1303,18 +1303,18 @@ public partial class GameplayMgr : SubSystem<GameplayMgr>
                 //ComboContinuing
                 if ( RunningCombo > _playerComboLastCall )
                 {
-                    // _randomDelay is an absolute combo count and is not reset when the combo
+                    // _nextComboContinuingCombo is an absolute combo count and is not reset when the combo
                     // breaks, so after a break the combo must climb back past it. The threshold
                     // advances even when the announcer is off, and this cue is not gated by the
                     // tutorial.
-                    if ( RunningCombo >= _randomDelay )
+                    if ( RunningCombo >= _nextComboContinuingCombo )
                     {
                         if ( SubSystem<UserAccountMgr>.Instance.AnnouncerEnabled )
                             SubSystem<AudioMgr>.Instance.Announcer.ComboContinuing.Play();
 
                         // The next cue comes 128 to 254 hits later, since the int overload of
                         // Random.Range excludes its upper bound.
-                        _randomDelay += UnityEngine.Random.Range(128, 255);
+                        _nextComboContinuingCombo += UnityEngine.Random.Range(128, 255);
                     }
                 }
 

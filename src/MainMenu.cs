@@ -34,7 +34,7 @@ public class MainMenu : State<MainMenu>
 	}
 
 	/*--------------------------------------------------------------------------------------------------------*/
-	private void DeactivateAllButtons_Enable(bool enable)
+	private void SetAllButtonsEnabled(bool enable)
 	{
 		// Every button is disabled before a transition so a second press cannot start another
 		// transition. EnterState turns them all back on.
@@ -51,7 +51,7 @@ public class MainMenu : State<MainMenu>
 	/*--------------------------------------------------------------------------------------------------------*/
 	protected void OnUpdatePressed(Btn pressed)
 	{
-		this.DeactivateAllButtons_Enable(false);
+		this.SetAllButtonsEnabled(false);
 		SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
         this.StateMachine.GotoState(State<AutoUpdate>.Instance);
@@ -60,7 +60,7 @@ public class MainMenu : State<MainMenu>
 	/*--------------------------------------------------------------------------------------------------------*/
 	public void ChooseHowToPlay(Btn pressed)
 	{
-        this.DeactivateAllButtons_Enable(false);
+        this.SetAllButtonsEnabled(false);
 		bool didPlaySFX = SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
         // Uses the first accessible tutorial song that has an easy chart and ignores the rest. If
@@ -90,14 +90,14 @@ public class MainMenu : State<MainMenu>
         }
         else
         {
-            this.DeactivateAllButtons_Enable(true);
+            this.SetAllButtonsEnabled(true);
         }
 	}
 	
 	/*--------------------------------------------------------------------------------------------------------*/
 	public void ChooseSettings(Btn pressed)
 	{
-		this.DeactivateAllButtons_Enable(false);
+		this.SetAllButtonsEnabled(false);
 		SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
 		this.StateMachine.GotoState(State<Settings>.Instance);
@@ -109,14 +109,14 @@ public class MainMenu : State<MainMenu>
 		SubSystem<AudioMgr>.Instance.Announcer.TitleScreen_StartGame.Play();
 		SubSystem<AudioMgr>.Instance.SFX.Start.Play();
 		
-		this.DeactivateAllButtons_Enable(false);
+		this.SetAllButtonsEnabled(false);
 		this.StateMachine.GotoState(State<SongSelect>.Instance);
 	}
 	
 	/*--------------------------------------------------------------------------------------------------------*/
 	public void ChooseWebsite(Btn pressed)
 	{
-        this.DeactivateAllButtons_Enable(false);
+        this.SetAllButtonsEnabled(false);
 		SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
 		this.StateMachine.GotoState(State<ReRaveDotCom>.Instance);
@@ -125,7 +125,7 @@ public class MainMenu : State<MainMenu>
 	/*--------------------------------------------------------------------------------------------------------*/
 	public void ChooseScores(Btn pressed)
 	{
-        this.DeactivateAllButtons_Enable(false);
+        this.SetAllButtonsEnabled(false);
 		SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
 		this.StateMachine.GotoState(State<ScoreOverview>.Instance);
@@ -148,7 +148,7 @@ public class MainMenu : State<MainMenu>
 	/*--------------------------------------------------------------------------------------------------------*/
 	public void ChooseCredits(Btn pressed)
 	{
-		this.DeactivateAllButtons_Enable(false);
+		this.SetAllButtonsEnabled(false);
 		SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
 
 		this.StateMachine.GotoState(State<Credits>.Instance);
@@ -194,7 +194,7 @@ public class MainMenu : State<MainMenu>
 		SubSystem<AudioMgr>.Instance.Announcer.TitleScreen_Attract.Play();
 
 		// activate the buttons as we arrive...
-		this.DeactivateAllButtons_Enable(true);
+		this.SetAllButtonsEnabled(true);
 
 		// check for awards when arriving at the Main Menu
 		bool wasClickAchieved = SubSystem<AwardsMgr>.Instance.CheckAwards(AwardCheckTriggers.OnEnterMainMenu);
