@@ -59,12 +59,12 @@ public class Results_LevelUp : State<Results_LevelUp>
 		yield return new WaitForSeconds( DisplayTime );
 
 		// Show ranking up when rank is valid and greater than the last displayed rank
-		int previousRank = (int)SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
-		int newRank = (int)SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
+		int rankTier = SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
+		int lastDisplayedRankTier = SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
 
 		// Rank-up needs a non-guest, a tier other than -1 and a tier other than the last displayed one,
 		// as in Results_Pending; Results_RankUp tells a rise from a fall.
-		if( !SubSystem<UserAccountMgr>.Instance.IsGuest && previousRank != -1 && ( previousRank != newRank ) )
+		if( !SubSystem<UserAccountMgr>.Instance.IsGuest && rankTier != -1 && ( rankTier != lastDisplayedRankTier ) )
 		{
 			StateMachine.GotoState( State<Results_RankUp>.Instance );
 		}

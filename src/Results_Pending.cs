@@ -199,28 +199,28 @@ public class Results_Pending : State<Results_Pending>
 		}
 
 		// Experience was earned
-		bool rankedUp = SubSystem<UserAccountMgr>.Instance.Experience > mBeforeXp;
+		bool gainedXp = SubSystem<UserAccountMgr>.Instance.Experience > mBeforeXp;
 
-		// rankedUp is true whenever experience rose, e.g. from 450 to 540, not only on a rank
+		// gainedXp is true whenever experience rose, e.g. from 450 to 540, not only on a rank
 		// change.
-		if( rankedUp )
+		if( gainedXp )
 		{
 			SubSystem<AudioMgr>.Instance.SFX.XpUp.Play();
 		}
 
 		// Goto next state.
-		int prevUserRank = (int)SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
-		int currUserRank = (int)SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
+		int rankTier = SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
+		int lastDisplayedRankTier = SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
 
 		// Show ranking up when rank is valid and changed from the last displayed rank
-		if( !mBestScoreChart.IsValid && !SubSystem<UserAccountMgr>.Instance.IsGuest && prevUserRank != -1 && ( prevUserRank != currUserRank ) )
+		if( !mBestScoreChart.IsValid && !SubSystem<UserAccountMgr>.Instance.IsGuest && rankTier != -1 && ( rankTier != lastDisplayedRankTier ) )
 		{
 			StateMachine.GotoState( State<Results_RankUp>.Instance );
 			return;
 		}
 
 		// User did not rank up but still earned XP
-		if( rankedUp )
+		if( gainedXp )
 		{
 			// The announcer plays only when no rank-up screen follows.
 			SubSystem<AudioMgr>.Instance.Announcer.XpUp.Play();

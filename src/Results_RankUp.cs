@@ -54,16 +54,16 @@ public class Results_RankUp : State<Results_RankUp>
 	{
 		SubSystem<AudioMgr>.Instance.SFX.PopupOpen.Play();
 		
-		int newLevel = SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
-		int oldLevel = SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
+		int rankTier = SubSystem<UserAccountMgr>.Instance.GlobalRankTier;
+		int lastDisplayedRankTier = SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed;
 
 		RankDown = false;
 		// A smaller tier number counts as a rank up, and -1 (no tier shown before) also plays the
 		// rank-up sounds. Equal tiers play neither.
-		if(newLevel < oldLevel || oldLevel == -1) {
+		if(rankTier < lastDisplayedRankTier || lastDisplayedRankTier == -1) {
 			SubSystem<AudioMgr>.Instance.SFX.RankUp.Play();
 			SubSystem<AudioMgr>.Instance.Announcer.RankUp.Play();
-		} else if(newLevel > oldLevel){
+		} else if(rankTier > lastDisplayedRankTier){
 			RankDown = true;
 			SubSystem<AudioMgr>.Instance.SFX.RankDown.Play();
 			SubSystem<AudioMgr>.Instance.Announcer.RankDown.Play();
@@ -74,7 +74,7 @@ public class Results_RankUp : State<Results_RankUp>
 		base.EnterState(priorState);
 		// Stored only after the comparison above, so the next entry compares against the tier
 		// shown now.
-		SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed = newLevel;
+		SubSystem<UserAccountMgr>.Instance.GlobalRankTierLastDisplayed = rankTier;
 	}
 
 	public override void ExitState(StateBase nextState)
