@@ -134,10 +134,10 @@ public class Note : MonoBehaviour
     /// This is static and shared by every Note; see Init.
     /// </summary>
     private static float _PreviousBeat;
-    private static int _PrevcLen;
-    private float _previousTargetingTarget;
+    private static int _sameBeatCount;
+    private float _pathCursorBeat;
     private float _followTrailXOffset = float.MaxValue;
-    private bool _seOverTime;
+    private bool _pathBuildPaused;
 
     #endregion
 
@@ -229,16 +229,16 @@ public class Note : MonoBehaviour
     private Vector2 _posOfLastPathNode = new Vector2();
     private readonly List<PathNode> _pathNodesToBeDeleted = new List<PathNode>();
 
-    private Color testColSigh;
+    private Color _vertexBaseColor;
     private Color _bufferColor;
-    private Vector3 testPulsp;
-    private Vector4 testTella;
+    private Vector3 _vertexHueColor;
+    private Vector4 _vertexHotColor;
 
     private static string ColorPropertyName = "_Color";
 
-    private int _cckeyframecEventCount;
-    private int _seComponent;
-    private float _endingTime;
+    private int _keyframeCount;
+    private int _nextKeyframeIndex;
+    private float _pathStartBeat;
 
 
     public NoteEvent EventData
@@ -336,18 +336,18 @@ public class Note : MonoBehaviour
         // cache beat location
         _beat = e.Beat;
 
-        // _PreviousBeat and _PrevcLen are static, so this compares against whichever note was
+        // _PreviousBeat and _sameBeatCount are static, so this compares against whichever note was
         // initialised just before, on any instance. A note sharing that beat is pushed back in
         // depth only, since _beat feeds z and Beat keeps the event beat. Example: a third note on
-        // beat 8 gets _PrevcLen 2 and z 7.8.
+        // beat 8 gets _sameBeatCount 2 and z 7.8.
         if (Mathf.Approximately(_PreviousBeat, _beat))
         {
-            _PrevcLen++;
-            _beat -= 0.1f*_PrevcLen;
+            _sameBeatCount++;
+            _beat -= 0.1f*_sameBeatCount;
         }
         else
         {
-            _PrevcLen = 0;
+            _sameBeatCount = 0;
         }
 
         // Set position
@@ -375,9 +375,9 @@ public class Note : MonoBehaviour
             NoteType = Tap.EType.Hold;
         }
 
-        _cckeyframecEventCount = _noteEvent.KeyframeArray.Length;
+        _keyframeCount = _noteEvent.KeyframeArray.Length;
 
-        if (_cckeyframecEventCount > 1)
+        if (_keyframeCount > 1)
         {
             // Precedence: multi taps make Multi, a hold overrides that, and more than one keyframe
             // turns Hold into Follow, Multi into MultiMoving and Single into SingleMoving.
@@ -385,12 +385,12 @@ public class Note : MonoBehaviour
         }
 
         // Schedule evaluation stuff
-        _seComponent = 0;
-        _seOverTime = false;
+        _nextKeyframeIndex = 0;
+        _pathBuildPaused = false;
         // This is the path start, the same beat CalculateBeatForEvent gives a zero-offset
         // keyframe. Example: Beat 16, Delay 1, RotateInBeats 4 gives 13.
-        _endingTime = Beat + _noteEvent.Delay - ParentPlayspace.RotateInBeats;
-        _previousTargetingTarget = _endingTime;
+        _pathStartBeat = Beat + _noteEvent.Delay - ParentPlayspace.RotateInBeats;
+        _pathCursorBeat = _pathStartBeat;
         _followTrailXOffset = float.MaxValue;
 
         // first tap is at time of loading
@@ -457,32 +457,32 @@ public class Note : MonoBehaviour
         const float MaxDistInPathNodes = 0.125f;
 
         float halfLifetime = endingTime + 4;
-        // This is resumable: _seComponent, _previousTargetingTarget and _seOverTime persist
+        // This is resumable: _nextKeyframeIndex, _pathCursorBeat and _pathBuildPaused persist
         // between Ticks. The cursor moves in MaxDistInPathNodes steps (8 per beat) and stops once
         // it passes endingTime + 4, so nodes are built at most 4 beats ahead.
-        while (_seComponent < _cckeyframecEventCount)
+        while (_nextKeyframeIndex < _keyframeCount)
         {
-            float targetingTarget = CalculateBeatForEvent(_noteEvent.KeyframeArray[_seComponent]);
+            float targetingTarget = CalculateBeatForEvent(_noteEvent.KeyframeArray[_nextKeyframeIndex]);
 
             // When resuming after an early return, a keyframe within float tolerance of the cursor
             // moves the cursor one step on. This keeps the inner loop from placing a step node on
             // top of the keyframe node.
-            if (_seOverTime)
+            if (_pathBuildPaused)
             {
-                if (Mathf.Approximately(targetingTarget, _previousTargetingTarget))
+                if (Mathf.Approximately(targetingTarget, _pathCursorBeat))
                 {
-                    _previousTargetingTarget += MaxDistInPathNodes;
+                    _pathCursorBeat += MaxDistInPathNodes;
                 }
             }
 
-            _seOverTime = false;
+            _pathBuildPaused = false;
 
             // make path nodes between targeting target
-            while (targetingTarget > _previousTargetingTarget)
+            while (targetingTarget > _pathCursorBeat)
             {
-                if (_previousTargetingTarget > halfLifetime)
+                if (_pathCursorBeat > halfLifetime)
                 {
-                    _seOverTime = true;
+                    _pathBuildPaused = true;
                     return;
                 }
 
@@ -491,17 +491,17 @@ public class Note : MonoBehaviour
                 float prevSize;
                 float prevDistance;
                 float lenghtAltered;
-                // The earlier sample is one step back, clamped to _endingTime so the first step
+                // The earlier sample is one step back, clamped to _pathStartBeat so the first step
                 // never samples before the path start.
-                CalculateTargetingForTime(Mathf.Max(_endingTime, _previousTargetingTarget - MaxDistInPathNodes), out prevPos, out prevSize, out prevDistance);
+                CalculateTargetingForTime(Mathf.Max(_pathStartBeat, _pathCursorBeat - MaxDistInPathNodes), out prevPos, out prevSize, out prevDistance);
                 // Scale and distance are both discarded into lenghtAltered.
-                CalculateTargetingForTime(_previousTargetingTarget, out nextPos, out lenghtAltered, out lenghtAltered);
+                CalculateTargetingForTime(_pathCursorBeat, out nextPos, out lenghtAltered, out lenghtAltered);
 
                 // Whole beats are counted from Beat, e.g. Beat 10 with the cursor at 12.0.
-                if (Mathf.Approximately((_previousTargetingTarget - Beat)%1.0f, 0.0f))
+                if (Mathf.Approximately((_pathCursorBeat - Beat)%1.0f, 0.0f))
                 {
                     // add node on every full beat
-                    SpawnPathNode(_previousTargetingTarget, nextPos, prevPos, NoteType == Tap.EType.Follow? PathNode.Type.Follow: PathNode.Type.Moving);
+                    SpawnPathNode(_pathCursorBeat, nextPos, prevPos, NoteType == Tap.EType.Follow? PathNode.Type.Follow: PathNode.Type.Moving);
                 }
                 else
                 {
@@ -520,7 +520,7 @@ public class Note : MonoBehaviour
                     if (dist > 0.001f  && (_followTrailXOffset == float.MaxValue || _followTrailXOffset > PathNodeGap))
                     {
                         _followTrailXOffset = 0.0f;
-                        var beat = _previousTargetingTarget;
+                        var beat = _pathCursorBeat;
                         var nexPos = nextPos;
                         var nexPos2 = prevPos;
                         SpawnPathNode(beat, nexPos, nexPos2,
@@ -528,15 +528,15 @@ public class Note : MonoBehaviour
                     }
                 }
 
-                _previousTargetingTarget += MaxDistInPathNodes;
+                _pathCursorBeat += MaxDistInPathNodes;
             }
 
             // add last node before changing direction directions
-            SpawnPathNode(targetingTarget, _noteEvent.KeyframeArray[_seComponent].Position, _noteEvent.KeyframeArray[_seComponent].Position,
+            SpawnPathNode(targetingTarget, _noteEvent.KeyframeArray[_nextKeyframeIndex].Position, _noteEvent.KeyframeArray[_nextKeyframeIndex].Position,
                 NoteType == Tap.EType.Follow ? PathNode.Type.Follow : PathNode.Type.Moving);
 
-            _previousTargetingTarget += MaxDistInPathNodes;
-            ++_seComponent;
+            _pathCursorBeat += MaxDistInPathNodes;
+            ++_nextKeyframeIndex;
         }
     }
 
@@ -558,8 +558,8 @@ public class Note : MonoBehaviour
             PlaybackSequencer.Instance.ReturnTapToPool(tap);
         }
 
-        _cckeyframecEventCount = 0;
-        _endingTime = 0.0f;
+        _keyframeCount = 0;
+        _pathStartBeat = 0.0f;
     }
 
     public void ResetNote()
@@ -963,16 +963,16 @@ public class Note : MonoBehaviour
             // Mesh data is rewritten only when visible. At alpha 0 the renderer is disabled below.
             if (!Mathf.Approximately(FadeAlpha, 0))
             {
-                testColSigh = new Color(_cachedColor.BaseColor.r, _cachedColor.BaseColor.g, _cachedColor.BaseColor.b, FadeAlpha);
-                testPulsp.Set(_cachedColor.HueColor.r, _cachedColor.HueColor.g, _cachedColor.HueColor.b);
-                testTella.Set(_cachedColor.HotColor.r, _cachedColor.HotColor.g, _cachedColor.HotColor.b, 0.0f);
+                _vertexBaseColor = new Color(_cachedColor.BaseColor.r, _cachedColor.BaseColor.g, _cachedColor.BaseColor.b, FadeAlpha);
+                _vertexHueColor.Set(_cachedColor.HueColor.r, _cachedColor.HueColor.g, _cachedColor.HueColor.b);
+                _vertexHotColor.Set(_cachedColor.HotColor.r, _cachedColor.HotColor.g, _cachedColor.HotColor.b, 0.0f);
 
                 for (int i = 0; i < _pulsingMeshVertCount; i++)
                 {
-                    _pulsingMeshColorCache[i] = testColSigh;
+                    _pulsingMeshColorCache[i] = _vertexBaseColor;
                     _pulsingMeshUvCache[i] = Vector2.zero;
-                    _pulsingMeshNormalCache[i] = testPulsp;
-                    _pulsingMeshTagentCache[i] = testTella;
+                    _pulsingMeshNormalCache[i] = _vertexHueColor;
+                    _pulsingMeshTagentCache[i] = _vertexHotColor;
                 }
 
                 // The colours of the current tap travel in per-vertex channels: base colour with
