@@ -22,12 +22,12 @@ public class PathNode : MonoBehaviour
     private Mesh _secondNodeMesh;
     /// <summary>
     /// The mesh filled on the next colour write. After assigning it to the filter it swaps with
-    /// _canUse, so writes always go to the mesh not currently assigned.
+    /// _frontMesh, so writes always go to the mesh not currently assigned.
     /// </summary>
-    private Mesh _canWrite;
-    private Mesh _canUse;
-    private int _count;
-    private Color32[] _c32Hack;
+    private Mesh _backMesh;
+    private Mesh _frontMesh;
+    private int _vertexCount;
+    private Color32[] _vertexColors32;
     /// <summary>
     /// Not geometry. Every vertex gets the hue colour here and the hot colour (w 0) in _tangents,
     /// for the material to read.
@@ -149,16 +149,16 @@ public class PathNode : MonoBehaviour
         {
             _sharedMat = gameObject.renderer.sharedMaterial;
             _meshRenderer = gameObject.renderer;
-            _canWrite = _firstNodeMesh;
-            _canUse = _secondNodeMesh;
+            _backMesh = _firstNodeMesh;
+            _frontMesh = _secondNodeMesh;
 
             Mesh msh = _meshFilter.mesh;
 
-            _count = msh.vertices.Length;
+            _vertexCount = msh.vertices.Length;
 
-            _c32Hack = msh.colors32 != null && msh.colors32.Length == _count ? msh.colors32 : new Color32[_count];
-            _normals = msh.normals != null && msh.normals.Length == _count ? msh.normals : new Vector3[_count];
-            _tangents = msh.tangents != null && msh.tangents.Length == _count ? msh.tangents : new Vector4[_count];           
+            _vertexColors32 = msh.colors32 != null && msh.colors32.Length == _vertexCount ? msh.colors32 : new Color32[_vertexCount];
+            _normals = msh.normals != null && msh.normals.Length == _vertexCount ? msh.normals : new Vector3[_vertexCount];
+            _tangents = msh.tangents != null && msh.tangents.Length == _vertexCount ? msh.tangents : new Vector4[_vertexCount];           
 
             _firstNodeMesh.vertices = msh.vertices;
             _secondNodeMesh.vertices = msh.vertices;
@@ -365,23 +365,23 @@ public class PathNode : MonoBehaviour
                         _color.Set(_noteColor.HueColor.r, _noteColor.HueColor.g, _noteColor.HueColor.b);
                         _hotColor.Set(_noteColor.HotColor.r, _noteColor.HotColor.g, _noteColor.HotColor.b, 0);
 
-                        for (int i = 0; i < _count; ++i)
+                        for (int i = 0; i < _vertexCount; ++i)
                         {
-                            _c32Hack[i] = (Color32)_packedColor;
+                            _vertexColors32[i] = (Color32)_packedColor;
                             _normals[i] = _color;
                             _tangents[i] = _hotColor;
                         }
 
-                        _canWrite.colors32 = _c32Hack;
-                        _canWrite.normals = _normals;
-                        _canWrite.tangents = _tangents;
+                        _backMesh.colors32 = _vertexColors32;
+                        _backMesh.normals = _normals;
+                        _backMesh.tangents = _tangents;
 
-                        _meshFilter.sharedMesh = _canWrite;
+                        _meshFilter.sharedMesh = _backMesh;
 
                         // Double buffering requires swapping.
-                        Mesh swap = _canWrite;
-                        _canWrite = _canUse;
-                        _canUse = swap;
+                        Mesh swap = _backMesh;
+                        _backMesh = _frontMesh;
+                        _frontMesh = swap;
                     }
                 }
                 break;
