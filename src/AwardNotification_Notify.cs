@@ -114,19 +114,19 @@ public class AwardNotification_Notify : State<AwardNotification_Notify>
         DbAward award = awardLink.record;
         // XpPercent 0.25 reads "+25 XP". 0.257 also reads "+25 XP" because the percentage is
         // floored.
-        return award.NotNull() ? Game.TextConcatenator.Concat("+", Mathf.FloorToInt(award.XpPercent * 100.0f), " XP") : string.Empty;
+        return award.NotNull() ? string.Concat("+", Mathf.FloorToInt(award.XpPercent * 100.0f), " XP") : string.Empty;
     }
 
     private string LblCoinBonus_GetText()
     {
         DbAward award = awardLink.record;
-        return award.NotNull() ? Game.StringFormatter.Concat("x ", award.CoinMultiplier) : string.Empty;
+        return award.NotNull() ? string.Concat("x ", award.CoinMultiplier) : string.Empty;
     }
 
     private string LblUnlockBonus_GetText()
     {
         DbAward award = awardLink.record;
-        return award.NotNull() ? Game.PathJoiner.Concat("+", Localize.GetText("UNLOCK_BONUS")) : string.Empty;
+        return award.NotNull() ? string.Concat("+", Localize.GetText("UNLOCK_BONUS")) : string.Empty;
     }
 
     protected override void Update()

@@ -6,10 +6,5 @@ namespace Game
 		{
 			return string.Concat(parts);
 		}
-
-		public static string Concat(params string[] parts)
-		{
-			return string.Concat(parts);
-		}
 	}
 }
