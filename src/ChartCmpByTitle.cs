@@ -13,10 +13,10 @@ public class ChartCmpByTitle : IComparer<Chart>
 		if (NullCheck.IsNull(a, ObjectRefHolder.Object)) return NullCheck.IsNull(b, ObjectRefHolder.Object) ? 0 : -1;
 
 		// A chart without a linked song counts as having an empty title.
-		string u			= NullCheck.IsNull(a.LinkedSong, ObjectRefHolder.Object) ? "" : a.LinkedSong.Title2;
-		// b is checked here too because v is read before the null-b return.
-		string v			= NullCheck.IsNull(b, ObjectRefHolder.Object) || NullCheck.IsNull(b.LinkedSong, ObjectRefHolder.Object) ? "" : b.LinkedSong.Title2;
+		string titleA			= NullCheck.IsNull(a.LinkedSong, ObjectRefHolder.Object) ? "" : a.LinkedSong.Title2;
+		// b is checked here too because titleB is read before the null-b return.
+		string titleB			= NullCheck.IsNull(b, ObjectRefHolder.Object) || NullCheck.IsNull(b.LinkedSong, ObjectRefHolder.Object) ? "" : b.LinkedSong.Title2;
 
-		return NullCheck.IsNull(b, ObjectRefHolder.Object) ? 1 : u.CompareTo(v);
+		return NullCheck.IsNull(b, ObjectRefHolder.Object) ? 1 : titleA.CompareTo(titleB);
 	}
 }

@@ -62,7 +62,7 @@ public class Gameplay : State<Gameplay> {
 	protected bool HasEnded;
 	protected bool HasTimerStarted;
 	protected float DisplayedPoints;
-	private string pointSTR;
+	private string pointsText;
 	/// <summary>
 	/// Starts true so Pause, Unpause, Restart and ManualEnd act as if paused until EnterState
 	/// clears it.
@@ -167,7 +167,7 @@ public class Gameplay : State<Gameplay> {
 		});
 
 		LblPoints = new Label2(delegate () {
-			return pointSTR;
+			return pointsText;
 		});
 
 		LblSecondsTimer = new Label2(delegate () {
@@ -405,7 +405,7 @@ public class Gameplay : State<Gameplay> {
 		// Rounding up lets the shown value reach the target instead of stalling just below it.
 		// "n0" adds digit grouping, for example 12345 becomes "12,345" in cultures that use a
 		// comma.
-		pointSTR = string.Format(PointsAnimatedFmt, Mathf.Ceil(DisplayedPoints));
+		pointsText = string.Format(PointsAnimatedFmt, Mathf.Ceil(DisplayedPoints));
 		if(SubSystem<GameplayMgr>.Instance.SongTime > 0f) {
 			HasTimerStarted = true;
 		}

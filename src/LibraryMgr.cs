@@ -252,8 +252,8 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 	/// </summary>
 	public static int SortByDownloadPriority(Song lhs, Song rhs)
 	{
-        var lhsDownloadPriority = rhs.PlayCountBase;
-        return lhsDownloadPriority.CompareTo(lhs.PlayCountBase);
+        var rhsPlayCountBase = rhs.PlayCountBase;
+        return rhsPlayCountBase.CompareTo(lhs.PlayCountBase);
 	}
 	
 	public IEnumerator DoCacheAllContent(Song[] customList = null)

@@ -15,25 +15,25 @@ public class SyncScoreWebRequest : WebRequest
 
 	// rival info
 	Ref<string> m_rivalName;
-	Ref<uint> m_rivalStamps;
+	Ref<uint> m_rivalPoints;
 	Ref<Country.Code> m_rivalFlag;
 
 	// friend rival info
 	Ref<string> m_friendRivalName;
-	Ref<uint> m_friendRivalStamps;
+	Ref<uint> m_friendRivalPoints;
 	Ref<Country.Code> m_friendRivalFlag;
 
 	// leader info
 	Ref<string> m_leaderName;
-	Ref<uint> m_leaderStamps;
+	Ref<uint> m_leaderPoints;
 	Ref<Country.Code> m_leaderFlag;
 
 	Ref<string> m_friendLeaderName;
-	Ref<uint> m_friendLeaderStamps;
+	Ref<uint> m_friendLeaderPoints;
 	Ref<Country.Code> m_friendLeaderFlag;
 
 	Ref<string> m_friendName;
-	Ref<uint> m_friendStamps;
+	Ref<uint> m_friendPoints;
 	Ref<Country.Code> m_friendFlag;
 
 	Ref<uint> m_rank;
@@ -70,19 +70,19 @@ public class SyncScoreWebRequest : WebRequest
 	public void Execute(Chart chart, uint playCount, float playTime, Ref<float> refXp = null, Ref<uint> refLevel = null, Ref<uint> refRank = null, Ref<string> refLeaderName = null, Ref<uint> refLeaderPoints = null, Ref<Country.Code> refLeaderFlag = null, Ref<string> refFriendLeaderName = null, Ref<uint> refFriendLeaderPoints = null, Ref<Country.Code> refFriendLeaderFlag = null, Ref<string> refRivalName = null, Ref<uint> refRivalPoints = null, Ref<Country.Code> refRivalFlag = null, Ref<string> refFriendRivalName = null, Ref<uint> refFriendRivalPoints = null, Ref<Country.Code> refFriendRivalFlag = null)
 	{
 		m_friendLeaderName = refFriendLeaderName;
-		m_friendLeaderStamps = refFriendLeaderPoints;
+		m_friendLeaderPoints = refFriendLeaderPoints;
 		m_friendLeaderFlag = refFriendLeaderFlag;
 
 		m_leaderName = refLeaderName;
-		m_leaderStamps = refLeaderPoints;
+		m_leaderPoints = refLeaderPoints;
 		m_leaderFlag = refLeaderFlag;
 
 		m_rivalName = refRivalName;
-		m_rivalStamps = refRivalPoints;
+		m_rivalPoints = refRivalPoints;
 		m_rivalFlag = refRivalFlag;
 
 		m_friendRivalName = refFriendRivalName;
-		m_friendRivalStamps = refFriendRivalPoints;
+		m_friendRivalPoints = refFriendRivalPoints;
 		m_friendRivalFlag = refFriendRivalFlag;
 
 		m_rank = refRank;
@@ -184,9 +184,9 @@ public class SyncScoreWebRequest : WebRequest
 				}
 				else if(reader.tagName == "Points")
 				{
-					if(m_rivalStamps != null)
+					if(m_rivalPoints != null)
 					{ 
-						try { m_rivalStamps.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
+						try { m_rivalPoints.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
 					}
 				}
 				else if(reader.tagName == "Flag")
@@ -212,9 +212,9 @@ public class SyncScoreWebRequest : WebRequest
 				}
 				else if(reader.tagName == "Points")
 				{
-					if(m_friendRivalStamps != null)
+					if(m_friendRivalPoints != null)
 					{ 
-						try { m_friendRivalStamps.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
+						try { m_friendRivalPoints.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
 					}
 				}
 				else if(reader.tagName == "Flag")
@@ -240,9 +240,9 @@ public class SyncScoreWebRequest : WebRequest
 				}
 				else if(reader.tagName == "Points")
 				{
-					if(m_leaderStamps != null)
+					if(m_leaderPoints != null)
 					{ 
-						try { m_leaderStamps.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
+						try { m_leaderPoints.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
 					}
 				}
 				else if(reader.tagName == "Flag")
@@ -268,9 +268,9 @@ public class SyncScoreWebRequest : WebRequest
 				}
 				else if(reader.tagName == "Points")
 				{
-					if(m_friendLeaderStamps != null)
+					if(m_friendLeaderPoints != null)
 					{ 
-						try { m_friendLeaderStamps.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
+						try { m_friendLeaderPoints.value = System.Convert.ToUInt32(reader.content);	} catch(Exception) {}
 					}
 				}
 				else if(reader.tagName == "Flag")

@@ -211,13 +211,13 @@ public partial class UserAccountMgr
 									bool id_tag = false;
 									bool points_tag = false;
 									bool gradeValue_tag = false;
-									bool cdtnVersion_tag = false;
+									bool version_tag = false;
 									bool scoreVersion_tag = false;
 									
 									int id_value = -1;
 									uint points_value = 0;
 									uint gradeValue_value = 0;
-									uint cdtnVersion_value = 0;
+									uint version_value = 0;
 									uint scoreVersion_value = 0;
 									
 									while ( curElem.Read() )
@@ -243,8 +243,8 @@ public partial class UserAccountMgr
 										}
 										else if ( curElem.tagName == "Version" && curElem.isOpeningTag == true )
 										{
-											cdtnVersion_tag = true;
-											cdtnVersion_value = System.Convert.ToUInt32( curElem.content );
+											version_tag = true;
+											version_value = System.Convert.ToUInt32( curElem.content );
 										}
 										else if ( curElem.tagName == "ScoringVersion" && curElem.isOpeningTag == true )
 										{
@@ -253,7 +253,7 @@ public partial class UserAccountMgr
 										}
 									}
 									
-									if ( id_tag && points_tag && gradeValue_tag && cdtnVersion_tag && scoreVersion_tag )
+									if ( id_tag && points_tag && gradeValue_tag && version_tag && scoreVersion_tag )
 									{
 										DbChart curSong = DbTable<DbChartTable, DbChart>.Instance.FindRecord( id_value );
 										if ( curSong != null && curSong.version == scoreVersion_value )
@@ -264,7 +264,7 @@ public partial class UserAccountMgr
 												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "BestGrade_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version, (int)gradeValue_value );
 												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "Played_" + nameSong.FileName, 1 );
 												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "BestPoints_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version, (int)points_value );
-												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "Version_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version + "_" + user_id_value, (int)cdtnVersion_value );
+												SubSystem<DataStoreMgr>.Instance.SetInt( DataStoreType.User, "Version_" + nameSong.FileName + "_" + curSong.difficulty + "_" + curSong.version + "_" + user_id_value, (int)version_value );
 											}
 										}
 									}

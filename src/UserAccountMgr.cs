@@ -1010,62 +1010,62 @@ public partial class UserAccountMgr : SubSystem<UserAccountMgr>
 		return DefaultUnranked;
 	}
 	
-	private int GetRankTier( int a )
+	private int GetRankTier( int rank )
 	{
-		float bp = 0.0f;
-		int scaleDiv = GlobalTotalRanked - 300;
-		if ( scaleDiv > 0 )
+		float fractionBelowTop300 = 0.0f;
+		int rankedBelowTop300 = GlobalTotalRanked - 300;
+		if ( rankedBelowTop300 > 0 )
 		{
-			if ( a > 300 )
+			if ( rank > 300 )
 			{
-				bp = (float)( a - 300 ) / (float)scaleDiv;
+				fractionBelowTop300 = (float)( rank - 300 ) / (float)rankedBelowTop300;
 			}
 		}
 
 		// Top 300 rankings by rank...
-		if ( a == 1 )
+		if ( rank == 1 )
 			return 0;
-		if ( a == 2 )
+		if ( rank == 2 )
 			return 1;
-		if ( a == 3 )
+		if ( rank == 3 )
 			return 2;
-		if ( a <= 5 )
+		if ( rank <= 5 )
 			return 3;
-		if ( a <= 10 )
+		if ( rank <= 10 )
 			return 4;
-		if ( a <= 25 )
+		if ( rank <= 25 )
 			return 5;
-		if ( a <= 75 )
+		if ( rank <= 75 )
 			return 6;
-		if ( a <= 100 )
+		if ( rank <= 100 )
 			return 7;
-		if ( a <= 125 )
+		if ( rank <= 125 )
 			return 8;
-		if ( a <= 200 )
+		if ( rank <= 200 )
 			return 9;
-		if ( a <= 300 )
+		if ( rank <= 300 )
 			return 10;
 
 		// Below that by fraction of the remaining ranked players...
-		if ( bp <= 0.050f )
+		if ( fractionBelowTop300 <= 0.050f )
 			return 11;
-		if ( bp <= 0.100f )
+		if ( fractionBelowTop300 <= 0.100f )
 			return 12;
-		if ( bp <= 0.150f )
+		if ( fractionBelowTop300 <= 0.150f )
 			return 13;
-		if ( bp <= 0.200f )
+		if ( fractionBelowTop300 <= 0.200f )
 			return 14;
-		if ( bp <= 0.300f )
+		if ( fractionBelowTop300 <= 0.300f )
 			return 15;
-		if ( bp <= 0.400f )
+		if ( fractionBelowTop300 <= 0.400f )
 			return 16;
-		if ( bp <= 0.500f )
+		if ( fractionBelowTop300 <= 0.500f )
 			return 17;
-		if ( bp <= 0.600f )
+		if ( fractionBelowTop300 <= 0.600f )
 			return 18;
-		if ( bp <= 0.700f )
+		if ( fractionBelowTop300 <= 0.700f )
 			return 19;
-		if ( bp <= 0.800f )
+		if ( fractionBelowTop300 <= 0.800f )
 			return 20;
 
 		return 21;
