@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MainMenu_AddFriend : State<MainMenu_AddFriend> {
 	
-	private string autoGenCode = string.Empty;
+	private string friendName = string.Empty;
 	
 	public override void Init(StateMachine sm) {
 		base.Init(sm);
@@ -23,10 +23,10 @@ public class MainMenu_AddFriend : State<MainMenu_AddFriend> {
 	
 	public string FriendName {
 		get {
-			return this.autoGenCode;
+			return this.friendName;
 		}
 		set {
-			this.autoGenCode = value;
+			this.friendName = value;
 		}
 	}
 	

@@ -14,7 +14,7 @@ namespace BackgroundEffect
 		private List<Mesh> meshes = new List<Mesh>();
 		private List<MeshController> meshControllers = new List<MeshController>();
 		private bool enable;
-		private float bmp = 1;
+		private float bpm = 1;
 
 		private float time;
 		private int budget;
@@ -82,7 +82,7 @@ namespace BackgroundEffect
 			}
 		}
 
-		virtual public float BPM { get { return bmp; } set { bmp = value; } }
+		virtual public float BPM { get { return bpm; } set { bpm = value; } }
 		public int Budget { get { return budget; } }
 
 		protected float Time { get { return time; } }
