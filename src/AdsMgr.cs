@@ -1044,15 +1044,11 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobBannerCustomXY.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
 			// The handlers are static and only log analytics; they never touch adMobBanner.
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnCustomBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnCustomBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnCustomBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnCustomBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnCustomBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnCustomBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnCustomBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnCustomBannerLeftApplication;
 		}
 	}
 
@@ -1066,14 +1062,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobBannerTopLeft.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnTopLeftBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnTopLeftBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnTopLeftBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnTopLeftBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnTopLeftBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnTopLeftBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnTopLeftBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnTopLeftBannerLeftApplication;
 		}
 	}
 
@@ -1084,14 +1076,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobBannerTopRight.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnTopRightBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnTopRightBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnTopRightBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnTopRightBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnTopRightBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnTopRightBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnTopRightBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnTopRightBannerLeftApplication;
 		}
 	}
 
@@ -1102,14 +1090,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobBannerTopCenter.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnTopCenterBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnTopCenterBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnTopCenterBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnTopCenterBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnTopCenterBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnTopCenterBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnTopCenterBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnTopCenterBannerLeftApplication;
 		}
 	}
 
@@ -1120,14 +1104,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobBannerBottomLeft.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnBottomLeftBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnBottomLeftBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnBottomLeftBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnBottomLeftBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnBottomLeftBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnBottomLeftBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnBottomLeftBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnBottomLeftBannerLeftApplication;
 		}
 	}
 
@@ -1138,14 +1118,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobBannerBottomCenter.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnBottomCenterBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnBottomCenterBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnBottomCenterBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnBottomCenterBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnBottomCenterBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnBottomCenterBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnBottomCenterBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnBottomCenterBannerLeftApplication;
 		}
 	}
 
@@ -1156,14 +1132,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdOpen").SetEventAction(AdType.AdMobBannerBottomRight.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnBottomRightBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnBottomRightBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnBottomRightBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnBottomRightBannerLeftApplication);
+			adMobBanner.OnClosedAction += OnBottomRightBannerClosed;
+			adMobBanner.OnFailedLoadingAction += OnBottomRightBannerFailedLoading;
+			adMobBanner.OnOpenedAction += OnBottomRightBannerOpened;
+			adMobBanner.OnLeftApplicationAction += OnBottomRightBannerLeftApplication;
 		}
 	}
 
@@ -1239,14 +1211,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobSmartBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobSmartTop.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobSmartBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnSmartTopBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobSmartBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnSmartTopBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobSmartBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnSmartTopBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobSmartBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnSmartTopBannerLeftApplication);
+			adMobSmartBanner.OnClosedAction += OnSmartTopBannerClosed;
+			adMobSmartBanner.OnFailedLoadingAction += OnSmartTopBannerFailedLoading;
+			adMobSmartBanner.OnOpenedAction += OnSmartTopBannerOpened;
+			adMobSmartBanner.OnLeftApplicationAction += OnSmartTopBannerLeftApplication;
 		}
 	}
 
@@ -1257,14 +1225,10 @@ public class AdsMgr : SubSystem<AdsMgr>
 		if (adMobSmartBanner != null)
 		{
 			SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory("AdShow").SetEventAction(AdType.AdMobSmartBottom.ToString()).SetCustomDimension(1, SubSystem<UserAccountMgr>.Instance.UserId.ToString()));
-			GoogleMobileAdBanner obj = adMobSmartBanner;
-			obj.OnClosedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj.OnClosedAction, (Action<GoogleMobileAdBanner>)OnSmartBottomBannerClosed);
-			GoogleMobileAdBanner obj2 = adMobSmartBanner;
-			obj2.OnFailedLoadingAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj2.OnFailedLoadingAction, (Action<GoogleMobileAdBanner>)OnSmartBottomBannerFailedLoading);
-			GoogleMobileAdBanner obj3 = adMobSmartBanner;
-			obj3.OnOpenedAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj3.OnOpenedAction, (Action<GoogleMobileAdBanner>)OnSmartBottomBannerOpened);
-			GoogleMobileAdBanner obj4 = adMobSmartBanner;
-			obj4.OnLeftApplicationAction = (Action<GoogleMobileAdBanner>)Delegate.Combine(obj4.OnLeftApplicationAction, (Action<GoogleMobileAdBanner>)OnSmartBottomBannerLeftApplication);
+			adMobSmartBanner.OnClosedAction += OnSmartBottomBannerClosed;
+			adMobSmartBanner.OnFailedLoadingAction += OnSmartBottomBannerFailedLoading;
+			adMobSmartBanner.OnOpenedAction += OnSmartBottomBannerOpened;
+			adMobSmartBanner.OnLeftApplicationAction += OnSmartBottomBannerLeftApplication;
 		}
 	}
 
