@@ -22,19 +22,11 @@ public abstract class Common_ConfirmDialogBase<T> : State<T> where T : Common_Co
 
     public override void Init(StateMachine sm)
     {
-        Label2 v2;
-        Label2 v1;
-        Btn v3;
-        Btn v0;
         base.Init(sm);
-        v2 = new Label2(new Label2.GetText(this.GetTitleText));
-        this.LblTitle = v2;
-        v1 = new Label2(new Label2.GetText(this.GetMessageText));
-        this.LblMessage = v1;
-        v3 = new Btn(new Label2(new Label2.GetText(this.GetOkButtonText)), new Btn.BtnPressEvent(this.OnOkPressed));
-        this.BtnOK = v3;
-        v0 = new Btn(new Label2(new Label2.GetText(this.GetCancelButtonText)), new Btn.BtnPressEvent(this.OnCancelPressed));
-        this.BtnCancel = v0;
+        this.LblTitle = new Label2(new Label2.GetText(this.GetTitleText));
+        this.LblMessage = new Label2(new Label2.GetText(this.GetMessageText));
+        this.BtnOK = new Btn(new Label2(new Label2.GetText(this.GetOkButtonText)), new Btn.BtnPressEvent(this.OnOkPressed));
+        this.BtnCancel = new Btn(new Label2(new Label2.GetText(this.GetCancelButtonText)), new Btn.BtnPressEvent(this.OnCancelPressed));
         return;
     }
 
@@ -62,41 +54,25 @@ public abstract class Common_ConfirmDialogBase<T> : State<T> where T : Common_Co
 
     protected virtual void PlayPopupOpenSound()
     {
-        SoundCue v0;
-        Nullable<float> v1;
-        v0 = SubSystem<AudioMgr>.Instance.SFX.PopupOpen;
-        v1 = new Nullable<float>();
-        v0.Play(v1);
+        SubSystem<AudioMgr>.Instance.SFX.PopupOpen.Play();
         return;
     }
 
     protected virtual void PlayPopupCloseSound()
     {
-        SoundCue v0;
-        Nullable<float> v1;
-        v0 = SubSystem<AudioMgr>.Instance.SFX.PopupClose;
-        v1 = new Nullable<float>();
-        v0.Play(v1);
+        SubSystem<AudioMgr>.Instance.SFX.PopupClose.Play();
         return;
     }
 
     protected virtual void PlayOkButtonSound()
     {
-        SoundCue v0;
-        Nullable<float> v1;
-        v0 = SubSystem<AudioMgr>.Instance.SFX.GenericButtonPress;
-        v1 = new Nullable<float>();
-        v0.Play(v1);
+        SubSystem<AudioMgr>.Instance.SFX.GenericButtonPress.Play();
         return;
     }
 
     protected virtual void PlayCancelButtonSound()
     {
-        SoundCue v0;
-        Nullable<float> v1;
-        v0 = SubSystem<AudioMgr>.Instance.SFX.GenericButtonPress;
-        v1 = new Nullable<float>();
-        v0.Play(v1);
+        SubSystem<AudioMgr>.Instance.SFX.GenericButtonPress.Play();
         return;
     }
 

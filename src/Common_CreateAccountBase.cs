@@ -37,123 +37,95 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
 
     public override void Init(StateMachine sm)
     {
-        Label2 v9;
-        Label2 v8;
-        Label2 v7;
-        Label2 v6;
-        Label2 v5;
-        Label2 v0;
-        Toggle v1;
-        Btn v3;
-        Btn v10;
-        InptFld v12;
-        InptFld v11;
-        InptFld v13;
-        InptFld v4;
+        Btn usernameButton;
         base.Init(sm);
         if (Common_CreateAccountBase<T>.titleLabelText == null)
         {
             Common_CreateAccountBase<T>.titleLabelText = new Label2.GetText(GetTitleLabelText);
         }
 
-        v9 = new Label2(Common_CreateAccountBase<T>.titleLabelText);
-        this.LblTitle = v9;
+        this.LblTitle = new Label2(Common_CreateAccountBase<T>.titleLabelText);
         if (Common_CreateAccountBase<T>.subTitleLabelText == null)
         {
             Common_CreateAccountBase<T>.subTitleLabelText = new Label2.GetText(GetSubTitleLabelText);
         }
 
-        v8 = new Label2(Common_CreateAccountBase<T>.subTitleLabelText);
-        this.LblSubTitle = v8;
+        this.LblSubTitle = new Label2(Common_CreateAccountBase<T>.subTitleLabelText);
         if (Common_CreateAccountBase<T>.requiredInfoHeaderLabelText == null)
         {
             Common_CreateAccountBase<T>.requiredInfoHeaderLabelText = new Label2.GetText(GetRequiredInfoHeaderLabelText);
         }
 
-        v7 = new Label2(Common_CreateAccountBase<T>.requiredInfoHeaderLabelText);
-        this.LblRequiredInfoHeader = v7;
+        this.LblRequiredInfoHeader = new Label2(Common_CreateAccountBase<T>.requiredInfoHeaderLabelText);
         if (Common_CreateAccountBase<T>.requiredInfoDescLabelText == null)
         {
             Common_CreateAccountBase<T>.requiredInfoDescLabelText = new Label2.GetText(GetRequiredInfoDescLabelText);
         }
 
-        v6 = new Label2(Common_CreateAccountBase<T>.requiredInfoDescLabelText);
-        this.LblRequiredInfoDesc = v6;
+        this.LblRequiredInfoDesc = new Label2(Common_CreateAccountBase<T>.requiredInfoDescLabelText);
         if (Common_CreateAccountBase<T>.newsletterHeaderLabelText == null)
         {
             Common_CreateAccountBase<T>.newsletterHeaderLabelText = new Label2.GetText(GetNewsletterHeaderLabelText);
         }
 
-        v5 = new Label2(Common_CreateAccountBase<T>.newsletterHeaderLabelText);
-        this.LblNewsletterHeader = v5;
+        this.LblNewsletterHeader = new Label2(Common_CreateAccountBase<T>.newsletterHeaderLabelText);
         if (Common_CreateAccountBase<T>.newsletterDescLabelText == null)
         {
             Common_CreateAccountBase<T>.newsletterDescLabelText = new Label2.GetText(GetNewsletterDescLabelText);
         }
 
-        v0 = new Label2(Common_CreateAccountBase<T>.newsletterDescLabelText);
-        this.LblNewsletterDesc = v0;
+        this.LblNewsletterDesc = new Label2(Common_CreateAccountBase<T>.newsletterDescLabelText);
         if (Common_CreateAccountBase<T>.newsletterToggleLabelText == null)
         {
             Common_CreateAccountBase<T>.newsletterToggleLabelText = new Label2.GetText(GetNewsletterToggleLabelText);
         }
 
-        v1 = new Toggle(new Label2(Common_CreateAccountBase<T>.newsletterToggleLabelText), new Toggle.TglGetSelected(this.GetNewsletterSelected), new Toggle.TglSetSelected(this.SetNewsletterSelected));
-        this.TglNewsletter = v1;
+        this.TglNewsletter = new Toggle(new Label2(Common_CreateAccountBase<T>.newsletterToggleLabelText), new Toggle.TglGetSelected(this.GetNewsletterSelected), new Toggle.TglSetSelected(this.SetNewsletterSelected));
         if (Common_CreateAccountBase<T>.registerButtonLabelText == null)
         {
             Common_CreateAccountBase<T>.registerButtonLabelText = new Label2.GetText(GetRegisterButtonLabelText);
         }
 
-        v3 = new Btn(new Label2(Common_CreateAccountBase<T>.registerButtonLabelText), new Btn.BtnPressEvent(this.OnRegister));
-        this.BtnRegister = v3;
+        this.BtnRegister = new Btn(new Label2(Common_CreateAccountBase<T>.registerButtonLabelText), new Btn.BtnPressEvent(this.OnRegister));
         if (Common_CreateAccountBase<T>.usernameLabelText == null)
         {
             Common_CreateAccountBase<T>.usernameLabelText = new Label2.GetText(GetUsernameLabelText);
         }
 
-        v10 = new Btn(new Label2(Common_CreateAccountBase<T>.usernameLabelText), new Btn.BtnPressEvent(this.OnUsernameFieldSelected));
-        v12 = new InptFld(v10, new InptFld.FieldValue(this.GetUsername), new InptFld.FieldChanged(this.SetUsername), new InptFld.FieldMaxLength(this.GetUsernameMaxLength), false);
-        this.InptUsername = v12;
+        usernameButton = new Btn(new Label2(Common_CreateAccountBase<T>.usernameLabelText), new Btn.BtnPressEvent(this.OnUsernameFieldSelected));
+        this.InptUsername = new InptFld(usernameButton, new InptFld.FieldValue(this.GetUsername), new InptFld.FieldChanged(this.SetUsername), new InptFld.FieldMaxLength(this.GetUsernameMaxLength), false);
         if (Common_CreateAccountBase<T>.emailLabelText == null)
         {
             Common_CreateAccountBase<T>.emailLabelText = new Label2.GetText(GetEmailLabelText);
         }
 
-        v11 = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.emailLabelText), new Btn.BtnPressEvent(this.OnEmailFieldSelected)), new InptFld.FieldValue(this.GetEmail), new InptFld.FieldChanged(this.SetEmail), new InptFld.FieldMaxLength(this.GetEmailMaxLength), false);
-        this.InptEmailAddress = v11;
+        this.InptEmailAddress = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.emailLabelText), new Btn.BtnPressEvent(this.OnEmailFieldSelected)), new InptFld.FieldValue(this.GetEmail), new InptFld.FieldChanged(this.SetEmail), new InptFld.FieldMaxLength(this.GetEmailMaxLength), false);
         if (Common_CreateAccountBase<T>.choosePasswordLabelText == null)
         {
             Common_CreateAccountBase<T>.choosePasswordLabelText = new Label2.GetText(GetChoosePasswordLabelText);
         }
 
-        v13 = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.choosePasswordLabelText), new Btn.BtnPressEvent(this.OnPasswordFieldSelected)), new InptFld.FieldValue(this.GetPassword), new InptFld.FieldChanged(this.SetPassword), new InptFld.FieldMaxLength(this.GetPasswordMaxLength), true);
-        this.InptChoosePassword = v13;
+        this.InptChoosePassword = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.choosePasswordLabelText), new Btn.BtnPressEvent(this.OnPasswordFieldSelected)), new InptFld.FieldValue(this.GetPassword), new InptFld.FieldChanged(this.SetPassword), new InptFld.FieldMaxLength(this.GetPasswordMaxLength), true);
         if (Common_CreateAccountBase<T>.confirmPasswordLabelText == null)
         {
             Common_CreateAccountBase<T>.confirmPasswordLabelText = new Label2.GetText(GetConfirmPasswordLabelText);
         }
 
-        v4 = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.confirmPasswordLabelText), new Btn.BtnPressEvent(this.OnConfirmPasswordFieldSelected)), new InptFld.FieldValue(this.GetConfirmPassword), new InptFld.FieldChanged(this.SetConfirmPassword), new InptFld.FieldMaxLength(this.GetConfirmPasswordMaxLength), true);
-        this.InptConfirmPassword = v4;
+        this.InptConfirmPassword = new InptFld(new Btn(new Label2(Common_CreateAccountBase<T>.confirmPasswordLabelText), new Btn.BtnPressEvent(this.OnConfirmPasswordFieldSelected)), new InptFld.FieldValue(this.GetConfirmPassword), new InptFld.FieldChanged(this.SetConfirmPassword), new InptFld.FieldMaxLength(this.GetConfirmPasswordMaxLength), true);
         MashButtonRegistry.RegisterMashButton(this.BtnRegister, 1f, 2f, 0.5f, 2f);
         return;
     }
 
     private bool SetNewsletterSelected(bool selected)
     {
-        Nullable<float> v0;
-        Nullable<float> v1;
         base.IsNewsletterChecked = selected;
         if (base.IsNewsletterChecked)
         {
-            v0 = new Nullable<float>();
-            SubSystem<AudioMgr>.Instance.SFX.ToggleOn.Play(v0);
+            SubSystem<AudioMgr>.Instance.SFX.ToggleOn.Play();
         }
         else
         {
-            v1 = new Nullable<float>();
-            SubSystem<AudioMgr>.Instance.SFX.ToggleOff.Play(v1);
+            SubSystem<AudioMgr>.Instance.SFX.ToggleOff.Play();
         }
 
         return base.IsNewsletterChecked;
@@ -246,33 +218,25 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
 
     private void OnUsernameFieldSelected(Btn button)
     {
-        Nullable<float> v0;
-        v0 = new Nullable<float>();
-        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play();
         return;
     }
 
     private void OnEmailFieldSelected(Btn button)
     {
-        Nullable<float> v0;
-        v0 = new Nullable<float>();
-        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play();
         return;
     }
 
     private void OnPasswordFieldSelected(Btn button)
     {
-        Nullable<float> v0;
-        v0 = new Nullable<float>();
-        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play();
         return;
     }
 
     private void OnConfirmPasswordFieldSelected(Btn button)
     {
-        Nullable<float> v0;
-        v0 = new Nullable<float>();
-        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play(v0);
+        SubSystem<AudioMgr>.Instance.SFX.FieldSelected.Play();
         return;
     }
 
@@ -337,11 +301,9 @@ public abstract class Common_CreateAccountBase<T> : CredentialsBase<T> where T :
     }
     public virtual void OnRegister(Btn btn)
     {
-        Nullable<float> v1;
         if (this.IsFormValid)
         {
-            v1 = new Nullable<float>();
-            SubSystem<AudioMgr>.Instance.SFX.Yes.Play(v1);
+            SubSystem<AudioMgr>.Instance.SFX.Yes.Play();
             this.BtnRegister.Enabled = false;
             this.SaveCredientials();
             SubSystem<AnalyticsMgr>.Instance.LogEvent(new EventHitBuilder().SetEventCategory(this.GetStateName()).SetEventAction("Register"));

@@ -20,31 +20,25 @@ public abstract class Common_CreateAccountSucceededBase<T> : State<T> where T : 
 
     public override void Init(StateMachine sm)
     {
-        Label2 v1;
-        Label2 v0;
-        Btn v3;
         base.Init(sm);
         if (Common_CreateAccountSucceededBase<T>.titleLabelText == null)
         {
             Common_CreateAccountSucceededBase<T>.titleLabelText = new Label2.GetText(GetTitleLabelText);
         }
 
-        v1 = new Label2(Common_CreateAccountSucceededBase<T>.titleLabelText);
-        this.LblTitle = v1;
+        this.LblTitle = new Label2(Common_CreateAccountSucceededBase<T>.titleLabelText);
         if (Common_CreateAccountSucceededBase<T>.messageLabelText == null)
         {
             Common_CreateAccountSucceededBase<T>.messageLabelText = new Label2.GetText(GetMessageLabelText);
         }
 
-        v0 = new Label2(Common_CreateAccountSucceededBase<T>.messageLabelText);
-        this.LblMessage = v0;
+        this.LblMessage = new Label2(Common_CreateAccountSucceededBase<T>.messageLabelText);
         if (Common_CreateAccountSucceededBase<T>.okButtonLabelText == null)
         {
             Common_CreateAccountSucceededBase<T>.okButtonLabelText = new Label2.GetText(GetOkButtonLabelText);
         }
 
-        v3 = new Btn(new Label2(Common_CreateAccountSucceededBase<T>.okButtonLabelText), new Btn.BtnPressEvent(this.OnOkClicked));
-        this.BtnOK = v3;
+        this.BtnOK = new Btn(new Label2(Common_CreateAccountSucceededBase<T>.okButtonLabelText), new Btn.BtnPressEvent(this.OnOkClicked));
         return;
     }
 

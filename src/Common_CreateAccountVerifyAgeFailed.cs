@@ -16,7 +16,6 @@ public abstract class Common_CreateAccountVerifyAgeFailed<T> : Common_ErrorBase<
 
     protected override void ProcessOkPress()
     {
-        StateBase v0;
         base.ProcessOkPress();
         return;
     }

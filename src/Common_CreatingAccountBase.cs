@@ -15,8 +15,6 @@ public abstract class Common_CreatingAccountBase<T> : CredentialsBase<T> where T
 
     public override void Init(StateMachine sm)
     {
-        Label2 v1;
-        Label2 v0;
         base.Init(sm);
         base.BtnBack.Enabled = false;
         base.BtnBack.Hidden = true;
@@ -25,15 +23,13 @@ public abstract class Common_CreatingAccountBase<T> : CredentialsBase<T> where T
             Common_CreatingAccountBase<T>.titleLabelText = new Label2.GetText(GetTitleLabelText);
         }
 
-        v1 = new Label2(Common_CreatingAccountBase<T>.titleLabelText);
-        this.LblTitle = v1;
+        this.LblTitle = new Label2(Common_CreatingAccountBase<T>.titleLabelText);
         if (Common_CreatingAccountBase<T>.messageLabelText == null)
         {
             Common_CreatingAccountBase<T>.messageLabelText = new Label2.GetText(GetMessageLabelText);
         }
 
-        v0 = new Label2(Common_CreatingAccountBase<T>.messageLabelText);
-        this.LblMessage = v0;
+        this.LblMessage = new Label2(Common_CreatingAccountBase<T>.messageLabelText);
         return;
     }
 
