@@ -84,12 +84,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 
 	#region Methods
 	/// <summary> Sets an int. </summary>
-	/// <param name="asc">  The asc. </param>
+	/// <param name="storeType">  The store type. </param>
 	/// <param name="strKey"> The name. </param>
 	/// <param name="value">  The value. </param>
-	public void SetInt(DataStoreType asc, string strKey, int value, bool encrypted = true)
+	public void SetInt(DataStoreType storeType, string strKey, int value, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					// The user id prefix gives each user a separate slot for the same key name.
 					// The id is read at call time, so a later user change leads to a different
@@ -106,7 +106,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 
 			// Writes to MachineLocalScore do nothing. The matching Get returns its default, 0 or
 			// null, and HasKey returns false.
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 			}
 			else if (encrypted)
@@ -126,13 +126,13 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Gets an int. </summary>
-	/// <param name="asc">         The asc. </param>
+	/// <param name="storeType">         The store type. </param>
 	/// <param name="strKey">        The name. </param>
 	/// <param name="defaultValue"> The default value. </param>
 	/// <returns> The int. </returns>
-	public int GetInt(DataStoreType asc, string strKey, int defaultValue, bool encrypted = true)
+	public int GetInt(DataStoreType storeType, string strKey, int defaultValue, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -140,7 +140,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					return defaultValue;
 			}
@@ -191,12 +191,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Gets an int. </summary>
-	/// <param name="asc">       The asc. </param>
+	/// <param name="storeType">       The store type. </param>
 	/// <param name="strKey">      The name. </param>
 	/// <returns> The int. </returns>
-	public int GetInt(DataStoreType asc, string strKey, bool encrypted = true)
+	public int GetInt(DataStoreType storeType, string strKey, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -204,7 +204,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					return 0;
 			}
@@ -251,12 +251,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Sets a float. </summary>
-	/// <param name="asc">  The asc. </param>
+	/// <param name="storeType">  The store type. </param>
 	/// <param name="strKey"> The name. </param>
 	/// <param name="value">  The value. </param>
-	public void SetFloat(DataStoreType asc, string strKey, float value, bool encrypted = true)
+	public void SetFloat(DataStoreType storeType, string strKey, float value, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -264,7 +264,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 			}
 			else if (encrypted)
@@ -282,13 +282,13 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Gets a float. </summary>
-	/// <param name="asc">         The asc. </param>
+	/// <param name="storeType">         The store type. </param>
 	/// <param name="strKey">        The name. </param>
 	/// <param name="defaultValue"> The default value. </param>
 	/// <returns> The float. </returns>
-	public float GetFloat(DataStoreType asc, string strKey, float defaultValue, bool encrypted = true)
+	public float GetFloat(DataStoreType storeType, string strKey, float defaultValue, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -296,7 +296,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					return defaultValue;
 			}
@@ -332,12 +332,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Gets a float. </summary>
-	/// <param name="asc">       The asc. </param>
+	/// <param name="storeType">       The store type. </param>
 	/// <param name="strKey">      The name. </param>
 	/// <returns> The float. </returns>
-	public float GetFloat(DataStoreType asc, string strKey, bool encrypted = true)
+	public float GetFloat(DataStoreType storeType, string strKey, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -345,7 +345,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					return 0;
 			}
@@ -392,12 +392,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Sets the string. </summary>
-	/// <param name="asc">  The asc. </param>
+	/// <param name="storeType">  The store type. </param>
 	/// <param name="strKey"> The name. </param>
 	/// <param name="value">  The value. </param>
-	public void SetString(DataStoreType asc, string strKey, string value, bool encrypted = true)
+	public void SetString(DataStoreType storeType, string strKey, string value, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -405,7 +405,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 
 			}
@@ -424,13 +424,13 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Gets the string. </summary>
-	/// <param name="asc">         The asc. </param>
+	/// <param name="storeType">         The store type. </param>
 	/// <param name="strKey">        The name. </param>
 	/// <param name="defaultValue"> The default value. </param>
 	/// <returns> The string. </returns>
-	public string GetString(DataStoreType asc, string strKey, string defaultValue, bool encrypted = true)
+	public string GetString(DataStoreType storeType, string strKey, string defaultValue, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -438,7 +438,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					return defaultValue;
 			}
@@ -485,12 +485,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Gets the string. </summary>
-	/// <param name="asc">       The asc. </param>
+	/// <param name="storeType">       The store type. </param>
 	/// <param name="strKey">      The name. </param>
 	/// <returns> The string. </returns>
-	public string GetString(DataStoreType asc, string strKey, bool encrypted = true)
+	public string GetString(DataStoreType storeType, string strKey, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -498,7 +498,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					// MachineLocalScore returns null here, while the overload with a default
 					// returns that default.
@@ -547,12 +547,12 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Query if this instance has key. </summary>
-	/// <param name="asc">  The asc. </param>
+	/// <param name="storeType">  The store type. </param>
 	/// <param name="strKey"> . </param>
 	/// <returns> <c>true</c> if this instance has key; otherwise <c>false</c> . </returns>
-	public bool HasKey(DataStoreType asc, string strKey, bool encrypted = true)
+	public bool HasKey(DataStoreType storeType, string strKey, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -560,7 +560,7 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 			uint crc = Crc32.Compute(_encoding.GetBytes(strKey));
 			string hashKey = crc.ToString();
 
-			if (asc == DataStoreType.MachineLocalScore)
+			if (storeType == DataStoreType.MachineLocalScore)
 			{
 					return false;
 			}
@@ -571,11 +571,11 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Deletes the key. </summary>
-	/// <param name="asc">  The asc. </param>
+	/// <param name="storeType">  The store type. </param>
 	/// <param name="strKey"> The name. </param>
-	public void DeleteKey(DataStoreType asc, string strKey, bool encrypted = true)
+	public void DeleteKey(DataStoreType storeType, string strKey, bool encrypted = true)
 	{
-			if (asc == DataStoreType.User)
+			if (storeType == DataStoreType.User)
 			{
 					strKey = "User[" + UserAccountMgr.Instance.UserId + "]_" + strKey;
 			}
@@ -602,9 +602,9 @@ public class DataStoreMgr : SubSystem<DataStoreMgr>
 	}
 
 	/// <summary> Deletes all. </summary>
-	public void DeleteAll(DataStoreType asc)
+	public void DeleteAll(DataStoreType storeType)
 	{
-			// asc is ignored. Every PlayerPrefs key is removed, whatever its type.
+			// storeType is ignored. Every PlayerPrefs key is removed, whatever its type.
 			PlayerPrefs.DeleteAll();
 			_intCache.Clear();
 			_floatCache.Clear();
