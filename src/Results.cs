@@ -39,9 +39,9 @@ public class Results : State<Results>
 	/// A valid chart means best-score mode: the results music plays and sync and level-up are
 	/// skipped. ExitState blanks the chart, so configure it before each entry.
 	/// </summary>
-	public void Configure( Chart bestScoreMode )
+	public void Configure( Chart bestScoreChart )
 	{
-		mBestScoreChart = bestScoreMode;
+		mBestScoreChart = bestScoreChart;
 	}
 
 	public override void EnterState( StateBase priorState )

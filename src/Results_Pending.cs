@@ -37,9 +37,9 @@ public class Results_Pending : State<Results_Pending>
 		// Init your private data here
 	}	
 	
-	public void Configure( Chart bestScoreMode )
+	public void Configure( Chart bestScoreChart )
 	{
-		mBestScoreChart = bestScoreMode;
+		mBestScoreChart = bestScoreChart;
 	}
 
 	public override void EnterState( StateBase priorState )

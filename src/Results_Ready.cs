@@ -45,7 +45,7 @@ public class Results_Ready : State<Results_Ready>
    public Btn BtnChangeOtherUser;
 
    OtherUserState internalState = OtherUserState.GlobalLeader;
-   Chart bestScoreMode;
+   Chart bestScoreChart;
    float rotateScoreTimer = 0.0f;
    bool ResultsScreenChanged = false;
 
@@ -100,7 +100,7 @@ public class Results_Ready : State<Results_Ready>
       // left blank.
       LblScoreGain = new Label2( delegate
       {
-         if ( bestScoreMode != null )
+         if ( bestScoreChart != null )
             return string.Empty;
          return Localize.GetText( "RESULTS_SCORE_GAIN_LBL" );
       } );
@@ -125,7 +125,7 @@ public class Results_Ready : State<Results_Ready>
       
       LblScoreGainValue = new Label2( delegate
       {
-         if ( bestScoreMode != null )
+         if ( bestScoreChart != null )
             return string.Empty;
          return string.Format( "{0:#,###0}", ResultScoreGain );
       } );
@@ -468,7 +468,7 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         return ExtentionMethods.NotNull(bestScoreMode);
+         return ExtentionMethods.NotNull(bestScoreChart);
       }
    }
 
@@ -476,18 +476,18 @@ public class Results_Ready : State<Results_Ready>
    /// Call before entering this state to review a saved chart's best score. Pass null, or skip the
    /// call, to show the last gameplay result. The value is cleared on exit.
    /// </summary>
-   public void Configure( Chart bestScoreMode )
+   public void Configure( Chart bestScoreChart )
    {
-      this.bestScoreMode = bestScoreMode;
+      this.bestScoreChart = bestScoreChart;
    }
 
    public Song ResultSong
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.LinkedSong;
+            return bestScoreChart.LinkedSong;
          }
 
          return SubSystem< GameplayMgr >.Instance.CurrentScore.chart.LinkedSong;
@@ -498,9 +498,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.SelectedDifficulty;
+            return bestScoreChart.SelectedDifficulty;
          }
 
          return SubSystem< GameplayMgr >.Instance.CurrentScore.chart.SelectedDifficulty;
@@ -511,9 +511,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.TapHits;
+            return bestScoreChart.TapHits;
          }
 
          return SubSystem<GameplayMgr>.Instance.CurrentScore.tapHits;
@@ -524,9 +524,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.TapHitsPercentage;
+            return bestScoreChart.TapHitsPercentage;
          }
 
          return SubSystem< GameplayMgr >.Instance.CurrentScore.tapHitPercentage;
@@ -537,9 +537,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.MaxCombo;
+            return bestScoreChart.MaxCombo;
          }
 
          return SubSystem< GameplayMgr >.Instance.CurrentScore.maxCombo;
@@ -559,9 +559,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.BestPointsPrior;
+            return bestScoreChart.BestPointsPrior;
          }
          
          return SubSystem< GameplayMgr >.Instance.PriorBestScore.points;
@@ -572,9 +572,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.BestPoints;
+            return bestScoreChart.BestPoints;
          }
          
          return SubSystem< GameplayMgr >.Instance.CurrentScore.points;
@@ -585,9 +585,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.Timing;
+            return bestScoreChart.Timing;
          }
          
          return SubSystem< GameplayMgr >.Instance.CurrentScore.timing;
@@ -598,9 +598,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.EarlyTiming;
+            return bestScoreChart.EarlyTiming;
          }
          
          return SubSystem< GameplayMgr >.Instance.CurrentScore.earlyTiming;
@@ -611,9 +611,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.LateTiming;
+            return bestScoreChart.LateTiming;
          }
          
          return SubSystem< GameplayMgr >.Instance.CurrentScore.lateTiming;
@@ -624,9 +624,9 @@ public class Results_Ready : State<Results_Ready>
    {
       get
       {
-         if ( ExtentionMethods.NotNull( bestScoreMode ) )
+         if ( ExtentionMethods.NotNull( bestScoreChart ) )
          {
-            return bestScoreMode.Placement;
+            return bestScoreChart.Placement;
          }
          
          return SubSystem< GameplayMgr >.Instance.CurrentScore.placement;
@@ -639,7 +639,7 @@ public class Results_Ready : State<Results_Ready>
          {
             // Never true in best-score mode. A first clear (prior best 0) is not counted as a new
             // record, even though the gain is then the whole score.
-            if ( ExtentionMethods.Null( bestScoreMode ) )
+            if ( ExtentionMethods.Null( bestScoreChart ) )
             {
                if ( ResultScoreGain > 0 )
                {
@@ -669,9 +669,9 @@ public class Results_Ready : State<Results_Ready>
       {
          get
          {
-            if ( ExtentionMethods.NotNull( bestScoreMode ) )
+            if ( ExtentionMethods.NotNull( bestScoreChart ) )
             {
-               return bestScoreMode.BestGrade;
+               return bestScoreChart.BestGrade;
             }
             
             return SubSystem<GameplayMgr>.Instance.CurrentScore.grade;
@@ -682,9 +682,9 @@ public class Results_Ready : State<Results_Ready>
       {
          get
          {
-            if ( ExtentionMethods.NotNull( bestScoreMode ) )
+            if ( ExtentionMethods.NotNull( bestScoreChart ) )
             {
-               return bestScoreMode.LinkedSong;
+               return bestScoreChart.LinkedSong;
             }
             
             return SubSystem<GameplayMgr>.Instance.CurrentSong;
@@ -695,9 +695,9 @@ public class Results_Ready : State<Results_Ready>
       {
          get
          {
-            if ( ExtentionMethods.NotNull( bestScoreMode ) )
+            if ( ExtentionMethods.NotNull( bestScoreChart ) )
             {
-               return bestScoreMode;
+               return bestScoreChart;
             }
             
             return SubSystem< GameplayMgr >.Instance.CurrentChart;
@@ -866,7 +866,7 @@ public class Results_Ready : State<Results_Ready>
             // so each visit starts the sub-machine from there.
             SubSM.GotoState(Results_Ready_AutoPostDelay.Instance);
             // Safe to read GameplayMgr directly here, because this branch runs only when
-            // bestScoreMode is null. Tutorial runs send no analytics but still update the stats
+            // bestScoreChart is null. Tutorial runs send no analytics but still update the stats
             // and awards below.
             if ( SubSystem< GameplayMgr >.Instance.CurrentChart.LinkedSong.ContentType2 != Song.ContentType.Tutorial )
             {
@@ -914,16 +914,16 @@ public class Results_Ready : State<Results_Ready>
 
    public override void ExitState( StateBase nextState )
    {
-      // Must run before bestScoreMode is cleared below. Only results of a song just played advance
+      // Must run before bestScoreChart is cleared below. Only results of a song just played advance
       // the rate-app cycle; reviewing a saved best score does not.
-      if ( bestScoreMode == null )
+      if ( bestScoreChart == null )
       {
          SubSystem<UserAccountMgr>.Instance.RateAppCountCycle();
       }
       
       // Clearing this makes the next entry show the just-played score unless Configure is called
       // again first. Every Result* property reads from GameplayMgr while this is null.
-      bestScoreMode = null;
+      bestScoreChart = null;
       
       SubSM.GotoState( Results_Ready_Base.Instance );
 
