@@ -14,9 +14,9 @@ public partial class Song : EnhancedMonoBehavior
 {
     //----------------------------------------------------------------------------------------------------------------------------------------
     // *** RETURN VALUE OPTIMIZATION ***
-    private Color32? _getSongCoverColor;
-    private uint? _getRecordId;
-    private int? _getIntegerId;
+    private Color32? _cachedThemeColor;
+    private uint? _cachedRecordSortKey;
+    private int? _cachedRecordId;
     
     //----------------------------------------------------------------------------------------------------------------------------------------
     public class CacheSongSourceWebRequest : WebRequest
@@ -330,7 +330,7 @@ public partial class Song : EnhancedMonoBehavior
     private float? _cachedMinBpm;
     private float? _cachedMaxBpm;
     private uint _numberRankingByPopularity;
-    private Song.ContentType? _getContentType = null;
+    private Song.ContentType? _cachedContentType = null;
 
     protected Chart easyChart;
     protected Chart hardChart;
@@ -383,7 +383,7 @@ public partial class Song : EnhancedMonoBehavior
     //----------------------------------------------------------------------------------------------------------------------------
     public void ResetRecordValueCache()
     {
-        _getIntegerId = null;
+        _cachedRecordId = null;
         
         this._cachedFileName = null;
         this._cachedTitle = null;
@@ -394,11 +394,11 @@ public partial class Song : EnhancedMonoBehavior
         this._cachedMaxBpm = null;
         this._cachedMinBpm = null;
         
-        _getRecordId = null;
+        _cachedRecordSortKey = null;
         
         _cachedSubTitle = null;
         
-        _getContentType = null;
+        _cachedContentType = null;
     }
     
     //----------------------------------------------------------------------------------------------------------------------------
@@ -536,14 +536,14 @@ public partial class Song : EnhancedMonoBehavior
     {
         get
         {
-            if (_getSongCoverColor != null)
+            if (_cachedThemeColor != null)
             {
-                return _getSongCoverColor.Value;
+                return _cachedThemeColor.Value;
             }
             else if (HasRecord)
             {
-                _getSongCoverColor = songLink.record.CoverLoadingColor; 
-                return _getSongCoverColor.Value;
+                _cachedThemeColor = songLink.record.CoverLoadingColor; 
+                return _cachedThemeColor.Value;
             }
             else
             {
@@ -557,14 +557,14 @@ public partial class Song : EnhancedMonoBehavior
     {
         get
         {
-            if (_getRecordId != null)
+            if (_cachedRecordSortKey != null)
             {
-                return _getRecordId.Value;
+                return _cachedRecordSortKey.Value;
             }
             else if (HasRecord)
             {
-                _getRecordId = songLink.record.Cost; 
-                return _getRecordId.Value;
+                _cachedRecordSortKey = songLink.record.Cost; 
+                return _cachedRecordSortKey.Value;
             }
             else
             {
@@ -578,14 +578,14 @@ public partial class Song : EnhancedMonoBehavior
     {
         get
         {
-            if (_getIntegerId != null)
+            if (_cachedRecordId != null)
             {
-                return _getIntegerId.Value;
+                return _cachedRecordId.Value;
             }
             else if (HasRecord)
             {
-                _getIntegerId = songLink.record.Id;
-                return _getIntegerId.Value;
+                _cachedRecordId = songLink.record.Id;
+                return _cachedRecordId.Value;
             }
             else
             {
@@ -1977,15 +1977,15 @@ public partial class Song : EnhancedMonoBehavior
     {
         get
         {
-            if (_getContentType != null)
+            if (_cachedContentType != null)
             {
-                return _getContentType.Value;
+                return _cachedContentType.Value;
             }
             
             if (HasRecord)
             {
-                _getContentType = this.songLink.record.ContentType;
-                return _getContentType.Value;
+                _cachedContentType = this.songLink.record.ContentType;
+                return _cachedContentType.Value;
             }
             else
             {

@@ -299,31 +299,31 @@ public class Tap : MonoBehaviour
         CachedRenderer = (Renderer) base.gameObject.renderer;
 
         // Get our mesh and store vertex info
-        var pMesh = this._meshFilter.mesh;
+        var mesh = this._meshFilter.mesh;
         // The hold mesh references alias the two duplicate meshes, which
         // TickMaterialColorsAndRings swaps every frame.
         CachedHoldMesh = CachedMesh;
         TempHoldMesh = TempMesh;
-        VertCount = (int)pMesh.vertices.Length;
+        VertCount = (int)mesh.vertices.Length;
         
         // Reuses the mesh's own arrays when they match the vertex count and otherwise allocates
         // blank ones. Each array must be VertCount long, because TickMaterialColorsAndRings writes
         // one entry per vertex.
-        FrameContextColors = (pMesh.colors32!=null) && (pMesh.colors32.Length == VertCount) ? pMesh.colors32 : new Color32[VertCount];
-        FrameContextNormals = (pMesh.normals!=null) && (pMesh.normals.Length == VertCount) ? pMesh.normals : new Vector3[VertCount];
-        FrameContextTangents = (pMesh.tangents!=null) && (pMesh.tangents.Length == VertCount) ? pMesh.tangents : new Vector4[VertCount];
-        FrameContextSecondaryUVs = (pMesh.uv1!=null) && (pMesh.uv1.Length == VertCount) ? pMesh.uv1 : new Vector2[VertCount];
+        FrameContextColors = (mesh.colors32!=null) && (mesh.colors32.Length == VertCount) ? mesh.colors32 : new Color32[VertCount];
+        FrameContextNormals = (mesh.normals!=null) && (mesh.normals.Length == VertCount) ? mesh.normals : new Vector3[VertCount];
+        FrameContextTangents = (mesh.tangents!=null) && (mesh.tangents.Length == VertCount) ? mesh.tangents : new Vector4[VertCount];
+        FrameContextSecondaryUVs = (mesh.uv1!=null) && (mesh.uv1.Length == VertCount) ? mesh.uv1 : new Vector2[VertCount];
 
 		// Cache our edittable mesh duplicates
-		CachedMesh.vertices = pMesh.vertices;
+		CachedMesh.vertices = mesh.vertices;
 		// Vertices are set before triangles because Unity rejects triangle indices beyond the
 		// current vertex count.
-		TempMesh.vertices = pMesh.vertices;
-		CachedMesh.triangles = pMesh.triangles;
-		TempMesh.triangles = pMesh.triangles;
+		TempMesh.vertices = mesh.vertices;
+		CachedMesh.triangles = mesh.triangles;
+		TempMesh.triangles = mesh.triangles;
 
-		CachedMesh.uv = pMesh.uv;
-		TempMesh.uv = pMesh.uv;
+		CachedMesh.uv = mesh.uv;
+		TempMesh.uv = mesh.uv;
     }
 
     public void Init( Note parent, Note.EQuantization? quantization, float beatOffset, Tap.EType type, float fDepthOffset = 0.0f )
@@ -415,29 +415,29 @@ public class Tap : MonoBehaviour
             }
         }
 
-        // Quantizations not listed keep 4. SubBeatInterval becomes 1/iHertz beats, for example
+        // Quantizations not listed keep 4. SubBeatInterval becomes 1/subdivisionsPerBeat beats, for example
         // 1/12 for twelfth notes.
-        uint iHertz = 4;
+        uint subdivisionsPerBeat = 4;
         switch(Parent.Quantization)
         {
             case Note.EQuantization.HalfNote:
-                iHertz = 2;
+                subdivisionsPerBeat = 2;
                 break;
 
             case Note.EQuantization.QuarterNote:
-                iHertz = 4;
+                subdivisionsPerBeat = 4;
                 break;
 
             case Note.EQuantization.EighthNote:
-                iHertz = 8;
+                subdivisionsPerBeat = 8;
                 break;
 
             case Note.EQuantization.TwelfthNote:
-                iHertz = 12;
+                subdivisionsPerBeat = 12;
                 break;
 
             case Note.EQuantization.SixteenthNote:
-                iHertz = 16;
+                subdivisionsPerBeat = 16;
                 break;
         }
 
@@ -445,7 +445,7 @@ public class Tap : MonoBehaviour
 		// right at the hit beat.
 		LastHeldBeat = 0.25f;
 		LastHoldTickBeat = 0.25f;
-		SubBeatInterval = 1.0f / iHertz;
+		SubBeatInterval = 1.0f / subdivisionsPerBeat;
 
         // cache beat time
         BeatCached = CalcAndCacheBeat();
@@ -621,13 +621,13 @@ public class Tap : MonoBehaviour
         {
 			// Time past the beat in seconds, beats divided by bps. With no tempo it becomes
 			// infinite, which marks an unjudged note missed at once.
-			float CurrentMS = bps > float.Epsilon ? (currentBeat - HitBeat) / bps : float.PositiveInfinity;
+			float secondsPastBeat = bps > float.Epsilon ? (currentBeat - HitBeat) / bps : float.PositiveInfinity;
 
             if(!TapJudged)
             {
                 // Missed once the tap can no longer fall inside the early/late window. With
                 // EarlyLateHitWindowTime at 0.3 that is 0.15 seconds after the beat.
-                if(!Missed && CurrentMS > (Parent.ParentPlayspace.EarlyLateHitWindowTime * 0.5f) ) // We are behind
+                if(!Missed && secondsPastBeat > (Parent.ParentPlayspace.EarlyLateHitWindowTime * 0.5f) ) // We are behind
                 {
                     // Handle note has been never hit while it should have
                     Missed = true;
