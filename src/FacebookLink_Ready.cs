@@ -82,30 +82,30 @@ public class FacebookLink_Ready : State<FacebookLink_Ready>
 	    {
 	      // ToArray takes a snapshot, so changes to Friends while this routine is suspended do not
 	      // affect the loop.
-	      foreach(Friend checkMe in SubSystem<UserAccountMgr>.Instance.Friends.ToArray())
+	      foreach(Friend friend in SubSystem<UserAccountMgr>.Instance.Friends.ToArray())
 	      {
-		    if(string.IsNullOrEmpty(checkMe.facebookId) == false	// no blank FB Ids
+		    if(string.IsNullOrEmpty(friend.facebookId) == false	// no blank FB Ids
 			  && SubSystem<SocialMgr>.Instance.piendsToAdd.NotNull())	// all Ids have been loaded
 		    {
-			  FacebookUserInfo friendFacebookId  = SubSystem<SocialMgr>.Instance.GetFacebookFriendById(checkMe.facebookId);
+			  FacebookUserInfo facebookFriend  = SubSystem<SocialMgr>.Instance.GetFacebookFriendById(friend.facebookId);
 			
-			  if(checkMe.hasRealName && friendFacebookId.NotNull())
-				checkMe.FacebookRealName = friendFacebookId.First + " " + friendFacebookId.Last;
+			  if(friend.hasRealName && facebookFriend.NotNull())
+				friend.FacebookRealName = facebookFriend.First + " " + facebookFriend.Last;
 			  else
-				checkMe.FacebookRealName = Game.StringHolder.Text;
+				friend.FacebookRealName = Game.StringHolder.Text;
 
 			  // After Accept, the loop waits on changeRequest, so only one friend update is
 			  // outstanding at a time.
-			  if(friendFacebookId.NotNull() && checkMe.hasChanged && SubSystem<UserAccountMgr>.Instance.FacebookAutoPost)
+			  if(facebookFriend.NotNull() && friend.hasChanged && SubSystem<UserAccountMgr>.Instance.FacebookAutoPost)
 			  {
-				checkMe.Accept();
+				friend.Accept();
 				
-				while(checkMe.changeRequest)
+				while(friend.changeRequest)
 					yield return new WaitForSeconds(0.1f);
 			  }
 		    }
 		    else
-			  checkMe.FacebookRealName = Game.StringHolder.Text;
+			  friend.FacebookRealName = Game.StringHolder.Text;
 
 			// dont hammer the service
 		    yield return new WaitForSeconds(0.1f);
@@ -125,10 +125,10 @@ public class FacebookLink_Ready : State<FacebookLink_Ready>
 	  // Both callbacks clear the flag, so the wait below ends on success and on failure alike.
 	  bool requestInProgress = false;
 
-	  WebRequest.RequestSucceededEvent handleCallback = (bool bReturn) => 
+	  WebRequest.RequestSucceededEvent onAddSucceeded = (bool bReturn) => 
 	    // flag completion
 	    requestInProgress = false;
-	  WebRequest.RequestFailedEvent handleCallback2 = (int error, string message, bool willRetry) => 
+	  WebRequest.RequestFailedEvent onAddFailed = (int error, string message, bool willRetry) => 
 	    // flag completion
 	    requestInProgress = false;
 
@@ -152,8 +152,8 @@ public class FacebookLink_Ready : State<FacebookLink_Ready>
 	    requestInProgress = true;
 
 	    // completion handlers - need to turn this on for each trigger
-	    SubSystem<UserAccountMgr>.Instance.AddFacebookFriendRequest.OnRequestSucceeded += handleCallback;
-	    SubSystem<UserAccountMgr>.Instance.AddFacebookFriendRequest.OnRequestFailed += handleCallback2;
+	    SubSystem<UserAccountMgr>.Instance.AddFacebookFriendRequest.OnRequestSucceeded += onAddSucceeded;
+	    SubSystem<UserAccountMgr>.Instance.AddFacebookFriendRequest.OnRequestFailed += onAddFailed;
 	    
 	    SubSystem<UserAccountMgr>.Instance.AddFacebookFriendRequest.Execute(facebookUserToAdd);
 	      

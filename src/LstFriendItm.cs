@@ -43,13 +43,13 @@ public partial class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
   /// <summary>
   /// Blocked wins over request flags, which win over presence.
   /// </summary>
-  private string GetTextOnlineStatus_( Friend iniData )
+  private string GetTextOnlineStatus_( Friend friend )
   {
-    if( iniData.IsBlocked )
+    if( friend.IsBlocked )
     {
       return Localize.GetText( "ONLINE_STATUS_BLOCKED" );
     }
-    else if( iniData.IsIncoming || iniData.IsOutgoing || iniData.IsPending )
+    else if( friend.IsIncoming || friend.IsOutgoing || friend.IsPending )
     {
       return Localize.GetText( "ONLINE_STATUS_PENDING" );
     }
@@ -57,7 +57,7 @@ public partial class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
     {
       // Every presence except Offline reads as online here; the activity detail comes from the
       // rich presence text.
-      switch( iniData.Status )
+      switch( friend.Status )
       {
         case RichPresenceStatus.Online:
           return Localize.GetText( "ONLINE_STATUS_ONLINE" );
@@ -87,19 +87,19 @@ public partial class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
   /// Blank for blocked users, requests and offline friends, so only an active friend shows an
   /// activity line.
   /// </summary>
-  private string GetTextRichPresenceStatus_( Friend iniData )
+  private string GetTextRichPresenceStatus_( Friend friend )
   {
-    if( iniData.IsBlocked )
+    if( friend.IsBlocked )
     {
       return string.Empty;
     }
-    else if( iniData.IsIncoming || iniData.IsOutgoing || iniData.IsPending )
+    else if( friend.IsIncoming || friend.IsOutgoing || friend.IsPending )
     {
       return string.Empty;
     }
     else
     {
-      switch( iniData.Status )
+      switch( friend.Status )
       {
         case RichPresenceStatus.Online:
           return Localize.GetText( "ONLINE_RICH_PRESENCE_ONLINE" );
@@ -124,17 +124,17 @@ public partial class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
     return string.Empty;
   }
 
-  private string GetTextPlayerName_( Friend iniData )
+  private string GetTextPlayerName_( Friend friend )
   {
-    string result = iniData.Username;
+    string result = friend.Username;
 
     // The real name goes on a second line only when Social is set and the account is a Facebook
     // one.
-    if( iniData.Social.NotNull() )
+    if( friend.Social.NotNull() )
     {
-      if( iniData.FacebookAccount )
+      if( friend.FacebookAccount )
       {
-        result = ColorText.Concat( result, "\n", iniData.FacebookRealName );
+        result = ColorText.Concat( result, "\n", friend.FacebookRealName );
       }
     }
 

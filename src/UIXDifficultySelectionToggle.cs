@@ -31,21 +31,21 @@ public class UIXDifficultySelectionToggle : UIXLabeledToggle
 	{   
 		base.Sync();
 
-		GameplayMgr gpkMgr = SubSystem<GameplayMgr>.Instance;		
-		if(gpkMgr.Null()) 
+		GameplayMgr gameplayMgr = SubSystem<GameplayMgr>.Instance;		
+		if(gameplayMgr.Null()) 
             return;
 		
-		Song CurrentSong = gpkMgr.CurrentSong;
+		Song CurrentSong = gameplayMgr.CurrentSong;
 
 		bool bGetChart = CurrentSong.NotNull();
 
-		Chart kChart = bGetChart ? CurrentSong.GetChart (Difficulty) : null;
+		Chart chart = bGetChart ? CurrentSong.GetChart (Difficulty) : null;
 
 		// Nothing is refreshed while the chart reference stays the same. A new ClearCount or
 		// song-list state on the same chart does not show until the chart changes.
-		if (m_Chart != kChart)		
+		if (m_Chart != chart)		
 		{
-			m_Chart = kChart;
+			m_Chart = chart;
 
 			if (m_Chart.NotNull()) 
 			{
@@ -80,7 +80,7 @@ public class UIXDifficultySelectionToggle : UIXLabeledToggle
 				if(ShieldSprite.NotNull ())
 				{
 					// Update the sheeld color
-					ShieldSprite.color = gpkMgr.GetDifficultyUIColor(Difficulty);
+					ShieldSprite.color = gameplayMgr.GetDifficultyUIColor(Difficulty);
 				}
 				
 				if(LevelFill.NotNull ())

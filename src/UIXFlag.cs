@@ -106,19 +106,19 @@ public class UIXFlag : MonoBehaviour {
 
 		// D3 pads the numeric code to at least three digits, so code 7 gives "RRUI-2D_Flag_007"
 		// and code 45 gives "RRUI-2D_Flag_045".
-		string kSpriteSheet = string.Format("RRUI-2D_Flag_{0}", ((int)code).ToString("D3"));
+		string flagSpriteName = string.Format("RRUI-2D_Flag_{0}", ((int)code).ToString("D3"));
 
 		// All three button states use the flag sprite so the flag image does not change on hover
 		// or press.
 		if(Button.NotNull())
 		{
-			Button.normalSprite = kSpriteSheet;
-			Button.hoverSprite = kSpriteSheet;
-			Button.pressedSprite = kSpriteSheet;
+			Button.normalSprite = flagSpriteName;
+			Button.hoverSprite = flagSpriteName;
+			Button.pressedSprite = flagSpriteName;
 		}
 
 
-		this.FlagSprite.spriteName = kSpriteSheet;
+		this.FlagSprite.spriteName = flagSpriteName;
 	}
 	
 	/// <summary>

@@ -72,12 +72,12 @@ public class UIXWaitingForNetwork : UIXPanel
 			}
 		}
 
-		foreach (StateBase handlingNetawrkChangesWithCallbackForState in handlingNetworkChangesWithCallbackForStates)
+		foreach (StateBase state in handlingNetworkChangesWithCallbackForStates)
 		{
-			if (handlingNetawrkChangesWithCallbackForState != null)
+			if (state != null)
 			{
-				handlingNetawrkChangesWithCallbackForState.OnEnterState += OnSuppress;
-				handlingNetawrkChangesWithCallbackForState.OnExitState += OnUnsuppress;
+				state.OnEnterState += OnSuppress;
+				state.OnExitState += OnUnsuppress;
 			}
 		}
 	}
