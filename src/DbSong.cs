@@ -511,7 +511,7 @@ public class DbSong : DbRecord<DbSong>
 	/// </summary>
 	private string ToHexColor(Color32 color)
 	{
-		string text = Game.ColorText.itc(new string[]
+		string text = string.Concat(new string[]
 		{
 			color.r.ToString("X2"),
 			color.g.ToString("X2"),

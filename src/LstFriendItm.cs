@@ -134,7 +134,7 @@ public partial class LstFriendItm : ItemList< Friend, LstFriendItm >.Item
     {
       if( friend.FacebookAccount )
       {
-        result = ColorText.Concat( result, "\n", friend.FacebookRealName );
+        result = string.Concat( result, "\n", friend.FacebookRealName );
       }
     }
 

@@ -82,7 +82,7 @@ public partial class LstSongItm : ItemList<Song, LstSongItm>.Item
 		base.OnRelease();
 
         // Draws title, artist and toggle side by side in a single row.
-        GUILayout.BeginHorizontal(Game.HelpTextProvider.ihm(0));
+        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 
         LblTitle.DrawInspector();
         LblArtist.DrawInspector();
