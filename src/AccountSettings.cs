@@ -140,11 +140,11 @@ public class AccountSettings : StateMachine
 	{
 		if(State<AccountSettings_Inactive>.Instance.IsActive)
 		{
-			State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 			// Moves only for a guest whose EULA and TOS are not current. Otherwise it returns
 			// false.
 			if(SubSystem<UserAccountMgr>.Instance.IsGuest && !SubSystem<UserAccountMgr>.Instance.IsGuestEulaAndTosCurrent)
 			{
+				State<AccountSettings_Inactive>.Instance.OnEnterState += this.OnExitAccountSettings;
 				this.GotoState(State<AccountSettings_GuestAccountVerifyAge>.Instance);
 				return true;
 			}

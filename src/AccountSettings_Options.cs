@@ -43,9 +43,10 @@ public class AccountSettings_Options : State<AccountSettings_Options>
         base.Init (sm);
 
         // Register mash button to prevent accidental double-clicks 
-        MashButtonRegistry.RegisterMashButton(this.BtnNewAccount, 0.0f, 5.0f, 0.5f, 2.0f);
-        MashButtonRegistry.RegisterMashButton(this.BtnExistingAccount, 0.0f, 5.0f, 0.5f, 2.0f);
-        MashButtonRegistry.RegisterMashButton(this.BtnPlayAsGuest, 0.0f, 5.0f, 0.5f, 2.0f);
+        // The buttons are made anew on each entry, so each registration presses the current one.
+        MashButtonRegistry.RegisterMashButton(() => this.BtnNewAccount.Press(), 0.0f, 5.0f, 0.5f, 2.0f);
+        MashButtonRegistry.RegisterMashButton(() => this.BtnExistingAccount.Press(), 0.0f, 5.0f, 0.5f, 2.0f);
+        MashButtonRegistry.RegisterMashButton(() => this.BtnPlayAsGuest.Press(), 0.0f, 5.0f, 0.5f, 2.0f);
     }
 
     /// <summary>

@@ -215,15 +215,13 @@ public class AwardsMgr : SubSystem<AwardsMgr>
 		else if(tracker == AwardPredicate.ClientSideTracker.HoursPlayedInARow)
 		{
 			TimeSpan playedTime = SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionTime - SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionStart;
-			// TimeSpan.Hours is only the hours part of the span (0-23), not the total. For
-			// example, 26 hours gives Hours = 2 and Days = 1, so a requirement above 23 can never
-			// match here.
-			result.value = Compare((float)playedTime.Hours, requirement, method);
+			// Whole hours of the span, days included: 26 hours count as 26.
+			result.value = Compare((float)(int)playedTime.TotalHours, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.HoursSinceLastPlay)
 		{
 			TimeSpan timeSinceLastPlay = SubSystem<UserAccountMgr>.Instance.Stats.CurrentSessionStart - SubSystem<UserAccountMgr>.Instance.Stats.LastSessionEnd;
-			result.value = Compare((float)timeSinceLastPlay.Hours, requirement, method);
+			result.value = Compare((float)(int)timeSinceLastPlay.TotalHours, requirement, method);
 		}
 		else if(tracker == AwardPredicate.ClientSideTracker.DaysPlayed)
 		{

@@ -618,6 +618,7 @@ public partial class Chart : EnhancedMonoBehavior
   public IEnumerator DoCacheChartData(bool bValidateOnly)
   {
     this.IsCaching = true;
+    this.abortCaching = false;
     this.CacheChartDataRequest.OnRequestSucceeded += new WebRequest.RequestSucceededEvent(this.OnCacheSucceeded);
     this.CacheChartDataRequest.OnRequestFailed += new WebRequest.RequestFailedEvent(this.OnCacheFailed);
     this.CacheChartDataProgress = 0.0f;

@@ -25,9 +25,6 @@ public abstract class Common_LoginBase<T> : CredentialsBase<T> where T : Common_
   public override void Init( StateMachine sm ) {
     base.Init( sm );
 
-    MashButtonRegistry.RegisterMashButton( BtnLogin, 1f, 5f, 0.5f, 2f );
-    MashButtonRegistry.RegisterMashButton( BtnRecoverPassword, 1f, 20f, 0.5f, 2f );
-
     // Widgets
     LblTitle = new Label2( () => Localize.GetText("ACCOUNT_LOGIN_TITLE") );
     LblSubTitle = new Label2( () => Localize.GetText("ACCOUNT_LOGIN_SUBTITLE") );
@@ -53,6 +50,9 @@ public abstract class Common_LoginBase<T> : CredentialsBase<T> where T : Common_
       ( Btn btn ) => {
         HandleNewAccount();
       });
+
+    MashButtonRegistry.RegisterMashButton( BtnLogin, 1f, 5f, 0.5f, 2f );
+    MashButtonRegistry.RegisterMashButton( BtnRecoverPassword, 1f, 20f, 0.5f, 2f );
 
     InptEmailAddress = new InptFld( new Btn( new Label2( () => Localize.GetText("EMAIL_ADDRESS_LBL") ),
       OnInptEmailAddressCharSelect ),

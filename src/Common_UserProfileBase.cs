@@ -42,7 +42,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return (uint)SubSystem<UserAccountMgr>.Instance.Experience;
+			return SubSystem<UserAccountMgr>.Instance.Level;
 		}
 	}
 
@@ -50,7 +50,7 @@ public abstract class Common_UserProfileBase<T> : State<T> where T : Common_User
 	{
 		get
 		{
-			return (uint)SubSystem<UserAccountMgr>.Instance.NextLevelFactor;
+			return (uint)SubSystem<UserAccountMgr>.Instance.Experience;
 		}
 	}
 }

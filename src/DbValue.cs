@@ -76,7 +76,7 @@ public abstract class DbValue
     
     public virtual string Write()
     {
-        return "<" + valueName + ">" + Value() + "</" + valueName + ">" ;
+        return "<" + valueName + ">" + System.Security.SecurityElement.Escape(Value()) + "</" + valueName + ">" ;
     }
 	#endregion
 

@@ -36,8 +36,11 @@ public class Marketplace_RequireLogin : Common_Back<Marketplace_RequireLogin>
 	public override void EnterState(StateBase priorState)
 	{
 		// Records the state that asked for login; LoginSucceeded and WaitForAccountSettings go
-		// back to it once the player is signed in. Asked again after a closed form, it keeps it.
-		if (priorState != State<Marketplace_WaitForAccountSettings>.Instance)
+		// back to it once the player is signed in. Asked again after a closed form, a failure or
+		// the login screens, it keeps it.
+		if (priorState != State<Marketplace_WaitForAccountSettings>.Instance && priorState != State<Marketplace_LoginFailed>.Instance
+			&& priorState != State<Marketplace_CreateAccountFailed>.Instance && priorState != State<Marketplace_Login>.Instance
+			&& priorState != State<Marketplace_RecoverPassword>.Instance)
 			LoginSuccessTargetState = priorState;
 		base.EnterState(priorState);
 	}

@@ -33,10 +33,11 @@ public class Results_Ready_AutoPostDelay : State<Results_Ready_AutoPostDelay>
                 if ((SocialMgr.Instance.CurrentUserFacebookPublishPermissions && UserAccountMgr.Instance.FacebookAutoFriends) ||
                     (SocialMgr.Instance.CurrentUserTwitterPublishPermissions && UserAccountMgr.Instance.TwitterAutoPost))
                 {
-                    // The delay lets the results appear before sharing starts; during it the
-                    // coroutine holds no lock, so leaving the state early may still fire the
-                    // share.
+                    // The delay lets the results appear before sharing starts; a player who left
+                    // this state during it is not sent to the share screen.
                     yield return new WaitForSeconds(delayTime);
+                    if (!IsActive)
+                        yield break;
 
                     Results_Ready_ShareScreenshot.Instance.Configure(SocialMgr.ShareMethod.AllAutoShareEnabled);
                     StateBase shareState = StateMachine.GotoState(Results_Ready_ShareScreenshot.Instance);

@@ -811,7 +811,7 @@ public partial class Song : EnhancedMonoBehavior
             return false;
         }
 
-        coverAbortRequested = true;
+        coverAbortRequested = IsCoverLoading;
 
         this._cachedSongCover = null;
         this.coverMaterial = null;

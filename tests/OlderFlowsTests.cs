@@ -33,6 +33,12 @@ namespace Tests
 		/// <summary>A copy of the server's data in which a new account starts with the given coins.</summary>
 		static string ServerDataWithNewAccountCoins(int coins)
 		{
+			return ServerDataWith(catalog => catalog.Element("NewAccount").SetAttributeValue("Coins", coins));
+		}
+
+		/// <summary>A copy of the server's data whose catalog the given change has edited.</summary>
+		internal static string ServerDataWith(Action<XElement> change)
+		{
 			string from = Path.Combine(AppContext.BaseDirectory, "GameServer", "Data");
 			string to = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
 			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
@@ -43,7 +49,7 @@ namespace Tests
 			}
 			string catalogPath = Path.Combine(to, "catalog.xml");
 			XDocument catalog = XDocument.Load(catalogPath);
-			catalog.Root.Element("NewAccount").SetAttributeValue("Coins", coins);
+			change(catalog.Root);
 			catalog.Save(catalogPath);
 			return to;
 		}

@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,9 +16,9 @@ namespace Tests
 		#region Helpers
 
 		/// <summary>Starts the program and registers through the start's screens; ends in the main menu, logged in.</summary>
-		static Program Registered(string username)
+		static Program Registered(string username, string serverData = null)
 		{
-			return ToMainMenu(p =>
+			return ToMainMenu(serverData, p =>
 			{
 				p.Do("press BtnOK", "wait 0.3", "press BtnNewAccount", "type InptUsername " + username, "type InptEmailAddress " + username + "@example.com",
 					"type InptChoosePassword secret12", "type InptConfirmPassword secret12", "press BtnRegister");
@@ -31,7 +32,7 @@ namespace Tests
 		/// <summary>Starts the program and plays as a guest through the start's screens; ends in the main menu.</summary>
 		static Program Guest()
 		{
-			return ToMainMenu(p =>
+			return ToMainMenu(null, p =>
 			{
 				p.Do("press BtnOK", "wait 0.3", "press BtnPlayAsGuest");
 				Answer(p, "AccountSettings_Guest", "press BtnYes");
@@ -41,9 +42,9 @@ namespace Tests
 			});
 		}
 
-		static Program ToMainMenu(System.Action<Program> fromLanguage)
+		static Program ToMainMenu(string serverData, System.Action<Program> fromLanguage)
 		{
-			Program p = new Program(offline: false);
+			Program p = new Program(offline: false, serverData: serverData);
 			try
 			{
 				p.Until("SelectLanguage");
@@ -374,6 +375,26 @@ namespace Tests
 				p.Do("wait 3");
 				Assert.Single(notified);
 				Assert.Equal(0, SubSystem<AwardsMgr>.Instance.NotificationCount);
+			}
+		}
+
+		[Fact]
+		public void AnAwardForComingBackCountsTheWholeHoursAwayDaysIncluded()
+		{
+			string serverData = OlderFlowsTests.ServerDataWith(catalog => catalog.Element("Awards").Element("AwardCollection").Add(
+				new XElement("Award", new XAttribute("Id", 3), new XAttribute("Name", "Back"), new XAttribute("Secret", 0),
+					new XAttribute("XpPercent", 0), new XAttribute("CoinMultiplier", 1),
+					new XElement("Predicate", new XAttribute("Id", 3), new XAttribute("Tracker", (int)AwardPredicate.ClientSideTracker.HoursSinceLastPlay),
+						new XAttribute("ServerTracker", 0), new XAttribute("ComparisonMethod", 3), new XAttribute("Threshold", 24)))));
+			using (Program p = Registered("ann_1", serverData))
+			{
+				UserAccountMgr.TrackedStats stats = SubSystem<UserAccountMgr>.Instance.Stats;
+				stats.CurrentSessionStart = System.DateTime.UtcNow;
+				stats.LastSessionEnd = stats.CurrentSessionStart.AddHours(-26);
+				ToSongDetails(p);
+				Play(p);
+				Award back = SubSystem<AwardsMgr>.Instance.AwardCollections[0].Awards[2];
+				Assert.True(p.RunUntil(() => back.IsUnlocked, 5));
 			}
 		}
 

@@ -374,12 +374,16 @@ namespace Tests
 		/// <summary>Confirms each change, then waits for the account bar's groups.</summary>
 		static void Change(Program p, string groups, params string[][] changes)
 		{
+			int closings = 0;
+			AccountSettings.Instance.OnAccountSettingsClosed += () => closings++;
 			foreach (string[] change in changes)
 			{
 				Open(p, change[0], change[1], change[2], change[3]);
 				p.Do("press " + change[3] + ".BtnOK");
 				p.Until("AccountSettings_Inactive");
 			}
+			// One close a dialog: the start's agreements check, which opened nothing, left no close hook behind.
+			Assert.Equal(changes.Length, closings);
 			UserAccount_Ready bar = State<UserAccount_Ready>.Instance;
 			Assert.True(p.RunUntil(() => Groups(bar) == groups), Groups(bar));
 		}

@@ -165,13 +165,14 @@ namespace BackgroundEffect
 			var target = new Vector3[vertices.Length];
 			for (var i = 0; i < count; i++)
 			{
-				var neighbors = GetNeighbors(vertices, triangles, vertices[i]);
 				// Yields every 100 vertices to spread the vertices × triangles neighbour search
-				// over several frames.
+				// over several frames, before the search, so that another build cannot overwrite the
+				// shared neighbour buffer while it is read.
 				if (i % 100 == 0)
 				{
 					yield return null;
 				}
+				var neighbors = GetNeighbors(vertices, triangles, vertices[i]);
 				var sum = Vector3.zero;
 				for (var j = 0; j < tempLength; j++)
 				{
@@ -194,11 +195,11 @@ namespace BackgroundEffect
 			var target = new Vector3[normals.Length];
 			for (var i = 0; i < count; i++)
 			{
-				var neighbors = GetNeighbors(vertices, triangles, vertices[i]);
 				if (i % 100 == 0)
 				{
 					yield return null;
 				}
+				var neighbors = GetNeighbors(vertices, triangles, vertices[i]);
 				var sum = Vector3.zero;
 				for (var j = 0; j < tempLength; j++)
 				{
