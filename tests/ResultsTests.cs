@@ -385,7 +385,7 @@ namespace Tests
 				new XElement("Award", new XAttribute("Id", 3), new XAttribute("Name", "Back"), new XAttribute("Secret", 0),
 					new XAttribute("XpPercent", 0), new XAttribute("CoinMultiplier", 1),
 					new XElement("Predicate", new XAttribute("Id", 3), new XAttribute("Tracker", (int)AwardPredicate.ClientSideTracker.HoursSinceLastPlay),
-						new XAttribute("ServerTracker", 0), new XAttribute("ComparisonMethod", 3), new XAttribute("Threshold", 24)))));
+						new XAttribute("ServerTracker", 0), new XAttribute("ComparisonMethod", (int)AwardPredicate.ComparisonMethod.GreaterThanEqual), new XAttribute("Threshold", 24)))));
 			using (Program p = Registered("ann_1", serverData))
 			{
 				UserAccountMgr.TrackedStats stats = SubSystem<UserAccountMgr>.Instance.Stats;
