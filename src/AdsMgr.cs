@@ -793,6 +793,14 @@ public class AdsMgr : SubSystem<AdsMgr>
 			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AdMobBannerBottomCenter:
+		case AdType.AdMobBannerCustomXY:
+		case AdType.InMobiBannerTopLeft:
+		case AdType.InMobiBannerTopCenter:
+		case AdType.InMobiBannerTopRight:
+		case AdType.InMobiBannerCentered:
+		case AdType.InMobiBannerBottomLeft:
+		case AdType.InMobiBannerBottomCenter:
+		case AdType.InMobiBannerBottomRight:
 			canShow = !HasBannerAdType(shownAds);
 			break;
 		case AdType.AppLovinPreLoadedInterstisial:

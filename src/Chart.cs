@@ -619,6 +619,8 @@ public partial class Chart : EnhancedMonoBehavior
   {
     this.IsCaching = true;
     this.abortCaching = false;
+    this.CacheChartDataRequest.OnRequestSucceeded -= new WebRequest.RequestSucceededEvent(this.OnCacheSucceeded);
+    this.CacheChartDataRequest.OnRequestFailed -= new WebRequest.RequestFailedEvent(this.OnCacheFailed);
     this.CacheChartDataRequest.OnRequestSucceeded += new WebRequest.RequestSucceededEvent(this.OnCacheSucceeded);
     this.CacheChartDataRequest.OnRequestFailed += new WebRequest.RequestFailedEvent(this.OnCacheFailed);
     this.CacheChartDataProgress = 0.0f;
@@ -963,6 +965,7 @@ public partial class Chart : EnhancedMonoBehavior
       bool flag = !this.keepInMemory && File.Exists(cachedChartDataPath);
       this.OwnerChart.chartFileMissing = !flag;
       this.OwnerChart.cachedOnDisk = flag;
+      this.OwnerChart.chartFileCorrupt = false;
       if (flag)
       {
         // An empty file is marked corrupt, and every cached version up to the current one is

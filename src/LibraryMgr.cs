@@ -367,8 +367,8 @@ public class LibraryMgr : SubSystem<LibraryMgr>
 				// 1.0. A single song stays at 0.
 				cacheAllContentPhaseSubProgress = i / (float)((orderedSongs.Count - 1 > 0) ? orderedSongs.Count - 1 : 1);
 				
-				// This only stops batching for the current phase. Batches already stored are still
-				// downloaded, and the skip is acted on after all phases finish.
+				// This only stops batching for the current phase. The download loop below ends the
+				// run before its next download.
 				if (skipDownloads)
 				{
 					break;
@@ -483,8 +483,8 @@ public class LibraryMgr : SubSystem<LibraryMgr>
                         continue;
                     }
 				    
-				    // Losing the network ends the whole run as aborted.
-				    if (!SubSystem<ConnectionMgr>.Instance.IsNetworkAvailable)
+				    // An abort or skip, or losing the network, ends the whole run as aborted.
+				    if (cancledCacheAllContent || !SubSystem<ConnectionMgr>.Instance.IsNetworkAvailable)
 				    {
 				        isCachingAll = false;
 				        if (OnFullyAbortedCacheAllContent != null)

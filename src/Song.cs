@@ -625,7 +625,7 @@ public partial class Song : EnhancedMonoBehavior
         
         if (!HasCover && !IsCoverLoading) {
             StartCoroutine(DoLoadCover());
-        } else if (OnLoadCoverSucceeded != null) {
+        } else if (HasCover && OnLoadCoverSucceeded != null) {
             OnLoadCoverSucceeded.Invoke(this);
         }
     }
@@ -1099,7 +1099,7 @@ public partial class Song : EnhancedMonoBehavior
             string filename = GetSongSourceFile(CachedSourceVersion);
 
             bool result = System.IO.File.Exists(
-                GetSongSourceFile(SourceVersion)
+                GetSongSourceFile(CachedSourceVersion)
             );
 
             if (result && _cachedSourceBundle == null)

@@ -248,11 +248,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EachChartDownloadIsReportedOnceAsItEndedAndAFileFailingItsChecksumFails()
+		public void EachChartDownloadIsReportedOnceAsItEndedAndAFileFailingItsChecksumFailsUntilAValidOneIsFetched()
 		{
 			using (Program p = new Program(offline: false))
 			{
 				List<string> reports = new List<string>();
+				string checksum = null;
 				Assert.True(p.RunUntil(() => LibraryMgr.Instance != null));
 				LibraryMgr.SyncSucceededEvent watch = null;
 				watch = () =>
@@ -261,6 +262,7 @@ namespace Tests
 					Song metronome = Song("Metronome");
 					metronome.EasyChart.OnCacheChartDataFinished += (chart, succeeded) => reports.Add("Easy " + succeeded);
 					metronome.HardChart.OnCacheChartDataFinished += (chart, succeeded) => reports.Add("Hard " + succeeded);
+					checksum = DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum;
 					DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum = "00000000";
 				};
 				LibraryMgr.Instance.OnSyncSucceeded += watch;
@@ -268,6 +270,21 @@ namespace Tests
 				PlayAsGuest(p);
 				p.Until("MainMenu", 30);
 				Assert.Equal(new[] { "Easy True", "Hard False" }, reports);
+
+				Song metronome = Song("Metronome");
+				Assert.False(metronome.HardChart.IsCompatible);
+				DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum = checksum;
+				foreach (Chart chart in new[] { metronome.EasyChart, metronome.HardChart })
+				{
+					File.Delete(Directory.GetFiles(p.DataPath, "C" + chart.ChartId + ".*.chart").Single());
+				}
+				reports.Clear();
+				At(p, "MainMenu");
+				p.Do("press BtnUpdate");
+				p.Until("AutoUpdate");
+				p.Until("MainMenu", 30);
+				Assert.Equal(new[] { "Easy True", "Hard True" }, reports);
+				Assert.True(metronome.HardChart.IsCompatible);
 			}
 		}
 

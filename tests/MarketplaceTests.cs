@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -217,6 +218,24 @@ namespace Tests
 				program.Until("AutoUpdate");
 				program.Until("MainMenu", 20);
 				Assert.Equal(0, adMob.BannersOnScreen);
+			}
+		}
+
+		[Fact]
+		public void AnInMobiBannerPlacedAtTheMainMenuIsShownThere()
+		{
+			string serverData = OlderFlowsTests.ServerDataWith(catalog =>
+			{
+				XElement placement = catalog.Element("Ads").Element("AdPlacement");
+				placement.SetAttributeValue("Type", "InMobiBannerBottomCenter");
+				placement.SetAttributeValue("BannerSize", "Banner320x50");
+			});
+			using (Program program = new Program(offline: false, serverData: serverData))
+			{
+				int banners = 0;
+				InMobiAndroidManager.onBannerRequestSucceededEvent += () => banners++;
+				Register(program, "ann_1");
+				Assert.True(program.RunUntil(() => banners == 1, 2));
 			}
 		}
 

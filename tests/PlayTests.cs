@@ -190,7 +190,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnUnreadableChartFailsToLoadWithItsMessageAndAMissingOneIsFetchedAgain()
+		public void AnUnreadableChartFailsToLoadWithItsMessageAndAMissingOneIsFetchedAgainUnlessTheFetchIsAborted()
 		{
 			using (Program program = new Program(offline: false))
 			{
@@ -206,6 +206,14 @@ namespace Tests
 				Assert.True(State<PlaySong_Inactive>.Instance.IsActive);
 
 				File.Delete(chartFile);
+				Song pulse = Gameplay.CurrentSong;
+				File.Delete(pulse.GetSongSourceFile(pulse.SourceVersion));
+				At(program, "SongDetails", "press BtnPlay");
+				program.Until("PlaySong_Cache");
+				program.Do("press BtnAbort");
+				program.Until("PlaySong_CacheAborted");
+				Assert.False(File.Exists(chartFile));
+				At(program, "PlaySong_CacheAborted", "press BtnOK");
 				At(program, "SongDetails", "press BtnPlay");
 				program.Until("PlaySong_Cache");
 				program.Until("Gameplay", 20f);
