@@ -253,7 +253,6 @@ namespace Tests
 			using (Program p = new Program(offline: false))
 			{
 				List<string> reports = new List<string>();
-				string checksum = null;
 				Assert.True(p.RunUntil(() => LibraryMgr.Instance != null));
 				LibraryMgr.SyncSucceededEvent watch = null;
 				watch = () =>
@@ -262,7 +261,6 @@ namespace Tests
 					Song metronome = Song("Metronome");
 					metronome.EasyChart.OnCacheChartDataFinished += (chart, succeeded) => reports.Add("Easy " + succeeded);
 					metronome.HardChart.OnCacheChartDataFinished += (chart, succeeded) => reports.Add("Hard " + succeeded);
-					checksum = DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum;
 					DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum = "00000000";
 				};
 				LibraryMgr.Instance.OnSyncSucceeded += watch;
@@ -273,7 +271,6 @@ namespace Tests
 
 				Song metronome = Song("Metronome");
 				Assert.False(metronome.HardChart.IsCompatible);
-				DbRecord<DbChart>.Table.FindRecord(metronome.HardChart.ChartId).ExpectedChecksum = checksum;
 				foreach (Chart chart in new[] { metronome.EasyChart, metronome.HardChart })
 				{
 					File.Delete(Directory.GetFiles(p.DataPath, "C" + chart.ChartId + ".*.chart").Single());
