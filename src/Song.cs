@@ -1099,7 +1099,7 @@ public partial class Song : EnhancedMonoBehavior
             string filename = GetSongSourceFile(CachedSourceVersion);
 
             bool result = System.IO.File.Exists(
-                GetSongSourceFile(CachedSourceVersion)
+                filename
             );
 
             if (result && _cachedSourceBundle == null)
